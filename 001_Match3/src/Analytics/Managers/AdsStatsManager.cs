@@ -1,0 +1,7 @@
+namespace Analytics.Managers {
+  public class AdsStatsManager : BaseActionStatsManager {
+    private const string TABLE = "ads_stats";
+
+    public AdsStatsManager(StatsManager statsManager) : base(statsManager, TABLE) { }
+  }
+}

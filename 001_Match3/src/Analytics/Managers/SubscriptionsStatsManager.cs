@@ -1,0 +1,13 @@
+using Analytics.Events;
+
+namespace Analytics.Managers
+{
+    public class SubscriptionsStatsManager : BaseActionStatsManager
+    {
+        private const string TABLE = "subscriptions_ui";
+       
+        public SubscriptionsStatsManager(StatsManager statsManager) : base(statsManager, TABLE)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Welrafen.MCMU.GD;
+using Welrafen.MCMU.PP;
+using Game.Types;
+using UnityEngine;
+
+public class CancelSubscriptionCommand : CommandBase
+{
+    public override void Execute(GameSession gameSession)
+    {
+        var premiumState = gameSession.PlayerProgress.PremiumState;
+        premiumState.SetActive(false);
+    }
+}

@@ -1,0 +1,9 @@
+using UI;
+using UnityEngine;
+
+namespace Comics
+{
+	public class ComicsUITest : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.Playables;
+
+namespace Comics
+{
+	public class PlayableBehaviourTest : PlayableBehaviour
+	{
+	}
+}

@@ -1,0 +1,18 @@
+public static class EncryptHelper
+{
+    public static string Encrypt(string text)
+    {
+        return EncryptOrDecrypt(text, "ENCRYPTION_KEY_PLACEHOLDER");
+    }
+
+    public static string Decrypt(string encryptedText)
+    {
+        return EncryptOrDecrypt(encryptedText, "ENCRYPTION_KEY_PLACEHOLDER");
+    }
+
+    private static string EncryptOrDecrypt(string text, string key)
+    {
+        return text;
+    }
+
+}

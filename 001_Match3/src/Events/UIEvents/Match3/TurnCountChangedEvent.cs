@@ -1,0 +1,8 @@
+using Match3;
+
+namespace Events.UIEvents.Match3
+{
+    public class TurnCountChangedEvent : UIEventBase
+    {
+    }
+}

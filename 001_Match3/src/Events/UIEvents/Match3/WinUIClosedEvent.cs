@@ -1,0 +1,6 @@
+namespace Events.UIEvents.Match3
+{
+    public class WinUIClosedEvent : UIEventBase
+    {
+    }
+}

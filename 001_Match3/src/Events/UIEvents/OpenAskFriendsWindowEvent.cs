@@ -1,0 +1,6 @@
+namespace Events.UIEvents
+{
+    internal class OpenAskFriendsWindowEvent : UIEventBase
+    {
+    }
+}

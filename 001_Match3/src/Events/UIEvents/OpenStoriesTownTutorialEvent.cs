@@ -1,0 +1,9 @@
+namespace Events.UIEvents
+{
+    public class OpenStoriesTownTutorialEvent : UIEventBase
+    {
+        public OpenStoriesTownTutorialEvent()
+        {
+        }
+    }
+}

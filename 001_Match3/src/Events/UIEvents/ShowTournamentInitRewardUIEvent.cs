@@ -1,0 +1,7 @@
+namespace Events.UIEvents
+{
+    public class ShowTournamentInitRewardUIEvent : UIEventBase
+    {
+
+    }
+}

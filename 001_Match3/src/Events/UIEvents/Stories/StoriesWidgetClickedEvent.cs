@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Events.UIEvents.Stories
+{
+    public class StoriesWidgetClickedEvent : UIEventBase
+    {
+        public StoriesWidgetClickedEvent()
+        {
+        }
+    }
+}

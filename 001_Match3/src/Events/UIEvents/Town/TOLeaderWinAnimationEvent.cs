@@ -1,0 +1,6 @@
+namespace Events.UIEvents.Town
+{
+    public class TOLeaderWinAnimationEvent : UIEventBase
+    {
+    }
+}

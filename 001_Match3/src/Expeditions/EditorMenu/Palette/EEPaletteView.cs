@@ -1,0 +1,10 @@
+using Weldavo.Core;
+using UnityEngine.UI;
+
+namespace Expeditions.EditorMenu.Palette
+{
+	public class EEPaletteView : ListView<EEPaletteElementView>
+	{
+		public ToggleGroup ToggleGroup;
+	}
+}

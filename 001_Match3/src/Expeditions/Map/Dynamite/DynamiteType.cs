@@ -1,0 +1,8 @@
+namespace Expeditions.Map.Dynamite
+{
+    public enum DynamiteType
+    {
+        Normal,
+        Chargeable
+    }
+}

@@ -1,0 +1,11 @@
+namespace Expeditions.Map.Exploration
+{
+    public enum CloudType
+    {
+        None = 0,
+        Small,
+        Medium,
+        Big,
+        Blocked
+    }
+}

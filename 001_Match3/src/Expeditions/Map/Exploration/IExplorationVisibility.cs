@@ -1,0 +1,7 @@
+namespace Expeditions.Map.Exploration
+{
+    public interface IExplorationVisibility
+    {
+        bool IsBlocksExploration(EEMapObject mapObject);
+    }
+}

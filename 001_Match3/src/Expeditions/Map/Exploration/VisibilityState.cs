@@ -1,0 +1,15 @@
+namespace Expeditions.Map.Exploration
+{
+    public enum VisibilityState
+    {
+        None,
+        StartPosition,
+        NoClouds,
+        SoftOccupied,
+        Occupied,
+        Visible,
+        Available,
+        SubVisible,
+        Hidden
+    }
+}

@@ -1,0 +1,9 @@
+namespace Expeditions.Map
+{
+    public enum GridElementState
+    {
+        Empty,
+        Available,
+        Unavailable
+    }
+}

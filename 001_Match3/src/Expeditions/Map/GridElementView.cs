@@ -1,0 +1,6 @@
+namespace Expeditions.Map
+{
+	public class GridElementView : GridElementViewBase
+	{
+	}
+}

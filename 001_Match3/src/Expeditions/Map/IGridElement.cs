@@ -1,0 +1,9 @@
+using System;
+
+namespace Expeditions.Map
+{
+    public interface IGridElement : IEquatable<IGridElement>
+    {
+        GridPosition ClickedGridElement();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Expeditions.Map
+{
+    public enum MapObjectStateType
+    {
+        None,
+        SubVisible,
+        Available,
+        Completed,
+        Despawned
+    }
+}

@@ -1,0 +1,9 @@
+namespace Expeditions.Narrative.Quests
+{
+    public enum QuestType
+    {
+        CreateObjects,
+        DestroyObjects,
+        CellsExploration
+    }
+}

@@ -1,0 +1,11 @@
+namespace Expeditions.Palette
+{
+    public enum BlockerDirection
+    {
+        None,
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight
+    }
+}

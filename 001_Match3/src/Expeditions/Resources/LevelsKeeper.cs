@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Expeditions.Resources
+{
+    public class LevelsKeeper : ScriptableObject
+    {
+        [HideInInspector, SerializeField] public string LevelsString;
+    }
+}

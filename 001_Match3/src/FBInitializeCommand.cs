@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Welrafen.Managers.Social;
+using Welrafen.MCMU.GD;
+
+public class FBInitializeCommand : CommandBase
+{
+    public FBInitializeCommand()
+    { }
+
+    public override IEnumerable<RequirementCheckFunc> GetPreconditionFuncs(GameData gameData, PlayerProgress playerProgress)
+    {
+        List<RequirementCheckFunc> ret = new List<RequirementCheckFunc>();
+
+        //нет проверки, можно вызывать в любых лейтерах
+
+        return ret;
+    }
+
+    public override void Execute(GameData gameData, PlayerProgress playerProgress)
+    {
+        FacebookManager.Instance.Initialize(OnInitialized, true); //autoLogin
+    }
+
+    private void OnInitialized(bool success)
+    {
+    }
+
+    public override string Serialize()
+    {
+        return string.Format("CommandName: {0}", this.GetType());
+    }
+
+    protected override Dictionary<string, object> DoSerializeForCustomEvent()
+    {
+        var ret = new Dictionary<string, object>();
+        return ret;
+    }
+}

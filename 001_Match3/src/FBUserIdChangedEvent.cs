@@ -1,0 +1,5 @@
+using Events.UIEvents;
+
+public class FBUserIdChangedEvent : UIEventBase
+{
+}

@@ -1,0 +1,4 @@
+public class GDPRState
+{
+    public bool IsAccepted = false;
+}

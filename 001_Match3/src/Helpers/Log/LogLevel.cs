@@ -1,0 +1,9 @@
+namespace Helpers.Log
+{
+    public enum LogLevel
+    {
+        Editor,
+        Debug,
+        Release
+    }
+}

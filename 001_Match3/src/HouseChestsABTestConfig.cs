@@ -1,0 +1,7 @@
+using UnityEngine;
+using Welrafen.MCMU.GD;
+
+public class HouseChestsABTestConfig : IABTestConfig
+{
+    public HouseChestRewardTemplate[] chestsConfig;
+}

@@ -1,0 +1,5 @@
+public interface IHash
+{
+    uint hash(uint hashable);
+    void dispose();
+}

@@ -1,0 +1,5 @@
+public enum LDAddableAndRemoveableType
+{
+	Cell = 0,
+	Goal = 1,
+}

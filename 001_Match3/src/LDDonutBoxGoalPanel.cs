@@ -1,0 +1,7 @@
+public class LDDonutBoxGoalPanel : LDBaseGoalPanel
+{
+    public override void SetGoal(bool enabled)
+    {
+        this.main.SelectCommand(LDCommandType.PlaceDonutBox, null);
+    }
+}

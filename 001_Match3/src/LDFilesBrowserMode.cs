@@ -1,0 +1,10 @@
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public enum LDFilesBrowserMode
+{
+	Save,
+	Load
+}

@@ -1,0 +1,8 @@
+using Events.UIEvents;
+
+public class LivesCountChangedEvent : UIEventBase
+{
+  public readonly int Delta;
+
+  public LivesCountChangedEvent(int delta) => this.Delta = delta;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace LoadableContent.Core
+{
+    public abstract class LCConfig : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LoadableContent.Core.Manifest.Entries
+{
+    public class EntryPE : LoadableEntry
+    {
+    }
+}

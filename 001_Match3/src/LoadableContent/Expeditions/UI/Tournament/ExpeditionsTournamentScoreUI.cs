@@ -1,0 +1,55 @@
+using Weldavo.Core.Common;
+using DG.Tweening;
+using Expeditions.Map.Data;
+using Expeditions.Tutorial;
+using Events.UIEvents;
+using LoadableContent.Tournament;
+using TMPro;
+using UI.Components.Default;
+using UI.Core.Controllers;
+using UI.Core.Popup;
+using UI.Core.Popup.Messages;
+using UI.Core.Tutorial;
+using UI.Core.Widgets;
+using UI.Tutorial;
+using UI.UIComponents.Common;
+using Zenject;
+
+namespace LoadableContent.Expeditions.UI.Tournament
+{
+    public class ExpeditionsTournamentScoreUI : ExpeditionsPopup
+    {
+        public ImageAndTextView ItemView;
+
+        private UIEventsContainer _onClosed;
+
+        public void Initialize(ExpeditionModel expeditionModel, TournamentModel model, int count, UIEventsContainer onClosedEvents)
+        {
+            base.Initialize(expeditionModel);
+            this.HandleView(model, count);
+            _onClosed = onClosedEvents;
+        }
+
+        private void HandleView(TournamentModel model, int count)
+        {
+            this.ItemView.SetText($"+{count}");
+            this.ItemView.SetImageFromAtlas(TOHelper.GetUIIconId(model, true), null);
+        }
+
+        public override bool Show()
+        {
+            var show = base.Show();
+            
+            DOTween.Sequence().SetDelay(1.5f).OnComplete(Close);
+            
+            return show;
+        }
+        
+        protected override void OnClosed()
+        {
+            base.OnClosed();
+
+            _onClosed?.Execute();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LoadableContent.Puzzle.Logic
+{
+    public enum Trigger
+    {
+        EveryWin,
+        CompleteHouse,
+        LocalHouseLevelEquals
+    }
+}

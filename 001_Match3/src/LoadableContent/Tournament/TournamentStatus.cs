@@ -1,0 +1,9 @@
+namespace LoadableContent.Tournament
+{
+    public enum TournamentStatus
+    {
+        Initial,
+        Actual,
+        Result
+    }
+}

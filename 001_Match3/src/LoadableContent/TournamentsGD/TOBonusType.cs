@@ -1,0 +1,7 @@
+namespace LoadableContent.TournamentsGD
+{
+    public enum TOBonusType
+    {
+        BLAST, CROSS, BOMB, ANY
+    }
+}

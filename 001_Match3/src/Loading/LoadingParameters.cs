@@ -1,0 +1,11 @@
+using System;
+
+namespace Loading
+{
+    [Serializable]
+    public class LoadingParameters
+    {
+        public PlayerProgress State;
+        public bool FastLoad;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Loading
+{
+    public class LoadingParametersHolder : MonoBehaviour
+    {
+        public LoadingParameters Parameters;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Match3 {
+	public class HitReasonPetardFly : HitReasonBase {
+		public HitReasonPetardFly(HitAddons addons) : base(HitReasonType.PetardFly, default(Direction?)) {
+			Addons = addons;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace Match3 {
+	public class HitReasonTornadoMove : HitReasonBase {
+		public HitReasonTornadoMove() : base (HitReasonType.TornadoMove, default(Direction?)) {
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace Match3 {
+	public class HitReasonTrickColor : HitReasonBase {
+		public HitReasonTrickColor() : base (HitReasonType.TrickColor, default(Direction?)) {
+		}
+	}
+}

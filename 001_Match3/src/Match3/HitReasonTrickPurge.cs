@@ -1,0 +1,6 @@
+namespace Match3 {
+	public class HitReasonTrickPurge : HitReasonBase {
+		public HitReasonTrickPurge() : base(HitReasonType.TrickPurge, default(Direction?)) {
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Match3
+{
+    public abstract class ImmidiateProcessBase : LogicProcessBase
+    {
+        protected ImmidiateProcessBase()
+        {
+            SetTimer(0);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace Match3
+{
+    using System.Collections.Generic;
+
+    public sealed class PetardTargetSelector_RemoveOwl : PetardTargetSelectorBase
+    {
+        public PetardTargetSelector_RemoveOwl()
+        {
+            Initialize();
+        }
+
+        protected override List<TargetSelector> GetFiltersForTask()
+        {
+            return new List<TargetSelector>()
+            {
+                new TargetSelector("isAny", isAny, Shuffle)
+            };
+        }
+
+        protected override void InitSpecialTargetSelectorsForTask() { }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using Welrafen.MCMU.GD;
+using Welrafen.MCMU.PP;
+using DG.Tweening;
+using EventHandlers.Events.UIEvents;
+using Expeditions.Helpers;
+using Expeditions.Map.Exploration;
+using Facebook.Unity;
+using Match3;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+using Object = System.Object;
+using TONET;
+
+
+	public enum Match3GameResult
+	{
+		GameOn,		// игра далеко не закончена
+		PlayerWin,	// игрок выиграл
+		PlayerLose,	// игрок проиграл
+		PlayerExit	// игрок вышел сам
+	}

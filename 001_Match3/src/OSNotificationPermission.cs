@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public enum OSNotificationPermission
+{
+    NotDetermined,
+    Denied,
+    Authorized
+}

@@ -1,0 +1,6 @@
+public enum OfferCompleteState
+{
+	Available = 0,
+	Started = 1,
+	Finished = 2,
+}

@@ -1,0 +1,9 @@
+namespace Offers
+{
+    public enum CryptexChestType
+    {
+        Bronze,
+        Silver,
+        Gold
+    }
+}

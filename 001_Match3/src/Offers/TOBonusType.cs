@@ -1,0 +1,10 @@
+namespace Offers
+{
+    public enum TOBonusType
+    {
+        BLAST,
+        CROSS,
+        BOMB,
+        ANY
+    }
+}

@@ -1,0 +1,8 @@
+namespace Offers
+{
+    public enum TournamentTypes
+    {
+        Bonuses = 0,
+        Color = 1
+    }
+}

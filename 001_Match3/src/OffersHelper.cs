@@ -1,0 +1,12 @@
+using Welrafen.MCMU.Managers;
+using Welrafen.MCMU.Managers.Commands;
+using UnityEngine;
+
+public static class OffersHelper
+{
+	public static void CheckAnyOfferExpired(GameSession gameSession)
+	{
+        FinishExpiredOfferPacksCommand command = new FinishExpiredOfferPacksCommand();
+        gameSession.CommandProcessor.Execute(command);
+    }
+}

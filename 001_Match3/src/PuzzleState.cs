@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+[XmlTypeAttribute("Puzzle")]
+public class PuzzleState
+{
+	public PuzzleState() { }
+
+	[XmlAttributeAttribute("name")]
+	public string name { get; set; }
+
+	[XmlArrayAttribute("pieces")]
+	public List<int> pieces { get; set; }
+}

@@ -1,0 +1,5 @@
+public enum RequirementCheckFailureBehavior
+{
+	Continue = 0,
+	Stop = 1,
+}

@@ -1,0 +1,22 @@
+using Welrafen.MCMU.GD;
+using Utils.LocaleData;
+
+public class RewardDescriptionStruct
+{
+    public readonly string Id;
+    public readonly RewardType Type;
+    public readonly string Name;
+    public readonly string Icon;
+    public readonly UILocalizedTextData Count;
+    public readonly bool IsInfinite;
+
+    public RewardDescriptionStruct(string id, RewardType type, string name, string icon, UILocalizedTextData count, bool isInfinite)
+    {
+        Id = id;
+        Type = type;
+        Name = name;
+        Icon = icon;
+        Count = count;
+        IsInfinite = isInfinite;
+    }
+}

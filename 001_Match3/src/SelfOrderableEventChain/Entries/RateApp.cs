@@ -1,0 +1,23 @@
+namespace SelfOrderableEventChain.Entries
+{
+    using Events.UIEvents.Dialogues;
+    using SelfOrderableEventChain.Resumers;
+
+    internal class RateApp : ChainEntry<RateAppResumer>
+    {
+        private readonly bool IsFromStory;
+
+        public RateApp(bool isFromStory) : base(ChainEntryId.popup_RATE_APP)
+        {
+            IsFromStory = isFromStory;
+        }
+
+        public override void OnEnter()
+        {
+            GameSession.PlayerProgress.RateAppState.OnShow(GameSession);
+            Events.UIEvents.UIEventManager.OnEvent(new OpenRateAppDialogueEvent(IsFromStory));
+        }
+
+        public override bool IsInstant() => false;
+    }
+}

@@ -1,0 +1,8 @@
+namespace SelfOrderableEventChain.Entries
+{
+    using SelfOrderableEventChain.Resumers;
+
+    internal class RegularOfferChainResumer : ChainResumer
+    {
+    }
+}

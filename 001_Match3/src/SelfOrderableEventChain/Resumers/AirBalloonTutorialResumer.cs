@@ -1,0 +1,7 @@
+namespace SelfOrderableEventChain.Resumers
+{
+    internal class AirBalloonTutorialResumer : ChainResumer
+    {
+        
+    }
+}

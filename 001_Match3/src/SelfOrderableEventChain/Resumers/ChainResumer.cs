@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SelfOrderableEventChain.Resumers
+{
+    public abstract class ChainResumer
+    {
+        
+    }
+}

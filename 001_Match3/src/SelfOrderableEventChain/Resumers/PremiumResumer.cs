@@ -1,0 +1,6 @@
+namespace SelfOrderableEventChain.Resumers
+{
+    internal class PremiumResumer : ChainResumer
+    {
+    }
+}

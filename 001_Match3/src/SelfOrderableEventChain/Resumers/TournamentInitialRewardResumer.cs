@@ -1,0 +1,6 @@
+namespace SelfOrderableEventChain.Resumers
+{
+    public class TournamentInitialRewardResumer : ChainResumer
+    {
+    }
+}

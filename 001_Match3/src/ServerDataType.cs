@@ -1,0 +1,5 @@
+public enum ServerDataType
+{
+	Production,
+	Staging
+}

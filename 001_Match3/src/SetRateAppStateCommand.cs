@@ -1,0 +1,16 @@
+using Welrafen.MCMU.PP;
+using MonoScion.Logger;
+
+class SetRateAppStateCommand : CommandBase
+{
+    private readonly bool _state;
+
+    public SetRateAppStateCommand(bool state)
+    {
+        _state = state;
+    }
+    public override void Execute(GameSession gameSession)
+    {
+        gameSession.PlayerProgress.RateAppState.Completed = _state;
+    }
+}

@@ -1,0 +1,24 @@
+using Welrafen.MCMU.GD;
+using Welrafen.MCMU.PP;
+using Helpers.Log;
+using Helpers.JSON;
+using UnityEngine;
+
+public class SetSoundOn : CommandBase
+{
+    private bool _value;
+    public SetSoundOn(bool value)
+    {
+        _value = value;
+    }
+
+    public override void Execute(GameSession gameSession)
+    {
+        gameSession.PlayerProgress.SettingsState.Sound = _value;
+    }
+
+    public override string Serialize()
+    {
+        return $"CommandName: {this.GetType()} , Value: {_value}";
+    }
+}

@@ -1,0 +1,6 @@
+public enum TOCompleteState
+{
+    Available,
+    Started,
+    Finished
+}

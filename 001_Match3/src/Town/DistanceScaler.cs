@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Town
+{
+    [ExecuteInEditMode]
+    public class DistanceScaler : MonoBehaviour
+    {
+        
+    }
+}

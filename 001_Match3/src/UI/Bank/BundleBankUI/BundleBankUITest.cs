@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace UI.Bank.BundleBankUI {
+    public class BundleBankUITest : MonoBehaviour {
+    }
+}

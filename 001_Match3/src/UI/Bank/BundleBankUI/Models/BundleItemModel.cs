@@ -1,0 +1,9 @@
+using System;
+
+namespace UI.Bank.BundleBankUI.Models {
+    [Serializable]
+    public class BundleItemModel : BundleElementBankModel {
+        public string IconId;
+        public string Text;
+    }
+}

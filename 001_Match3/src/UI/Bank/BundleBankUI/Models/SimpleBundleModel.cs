@@ -1,0 +1,8 @@
+namespace UI.Bank.BundleBankUI.Models
+{
+    [System.Serializable]
+    public class SimpleBundleModel : BundleElementBankModel
+    {
+        
+    }
+}

@@ -1,0 +1,8 @@
+namespace UI.Bank.BundleBankUI.Models
+{
+    public class SubscriptionModel : BundleElementBankModel
+    {
+        public string ButtonText;
+    }
+
+}

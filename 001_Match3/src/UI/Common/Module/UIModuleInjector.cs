@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using Weldavo.Core;
+using Weldavo.Core.Helpers;
+using Weldavo.Core.Extensions;
+using UnityEngine;
+
+namespace UI.Common.Module
+{
+    public class UIModuleInjector : MonoBehaviour
+    {
+        public List<UIModuleRoot> Roots;
+
+        public void Inject(GameSession session, ModuleInjection injection)
+        {
+            var module = Inject(injection);
+            if (module != null)
+                module.Initialize(session, injection);
+        }
+
+        public void Inject(GameSession session, List<ModuleInjection> injections)
+        {
+            foreach (var injection in injections)
+                Inject(session, injection);
+        }
+
+        private UIModule Inject(ModuleInjection injection)
+        {
+            if (injection == null)
+                return null;
+            
+            var targetRoot = Roots.Find(moduleRoot => moduleRoot.ID == injection.RootID);
+            if (targetRoot == null)
+                return null;
+
+            var uiModule = targetRoot.Injections.Find(module => module.InstanceID == injection.InstanceID);
+            
+            if (uiModule != null)
+                return uiModule;
+
+            uiModule = SimplePool.Spawn(ResourcesProxy.Load<UIModule>(injection.Path).gameObject, targetRoot.transform).GetComponent<UIModule>();
+            uiModule.InstanceID = injection.InstanceID;
+            uiModule.transform.Reset();
+            targetRoot.Injections.Add(uiModule);
+
+            return uiModule;
+        }
+
+        private void OnDisable()
+        {
+            Clear();
+        }
+
+        private void Clear()
+        {
+            foreach (var root in Roots)
+            {
+                foreach (var injection in root.Injections)
+                    SimplePool.Despawn(injection.gameObject);
+                
+                root.Injections = new List<UIModule>();
+            }
+        }
+    }
+}

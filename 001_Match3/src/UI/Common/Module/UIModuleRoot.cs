@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UI.Common.Module
+{
+    public class UIModuleRoot : MonoBehaviour
+    {
+        public string ID;
+        public List<UIModule> Injections;
+    }
+}

@@ -1,0 +1,30 @@
+using Game.Features.Profile.Calculator.Characteristics;
+using UI.Common.RewardModule;
+using UI.Common.RewardModule.Views;
+
+namespace UI.Common.RewardModule
+{
+    using Weldavo.Core.Common;
+    using Welrafen.MCMU.GD;
+    using Welrafen.MCMU.Managers;
+    using Welrafen.MCMU.Managers.LocaleManager;
+    using UI.Components.Module;
+    using Utils.LocaleData;
+    using Weldavo.Core.Components.Buttons;
+
+    using Game.Features.Retention;
+    using Weldavo.MiscMobile.Vibration;
+    
+    public class ItemReward : UIModule
+    {
+        public ImageAndTextView View;
+        public override void Initialize(GameSession session, ModuleInjection injection)
+        {
+            base.Initialize(session, injection);
+            
+            var reward = ((ItemRewardInjection)injection).Reward;
+            View.SetImageFromAtlas(reward.Icon, reward.IconAtlas);
+            View.SetText(reward.Count.Localize().LocalizeAsTime());
+        }
+    }
+}

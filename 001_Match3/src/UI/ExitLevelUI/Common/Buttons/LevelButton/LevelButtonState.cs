@@ -1,0 +1,9 @@
+namespace UI.ExitLevelUI.Common.Buttons.LevelButton
+{
+    public enum LevelButtonState
+    {
+        Unavailable = 0,
+        Active = 1,
+        Passed = 2
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using Welrafen.MCMU.GD;
+
+namespace UI.ExitLevelUI.OfferUI
+{
+	[Serializable]
+	public class OfferModel
+	{
+		public StandardOffer Type;
+	}
+}

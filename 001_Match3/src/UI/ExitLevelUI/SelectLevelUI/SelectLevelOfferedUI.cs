@@ -1,0 +1,25 @@
+using Welrafen.MCMU.GD;
+using UI.ExitLevelUI.OfferUI;
+using UnityEngine;
+using UnityEngine.UI;
+using Views.StarBar;
+
+namespace UI.ExitLevelUI.SelectLevelUI
+{
+    public class SelectLevelOfferedUI : SelectLevelUI
+    {
+        public OfferView OfferView;
+        
+        public WindowUIBase Initialize(StandardOffer standardOffer, int current, int from, bool shouldUpdateNotifications)
+        {
+            Initialize(current, from, shouldUpdateNotifications);
+
+            OfferView.Set(new OfferModel()
+            {
+                Type = standardOffer
+            });
+            
+            return this;
+        }
+    }
+}

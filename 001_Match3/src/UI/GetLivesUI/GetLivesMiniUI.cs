@@ -1,0 +1,10 @@
+using UI.Widgets.Lives;
+using UnityEngine;
+
+namespace UI.GetLivesUI
+{
+    public class GetLivesMiniUI : GetLivesUIBase
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UI.Modules.OverlayManager;
+using UnityEngine;
+
+namespace UI.OverlayScreenUI
+{
+    public class OverlayScreenUI : ScreenUIBase
+    {
+        
+    }
+}

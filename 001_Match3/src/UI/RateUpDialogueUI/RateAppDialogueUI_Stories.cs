@@ -1,0 +1,16 @@
+using Weldavo.Core;
+using SelfOrderableEventChain.Resumers;
+using UnityEngine;
+
+namespace UI.RateUpDialogueUI
+{
+    public class RateAppDialogueUI_Stories : RateAppDialogueUIBase
+
+
+    {
+        protected override void ResumeChain()
+        {
+            
+        }
+    }
+}

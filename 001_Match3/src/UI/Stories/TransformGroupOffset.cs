@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace UI.Stories
+{
+    public class TransformGroupOffset : MonoBehaviour
+    {
+    }
+}

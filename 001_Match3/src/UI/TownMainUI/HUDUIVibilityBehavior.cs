@@ -1,0 +1,12 @@
+namespace UI.TownMainUI
+{
+    public class HUDUIVibilityBehavior
+    {
+        public readonly bool Visible;
+
+        public HUDUIVibilityBehavior(bool visible)
+        {
+            Visible = visible;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Weldavo.Core;
+
+namespace UI.TownMainUI
+{
+    public class TownMainUIHudVibilityBehavior
+    {
+        public readonly bool Visible;
+
+        public TownMainUIHudVibilityBehavior(bool visible)
+        {
+            Visible = visible;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace UI.TownMainUI
+{
+    public enum WidgetType
+    {
+        Ruby,
+        Lives,
+        Mail,
+        FortuneWheel,
+        ConvertingOffer
+    }
+}

@@ -1,0 +1,8 @@
+using Weldavo.Core.ComponentProxy;
+
+namespace UI.Widgets.AirBalloon
+{
+    public class AirBalloonWidgetViewProxy : ComponentProxy<AirBalloonWidgetView>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+[AttributeUsage(AttributeTargets.Method)]
+public class UICallback : Attribute
+{
+}

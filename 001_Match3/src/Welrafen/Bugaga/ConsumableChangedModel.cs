@@ -1,0 +1,21 @@
+using Match3;
+
+namespace Welrafen.Bugaga
+{
+    public class ConsumableChangedModel
+    {
+        public const string REAL_SPENT = "real_spent";
+        public const string RUBY_BUY = "ruby_buy";
+
+        public string id;
+        public Match3ContextBase match3Context;
+        public int amount;
+
+        public ConsumableChangedModel(string id, Match3ContextBase match3Context = null, int amount = 0)
+        {
+            this.id = id;
+            this.match3Context = match3Context;
+            this.amount = amount;
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+
+namespace Welrafen.Bugaga
+{
+    public class StatSessionWrapper
+    {
+        private readonly StatSession _bgs;
+        private readonly bool _active;
+        private string _userId;
+
+        public StatSessionWrapper(StatSession bgs, bool track)
+        {
+            this._bgs = bgs;
+            this._active = track;
+        }
+
+        public string Id => "$userID$";
+
+        public void Register(string userId, string vendorId, string socialNetwork, int age, int sex, int abTest,
+            string city, string country, string appVersion)
+        {
+            if (!_active) return;
+            _userId = userId;
+            _bgs.Register(userId, vendorId, socialNetwork, age, sex, abTest,  city, country, appVersion);
+        }
+
+        public void RegisterEx(string userId, string vendorId, string socialNetwork, int age, int sex, int abTest,
+            string city, string country, string email, Action<Dictionary<string, object>> callback, string appVersion)
+        {
+            if (_active) _bgs.RegisterEx(userId, vendorId, socialNetwork, age, sex, abTest,  city, country, email, callback, appVersion: appVersion);
+            else callback?.Invoke(null);
+        }
+
+        public void UpdateEnvironment(EnvironmentData environment)
+        {
+            _bgs.SetUserEnvironment(_userId, environment.os, environment.model, environment.size, environment.totalMem);
+        }
+
+        public void UpdateGameLoaded(List<string> playingFriends)
+        {
+            if (_active) _bgs.UpdateGameLoaded(playingFriends);
+        }
+
+        public void UpdateUserBalance(float userBalance)
+        {
+            if (_active) _bgs.UpdateUserBalance(userBalance);
+        }
+
+        public void RegisterPurchase(string purchaseID, int diamondsPrice, int userLevel)
+        {
+            if (_active) _bgs.RegisterPurchase(purchaseID, diamondsPrice, userLevel);
+        }
+
+        public void RegisterPurchaseJoined(string purchaseID, int diamondsPrice, Dictionary<string, string> levelInfo)
+        {
+            if (_active) _bgs.RegisterPurchaseJoined(purchaseID, diamondsPrice, levelInfo);
+        }
+
+        public void IncreaseGames()
+        {
+            if (_active) _bgs.IncreaseGames();
+        }
+
+        public void UpdateLevel(int level)
+        {
+            if (_active) _bgs.UpdateLevel(level);
+        }
+
+        public void UpdateValue(string key, string value)
+        {
+            if (_active) _bgs.UpdateValue(key, value);
+        }
+
+        public void CreateExtended(Dictionary<string, string> data, string tableName)
+        {
+            if (_active) _bgs.CreateExtended(data, tableName);
+        }
+
+        public void InsertExtended(Dictionary<string, string> data, string tableName)
+        {
+            if (_active) _bgs.InsertExtended(data, tableName);
+        }
+
+        public void UpdateExtended(Dictionary<string, string> data, string tableName,
+            Dictionary<string, string> conditions)
+        {
+            if (_active) _bgs.UpdateExtended(data, tableName, conditions);
+        }
+
+        public void IncreaseValueExtended(Dictionary<string, string> keys, string keyToIncrease, int value,
+            string tableName)
+        {
+            if (_active) _bgs.IncreaseValueExtended(keys, keyToIncrease, value, tableName);
+        }
+
+        public void UpdateValueExtended(Dictionary<string, string> keys, string keyToUpdate, string value,
+            string tableName)
+        {
+            if (_active) _bgs.UpdateValueExtended(keys, keyToUpdate, value, tableName);
+        }
+
+        public void IncreaseValue(string key)
+        {
+            if (_active) _bgs.IncreaseValue(key);
+        }
+
+        public void EventOccured(string ev)
+        {
+            if (_active) _bgs.EventOccured(ev);
+        }
+
+        public void RegisterPurchaseEx(string purchaseFullID, int price, int level, int diamondsPrice)
+        {
+            if (_active) _bgs.RegisterPurchaseEx(purchaseFullID, price, level, diamondsPrice);
+        }
+
+        public void RegisterPayment(string title, float usd, string currency, float price, int level)
+        {
+            if (_active) _bgs.RegisterPayment(title, usd, currency, price, level);
+        }
+
+        public void RegisterPaymentEx(string title, float usd, string currency, float price, int level,
+            Dictionary<string, string> details)
+        {
+            if (_active) _bgs.RegisterPaymentEx(title, usd, currency, price, level, details);
+        }
+
+        public void TrackDeeplink(string deeplink)
+        {
+            if (_active) _bgs.TrackDeeplink(deeplink);
+        }
+        
+        public void TrackDeeplinkIO(string deeplink, string ifa)
+        {
+            if (_active) _bgs.TrackDeeplinkIO(deeplink, ifa);
+        }
+    }
+}

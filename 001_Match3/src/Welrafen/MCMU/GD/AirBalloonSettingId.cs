@@ -1,0 +1,10 @@
+namespace Welrafen.MCMU.GD {
+    public enum AirBalloonSettingId {
+        MinLvl = 1,
+        LosesInRowToDecrementDifficulty,
+        
+        Reward_UnlimLivesSeconds,
+        Reward_Ruby,
+        Reward_InitialPremiumRuby
+    }
+}

@@ -1,0 +1,10 @@
+namespace Welrafen.MCMU.GD
+{
+    public enum BankOfferType
+    {
+        None = 1,
+
+        BestValue,
+        Popular
+    }
+}

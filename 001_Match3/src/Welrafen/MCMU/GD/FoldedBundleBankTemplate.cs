@@ -1,0 +1,7 @@
+namespace Welrafen.MCMU.GD
+{
+    public class FoldedBundleBankTemplate : UnfoldedBundleBankTemplate
+    {
+        public readonly int MinLastPaymentDays;
+    }
+}

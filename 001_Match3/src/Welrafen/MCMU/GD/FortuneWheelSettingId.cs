@@ -1,0 +1,5 @@
+namespace Welrafen.MCMU.GD {
+    public enum FortuneWheelSettingId {
+        MinLvl = 1
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welrafen.MCMU.GD
+{
+    public interface IGDRequirementBase
+    {
+        bool Check(GameData gameData, PlayerProgress playerProgress);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welrafen.MCMU.GD
+{
+    public enum OfferTriggerType
+    {
+        OnTownEnter           = 1,
+        BuyMoreLivesCanceled  = 2
+    }
+}

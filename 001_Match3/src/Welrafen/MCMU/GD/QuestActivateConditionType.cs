@@ -1,0 +1,7 @@
+namespace Welrafen.MCMU.GD {
+    public enum QuestActivateConditionType {
+        QuestComplete = 1,
+        CutsceneComplete,
+        BuildingAvailable
+    }
+}

@@ -1,0 +1,9 @@
+namespace Welrafen.MCMU.GD
+{
+    public enum StandardOffer
+    {
+        Lives,
+        Crystals,
+        Spoons
+    }
+}

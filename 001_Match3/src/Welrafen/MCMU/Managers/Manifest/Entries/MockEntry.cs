@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Welrafen.MCMU.Managers.Manifest.Entries
+{
+	public class MockEntry : ManifestEntry
+	{
+	}
+}

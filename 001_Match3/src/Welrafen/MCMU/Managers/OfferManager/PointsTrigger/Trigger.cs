@@ -1,0 +1,9 @@
+namespace Welrafen.MCMU.Managers.OfferManager.PointsTrigger
+{
+    public enum Trigger
+    {
+        EveryWin,
+        CompleteHouse,
+        LocalHouseLevelEquals
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Welrafen.Managers.Bundles
+{
+    public enum BundleLoaderState
+    {
+        LoadFailed = 0,
+        Loaded = 1,
+        Loading = 2
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Welrafen.Managers.Bundles
+{
+    [Serializable]
+    public class WorldBundleId : BaseBundleID
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Weldavo.Core.ComponentProxy.Common.House
+{
+    public class HouseComponentProxy : ComponentProxy<HouseComponent>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Weldavo.Core.ComponentProxy.Common.Image
+{
+    internal class ImageComponentProxy : ComponentProxy<ImageComponent>
+    {
+    }
+}

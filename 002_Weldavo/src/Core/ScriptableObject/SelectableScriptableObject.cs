@@ -1,0 +1,9 @@
+namespace Weldavo.Core.ScriptableObject
+{
+    public class SelectableScriptableObject : UnityEngine.ScriptableObject
+    {
+        public virtual void OnValidate()
+        {
+        }
+    }
+}
