@@ -72,6 +72,8 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
+        /// <summary>Stops the coroutines started by name; this stand-in starts none by name.</summary>
+        public void StopCoroutine(string methodName) { }
         public void StopCoroutine(IEnumerator routine) => _coroutines.Find(c => c.Routine == routine)?.Stop();
         public void StopAllCoroutines() { foreach (var c in _coroutines.ToArray()) c.Stop(); }
 

@@ -104,6 +104,7 @@ namespace UnityEngine
                 yield return g;
         }
 
+        public static GameObject FindGameObjectWithTag(string tag) => All.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         public static GameObject Find(string name) => All.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 
         internal void DestroyGameObject()

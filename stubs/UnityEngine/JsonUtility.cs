@@ -28,6 +28,17 @@ namespace UnityEngine
                 p.Readable = p.Writable = true;
                 return p;
             }
+
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                var contract = base.CreateObjectContract(objectType);
+                if (typeof(ISerializationCallbackReceiver).IsAssignableFrom(objectType))
+                {
+                    contract.OnSerializingCallbacks.Add((o, c) => ((ISerializationCallbackReceiver)o).OnBeforeSerialize());
+                    contract.OnDeserializedCallbacks.Add((o, c) => ((ISerializationCallbackReceiver)o).OnAfterDeserialize());
+                }
+                return contract;
+            }
         }
 
         private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings

@@ -21,6 +21,8 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color) => _pixels[y * width + x] = color;
         public Color[] GetPixels() => (Color[])_pixels.Clone();
         public void SetPixels(Color[] colors) => _pixels = (Color[])colors.Clone();
+        public Color32[] GetPixels32() => System.Array.ConvertAll(_pixels, c => (Color32)c);
+        public void SetPixels32(Color32[] colors) => _pixels = System.Array.ConvertAll(colors, c => (Color)c);
         public void Apply() { }
     }
 
@@ -54,6 +56,7 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; color = source.color; foreach (var p in source._properties) _properties[p.Key] = p.Value; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
         public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public void SetFloat(int id, float value) => _properties[id] = value;
         public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
