@@ -111,6 +111,11 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) => localPosition += translation;
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
+        {
+            var q = Quaternion.Euler(xAngle, yAngle, zAngle);
+            if (relativeTo == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
+        }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             var q = Quaternion.AngleAxis(angle, axis);
@@ -121,6 +126,8 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() => Children.ToList().GetEnumerator();
     }
+
+    public enum Space { World = 0, Self = 1 }
 
     public sealed class RectTransform : Transform
     {
