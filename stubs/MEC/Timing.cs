@@ -77,6 +77,13 @@ namespace MEC
             return float.NaN;
         }
 
+        /// <summary>Stops every coroutine (for the loop's reset between tests).</summary>
+        internal static void Reset()
+        {
+            foreach (var r in _routines) Finish(r);
+            _routines.Clear();
+        }
+
         private static void Tick()
         {
             _localTime += Time.deltaTime;

@@ -12,7 +12,7 @@ namespace UniRx
 {
     internal static class RxLoop
     {
-        private static readonly HistoricalScheduler _scheduler = new HistoricalScheduler();
+        private static HistoricalScheduler _scheduler = new HistoricalScheduler();
         private static readonly List<Action> _update = new List<Action>();
         private static readonly List<Action> _lateUpdate = new List<Action>();
         private static readonly List<(GameObject owner, IDisposable disposable)> _owned = new List<(GameObject, IDisposable)>();
@@ -48,6 +48,15 @@ namespace UniRx
                 return;
             }
             _owned.Add((owner, disposable));
+        }
+
+        /// <summary>Drops every pending timer, per-frame observer and AddTo entry (for the loop's reset between tests).</summary>
+        internal static void Reset()
+        {
+            _scheduler = new HistoricalScheduler();
+            _update.Clear();
+            _lateUpdate.Clear();
+            _owned.Clear();
         }
 
         private static void Tick()
