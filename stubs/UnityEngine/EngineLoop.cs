@@ -76,6 +76,9 @@ namespace UnityEngine
             foreach (var g in GameObject.All.Where(g => g.transform.parent == null).ToList()) Object.DestroyNow(g);
             _toDestroy.Clear(); _timers.Clear(); _invocations.Clear();
             Coroutine.Clear();
+            DG.Tweening.TweenRunner.Clear();
+            MEC.Timing.Reset();
+            UniRx.RxLoop.Reset();
             Time.Reset();
         }
 
