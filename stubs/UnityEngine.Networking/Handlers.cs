@@ -1,0 +1,62 @@
+// Stand-in for Unity's download and upload handlers (UnityEngine.Networking): a download handler keeps the bytes
+// the request received (text decodes them as UTF-8); an upload handler keeps the bytes to send and their type.
+using System;
+using System.Text;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler
+    {
+        private byte[] _data;
+        private bool _disposed;
+
+        internal byte[] data => _data;
+        public string text => _data == null ? "" : Encoding.UTF8.GetString(_data);
+
+        internal virtual void ReceiveData(byte[] bytes)
+        {
+            if (_disposed) return;
+            _data = bytes;
+        }
+
+        internal virtual void CompleteContent()
+        {
+        }
+
+        internal void Release()
+        {
+            _disposed = true;
+            _data = null;
+        }
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler
+    {
+    }
+
+    /// <summary>Receives an asset bundle's bytes. Reading them as an AssetBundle (GetContent) waits for the
+    /// engine's AssetBundle stand-in.</summary>
+    public sealed class DownloadHandlerAssetBundle : DownloadHandler
+    {
+    }
+
+    public class UploadHandler
+    {
+        private readonly byte[] _data;
+
+        internal UploadHandler(byte[] data)
+        {
+            _data = data;
+        }
+
+        internal byte[] data => _data;
+        public string contentType { get; set; } = "application/octet-stream";
+    }
+
+    public sealed class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data) : base(data)
+        {
+        }
+    }
+}
