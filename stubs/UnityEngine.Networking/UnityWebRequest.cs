@@ -42,7 +42,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest(Uri uri)
         {
-            url = uri.OriginalString;
+            url = uri.IsAbsoluteUri ? uri.AbsoluteUri : uri.OriginalString;
         }
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
