@@ -34,10 +34,21 @@ namespace UnityEngine.Networking
     {
     }
 
-    /// <summary>Receives an asset bundle's bytes. Reading them as an AssetBundle (GetContent) waits for the
-    /// engine's AssetBundle stand-in.</summary>
+    /// <summary>Receives an asset bundle's bytes; once received, the bundle is recorded in Caching under its
+    /// version and read as an (empty) AssetBundle: the stand-in can't unpack the engine's bundle format.</summary>
     public sealed class DownloadHandlerAssetBundle : DownloadHandler
     {
+        internal string Name;
+        internal Hash128? Version;
+
+        internal override void ReceiveData(byte[] bytes)
+        {
+            base.ReceiveData(bytes);
+            if (Version.HasValue) Caching.Add(Name, Version.Value);
+        }
+
+        public static AssetBundle GetContent(UnityWebRequest www) =>
+            www.downloadHandler is DownloadHandlerAssetBundle h && h.data != null ? new AssetBundle { name = h.Name } : null;
     }
 
     public class UploadHandler

@@ -214,6 +214,9 @@ namespace UnityEngine.Networking
     public static class UnityWebRequestAssetBundle
     {
         public static UnityWebRequest GetAssetBundle(string uri) =>
-            new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(), null);
+            new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle { Name = System.IO.Path.GetFileName(uri) }, null);
+
+        public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc) =>
+            new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle { Name = System.IO.Path.GetFileName(uri), Version = hash }, null);
     }
 }
