@@ -75,6 +75,10 @@ namespace UnityEngine
     {
         public bool receiveShadows { get; set; } = true;
         public bool allowOcclusionWhenDynamic { get; set; } = true;
+        public Rendering.LightProbeUsage lightProbeUsage { get; set; }
+        public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
+        public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
+        public MotionVectorGenerationMode motionVectorGenerationMode { get; set; }
     }
 
     public class SkinnedMeshRenderer : Renderer

@@ -14,6 +14,8 @@ namespace UnityEngine
     {
         public const string unsupportedIdentifier = "n/a";
         public static float batteryLevel => -1f;
+        public static Rendering.CopyTextureSupport copyTextureSupport => Rendering.CopyTextureSupport.None;
+        public static Rendering.GraphicsDeviceType graphicsDeviceType => Rendering.GraphicsDeviceType.Null;
         public static BatteryStatus batteryStatus => BatteryStatus.Unknown;
         public static string deviceModel => RuntimeInformation.OSArchitecture.ToString();
         public static string deviceName => Environment.MachineName;
@@ -66,6 +68,13 @@ namespace UnityEngine
         public static bool supportsVibration => false;
         public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
         public static bool usesReversedZBuffer => false;
+    }
+
+    namespace Rendering
+    {
+        [Flags]
+        public enum CopyTextureSupport { None = 0, Basic = 1, Copy3D = 2, DifferentTypes = 4, TextureToRT = 8, RTToTexture = 16 }
+        public enum GraphicsDeviceType { Null = 4 }
     }
 
     /// <summary>Stand-in for the engine's bridge to Java objects: as off Android, creating one throws.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the studio's AsyncAwait<T> (UnityEngine.AddressableAssets), which waits for a set of Addressables
+// The studio's AsyncAwait<T> (UnityEngine.AddressableAssets), which waits for a set of Addressables
 // handles (or other AsyncAwait sets): after Await(), Ready is raised once every part has completed, with the results
 // in the order the parts were added (a failed load gives its default, null). A handler added after that is called at once.
 using System;

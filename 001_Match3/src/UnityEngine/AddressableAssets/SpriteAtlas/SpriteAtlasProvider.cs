@@ -1,4 +1,4 @@
-// Stand-in for the studio's sprite atlas providers (UnityEngine.AddressableAssets.SpriteAtlas): content packages
+// The studio's sprite atlas providers (UnityEngine.AddressableAssets.SpriteAtlas): content packages
 // register a provider under their id; Preload(id) loads the atlases of every provider registered with that id and
 // is Ready with them (at once and empty when none is registered).
 using System.Collections.Generic;

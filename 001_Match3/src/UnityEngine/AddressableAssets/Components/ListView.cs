@@ -1,4 +1,4 @@
-// Stand-in for the studio's Addressables list components (UnityEngine.AddressableAssets.Components): a ListView
+// The studio's Addressables list components (UnityEngine.AddressableAssets.Components): a ListView
 // instantiates one view per model from an AssetReference (ElementSource, or the one a source getter picks for the
 // model) under its own transform; when all have come, each view is given its key and model (IListViewComponent) in
 // the models' order, Instances holds the views, and the AsyncAwait returned is Ready with the instances' GameObjects.
