@@ -14,6 +14,7 @@ namespace UnityEngine.UI
     {
         public bool interactable { get; set; } = true;
         public Graphic targetGraphic { get; set; }
+        public Animator animator => GetComponent<Animator>();
     }
 
     public class Button : Selectable
