@@ -1,0 +1,38 @@
+using System;
+
+/// <summary>Calls a delegate only when there is one.</summary>
+public static class ActionExtensions
+{
+    public static void CallSafe(this Action action)
+    {
+        if (action != null)
+            action();
+    }
+
+    public static void CallSafe<T>(this Action<T> action, T arg)
+    {
+        if (action != null)
+            action(arg);
+    }
+
+    public static void CallSafe<T1, T2>(this Action<T1, T2> action, T1 arg1, T2 arg2)
+    {
+        if (action != null)
+            action(arg1, arg2);
+    }
+
+    public static void InvokeSafe(this Action action)
+    {
+        action?.Invoke();
+    }
+
+    public static void InvokeSafe<T>(this Action<T> action, T arg)
+    {
+        action?.Invoke(arg);
+    }
+
+    public static void InvokeSafe<T1, T2>(this Action<T1, T2> action, T1 arg1, T2 arg2)
+    {
+        action?.Invoke(arg1, arg2);
+    }
+}
