@@ -17,8 +17,8 @@ namespace UI.FortuneWheelUI
         public float RadiusDiffer = 3.25f;
         public float MaxLeverAngle = 60f;
 
-        public Easing StopEasing = Easing.inOutCubic;
-        public Easing BackwardEasing = Easing.inOutCubic;
+        public Easing StopEasing = Easing.InOutCubic;
+        public Easing BackwardEasing = Easing.InOutCubic;
         [Range(0f, 1f)] public float WheelStopSpeed = 0.15f; // 0 .. 1
         [Range(0f, 1f)] public float WheelBackwardsStopSpeed = 0.45f; // 0 .. 1
         public float DecelerationModifier = 1f;

@@ -7,6 +7,8 @@ using GroupClass = Weldavo.Sequencer.Abstract.Group;
 
 namespace Weldavo.Sequencer.Interpreters
 {
+	using Timing = MEC.Timing;
+
 	internal class Group : InterpreterBase
 	{
 		private readonly GroupClass _group;

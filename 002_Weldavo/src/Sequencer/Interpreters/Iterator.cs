@@ -5,6 +5,8 @@ using Weldavo.Core.Helpers;
 
 namespace Weldavo.Sequencer.Interpreters
 {
+    using Timing = MEC.Timing;
+
     internal class Iterator : InterpreterBase
     {
         private readonly int _i;

@@ -5,6 +5,8 @@ using Weldavo.Sequencer.Abstract;
 
 namespace Weldavo.Sequencer.Interpreters
 {
+	using Timing = MEC.Timing;
+
 	internal class PlayAnimatorAnimation : InterpreterBase
 	{
 		private readonly Animator _animator;

@@ -1,7 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 
-namespace Helpers
+namespace Weldavo.Helpers
 {
     public static class CustomTweensHelper
     {
@@ -17,7 +17,8 @@ namespace Helpers
             OutElastic,
             InOutExpo,
             InOutCubic,
-            InBounce
+            InBounce,
+            QuadOut
         };
 
         public static float easeOutBack(float coeff) {
@@ -194,6 +195,8 @@ namespace Helpers
                     return easeInOutExpo(factor);
                 case Easing.InBounce:
                     return easeInBounce(factor, 0, 1, 1);
+                case Easing.QuadOut:
+                    return factor * (2 - factor);
                 default:
                     return easeInOutCubic(factor);
             }
