@@ -64,6 +64,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => _parameters[StringToHash(name)] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(StringToHash(name), out var v) && (bool)v;
         public void SetFloat(string name, float value) => _parameters[StringToHash(name)] = value;
+        public void SetFloat(int id, float value) => _parameters[id] = value;
         public float GetFloat(string name) => _parameters.TryGetValue(StringToHash(name), out var v) ? (float)v : 0f;
         public void SetInteger(string name, int value) => _parameters[StringToHash(name)] = value;
         public void Update(float deltaTime) => _stateTime += deltaTime * speed;
