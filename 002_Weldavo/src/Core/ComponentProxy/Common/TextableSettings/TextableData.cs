@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Weldavo.Core.ComponentProxy.Common.Text;
 
 namespace Weldavo.Core.ComponentProxy.Common.TextableSettings
 {

@@ -1,4 +1,5 @@
 using UnityEngine.UI;
+using Weldavo.Core.ComponentProxy.Common.Text;
 
 namespace Weldavo.Core.ComponentProxy.Common.Buttons.States
 {
@@ -8,7 +9,7 @@ namespace Weldavo.Core.ComponentProxy.Common.Buttons.States
         {
         }
 
-        public override void Apply(Button button, Image image, ITextable textable)
+        public override void Apply(Button button, UnityEngine.UI.Image image, ITextable textable)
         {
             States.NonInteractable.Apply(button, image, textable);
         }

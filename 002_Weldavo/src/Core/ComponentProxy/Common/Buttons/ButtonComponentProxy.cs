@@ -1,0 +1,6 @@
+namespace Weldavo.Core.ComponentProxy.Common.Buttons
+{
+    public class ButtonComponentProxy : ButtonComponentProxyBase<ButtonComponent>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Weldavo.Core.ComponentProxy.Common.Text
+{
+    public interface ILocalizable
+    {
+        bool DoLocalize();
+    }
+}

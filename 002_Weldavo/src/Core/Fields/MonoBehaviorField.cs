@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+namespace Weldavo.Core.Fields
+{
+    /// <summary>A <see cref="ComponentField"/> that only links scripts (MonoBehaviours).</summary>
+    [Serializable]
+    public class MonoBehaviorField : ComponentField
+    {
+        protected override bool IsAccepted(Component component)
+        {
+            return component is MonoBehaviour;
+        }
+    }
+}

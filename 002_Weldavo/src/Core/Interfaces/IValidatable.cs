@@ -1,0 +1,7 @@
+namespace Weldavo.Core.Interfaces
+{
+    public interface IValidatable
+    {
+        void OnValidate();
+    }
+}
