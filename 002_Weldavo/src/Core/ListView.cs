@@ -9,7 +9,7 @@ namespace Weldavo.Core
     /// Shows a list of models: one copy of the element (ElementSource, or the source picked for the model) per
     /// model under this object, each handed to the caller with its model and index; Instances holds the copies.
     /// </summary>
-    public class ListView<T> : MonoBehaviour, IValidatable where T : Component
+    public class ListView<T> : MonoBehaviour, IValidatable where T : UnityEngine.Component
     {
         public T ElementSource;
 
@@ -36,7 +36,7 @@ namespace Weldavo.Core
             int index = 0;
             foreach (var model in models)
             {
-                var view = CreateView(sourceGetter != null ? sourceGetter(model) : (Component)ElementSource);
+                var view = CreateView(sourceGetter != null ? sourceGetter(model) : (UnityEngine.Component)ElementSource);
 
                 if (view != null)
                 {
@@ -65,7 +65,7 @@ namespace Weldavo.Core
             Instances.Clear();
         }
 
-        private T CreateView(Component source)
+        private T CreateView(UnityEngine.Component source)
         {
             if (source == null)
             {

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Weldavo.Core
 {
     /// <summary>A <see cref="ListView{T}"/> of views that can be selected, with a toggle that selects them all.</summary>
-    public class ToggleListView<T> : ListView<T> where T : Component, IToggable
+    public class ToggleListView<T> : ListView<T> where T : UnityEngine.Component, IToggable
     {
         public UnityEngine.UI.Toggle SelectAll;
 

@@ -11,7 +11,7 @@ namespace Weldavo.Core.Fields
     public class ComponentField
     {
         [SerializeField]
-        protected Component _value;
+        protected UnityEngine.Component _value;
 
         public T Get<T>() where T : class
         {
@@ -41,9 +41,9 @@ namespace Weldavo.Core.Fields
                 return;
             }
 
-            Component[] candidates = includeChildren
-                ? gameObject.GetComponentsInChildren<Component>(true)
-                : gameObject.GetComponents<Component>();
+            UnityEngine.Component[] candidates = includeChildren
+                ? gameObject.GetComponentsInChildren<UnityEngine.Component>(true)
+                : gameObject.GetComponents<UnityEngine.Component>();
 
             foreach (var candidate in candidates)
             {
@@ -55,7 +55,7 @@ namespace Weldavo.Core.Fields
             }
         }
 
-        protected virtual bool IsAccepted(Component component)
+        protected virtual bool IsAccepted(UnityEngine.Component component)
         {
             return true;
         }

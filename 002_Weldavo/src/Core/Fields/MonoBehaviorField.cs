@@ -7,7 +7,7 @@ namespace Weldavo.Core.Fields
     [Serializable]
     public class MonoBehaviorField : ComponentField
     {
-        protected override bool IsAccepted(Component component)
+        protected override bool IsAccepted(UnityEngine.Component component)
         {
             return component is MonoBehaviour;
         }

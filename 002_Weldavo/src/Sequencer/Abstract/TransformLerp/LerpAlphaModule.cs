@@ -13,7 +13,7 @@ namespace Weldavo.Sequencer.Abstract.TransformLerp
             return Curve.Evaluate(state);
         }
 
-        public override void Lerp(float state, Component target)
+        public override void Lerp(float state, UnityEngine.Component target)
         {
             if (!(target is IAlphaAdapter adapter))
             {
