@@ -137,7 +137,7 @@ namespace Weldavo.Core.ComponentProxy.Common.Text
             DoLocalize();
         }
 
-        public void OvverideText(string text)
+        public void OverrideText(string text)
         {
             Key = string.Empty;
             SetText(text);

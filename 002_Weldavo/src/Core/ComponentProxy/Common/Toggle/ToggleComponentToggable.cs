@@ -26,5 +26,10 @@ namespace Weldavo.Core.ComponentProxy.Common.Toggle
         {
             ResetComponent(false);
         }
+
+        public void SetToggleGroup(UnityEngine.UI.ToggleGroup group)
+        {
+            MainComponent.group = group;
+        }
     }
 }
