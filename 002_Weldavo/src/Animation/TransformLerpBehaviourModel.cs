@@ -8,7 +8,7 @@ namespace Weldavo.Animation
         private readonly Vector3 _to;
         private readonly Transform _toTransform;
 
-        public TransformLerpBehaviourModel(Component target, Vector3 from, Vector3 to, TransformLerpTiming timing = null)
+        public TransformLerpBehaviourModel(UnityEngine.Component target, Vector3 from, Vector3 to, TransformLerpTiming timing = null)
         {
             Target = target;
             From = from;
@@ -17,13 +17,13 @@ namespace Weldavo.Animation
         }
 
         /// <summary>Flies to the transform's position, followed while it moves.</summary>
-        public TransformLerpBehaviourModel(Component target, Vector3 from, Transform to)
+        public TransformLerpBehaviourModel(UnityEngine.Component target, Vector3 from, Transform to)
             : this(target, from, to.position)
         {
             _toTransform = to;
         }
 
-        public Component Target { get; }
+        public UnityEngine.Component Target { get; }
         public Vector3 From { get; }
         public Vector3 To => _toTransform != null ? _toTransform.position : _to;
         public TransformLerpTiming Timing { get; }

@@ -20,7 +20,7 @@ namespace Weldavo.Animation
             _settings = settings;
         }
 
-        public override void Play(Component target, Vector3 from, Vector3 to, float state)
+        public override void Play(UnityEngine.Component target, Vector3 from, Vector3 to, float state)
         {
             if (target == null)
             {

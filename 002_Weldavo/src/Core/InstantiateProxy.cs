@@ -5,12 +5,12 @@ namespace Weldavo.Core
     /// <summary>The one way the game makes copies of its prefabs.</summary>
     public static class InstantiateProxy
     {
-        public static T Inst<T>(T original) where T : Object
+        public static T Inst<T>(this T original) where T : Object
         {
             return Object.Instantiate(original);
         }
 
-        public static T Inst<T>(T original, Transform parent) where T : Object
+        public static T Inst<T>(this T original, Transform parent) where T : Object
         {
             return Object.Instantiate(original, parent);
         }

@@ -38,6 +38,15 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(new Scene { name = sceneName }, mode);
         }
 
+        /// <summary>Unloads a loaded scene: its record goes (its objects are not tracked per scene here).</summary>
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            if (!Loaded.Remove(sceneName)) return null;
+            var op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation();

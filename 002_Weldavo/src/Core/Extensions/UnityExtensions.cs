@@ -5,7 +5,7 @@ namespace Weldavo.Core.Extensions
 {
     public static class UnityExtensions
     {
-        public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component
+        public static T GetOrAddComponent<T>(this GameObject gameObject) where T : UnityEngine.Component
         {
             var component = gameObject.GetComponent<T>();
             return component != null ? component : gameObject.AddComponent<T>();

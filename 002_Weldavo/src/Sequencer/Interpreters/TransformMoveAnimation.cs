@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Weldavo.Sequencer.Interpreters
 {
 	/// <summary>Moves the target towards a (possibly moving) point at a constant speed until it gets there.</summary>
-	public class TransformMoveAnimation<T> : InterpreterBase where T : Component
+	public class TransformMoveAnimation<T> : InterpreterBase where T : UnityEngine.Component
 	{
 		private readonly Func<T> _target;
 		private readonly Func<Vector3> _to;
