@@ -1,0 +1,65 @@
+using MEC;
+using TMPro;
+using UnityEngine;
+using Weldavo.Core;
+using Weldavo.Core.ComponentProxy.Common.Text;
+using Weldavo.Helpers;
+using Weldavo.Sequencer.Abstract;
+using Xunit;
+
+public class WeldavoTests : EngineTest
+{
+    private class Target : MonoBehaviour { }
+
+    [Fact]
+    public void SequenceWaitsItsDelayThenScalesOverTheLerpTime()
+    {
+        var target = new GameObject("target").AddComponent<Target>();
+        var done = false;
+        var group = new Group()
+            .Add(new Delay(0.5f))
+            .Add(new LerpScaleAnimation<Target>(() => target, () => Vector3.one, () => Vector3.one * 3f, 1f, null, t => done = true)
+                .SetEasing(CustomTweensHelper.Easing.Normal));
+
+        Timing.RunCoroutine(group.GetInterpreter().Interpretate());
+
+        EngineLoop.RunFor(0.4f);
+        Assert.Equal(Vector3.one, target.transform.localScale);
+        EngineLoop.RunFor(0.6f);
+        Assert.InRange(target.transform.localScale.x, 1.8f, 2.2f);
+        EngineLoop.RunFor(1f);
+        Assert.True(done);
+        Assert.Equal(Vector3.one * 3f, target.transform.localScale);
+    }
+
+    [Fact]
+    public void PoolGivesBackTheObjectItTookBack()
+    {
+        var prefab = new GameObject("prefab");
+        var first = SimplePool.Spawn(prefab);
+        SimplePool.Despawn(first);
+
+        Assert.False(first.activeSelf);
+        var second = SimplePool.Spawn(prefab);
+        Assert.Same(first, second);
+        Assert.True(second.activeSelf);
+        Assert.NotSame(second, SimplePool.Spawn(prefab));
+    }
+
+    [Fact]
+    public void TextComponentWritesThroughToTheTextMeshOfItsChild()
+    {
+        var root = new GameObject("label");
+        var text = root.AddComponent<TextComponent>();
+        var child = new GameObject("tmp");
+        child.transform.SetParent(root.transform);
+        var tmp = child.AddComponent<TextMeshProUGUI>();
+        child.AddComponent<TextMeshProAdapter>();
+        text.OnValidate();
+
+        text.text = "42 lives";
+
+        Assert.Equal("42 lives", tmp.text);
+        Assert.Equal("42 lives", text.text);
+    }
+}
