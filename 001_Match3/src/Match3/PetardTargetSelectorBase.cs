@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using IPoint = Alsanor.Coordinates.IPoint;
+using IPoint = Match3.IPoint;
 
 namespace Match3
 {

@@ -1,4 +1,4 @@
-using IPoint = Alsanor.Coordinates.IPoint;
+using IPoint = Match3.IPoint;
 using System.Collections.Generic;
 
 namespace Match3

@@ -1,0 +1,13 @@
+namespace Match3
+{
+    public enum DefeatReason
+    {
+        NONE,
+        NO_TURNS,
+        NO_MORE_TURNS,
+        BOMB_EXPLODE,
+        NO_AVAILABLE_MOVES,
+        DID_NOT_COMPLETE_LEVEL,
+        STATE_IS_NOT_STABLE,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Match3
+{
+    public enum HitResultType
+    {
+        None,
+        NotApplied,
+        Hitted,
+        Destroyed,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Match3
+{
+    public enum LightningReason
+    {
+        BONUS,
+        BONUS_LIGHTNING,
+        CHARGING_MECHANISM,
+    }
+}

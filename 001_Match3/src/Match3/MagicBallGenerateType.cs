@@ -1,0 +1,16 @@
+namespace Match3
+{
+    public enum MagicBallGenerateType
+    {
+        SpiderWebSimple,
+        Stone1,
+        Stone2,
+        Cookie,
+        TimeBomb,
+        BonusBlast,
+        BonusCross,
+        BonusLightning,
+        Wax,
+        Petard,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Match3
+{
+    // числа — вес хода для подсказки (HintManager берёт наибольший)
+    public enum MatchType
+    {
+        Match3 = 3,
+        Match4 = 4,
+        Match5l = 6,
+        MatchCross = 5,
+    }
+}

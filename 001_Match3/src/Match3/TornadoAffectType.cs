@@ -1,0 +1,9 @@
+namespace Match3
+{
+    public enum TornadoAffectType
+    {
+        NONE,
+        HIT,
+        SILENT_DESTROY,
+    }
+}
