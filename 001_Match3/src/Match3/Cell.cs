@@ -33,6 +33,18 @@ namespace Match3
             }
         }
 
+        // пустая клетка, в которую сейчас не запрещено падать
+        public bool CanFallInMeNow()
+        {
+            return Chip == null && !ContainsState(CellState.LOCK_FROM_FALL_IN_ME);
+        }
+
+        // фишка клетки может сейчас упасть из неё
+        public bool CanFallFromMeNow()
+        {
+            return Chip != null && Chip.CanFallNow() && !ContainsState(CellState.LOCK_FROM_FALL_FROM_ME);
+        }
+
         public bool ContainsState(CellState state)
         {
             return _states.TryGetValue(state, out int count) && count > 0;

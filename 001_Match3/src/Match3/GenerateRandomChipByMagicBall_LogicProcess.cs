@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Match3.Utils;
+using Utils;
 
 namespace Match3
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Match3.Utils;
+using Utils;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Match3.Utils;
+using Utils;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

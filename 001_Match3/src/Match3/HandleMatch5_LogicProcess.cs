@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Weldavo.Core.Extensions;
-using Match3.Utils;
+using Utils;
 using UnityEngine;
 
 namespace Match3

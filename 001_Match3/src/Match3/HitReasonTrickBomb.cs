@@ -1,4 +1,4 @@
-using Match3.Utils;
+using Utils;
 
 namespace Match3 {
 	public class HitReasonTrickBomb : HitReasonBase {

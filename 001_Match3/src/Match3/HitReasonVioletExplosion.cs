@@ -1,4 +1,4 @@
-using Match3.Utils;
+using Utils;
 using System.Linq;
 
 

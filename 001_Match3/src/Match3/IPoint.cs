@@ -20,6 +20,11 @@ namespace Match3
             Y = y;
         }
 
+        public bool IsNAN()
+        {
+            return this == NAN;
+        }
+
         public static float Distance(IPoint a, IPoint b)
         {
             float dx = a.X - b.X;

@@ -1,5 +1,5 @@
 using Weldavo.Core.Extensions;
-using Match3.Utils;
+using Utils;
 
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Match3.Utils;
+using Utils;
 using UnityEngine;
 
 namespace Match3
