@@ -17,7 +17,7 @@ namespace Match3
         {
             LogicFactory.CreateChipTornadoInCell(cell);
             var tornado = new Tornado(cell.Pos);
-            if (Constants.Instance.Match3WithVisual)
+            if (Utils.Constants.Instance.Match3WithVisual)
             {
                 VisualFactory.CreateVisualTornado(tornado);
             }
