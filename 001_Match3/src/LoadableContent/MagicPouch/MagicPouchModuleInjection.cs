@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using UI.Common.Module;
+using UI.Components.Module;
 using UnityEngine;
 
 namespace LoadableContent.MagicPouch

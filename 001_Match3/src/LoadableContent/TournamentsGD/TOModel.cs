@@ -11,7 +11,7 @@ using Events.UIEvents.Bonus;
 using Events.UIEvents.Town;
 using LoadableContent.Core;
 using Match3;
-using UI.Common.Module;
+using UI.Components.Module;
 using UI.Prize;
 using UI.Tournaments;
 using UI.Tournaments.RewardUI;

@@ -1,6 +1,6 @@
 using Weldavo.Core.Common;
 using Welrafen.MCMU.Managers.OfferManager;
-using UI.Common.Module;
+using UI.Components.Module;
 
 namespace LoadableContent.TournamentsGD
 {

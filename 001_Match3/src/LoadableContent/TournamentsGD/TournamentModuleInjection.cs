@@ -1,4 +1,4 @@
-using UI.Common.Module;
+using UI.Components.Module;
 
 namespace LoadableContent.TournamentsGD
 {

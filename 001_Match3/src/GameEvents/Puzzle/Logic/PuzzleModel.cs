@@ -18,7 +18,7 @@ using LoadableContent.Puzzle.Logic;
 using Match3;
 using UI;
 using UI.Common;
-using UI.Common.Module;
+using UI.Components.Module;
 using UI.ExitLevelUI.SelectLevelUI;
 using UI.HighlightUI;
 using UI.Prize;

@@ -5,7 +5,7 @@ using Welrafen.MCMU.Managers;
 using GameEvents.Puzzle.Logic;
 using Newtonsoft.Json;
 using SelfOrderableEventChain;
-using UI.Common.Module;
+using UI.Components.Module;
 using UI.ExitLevelUI.SelectLevelUI;
 using UI.HighlightUI;
 using UI.TownMainUI;

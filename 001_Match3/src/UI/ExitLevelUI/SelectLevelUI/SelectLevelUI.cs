@@ -33,7 +33,7 @@ using Event = Events.Event;
 using Match3;
 using Sirenix.OdinInspector;
 using Town.Management;
-using UI.Common.Module;
+using UI.Components.Module;
 using UI.ExitLevelUI.SelectLevelUI;
 using UI.SelectLevelBeat;
 

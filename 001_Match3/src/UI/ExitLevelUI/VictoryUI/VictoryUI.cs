@@ -12,7 +12,7 @@ using LoadableContent.MagicPouch;
 using UI.BuyLivesUI;
 using UI.ExitLevelUI.VictoryUI;
 using TMPro;
-using UI.Common.Module;
+using UI.Components.Module;
 using Utils;
 using Event = Events.Event;
 using UI.FreeLivesUI;

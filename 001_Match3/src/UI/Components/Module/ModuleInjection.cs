@@ -1,4 +1,4 @@
-namespace UI.Common.Module
+namespace UI.Components.Module
 {
     public class ModuleInjection
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace UI.Common.Module
+namespace UI.Components.Module
 {
     public class UIModule : MonoBehaviour
     {

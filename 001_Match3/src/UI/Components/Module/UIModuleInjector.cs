@@ -4,7 +4,7 @@ using Weldavo.Core.Helpers;
 using Weldavo.Core.Extensions;
 using UnityEngine;
 
-namespace UI.Common.Module
+namespace UI.Components.Module
 {
     public class UIModuleInjector : MonoBehaviour
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace UI.Common.Module
+namespace UI.Components.Module
 {
     public class UIModuleRoot : MonoBehaviour
     {

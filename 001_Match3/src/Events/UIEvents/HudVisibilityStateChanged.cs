@@ -1,0 +1,12 @@
+namespace Events.UIEvents
+{
+    public class HudVisibilityStateChanged : UIEventBase
+    {
+        public readonly bool State;
+
+        public HudVisibilityStateChanged(bool state)
+        {
+            State = state;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Events.UIEvents
+{
+    public class PlaySound : UIEventBase
+    {
+        public readonly AudioClipName SoundId;
+        public readonly float VolumeFactor;
+
+        public PlaySound(AudioClipName soundId, float volumeFactor = 1f)
+        {
+            SoundId = soundId;
+            VolumeFactor = volumeFactor;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace UI
+{
+    public class ScreenUIBase : UiBase
+    {
+        public virtual void Initialize()
+        {
+        }
+    }
+}

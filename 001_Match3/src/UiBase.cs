@@ -1,0 +1,140 @@
+using System.Reflection;
+using Events.UIEvents;
+using UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Utils;
+
+public abstract class UiBase : MonoBehaviour
+{
+    public enum UIBaseState
+    {
+        Hidden,
+        Visible,
+        TweenIn,
+        TweenOut
+    }
+
+    [SerializeField] protected CanvasGroup _canvasGroup;
+    [SerializeField] private bool _uiCameraRender = true;
+    [SerializeField] private bool _keepPrefabInMemory;
+    [SerializeField] private bool _isUndestroyable;
+    [SerializeField] private bool _isBlockingTouches = true;
+
+    protected bool IsAlwaysVibisleFlag;
+
+    public UIPath UiPath { get; set; }
+    public UIBaseState State { get; protected set; } = UIBaseState.Hidden;
+    public bool IsUiTouched { get; set; }
+    public bool UICameraRender => _uiCameraRender;
+    public bool KeepPrefabInMemory => _keepPrefabInMemory;
+    public bool IsUndestroyable => _isUndestroyable;
+    public bool IsBlockingTouches => _isBlockingTouches;
+    public Canvas Canvas => GetComponent<Canvas>();
+    protected GameSession GameSession { get; private set; }
+
+    protected virtual void Awake()
+    {
+        if (_canvasGroup == null)
+            _canvasGroup = GetComponent<CanvasGroup>();
+    }
+
+    protected virtual void OnEnable()
+    {
+        UIEventManager.OnEventAction += OnUiEvent;
+    }
+
+    protected virtual void OnDisable()
+    {
+        UIEventManager.OnEventAction -= OnUiEvent;
+        IsUiTouched = false;
+    }
+
+    private void OnDestroy()
+    {
+        UiManager.RemoveFromVisibleUI(this);
+        UiManager.RemoveFromUIPool(this);
+    }
+
+    protected virtual void OnUiEvent(UIEventBase e)
+    {
+    }
+
+    public void SetGameSession(GameSession gameSession)
+    {
+        GameSession = gameSession;
+    }
+
+    // Binds each child button to the [UIAction] method that bears its name.
+    protected void SetupScreen()
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        foreach (var button in GetComponentsInChildren<Button>(true))
+        {
+            var method = GetType().GetMethod(button.name, flags, null, System.Type.EmptyTypes, null);
+            if (method == null || method.GetCustomAttribute<UIActionAttribute>() == null)
+                continue;
+
+            button.onClick.RemoveAllListeners();
+            button.onClick.AddListener(() => method.Invoke(this, null));
+        }
+    }
+
+    public void SetInteractable(bool state)
+    {
+        if (_canvasGroup != null)
+            _canvasGroup.interactable = state;
+    }
+
+    /// Returns true when the screen took the dark veil over from a screen below it.
+    public virtual bool Show()
+    {
+        gameObject.SetActive(true);
+        if (State == UIBaseState.Hidden)
+            State = UIBaseState.Visible;
+
+        return UiManager.AddToVisibleUI(this);
+    }
+
+    public virtual void Hide()
+    {
+        State = UIBaseState.Hidden;
+        UiManager.RemoveFromVisibleUI(this);
+        gameObject.SetActive(false);
+    }
+
+    public bool IsVisible()
+    {
+        return State != UIBaseState.Hidden && gameObject.activeSelf;
+    }
+
+    public bool IsAlwaysVisible()
+    {
+        return IsAlwaysVibisleFlag || this is IAlwaysVisibleUI;
+    }
+
+    public virtual void Clear()
+    {
+        Hide();
+    }
+
+    public virtual void Destroy()
+    {
+        UiManager.RemoveFromVisibleUI(this);
+        UiManager.RemoveFromUIPool(this);
+        Object.Destroy(gameObject);
+    }
+
+    public virtual bool CanClickOnChildElement(GameObject element)
+    {
+        return true;
+    }
+
+    public virtual void OnClickedOnChildElement(GameObject element)
+    {
+    }
+
+    public virtual void OnClickedNotOnChildElement()
+    {
+    }
+}
