@@ -20,6 +20,9 @@ public abstract class UiBase : MonoBehaviour
     [SerializeField] private bool _keepPrefabInMemory;
     [SerializeField] private bool _isUndestroyable;
     [SerializeField] private bool _isBlockingTouches = true;
+    [SerializeField] private bool _isPhysicalClosable = true;
+
+    private bool? _physicalClosable;
 
     protected bool IsAlwaysVibisleFlag;
 
@@ -31,6 +34,8 @@ public abstract class UiBase : MonoBehaviour
     public bool IsUndestroyable => _isUndestroyable;
     public bool IsBlockingTouches => _isBlockingTouches;
     public Canvas Canvas => GetComponent<Canvas>();
+    /// Whether the device's back button closes this screen.
+    public bool IsPhysicalClosableFlag => _physicalClosable ?? _isPhysicalClosable;
     protected GameSession GameSession { get; private set; }
 
     protected virtual void Awake()
@@ -78,6 +83,16 @@ public abstract class UiBase : MonoBehaviour
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() => method.Invoke(this, null));
         }
+    }
+
+    public void SetPhysicalClosable(bool state)
+    {
+        _physicalClosable = state;
+    }
+
+    public void ResetPhysicalClosable()
+    {
+        _physicalClosable = null;
     }
 
     public void SetInteractable(bool state)

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Scripts.UI.Tutorial;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UI.UIAnimatorBehavior;

@@ -1,0 +1,6 @@
+namespace Events.UIEvents
+{
+    public class OpenExitGameWindowEvent : UIEventBase
+    {
+    }
+}

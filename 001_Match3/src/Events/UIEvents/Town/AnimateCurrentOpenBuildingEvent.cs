@@ -1,0 +1,6 @@
+namespace Events.UIEvents.Town
+{
+    public class AnimateCurrentOpenBuildingEvent : UIEventBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UI.UIAnimatorBehavior;
+
+namespace UI
+{
+    [System.Serializable]
+    public class WindowUIBaseAnimators
+    {
+        public UIAnimatorBehaviorBase ShowAnimatorBehavior;
+        public UIAnimatorBehaviorBase HideAnimatorBehavior;
+    }
+}

@@ -1,7 +1,0 @@
-using System;
-
-/// Marks a screen's method as a button action: UiBase.SetupScreen binds the child button of the same name to it.
-[AttributeUsage(AttributeTargets.Method)]
-public class UIActionAttribute : Attribute
-{
-}
