@@ -30,7 +30,7 @@ public abstract class UiBase : MonoBehaviour
     public UIBaseState State { get; protected set; } = UIBaseState.Hidden;
     public bool IsUiTouched { get; set; }
     public bool UICameraRender => _uiCameraRender;
-    public bool KeepPrefabInMemory => _keepPrefabInMemory;
+    public virtual bool KeepPrefabInMemory => _keepPrefabInMemory;
     public bool IsUndestroyable => _isUndestroyable;
     public bool IsBlockingTouches => _isBlockingTouches;
     public Canvas Canvas => GetComponent<Canvas>();
