@@ -59,6 +59,11 @@ public abstract class UiBase : MonoBehaviour
     {
         UiManager.RemoveFromVisibleUI(this);
         UiManager.RemoveFromUIPool(this);
+        OnDoDestroy();
+    }
+
+    protected virtual void OnDoDestroy()
+    {
     }
 
     protected virtual void OnUiEvent(UIEventBase e)

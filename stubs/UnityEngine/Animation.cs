@@ -62,6 +62,7 @@ namespace UnityEngine
         public void ResetTrigger(string name) => _triggers.Remove(StringToHash(name));
         public bool IsTriggerSet(string name) => _triggers.Contains(StringToHash(name));
         public void SetBool(string name, bool value) => _parameters[StringToHash(name)] = value;
+        public void SetBool(int id, bool value) => _parameters[id] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(StringToHash(name), out var v) && (bool)v;
         public void SetFloat(string name, float value) => _parameters[StringToHash(name)] = value;
         public void SetFloat(int id, float value) => _parameters[id] = value;

@@ -437,6 +437,22 @@ namespace Weldavo.Core.Extensions
             return result;
         }
 
+        public static int Count<T>(this IEnumerable<T> source, Func<T, bool> predicate)
+        {
+            var count = 0;
+            foreach (var item in source)
+            {
+                if (predicate(item))
+                    count++;
+            }
+            return count;
+        }
+
+        public static int Count<T>(this IList<T> source, Func<T, bool> predicate)
+        {
+            return Count((IEnumerable<T>)source, predicate);
+        }
+
         /// <summary>Runs the action over a copy of the list, by index, so the action may change the list.</summary>
         public static void Do_iter<T>(this List<T> source, Action<T> action)
         {

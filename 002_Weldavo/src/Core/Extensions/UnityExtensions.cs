@@ -11,6 +11,12 @@ namespace Weldavo.Core.Extensions
             return component != null ? component : gameObject.AddComponent<T>();
         }
 
+        /// <summary>The component of the object, or none when there is no object.</summary>
+        public static T GetComponentSafe<T>(this GameObject gameObject) where T : class
+        {
+            return gameObject != null ? gameObject.GetComponent<T>() : null;
+        }
+
         /// <summary>The direct children of the transform, in sibling order.</summary>
         public static IEnumerable<Transform> GetTopChildren(this Transform transform)
         {
