@@ -19,5 +19,10 @@ namespace Match3
             MainPoint = mainPoint;
             MatchingValue = matchingValue;
         }
+
+        public bool ContainsPoint(int x, int y)
+        {
+            return Points.Contains(new IPoint(x, y));
+        }
     }
 }

@@ -1,0 +1,84 @@
+namespace Match3
+{
+    public class ChipModelBlock : ChipModelMultiLevelBase
+    {
+        private const int MAX_LEVELS = 2;
+
+        public ChipModelBlock(Chip rootChip, int level) : base(rootChip, level)
+        {
+            if (level > MAX_LEVELS)
+                throw new System.Exception($"{GetType()} max levels limit = {MAX_LEVELS}");
+        }
+
+        public override void OnAddedIntoChip()
+        {
+            rootChip.Properties.HasBlock = true;
+        }
+
+        public override void OnRemovedFromChip()
+        {
+            rootChip.Properties.HasBlock = false;
+        }
+
+        public override string GetPrefabName()
+        {
+            return "Prefabs/Match3Elements/PREF_Chip_Model_Block";
+        }
+
+        // слой поверх фишки: пока он цел, фишка под ним не матчится и не двигается
+        public override bool IsBlocker()
+        {
+            return true;
+        }
+
+        public override TornadoAffectType GetTornadoAffectType()
+        {
+            return TornadoAffectType.HIT;
+        }
+
+        public override bool IsValidForTrickColor()
+        {
+            return true;
+        }
+
+        public override bool IsValidForTrickBomb()
+        {
+            return true;
+        }
+
+        public override bool IsValidForTrickHammer()
+        {
+            return true;
+        }
+
+        public override bool IsValidForTrickPurge()
+        {
+            return true;
+        }
+
+        public override bool IsNeighbourHittable()
+        {
+            return true;
+        }
+
+        public override bool CanBeHittedByNeigbourDestroyNotInMatch()
+        {
+            return true;
+        }
+
+        public override bool DoStopBonusLinkedJamSpread()
+        {
+            return true;
+        }
+
+        public override string GetHitSound()
+        {
+            return AudioClipName.block.ToString();
+        }
+
+        public override string GetDestroySound()
+        {
+            return AudioClipName.block.ToString();
+        }
+    }
+}

@@ -1,0 +1,94 @@
+namespace Match3
+{
+    public class ChipModelStone : ChipModelMultiLevelBase
+    {
+        private const int MAX_LEVELS = 2;
+
+        public ChipModelStone(Chip rootChip, int level) : base(rootChip, level)
+        {
+            if (level > MAX_LEVELS)
+                throw new System.Exception($"{GetType()} max levels limit = {MAX_LEVELS}");
+        }
+
+        public override void OnAddedIntoChip()
+        {
+            rootChip.Properties.IsStone = true;
+        }
+
+        public override void OnRemovedFromChip()
+        {
+            rootChip.Properties.IsStone = false;
+        }
+
+        public override string GetPrefabName()
+        {
+            return "Prefabs/Match3Elements/PREF_Chip_Model_Stone";
+        }
+
+        // самостоятельная неподвижная фишка-препятствие
+        public override bool IsBlocker()
+        {
+            return true;
+        }
+
+        public override bool IsStaticBlocker()
+        {
+            return true;
+        }
+
+        public override bool DoStopBonusJamSpread()
+        {
+            return true;
+        }
+
+        public override TornadoAffectType GetTornadoAffectType()
+        {
+            return TornadoAffectType.HIT;
+        }
+
+        public override bool IsValidForTrickColor()
+        {
+            return true;
+        }
+
+        public override bool IsValidForTrickBomb()
+        {
+            return true;
+        }
+
+        public override bool IsValidForTrickHammer()
+        {
+            return true;
+        }
+
+        public override bool IsValidForTrickPurge()
+        {
+            return true;
+        }
+
+        public override bool IsNeighbourHittable()
+        {
+            return true;
+        }
+
+        public override bool CanBeHittedByNeigbourDestroyNotInMatch()
+        {
+            return true;
+        }
+
+        public override bool DoStopBonusLinkedJamSpread()
+        {
+            return true;
+        }
+
+        public override string GetHitSound()
+        {
+            return AudioClipName.block.ToString();
+        }
+
+        public override string GetDestroySound()
+        {
+            return AudioClipName.block.ToString();
+        }
+    }
+}
