@@ -42,7 +42,7 @@ namespace Match3 {
 		}
 
 		public override PetardTargetSelectorBase GetPetardTargetSelector() {
-			return new PetardTargetSelector_LowerIngredient();
+			return new PetardTargetSelector_RemoveHourGlass();
 		}
 
 		public override SpoonHighlightCheckerBase GetSpoonHighlightChecker() {
