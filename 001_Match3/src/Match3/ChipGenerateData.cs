@@ -35,8 +35,8 @@ namespace Match3
             if(TimeBomb) { r += $"TimeBomb:  \n"; }
             if(Petard) { r += $"Petard:  \n"; }
             if(Tornado) { r += $"Tornado:  \n"; }
-            if(Bonus != BonusType.None) { r += $"Bonus: {Bonus} \n"; }
-            if(BonusBoxType != BonusType.None) { r += $"BonusBox: {BonusBoxType} \n"; }
+            if(Bonus != BonusType.NONE) { r += $"Bonus: {Bonus} \n"; }
+            if(BonusBoxType != BonusType.NONE) { r += $"BonusBox: {BonusBoxType} \n"; }
             if(Honey > 0) { r += $"Honey: {Honey} \n"; }
             if(Dough > 0) { r += $"Dough: {Dough} \n"; }
             if(flowerbed != null) { r += $"Flowerbed {flowerbed.Color} {flowerbed.level}\n"; }

@@ -25,7 +25,7 @@ namespace Match3
         
         private bool isDesiredBonus(Chip chip)
         {
-            if (_bonusType == BonusType.INVALID)
+            if (_bonusType == BonusType.NONE)
                 return chip.Properties.BonusType == BonusType.BLAST
                     || chip.Properties.BonusType == BonusType.BOMB
                     || chip.Properties.BonusType == BonusType.CROSS;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Events.Trigger;
 using UnityEngine;
 
 namespace Match3

@@ -12,7 +12,7 @@ namespace Match3
             }
 
             LogicProcessBase liveProcChip = null;
-            if (cell.Chip.Properties.BonusType == BonusType.NOT_BONUS)
+            if (cell.Chip.Properties.BonusType == BonusType.NONE)
             {
                 liveProcChip = null;
             }
