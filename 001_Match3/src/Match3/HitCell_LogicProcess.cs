@@ -11,7 +11,7 @@ namespace Match3
         private readonly HitReasonBase _hitReason;
         private readonly HitGroupInfo _hitGroup;
 
-        public HitCell_LogicProcess(Cell cell, HitReasonBase hitReason, HitGroupInfo hitGroup)
+        public HitCell_LogicProcess(Cell cell, HitReasonBase hitReason, HitGroupInfo hitGroup = null)
         {
             _cell = cell;
             _hitReason = hitReason;

@@ -16,7 +16,7 @@ namespace Match3 {
 			return IPoint.NAN;
 		}
 
-		public static Vector3 GridToWorld( int x, int y, float z ) {
+		public static Vector3 GridToWorld( int x, int y, float z = 0f ) {
 			return new Vector3( x, -y, z );
 		}
 

@@ -12,7 +12,7 @@ namespace Match3
         private readonly Action<float> _visualUpdateAction;
         private readonly float _visualDuration;
 
-        public CustomImmediate_LogicProcess(Action logicAction, Action visualEnterAction, Action visualExitAction, Action<float> visualUpdateAction, float visualDuration)
+        public CustomImmediate_LogicProcess(Action logicAction, Action visualEnterAction = null, Action visualExitAction = null, Action<float> visualUpdateAction = null, float visualDuration = 0f)
         {
             _logicAction = logicAction;
             _visualEnterAction = visualEnterAction;
