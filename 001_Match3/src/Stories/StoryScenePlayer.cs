@@ -16,7 +16,7 @@ namespace Stories
 
         [InlineEditor(InlineEditorModes.GUIOnly, InlineEditorObjectFieldModes.Boxed)]
         public List<StoriesBehaviourBase> Behaviours = new List<StoriesBehaviourBase>();
-        public Camera Camera;
+        public UnityEngine.Camera Camera;
         private Action _onFinal;
         
         private void OnEnable()
@@ -103,7 +103,7 @@ namespace Stories
             GetComponentsInChildren(true, Behaviours);
 
             if (Camera == null)
-                Camera = GetComponentInChildren<Camera>(true);
+                Camera = GetComponentInChildren<UnityEngine.Camera>(true);
         }
 
         public void OnMicroSceneComplete()

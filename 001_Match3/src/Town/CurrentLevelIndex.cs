@@ -4,11 +4,11 @@ using Town.Views;
 
 namespace Town
 {
-    public class CurrentLevelIndex : TownViewBehavior
+    public class CurrentLevelView : TownViewBehavior
     {
         private readonly GameSession _gameSession;
 
-        public CurrentLevelIndex(GameSession gameSession)
+        public CurrentLevelView(GameSession gameSession)
         {
             _gameSession = gameSession;
         }

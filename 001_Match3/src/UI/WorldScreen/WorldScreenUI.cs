@@ -15,7 +15,7 @@ namespace UI.WorldScreen
     {
         public AirBalloonWidgetUI AirBalloonWidget;
         public DynamicTransformBehaviour AirBalloonDynamicTransformBehaviour;
-        public DialogueComponent Dialogue;
+        public DialogueComponentProxy Dialogue;
         public GameObject Selector;
 
         private void Awake()

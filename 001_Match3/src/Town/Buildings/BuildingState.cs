@@ -1,0 +1,9 @@
+namespace Town.Buildings
+{
+    public enum BuildingState
+    {
+        Closed,
+        Open,
+        Opened
+    }
+}

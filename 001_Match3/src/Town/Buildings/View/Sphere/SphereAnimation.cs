@@ -1,0 +1,10 @@
+namespace Town.Buildings.View.Sphere
+{
+    public enum SphereAnimation
+    {
+        None,
+        Normal,
+        Click,
+        Destroy
+    }
+}
