@@ -17,8 +17,7 @@ using UI;
 using UI.Common.RewardModule;
 using UI.Components.Module;
 using UI.WorldScreen;
-using UI.WorldScreen.AirBalloonWidget;
-using UI.WorldScreen.AirBalloonWidget.Model;
+using UI.Widgets.AirBalloon;
 using UnityEngine;
 using Utils;
 
@@ -662,7 +661,7 @@ namespace AirBalloon
                 return;
             switch(subEvent.Change)
             {
-                case SubscriptionChangedEvent.EventType.PremiumPromoEnded:
+                case SubscriptionChangedEvent.ChangeType.PremiumPromoEnded:
                     this.gameSession.PlayerProgress.AirBalloonState.SetAsAvailable();
                     this.gameSession.PlayerProgress.AirBalloonState.TryInit();
                     break;

@@ -120,7 +120,7 @@ namespace Comics
 			}
 			_bookSession.Skiped = true;
 			SetInteractable(false);
-			if (_pageInstance.GetState() == ComicsPage.State.State1)
+			if (_pageInstance.GetState() == ComicsPage.State.None)
 			{
 				HideToComplete();
 			}

@@ -126,7 +126,7 @@ namespace Stories.Map
 
         public MapElementBinding GetGift(int level)
         {
-            int index = this.Config.Rewards.IndexOf(reward => reward.Level == level);
+            int index = this.Config.Rewards.FindIndex(reward => reward.Level == level);
             return Gifts[index];
         }
 
