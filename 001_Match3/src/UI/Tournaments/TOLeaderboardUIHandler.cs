@@ -1,5 +1,3 @@
-using Assets.Scripts.Common;
-using Assets.Scripts.Core.Controllers;
 using Welrafen.MCMU.UI.Tournaments;
 using Events.UIEvents;
 using UI.Profile;
