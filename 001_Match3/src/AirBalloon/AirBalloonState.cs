@@ -4,21 +4,17 @@ using Analytics.Events;
 using Analytics.Models;
 using Weldavo.Core.Extensions;
 using Welrafen.MCMU.GD;
-using Esoteric.MNB.Commands;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using Helpers.Log;
 using Match3;
-using Match3.ImpactProvider;
-using Match3.Levels.Settings;
 using Newtonsoft.Json;
 using SelfOrderableEventChain.Resumers;
 using UI;
 using UI.Common.RewardModule;
 using UI.Components.Module;
 using UI.WorldScreen;
-using UI.WorldScreen.AirBalloonWidget;
-using UI.WorldScreen.AirBalloonWidget.Model;
+using UI.Widgets.AirBalloon;
 using UnityEngine;
 using Utils;
 
@@ -662,7 +658,7 @@ namespace AirBalloon
                 return;
             switch(subEvent.Change)
             {
-                case SubscriptionChangedEvent.EventType.PremiumPromoEnded:
+                case SubscriptionChangedEvent.ChangeType.PremiumPromoEnded:
                     this.gameSession.PlayerProgress.AirBalloonState.SetAsAvailable();
                     this.gameSession.PlayerProgress.AirBalloonState.TryInit();
                     break;
