@@ -1,7 +1,8 @@
 using System;
+using System.Globalization;
 
-/// <summary>Calls a delegate only when there is one.</summary>
-public static class ActionExtensions
+/// <summary>Calls a delegate only when there is one; reads dates from settings.</summary>
+public static class CustomExtensions
 {
     public static void CallSafe(this Action action)
     {
@@ -34,5 +35,11 @@ public static class ActionExtensions
     public static void InvokeSafe<T1, T2>(this Action<T1, T2> action, T1 arg1, T2 arg2)
     {
         action?.Invoke(arg1, arg2);
+    }
+
+    /// <summary>The date the text holds, or the default when it holds none.</summary>
+    public static DateTime ToDateTime(this string value, DateTime defaultValue)
+    {
+        return DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out var result) ? result : defaultValue;
     }
 }
