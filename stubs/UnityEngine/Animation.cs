@@ -23,12 +23,9 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal int _hash; internal float _time, _length;
-        public int shortNameHash => _hash;
-        public int fullPathHash => _hash;
         public float normalizedTime => _length > 0 ? _time / _length : 1f;
         public float length => _length;
         public float speed => 1f;
-        public bool IsName(string name) => Animator.StringToHash(name) == _hash;
     }
 
     public struct AnimatorClipInfo
@@ -60,14 +57,12 @@ namespace UnityEngine
         public void SetTrigger(string name) => _triggers.Add(StringToHash(name));
         public void SetTrigger(int id) => _triggers.Add(id);
         public void ResetTrigger(string name) => _triggers.Remove(StringToHash(name));
-        public bool IsTriggerSet(string name) => _triggers.Contains(StringToHash(name));
         public void SetBool(string name, bool value) => _parameters[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => _parameters[id] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(StringToHash(name), out var v) && (bool)v;
         public void SetFloat(string name, float value) => _parameters[StringToHash(name)] = value;
         public void SetFloat(int id, float value) => _parameters[id] = value;
         public float GetFloat(string name) => _parameters.TryGetValue(StringToHash(name), out var v) ? (float)v : 0f;
-        public void SetInteger(string name, int value) => _parameters[StringToHash(name)] = value;
         public void Update(float deltaTime) => _stateTime += deltaTime * speed;
         public void Rebind() { _parameters.Clear(); _triggers.Clear(); _state = 0; _stateTime = 0f; }
 
@@ -95,7 +90,6 @@ namespace UnityEngine
         private AnimationState _playing;
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public bool isPlaying => _playing != null;
 
@@ -111,7 +105,6 @@ namespace UnityEngine
             if (_playing != null) _playing.time = 0f;
             return _playing != null;
         }
-        public bool IsPlaying(string name) => _playing != null && _playing.name == name;
         public void Stop() => _playing = null;
         public void Sample() { }
         public IEnumerator<AnimationState> GetEnumerator() => _states.GetEnumerator();

@@ -5,8 +5,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; set; }
-        public int samples { get; set; }
-        public int frequency { get; set; }
         public bool LoadAudioData() => true;
     }
 
@@ -19,7 +17,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public int priority { get; set; } = 128;
         public bool playOnAwake { get; set; } = true;
         public float time { get => _startedAt < 0 ? 0f : Time.unscaledTime - _startedAt; set => _startedAt = Time.unscaledTime - value; }
@@ -29,8 +26,6 @@ namespace UnityEngine
         public void Stop() { _startedAt = -1f; _paused = false; }
         public void Pause() => _paused = true;
         public void UnPause() => _paused = false;
-        public void PlayOneShot(AudioClip oneShotClip) { }
-        public void PlayOneShot(AudioClip oneShotClip, float volumeScale) { }
     }
 
     public sealed class AudioListener : Behaviour

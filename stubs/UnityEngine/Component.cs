@@ -82,6 +82,5 @@ namespace UnityEngine
         public void CancelInvoke() => EngineLoop.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => EngineLoop.CancelInvoke(this, methodName);
 
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild => true;
 
         public static void Log(object message) => Console.WriteLine(message);
         public static void Log(object message, Object context) => Console.WriteLine(message);

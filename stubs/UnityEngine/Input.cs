@@ -8,7 +8,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -19,7 +18,6 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public Vector3 rotationRate { get; set; }
         public Quaternion attitude { get; set; } = Quaternion.identity;
-        public Vector3 gravity { get; set; }
     }
 
     public static class Input
@@ -32,7 +30,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; }
         public static Gyroscope gyro { get; } = new Gyroscope();
-        public static bool multiTouchEnabled { get; set; }
         public static int touchCount => _touches.Count;
         public static Touch[] touches => _touches.ToArray();
         public static Touch GetTouch(int index) => _touches[index];

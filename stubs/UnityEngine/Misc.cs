@@ -14,8 +14,6 @@ namespace UnityEngine
     {
         private bool _playing;
         public bool isPlaying => _playing;
-        public bool isStopped => !_playing;
-        public int particleCount => 0;
         public MainModule main => new MainModule(this);
 
         public struct MainModule
@@ -44,7 +42,6 @@ namespace UnityEngine
     public sealed class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
         public void Clear() { }
     }
 
@@ -83,7 +80,6 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
     }
 
     public class Collider : Component
@@ -147,11 +143,6 @@ namespace UnityEngine
             return new Hash128(Convert.ToUInt64(s.Substring(0, 16), 16), Convert.ToUInt64(s.Substring(16, 16), 16));
         }
 
-        public static Hash128 Compute(string data)
-        {
-            var bytes = System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(data ?? ""));
-            return new Hash128(BitConverter.ToUInt64(bytes, 0), BitConverter.ToUInt64(bytes, 8));
-        }
 
         public override string ToString() => _u0.ToString("x16") + _u1.ToString("x16");
         public bool Equals(Hash128 other) => _u0 == other._u0 && _u1 == other._u1;

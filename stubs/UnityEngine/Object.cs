@@ -17,7 +17,6 @@ namespace UnityEngine
         public string name { get; set; }
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => _instanceId;
         public override int GetHashCode() => _instanceId;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !IsAlive(this);
         public override string ToString() => name ?? GetType().Name;

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
         public bool OverlapPoint(Vector2 point) { var b = bounds; return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y; }
     }
@@ -40,7 +39,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
         public static int NameToLayer(string layerName) => System.Array.IndexOf(_layers, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < _layers.Length ? _layers[layer] : "";
         public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
     }
 
@@ -74,7 +72,6 @@ namespace UnityEngine
             return OverlapHit(ray.origin, layerMask);
         }
 
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapHit(point, DefaultRaycastLayers).collider;
 
         private static RaycastHit2D OverlapHit(Vector2 point, int layerMask)
         {

@@ -17,8 +17,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; _pixels = new Color[width * height]; }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
         public TextureFormat format { get; } = TextureFormat.RGBA32;
-        public Color GetPixel(int x, int y) => _pixels[y * width + x];
-        public void SetPixel(int x, int y, Color color) => _pixels[y * width + x] = color;
         public Color[] GetPixels() => (Color[])_pixels.Clone();
         public void SetPixels(Color[] colors) => _pixels = (Color[])colors.Clone();
         public Color32[] GetPixels32() => System.Array.ConvertAll(_pixels, c => (Color32)c);
@@ -32,7 +30,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit));
@@ -65,9 +62,7 @@ namespace UnityEngine
         public void SetColor(int id, Color value) => _properties[id] = value;
         public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
         public Color GetColor(int id) => _properties.TryGetValue(id, out var v) ? (Color)v : default;
-        public void SetInt(string name, int value) => _properties[Shader.PropertyToID(name)] = value;
         public void SetTexture(string name, Texture value) => _properties[Shader.PropertyToID(name)] = value;
-        public bool HasProperty(string name) => _properties.ContainsKey(Shader.PropertyToID(name));
     }
 
     public class Renderer : Component
@@ -77,14 +72,12 @@ namespace UnityEngine
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public Material sharedMaterial { get; set; }
         public Material material
         {
             get => _material ??= sharedMaterial == null ? null : new Material(sharedMaterial);
             set { _material = value; sharedMaterial = value; }
         }
-        public Material[] sharedMaterials { get; set; } = new Material[0];
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -96,8 +89,6 @@ namespace UnityEngine
         private Vector2 _size;
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public SpriteDrawMode drawMode { get; set; }
         public SpriteMaskInteraction maskInteraction { get; set; }
         public Vector2 size { get => drawMode == SpriteDrawMode.Simple && sprite != null ? (Vector2)sprite.bounds.size : _size; set => _size = value; }
@@ -125,8 +116,6 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float aspect => (float)Screen.width / Screen.height;
         public int pixelWidth => Screen.width;
@@ -148,7 +137,6 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
-        public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
         public Ray ScreenPointToRay(Vector3 position) => new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)), transform.forward);
     }
 
@@ -164,9 +152,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get; set; } = 320f;
         public static Rect safeArea => new Rect(0, 0, width, height);
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
     }
 }
