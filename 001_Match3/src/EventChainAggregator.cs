@@ -93,7 +93,7 @@ public static class EventChainAggregator
                     EventChainAggregateState.Match3Win, chain.Add, true);
             }
             var type = StartBoostersInfo.GetFreeBoosterOnLevel(level - 1, gameSession, gameSession.Match3ContextKeeper.Current.CanShowBoostersTutorial);
-            if (type != StartBoosterType.NONE)
+            if (type != StartBoosterType.None)
             {
                 chain.Add(new FreeBoosters(type));
             }

@@ -20,34 +20,26 @@ public class ItemsState
 {
     public List<ItemState> States = new List<ItemState>();
 
-    public void SetDelta(string id, int delta, bool isFree, string source = null)
-    {
-        var state = States.FirstOrDefault(s => s.Id == id);
-        if (state == null)
-        {
-            state = new ItemState { Id = id, Count = 0 };
-            States.Add(state);
-        }
+    public const string TransientPrefix = "transient_";
 
-        if (isFree && id == Constants.Items.Ruby && delta > 0)
+    public void SetDelta(string id, int delta, int freeDelta = 0, string source = null)
+    {
+        var state = GetItemState(id);
+
+        if (freeDelta > 0 && id == Constants.Items.Ruby)
         {
             Debug.LogError("Trying to add free rubies.");
-            isFree = false;
+            delta += freeDelta;
+            freeDelta = 0;
         }
 
-        if (isFree)
+        state.FreeCount += freeDelta;
+        if(state.FreeCount < 0)
         {
-            state.FreeCount += delta;
-            if(state.FreeCount < 0)
-            {
-                state.Count += state.FreeCount;
-                state.FreeCount = 0;
-            }
+            state.Count += state.FreeCount;
+            state.FreeCount = 0;
         }
-        else
-        {
-            state.Count += delta;
-        }
+        state.Count += delta;
         if (state.Count < 0)
         {
             state.Count = 0;
@@ -55,7 +47,36 @@ public class ItemsState
         UIEventManager.OnEvent(new ItemCountChangedEvent(id, delta, state.Count, state.FreeCount, source));
     }
 
-    public int GetItemCount(string id, bool withFree)
+    public void SetAmount(string id, int count, int freeCount, string source = null)
+    {
+        var state = GetItemState(id);
+        SetDelta(id, count - state.Count, freeCount - state.FreeCount, source);
+    }
+
+    // состояние ресурса; нет такого — заводится пустое
+    public ItemState GetItemState(string id)
+    {
+        var state = States.FirstOrDefault(s => s.Id == id);
+        if (state == null)
+        {
+            state = new ItemState { Id = id, Count = 0 };
+            States.Add(state);
+        }
+        return state;
+    }
+
+    // временные (бесплатные) ресурсы хранятся отдельно под именем transient_<id>
+    public int GetTransientCount(string id)
+    {
+        return GetItemCount(TransientPrefix + id, true);
+    }
+
+    public int GetItemCountWithTransient(string id, bool useTransient)
+    {
+        return GetItemCount(id, true) + (useTransient ? GetTransientCount(id) : 0);
+    }
+
+    public int GetItemCount(string id, bool withFree = true)
     {
         if (Constants.Instance.GameLoadType == GameLoadType.LEVEL_EDITOR)
         {
