@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using Welrafen.MCMU.Managers.Manifest.Entries;
+using LoadableContent.Core;
+
+// состояние истории (сюжетного события) у игрока: пройденные уровни, монеты, купленное, обучение
+[Serializable]
+public class StoryStateData : LCData
+{
+    public int levelsComplete;
+    public int SagaWinsCount;
+    public int rewardsCount;
+    public int coins;
+    public List<string> boughtItemsIds = new List<string>();
+    public bool completed;
+    public bool tutorialCompleted;
+    public bool sceneTutorialCompeted;
+    // можно дать последний шанс по окончании (новичкам)
+    public bool lastChance;
+
+    public StoryStateData(string id, DistributionData distribution = null, bool lastChance = false) : base(id, distribution)
+    {
+        this.lastChance = lastChance;
+    }
+
+    public override bool IsActive() => base.IsActive() && !completed;
+}
