@@ -1,4 +1,4 @@
-using Welrafen.MCMU.Managers.Manifest.Entries;
+using DistributionData = Welrafen.MCMU.Managers.Manifest.Entries.DistributionData;
 using LoadableContent.Core;
 using LoadableContent.Core.Manifest;
 using LoadableContent.Core.Manifest.Entries;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Weldavo.Core.Extensions;
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.Managers.Manifest.Entries;
+using DistributionData = Welrafen.MCMU.Managers.Manifest.Entries.DistributionData;
 using Events;
 using Events.UIEvents;
 using LoadableContent.Core.Manifest;

@@ -1,5 +1,5 @@
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.Managers.Manifest.Entries;
+using DistributionData = Welrafen.MCMU.Managers.Manifest.Entries.DistributionData;
 using LoadableContent.Core;
 using System;
 using System.Collections.Generic;

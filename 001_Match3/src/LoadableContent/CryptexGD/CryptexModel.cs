@@ -5,7 +5,6 @@ using Welrafen.MCMU.Managers.OfferManager;
 using Helpers.Log;
 using LoadableContent.Core;
 using LoadableContent.CryptexGD.GameData;
-using Match3.Extensions.EditorIntegration;
 using Offers;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Welrafen.MCMU.GD;
-using GameDataEditor;
 using LoadableContent.Core;
 using LoadableContent.Puzzle.Logic;
 using UnityEngine;

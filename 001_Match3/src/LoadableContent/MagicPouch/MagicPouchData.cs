@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.Managers.Manifest.Entries;
+using DistributionData = Welrafen.MCMU.Managers.Manifest.Entries.DistributionData;
 using LoadableContent.Puzzle.Logic;
 
 namespace LoadableContent.MagicPouch

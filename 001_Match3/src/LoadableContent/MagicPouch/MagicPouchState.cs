@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Logic.PlayerData;
 using LoadableContent.Core;
 
 namespace LoadableContent.MagicPouch

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Welrafen.MCMU.Managers.Manifest.Entries;
 using LoadableContent.Puzzle.Logic;
 using Match3;
 using UI;

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using Utils;
-using Utils.Analytics;
 
 namespace LoadableContent.RegularOffer
 {

@@ -3,21 +3,16 @@ using LoadableContent.Core;
 using LoadableContent.Core.Manifest.Entries;
 using LoadableContent.Story.PlayerProgress;
 using Match3;
-using Match3.Score.Effects;
 using UI;
 using UI.Common.Timer;
 using UI.Components.Module;
 using UI.HUD;
-using UI.HUDIntegration.FlyingAnimation;
-using UI.Map;
 using UI.Stories;
 using UI.Stories.StoriesInfoUI;
 using UI.Widgets;
 using UnityEngine;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using Utils;
-using LayerType = Match3.LayerType;
-using LocaleTextData = Utils.LocaleData.UILocalizedTextData;
 
 namespace LoadableContent.Story
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Welrafen.Helpers.JSON;
 using Welrafen.Managers.Social;
-using Events.Analytics;
 using Events.UIEvents;
 using Analytics.Events;
 using Match3;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Welrafen.MCM;
 using Welrafen.MCMU.GD;
 using Match3;
 using Newtonsoft.Json;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Weldavo.Core.Extensions;
 using Welrafen.MCMU.Managers.Manifest;
-using Welrafen.MCMU.Managers.Manifest.Entries;
-using GameDataEditor;
 using Weldavo.Core.Helpers;
 using GameEvents.Puzzle.Logic;
 using LoadableContent.Core;

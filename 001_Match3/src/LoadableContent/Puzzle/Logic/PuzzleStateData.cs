@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Weldavo.Core.Extensions;
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.Managers.Manifest.Entries;
+using DistributionData = Welrafen.MCMU.Managers.Manifest.Entries.DistributionData;
 using Utils;
 
 namespace LoadableContent.Puzzle.Logic

@@ -2,8 +2,6 @@ using System;
 using LoadableContent.Puzzle.Logic;
 using Garrorex.UI;
 using UI;
-using UI.Core.Tutorial.UI;
-using UI.Core.Tutorial.UI.UsingFocuses;
 using UI.TownMainUI;
 using UI.UIGenerated;
 using UniRx;

@@ -1,13 +1,8 @@
 using Welrafen.Managers.InApp.Data;
-using Match3.Stone.ResolutionParticle;
 using TMPro;
-using UI.Common.Animation;
 using UI.Common.Timer;
 using UI.Components.Module;
 using UI.Core.Popup;
-using UI.Multiply.UI.Multiply.Finish;
-using UI.Multiply.UI.Multiply.SelectPlace;
-using User;
 using Utils;
 using Utils.LocaleData;
 

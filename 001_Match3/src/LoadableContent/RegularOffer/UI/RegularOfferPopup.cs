@@ -1,10 +1,8 @@
 using Welrafen.MCMU;
 using Welrafen.MCMU.Managers.InApp;
-using DataScripts;
 using Events.UIEvents;
 using SelfOrderableEventChain.Entries;
 using UI.Core.Popup;
-using UI.SORT;
 
 namespace LoadableContent.RegularOffer.UI
 {

@@ -1,4 +1,3 @@
-using DataScripts;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using UI.Components.Module;

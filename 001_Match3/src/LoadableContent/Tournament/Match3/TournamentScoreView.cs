@@ -1,12 +1,10 @@
 using Weldavo.Core.Common;
 using Helpers;
 using Match3;
-using UI.Common.EventParticle;
 using UI.Components.Module;
 using UI.Core.State;
 using UnityEngine;
 using UnityEngine.UI;
-using Wheel.Common;
 using LoadableContent.Tournament.UI;
 
 namespace LoadableContent.Tournament.Match3

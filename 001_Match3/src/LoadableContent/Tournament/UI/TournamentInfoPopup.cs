@@ -1,16 +1,13 @@
 using System;
 using UI.Core.Popup;
 using Weldavo.Core.ComponentProxy.Common.Text;
-using Core.Utils;
 using SelfOrderableEventChain.Entries;
-using SelfOrderableEventChain.Entries.Canary;
 using SelfOrderableEventChain.Resumers;
 using UI;
 using UI.Common.Timer;
 using UI.Core.State;
 using UnityEngine;
 using UnityEngine.UI;
-using TournamentModule.API.Events.Canary;
 using Utils.LocaleData;
 using Utils;
 using Weldavo.Core.Common;
@@ -19,7 +16,6 @@ using UI.Widgets;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using Welrafen.MCMU.GD;
-using Utils.GD;
 
 namespace LoadableContent.Tournament.UI
 {
