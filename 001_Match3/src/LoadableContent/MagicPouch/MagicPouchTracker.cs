@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LoadableContent.Puzzle.Logic;
 using Match3;
 using UI;
-using UI.UIGenerated;
 using LoadableContent.Core;
 using Analytics;
 using LoadableContent.Cryptex;

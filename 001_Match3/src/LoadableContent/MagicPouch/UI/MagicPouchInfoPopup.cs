@@ -3,7 +3,6 @@ using Events.UIEvents.Town;
 using LoadableContent.MagicPouch;
 using UI.Core.Popup;
 using UI.SelectLevelUI;
-using UI.UIGenerated;
 using UI;
 
 namespace LoadableContent.MagicPouch.UI

@@ -3,7 +3,6 @@ using Weldavo.Core.Helpers;
 using DG.Tweening;
 using UI.Common.Tooltip;
 using UI.Components.Module;
-using UI.UIGenerated;
 using UnityEngine.UI;
 using UnityEngine;
 using Utils;

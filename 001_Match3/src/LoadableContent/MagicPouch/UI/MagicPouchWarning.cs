@@ -1,7 +1,6 @@
 using Weldavo.Core.Common;
 using UI.Common.Tooltip;
 using UI.Components.Module;
-using UI.UIGenerated;
 using UnityEngine.UI;
 using UnityEngine;
 

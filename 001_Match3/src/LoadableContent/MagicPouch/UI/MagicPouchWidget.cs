@@ -3,7 +3,6 @@ using Events.UIEvents.Town;
 using UI.Components.Module;
 using UI.Widgets;
 using UI;
-using UI.UIGenerated;
 
 namespace LoadableContent.MagicPouch.UI
 {

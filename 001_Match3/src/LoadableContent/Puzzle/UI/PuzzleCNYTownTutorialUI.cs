@@ -3,7 +3,6 @@ using LoadableContent.Puzzle.Logic;
 using Garrorex.UI;
 using UI;
 using UI.TownMainUI;
-using UI.UIGenerated;
 using UniRx;
 using UnityEngine;
 
