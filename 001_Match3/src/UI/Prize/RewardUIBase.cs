@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Weldavo.Core.Extensions;
 using UI.Common.RewardModule;
+using RewardsAnimatorModule = UI.Common.Rewards.RewardsAnimatorModule;
 using UI.TownMainUI;
 using UnityEngine;
 
@@ -26,6 +27,7 @@ namespace UI.Prize
 
             RewardsAnimatorModule.Initialize(
                 Getter,
+                GameSession,
                 rewards,
                 ElementsView.Instances.Select((view, i) => (MonoBehaviour) view).ToList(),
                 () => TakeButton.SetActive(true),

@@ -18,7 +18,7 @@ namespace GameEvents.Puzzle.Scene
         public Transform PuzzlePoint;
         public Transform LanternPoint;
         public float Duration = 0.6f;
-        public Ease Ease = Ease.InOutSine;
+        public Ease Ease = Ease.OutQuad;
 
         public State CurrentState { get; private set; } = State.Puzzle;
 

@@ -17,13 +17,6 @@ using Utils;
 
 namespace LoadableContent.Puzzle.Logic
 {
-    public enum Trigger
-    {
-        EveryWin,
-        CompleteHouse,
-        LocalHouseLevelEquals
-    }
-
     public class RewardTrigger
     {
         public Trigger Trigger;
