@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Welrafen.MCMU.Managers.Manifest.Entries;
 using LoadableContent.Puzzle.Logic;
 using Match3;
 using UI;
-using UI.UIGenerated;
 using LoadableContent.Core;
 using Analytics;
 using LoadableContent.Cryptex;
