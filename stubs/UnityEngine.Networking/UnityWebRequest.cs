@@ -59,6 +59,8 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool chunkedTransfer { get; set; }
+        /// <summary>Seconds before the request gives up (0: never).</summary>
+        public int timeout { get; set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError => _responseCode >= 400;
@@ -82,6 +84,8 @@ namespace UnityEngine.Networking
             _cancel = new CancellationTokenSource();
             var request = Snapshot();
             var token = _cancel.Token;
+            var deadline = timeout > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeout)).Token : CancellationToken.None;
+            token = CancellationTokenSource.CreateLinkedTokenSource(token, deadline).Token;
             _task = Task.Run(() => Perform(request, token));
             Pending.Add(this);
             return _operation;
@@ -175,7 +179,7 @@ namespace UnityEngine.Networking
             }
             catch (TaskCanceledException)
             {
-                return new Response { NetworkError = token.IsCancellationRequested ? "Request aborted" : "Request timeout" };
+                return new Response { NetworkError = "Request timeout" };
             }
         }
 
