@@ -30,7 +30,7 @@ namespace Welrafen.Helpers.JSON
             }
             
             if (reader.TokenType != JsonToken.String)
-                throw JsonSerializationException.Create(reader, "Unexpected token or value when parsing. Token: {0}, Value: {1}".FormatWith(global::System.Globalization.CultureInfo.InvariantCulture, reader.TokenType, reader.Value));
+                throw JsonErrors.SerializationException(reader, "Unexpected token or value when parsing. Token: {0}, Value: {1}".FormatWith(global::System.Globalization.CultureInfo.InvariantCulture, reader.TokenType, reader.Value));
 
             try
             {
@@ -38,7 +38,7 @@ namespace Welrafen.Helpers.JSON
             }
             catch (Exception ex)
             {
-                throw JsonSerializationException.Create(reader, "Error parsing " + typeof(T) + " string: {0}".FormatWith(global::System.Globalization.CultureInfo.InvariantCulture, reader.Value), ex);
+                throw JsonErrors.SerializationException(reader, "Error parsing " + typeof(T) + " string: {0}".FormatWith(global::System.Globalization.CultureInfo.InvariantCulture, reader.Value), ex);
             }
         }
 

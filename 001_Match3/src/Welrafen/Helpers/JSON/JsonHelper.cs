@@ -19,12 +19,12 @@ namespace Welrafen.Helpers.JSON
                 (data.StartsWith("[") && data[data.Length - 1] == ']'));
         }
 
-        public static T Deserialize<T>(string json)
+        public static T Deserialize<T>(this string json)
         {
             return JsonConvert.DeserializeObject<T>(json, Settings);
         }
 
-        public static string SerializeToString<T>(T obj, Formatting formatting = Formatting.None) where T : class
+        public static string SerializeToString<T>(this T obj, Formatting formatting = Formatting.None) where T : class
         {
             return JsonConvert.SerializeObject(obj, formatting, Settings);
         }
