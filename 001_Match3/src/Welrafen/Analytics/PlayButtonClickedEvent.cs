@@ -1,0 +1,7 @@
+namespace Welrafen.Analytics
+{
+    [System.Serializable]
+    public class PlayButtonClickedEvent : BaseAnalyticsEvent
+    {
+    }
+}
