@@ -5,7 +5,7 @@ using Welrafen.Analytics;
 using Welrafen.Managers.InApp.Data;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.InApp;
-using Welrafen.Utils;
+using Utils;
 using Events.UIEvents;
 using UniRx;
 using UnityEngine;
@@ -212,6 +212,17 @@ namespace Welrafen.Managers.InApp
                 throw new Exception("No product has id " + productOrStoreId);
 
             Purchase(product);
+        }
+
+        // re-reads the subscription state of a subscription product from its receipt (after a new subscription purchase)
+        public void UpdateSubscription(string productOrStoreId)
+        {
+            var product = _storeController.products.WithID(productOrStoreId) ?? _storeController.products.WithStoreSpecificID(productOrStoreId);
+
+            if (product == null)
+                throw new Exception("No product has id " + productOrStoreId);
+
+            TryHandleSubscriptionOnInit(product, new InAppData(product.definition.id, product), _appleExtensions.GetIntroductoryPriceDictionary());
         }
 
         void Purchase(Product product)

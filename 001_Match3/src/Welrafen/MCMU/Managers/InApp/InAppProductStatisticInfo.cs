@@ -1,5 +1,4 @@
 using Welrafen.MCMU.GD;
-using Welrafen.Utils.Extensions;
 
 namespace Welrafen.MCMU.Managers.InApp
 {

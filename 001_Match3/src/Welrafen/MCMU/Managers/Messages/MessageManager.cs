@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Weldavo.Core.Extensions;
 using Welrafen.Helpers.JSON;
 using Welrafen.Managers.Social;
-using Welrafen.MCMU.Events.UIEvents;
+using Events.UIEvents;
 using Managers;
 using UnityEngine;
 using Utils;

@@ -1,5 +1,5 @@
 using System;
-using Welrafen.Utils;
+using Utils;
 using UnityEngine.Purchasing;
 
 namespace Welrafen.Managers.InApp.Data
