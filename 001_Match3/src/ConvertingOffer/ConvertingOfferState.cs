@@ -6,11 +6,8 @@ using UI.ConvertingOffer;
 using Analytics.Events;
 using Analytics.Models;
 using Weldavo.Core.Extensions;
-using Welrafen.EventDispatchers;
 using Welrafen.Managers.InApp.Data;
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.SM;
-using Common.Interfaces;
 using Match3;
 using UI;
 using UnityEngine;
@@ -166,7 +163,7 @@ public class ConvertingOfferState {
         return true;
     }
 
-    public void TryOpenWindow(bool isAutoOpen, bool checkAnyWindowOpened) {
+    public void TryOpenWindow(bool isAutoOpen = false, bool checkAnyWindowOpened = false) {
         if (!IsInited()) {
             Debug.LogError("CO !inited");
             return;

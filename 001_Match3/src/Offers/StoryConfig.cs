@@ -6,7 +6,7 @@ namespace Offers {
     public class StoryConfig {
         public string id;
         public List<Quest> quests = new List<Quest>();
-        public List<IGDRequirementBase> requierements = new List<IGDRequirementBase>();
+        public List<IGDRequirement> requierements = new List<IGDRequirement>();
 
         public List<Reward> rewards;
         public string rewardDialogueID;

@@ -139,7 +139,7 @@ namespace Offers
 		
 		public string InitialDialogueId => _initialDialogueId;
 
-		public List<IGDRequirementBase> GetRequirements()
+		public List<IGDRequirement> GetRequirements()
 		{
 			string joinedString = string.Join("\n", _requirements.ToArray());
 			return GameDataDeserializeHelper.DeserializeToListGDRequirements(joinedString);

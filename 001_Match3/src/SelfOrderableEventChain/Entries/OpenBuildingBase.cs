@@ -10,7 +10,7 @@ namespace SelfOrderableEventChain.Entries
     {
         public override void OnEnter()
         {
-            var hudDisabled = new HUDUIVibilityBehavior(0);
+            var hudDisabled = new HUDUIVibilityBehavior(false);
             this.GameSession.PlayerProgress.TownTutorialsState.SetFirstBuildingAnimated();
             UIEventManager.OnEvent(new OpenBuildingEvent(buildingId =>
             {

@@ -1,6 +1,5 @@
 namespace SelfOrderableEventChain.Entries
 {
-    using Welrafen.Cubes.Web.Mobile.Subscriptions;
     using SelfOrderableEventChain.Resumers;
 
     internal class PremiumOffer : ChainEntry<PremiumOfferResumer>

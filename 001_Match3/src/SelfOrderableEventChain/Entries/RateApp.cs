@@ -1,6 +1,5 @@
 namespace SelfOrderableEventChain.Entries
 {
-    using Events.UIEvents.Dialogues;
     using SelfOrderableEventChain.Resumers;
 
     internal class RateApp : ChainEntry<RateAppResumer>
@@ -15,7 +14,7 @@ namespace SelfOrderableEventChain.Entries
         public override void OnEnter()
         {
             GameSession.PlayerProgress.RateAppState.OnShow(GameSession);
-            Events.UIEvents.UIEventManager.OnEvent(new OpenRateAppDialogueEvent(IsFromStory));
+            Events.UIEvents.UIEventManager.OnEvent(new OpenRateAppDialogueEvent(IsFromStory, null));
         }
 
         public override bool IsInstant() => false;

@@ -1,6 +1,5 @@
 namespace SelfOrderableEventChain.Entries
 {
-    using Events.UIEvents.Input;
     using Events.UIEvents.Town;
 
     internal class TutorialStartLevel : ChainEntryStandard

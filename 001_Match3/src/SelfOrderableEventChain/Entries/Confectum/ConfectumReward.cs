@@ -1,5 +1,4 @@
 using LoadableContent.Confectum;
-using LoadableContent.Expeditions.UI.Components;
 using SelfOrderableEventChain.Entries;
 using SelfOrderableEventChain.Resumers;
 using UI;

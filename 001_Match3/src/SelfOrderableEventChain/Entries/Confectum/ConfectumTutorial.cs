@@ -3,7 +3,6 @@ using Events.UIEvents.Town;
 using LoadableContent.Confectum;
 using LoadableContent.Confectum.UI;
 using LoadableContent.Expeditions;
-using LoadableContent.Expeditions.Configs;
 using LoadableContent.Expeditions.UI;
 using SelfOrderableEventChain.Entries;
 using SelfOrderableEventChain.Entries.Expeditions;
@@ -23,7 +22,7 @@ namespace SelfOrderableEventChain.Entries.Confectum
         private HighlightScreen _screen;
         
         public ConfectumTutorial(ConfectumModel model)
-            : base(ChainEntryId.tutorial_MAGIC_POUCH) {
+            : base(ChainEntryId.tutorial_CONFECTUM) {
             _model = model;
         }
 

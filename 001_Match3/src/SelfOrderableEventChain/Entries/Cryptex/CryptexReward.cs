@@ -1,6 +1,5 @@
 using LoadableContent.Cryptex;
 using LoadableContent.Cryptex.UI;
-using LoadableContent.Expeditions.UI.Components;
 using SelfOrderableEventChain.Entries;
 using SelfOrderableEventChain.Entries.Expeditions;
 using SelfOrderableEventChain.Resumers;
@@ -40,7 +39,7 @@ namespace SelfOrderableEventChain.Entries.Cryptex
                         
                         if (_model.Completed)
                         {
-                            UiManager.CreateUI(GameSession,
+                            UiManager.CreateUI<CryptexOutroPopup>(GameSession,
                                 UIPath.FromReplacedPath<CryptexOutroPopup>(
                                     "Assets/Events/Cryptex/" + _model.TemplateID + "/Prefabs/UI/", ".prefab"),
                                 popup =>

@@ -5,7 +5,6 @@ using SelfOrderableEventChain.Entries;
 using SelfOrderableEventChain.Resumers;
 using Events.UIEvents;
 using Events.UIEvents.Town;
-using LoadableContent.Expeditions.UI.Components;
 using UI;
 using UI.ExpeditionPopups;
 using Utils;

@@ -21,7 +21,7 @@ namespace SelfOrderableEventChain.Entries.MagicPouch
         {
             base.OnEnter();
             _model.TutorialInitiate = true;
-            UiManager.CreateUI<HighlightScreen>(GameSession, type: Utils.UIPath.FromType<HighlightScreen>(),
+            UiManager.CreateUI<HighlightScreen>(GameSession, path: Utils.UIPath.FromType<HighlightScreen>(),
                 (screen) =>
                 {
                     var widget = UiManager.GetUI<TownMainUI>().GetWidget(_model.ID);

@@ -1,0 +1,12 @@
+namespace Requirements
+{
+    // How the measured value is compared with the requirement's value.
+    public enum Operator
+    {
+        EQ,
+        LE,
+        LT,
+        GE,
+        GT,
+    }
+}
