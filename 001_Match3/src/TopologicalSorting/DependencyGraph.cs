@@ -7,8 +7,6 @@ namespace TopologicalSorting
     {
         private readonly List<OrderedProcess> _processes = new List<OrderedProcess>();
 
-        public IReadOnlyList<OrderedProcess> Processes => _processes;
-
         internal void Add(OrderedProcess process)
         {
             _processes.Add(process);
