@@ -31,6 +31,27 @@ namespace UI
         {
         }
 
+        /// The screen this one is laid over (tutorials over the screen they point into); none by default.
+        protected virtual ScreenUIBase ScreenBasedOn()
+        {
+            return null;
+        }
+
+        /// The canvas scale of the screen this one is based on, else its own.
+        protected float GetScale()
+        {
+            var screen = ScreenBasedOn() ?? this;
+            return screen.Canvas != null ? screen.Canvas.scaleFactor : 1f;
+        }
+
+        /// Binds this screen's buttons and draws it just above the given screen.
+        public void SetupScreen(ScreenUIBase basedOn)
+        {
+            SetupScreen();
+            if (Canvas != null && basedOn != null && basedOn.Canvas != null)
+                Canvas.sortingOrder = basedOn.Canvas.sortingOrder + 1;
+        }
+
         public override bool Show()
         {
             var tookDark = base.Show();

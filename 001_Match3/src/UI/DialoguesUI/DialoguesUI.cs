@@ -13,7 +13,6 @@ using Helpers.Log;
 using Sirenix.OdinInspector;
 using SWS;
 using TMPro;
-using UI.WidgetUI;
 using UnityEngine;
 
 namespace UI.DialoguesUI

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI.WidgetUI;
 using Garrorex.UI;
 
 namespace UI.ExitGameUI

@@ -27,27 +27,27 @@ namespace UI.ExpeditionPopups
         [UICallback]
         public void OnPlayButtonClick()
         {
-            aqf.ExpeditionData.SagaTutorialCompleted = true;
+            _model.ExpeditionData.SagaTutorialCompleted = true;
             GameSession.PlayerProgress.SavePlayerProgress();
             
             OnPlay?.Invoke();
             Town.TownViewSystem.Clear();
             
-            aqf.Enter();
+            _model.Enter();
             PlayButtonSound();
         }
         
         [UICallback]
         public void OnExitClick()
         {
-            aqf.TrackAction("LEAVE_ACCEPT");
-            aqf.Exit();
+            _model.TrackAction("LEAVE_ACCEPT");
+            _model.Exit();
             PlayButtonSound();
         }
         [UIAction]
         public void OnNoClick()
         {
-            aqf.TrackAction("LEAVE_CANCEL");
+            _model.TrackAction("LEAVE_CANCEL");
             OnCancelClick();
         }
 

@@ -5,7 +5,6 @@ using UI.HighlightUI;
 using UI.TownMainUI;
 using UI.Widgets.FortuneWheel;
 using UI.Widgets.Selector;
-using UI.WidgetUI;
 using UniRx;
 using UnityEngine;
 

@@ -149,7 +149,7 @@ namespace UI.GetLivesUI
             if (buyShopCommand.CheckPreconditions(GameSession.GameData, GameSession.PlayerProgress)
                 .Any(r => r == RequirementCheckResult.NotEnoughItems))
             {
-                GameSession.BGSEventDispatcher.DispatchEvent(new BankEvent(aqf.ID,
+                GameSession.BGSEventDispatcher.DispatchEvent(new BankEvent(_model.ID,
                     "SHOW", GameSession.PlayerProgress.Match3ProgressState.currentLevelIndex, "GET_LIVES"));
                 UIEventManager.OnEvent(new OpenBankWindowEvent());
                 return;
@@ -229,9 +229,9 @@ namespace UI.GetLivesUI
             {
                 Show(GameSession.MessageManager.GetSendLivesMessageType(), list =>
                 {
-                    aqf.UIHelper.GetExpeditionsFriendsUI(ui =>
+                    _model.UIHelper.GetExpeditionsFriendsUI(ui =>
                     {
-                        ui.Initialize(aqf, list);
+                        ui.Initialize(_model, list);
                         ui.ShowWindow();
                         ui.AsSend();
                     });
@@ -239,7 +239,7 @@ namespace UI.GetLivesUI
             }
             else
             {
-                UIEventManager.OnEvent(new OpenLoginFacebookWindowEvent(aqf));
+                UIEventManager.OnEvent(new OpenLoginFacebookWindowEvent(_model));
             }
 
             PlayOpenSound();
@@ -260,9 +260,9 @@ namespace UI.GetLivesUI
             {
                 Show(GameSession.MessageManager.GetAskLivesMessageType(), list =>
                 {
-                    aqf.UIHelper.GetExpeditionsFriendsUI(ui =>
+                    _model.UIHelper.GetExpeditionsFriendsUI(ui =>
                     {
-                        ui.Initialize(aqf, list);
+                        ui.Initialize(_model, list);
                         ui.ShowWindow();
                         ui.AsRequest();
                     });
@@ -270,7 +270,7 @@ namespace UI.GetLivesUI
             }
             else
             {
-                UIEventManager.OnEvent(new OpenLoginFacebookWindowEvent(aqf));
+                UIEventManager.OnEvent(new OpenLoginFacebookWindowEvent(_model));
             }
 
             PlayOpenSound();
@@ -280,9 +280,9 @@ namespace UI.GetLivesUI
         {
             if (!IsValid(GameSession, messageType))
             {
-                aqf.UIHelper.GetAlertUI(ui =>
+                _model.UIHelper.GetAlertUI(ui =>
                 {
-                    ui.Initialize(aqf, "popup.messages.no_gifts", null);
+                    ui.Initialize(_model, "popup.messages.no_gifts", null);
                     ui.ShowWindow();
                 });
 

@@ -22,11 +22,11 @@ namespace UI.HighlightUI
 
             var centerX = (int)center.x;
             var centerY = (int)center.y;
-            var maxX = Mathf.Min(centerX + radius, Utils.ScreenUtils.width);
-            var maxY = Mathf.Min(centerY + radius, Utils.ScreenUtils.height);
+            var maxX = Mathf.Min(centerX + radius, ScreenHelper.width);
+            var maxY = Mathf.Min(centerY + radius, ScreenHelper.height);
             float pixelWidth, distance, deltaX;
             int index;
-            var screenWidth = Utils.ScreenUtils.width;
+            var screenWidth = ScreenHelper.width;
             var smoothRadius = radius * SmoothRadius;
             var smoothLength = radius - smoothRadius;
             for (var x = Mathf.CeilToInt(Mathf.Max(centerX - radius, 0f)); x <= maxX; x++)

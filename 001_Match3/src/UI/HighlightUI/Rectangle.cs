@@ -7,8 +7,8 @@ namespace UI.HighlightUI
     {
         public override void Apply(Color32[] texturePixels, float scale, RectTransform rect)
         {
-            var screenWidth = Utils.ScreenUtils.width;
-            var screenHeight = Utils.ScreenUtils.height;
+            var screenWidth = ScreenHelper.width;
+            var screenHeight = ScreenHelper.height;
             var textureLength = texturePixels.Length;
             var size = rect.sizeDelta.x * rect.root.localScale.x * scale;
             var sizeY = rect.sizeDelta.y * rect.root.localScale.y * scale;

@@ -1,5 +1,6 @@
 using System;
 using Weldavo.Core.ComponentProxy;
+using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.FortuneWheel;
 using ConvertingOffer;
 using Events;

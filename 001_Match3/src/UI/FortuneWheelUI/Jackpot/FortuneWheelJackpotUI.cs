@@ -7,7 +7,6 @@ using Events.UIEvents;
 using Events.UIEvents.Town;
 using UI.Common.RewardModule;
 using UI.TownMainUI;
-using UI.WidgetUI;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -9,7 +9,6 @@ using UI.Common.RewardModule;
 using UI.Components.Module;
 using UI.FortuneWheelUI.Jackpot;
 using UI.Widgets.FortuneWheel;
-using UI.WidgetUI;
 using UnityEngine;
 using Utils.LocaleData;
 
