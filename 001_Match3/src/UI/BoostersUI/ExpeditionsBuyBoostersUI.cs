@@ -85,8 +85,8 @@ namespace UI.BoostersUI
             BuyShopOfferCommand command = new BuyShopOfferCommand(GameSession, offerTemplate.Id, "expedition_moar");
             if (command.CheckPreconditions(GameSession.GameData, GameSession.PlayerProgress).Any(r => r == RequirementCheckResult.NotEnoughItems))
             {
-                GameSession.TELVOTROEventDispatcher.DispatchEvent(new BankEvent(expeditionId.ID, "SHOW", GameSession.PlayerProgress.Match3ProgressState.currentLevelIndex, "BOOSTERS_" + offerTemplate.Id));
-                ExpeditionsBundleBankUI.TryOpenBank(GameSession, expeditionId);
+                GameSession.BGSEventDispatcher.DispatchEvent(new BankEvent(_model.ID, "SHOW", GameSession.PlayerProgress.Match3ProgressState.currentLevelIndex, "BOOSTERS_" + offerTemplate.Id));
+                ExpeditionsBundleBankUI.TryOpenBank(GameSession, _model);
             }
             else
             {

@@ -34,6 +34,9 @@ namespace UI.FortuneWheelUI
 
         public FortuneWheelFSM Fsm = new FortuneWheelFSM();
 
+        // The wheel's states act on the session through their window.
+        public new GameSession GameSession => base.GameSession;
+
         [Button]
         public void Init()
         {

@@ -120,12 +120,12 @@ namespace UI.OutOfMovesUI
             {
                 GameSession.BGSEventDispatcher.DispatchEvent(
                     new BankEvent(
-                        Model.ID,
+                        _model.ID,
                         "SHOW",
                         GameSession.PlayerProgress.Match3ProgressState.currentLevelIndex,
                         "OUT_OF_MOVES")
                 );
-                ExpeditionsBundleBankUI.TryOpenBank(GameSession, Model);
+                ExpeditionsBundleBankUI.TryOpenBank(GameSession, _model);
                 return;
             }
 
@@ -139,7 +139,7 @@ namespace UI.OutOfMovesUI
             Match3.M3Core.Instance.TurnsManager.OnBuyExtraTurns(CountMoves(), priceCount);
             Match3.M3Core.Instance.OnGridStableManagers.OnGridStable();
             Match3.M3Core.Instance.OnMovesBought(CountMoves(), priceCount);
-            UIEventManager.OnEvent(new RejectOverlayUI(new ExpeditionCharacterInjection(Model, "CharacterOverlay", "Overlay")));
+            UIEventManager.OnEvent(new RejectOverlayUI(new ExpeditionCharacterInjection(_model, "CharacterOverlay", "Overlay")));
         }
         
         public override void OnDarkVeilClicked() 

@@ -46,7 +46,7 @@ namespace UI.SettingsUI
         [UsedImplicitly]
         public void OnHelpClick()
         {
-            UIEventManager.OnEvent(new OpenTechnicsLibraryWindowEvent(expeditionId));
+            UIEventManager.OnEvent(new OpenTechnicsLibraryWindowEvent(_model));
             
             PlayButtonSound();
             PlayOpenSound();
@@ -61,7 +61,7 @@ namespace UI.SettingsUI
             {
                 UiManager.CreateUI<ExpeditionsAppReportUI>(GameSession, UIHelper.GetUIPath("PREF_UI_ExpeditionsAppReportUI"), ui =>
                 {
-                    ui.Initialize(expeditionId, "app.report.success");
+                    ui.Initialize(_model, "app.report.success");
                     ui.ShowWindow();
                 });
             };
