@@ -1,8 +1,6 @@
 using System;
 using UI.Core.Popup;
 using UI.Core.State;
-using UI.Gallery.Main;
-using UI.SagaEvents.SnackMemory;
 using UnityEngine;
 using UnityEngine.UI;
 
