@@ -1,8 +1,6 @@
 using System;
 using UI.Core.Popup;
 using UI.Core.State;
-using UI.Gallery.Main;
-using UI.SagaEvents.SnackMemory;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,27 +25,27 @@ namespace UI.ExpeditionPopups
         [UICallback]
         public void OnPlayButtonClick()
         {
-            aqf.ExpeditionData.SagaTutorialCompleted = true;
+            _model.ExpeditionData.SagaTutorialCompleted = true;
             GameSession.PlayerProgress.SavePlayerProgress();
             
             OnPlay?.Invoke();
             Town.TownViewSystem.Clear();
             
-            aqf.Enter();
+            _model.Enter();
             PlayButtonSound();
         }
         
         [UICallback]
         public void OnExitClick()
         {
-            aqf.TrackAction("LEAVE_ACCEPT");
-            aqf.Exit();
+            _model.TrackAction("LEAVE_ACCEPT");
+            _model.Exit();
             PlayButtonSound();
         }
         [UIAction]
         public void OnNoClick()
         {
-            aqf.TrackAction("LEAVE_CANCEL");
+            _model.TrackAction("LEAVE_CANCEL");
             OnCancelClick();
         }
 
