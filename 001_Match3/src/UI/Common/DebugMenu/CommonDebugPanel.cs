@@ -3,7 +3,6 @@ using System.Globalization;
 using Weldavo.Core.ComponentProxy.Common.Text;
 using Weldavo.Core.EC.Components.Common;
 using Welrafen.Helpers.JSON;
-using Welrafen.InApps;
 using Welrafen.MCMU.PP;
 using UI.Common.Timer;
 using UnityEngine;

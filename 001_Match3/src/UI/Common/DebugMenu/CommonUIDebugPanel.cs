@@ -1,7 +1,6 @@
 using Weldavo.Core.ComponentProxy.Common.Text;
 using Weldavo.Core.EC.Components.Common;
 using Welrafen.Helpers.JSON;
-using Welrafen.InApps;
 using Welrafen.MCMU.GD;
 using Events.UIEvents;
 using Events.UIEvents.Town;

@@ -1,7 +1,5 @@
 using LoadableContent.Expeditions;
-using LoadableContent.Expeditions.DebugPanel;
 using LoadableContent.Expeditions.Resources;
-using UI.Match3HelpUI.Messengers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

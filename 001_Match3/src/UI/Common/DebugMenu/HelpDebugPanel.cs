@@ -4,7 +4,6 @@ using LoadableContent.Expeditions.UI.ExpeditionsMechanicsUI;
 using System;
 using System.Collections.Generic;
 using UI.Match3HelpUI;
-using UI.Match3HelpUI.Messengers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using Match3;
 using UI.LevelLoadingUI;
-using UI.Match3HelpUI.Messengers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

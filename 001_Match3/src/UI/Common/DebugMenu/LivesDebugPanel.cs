@@ -1,4 +1,3 @@
-using UI.Match3HelpUI.Messengers;
 
 namespace UI.Common.DebugMenu
 {

@@ -5,6 +5,7 @@ using System.IO;
 using Weldavo.Core.Extensions;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.LocaleManager;
+using Welrafen.MCMU.Utils;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

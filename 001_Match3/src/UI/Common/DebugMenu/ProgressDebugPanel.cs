@@ -1,7 +1,6 @@
 using Match3;
 using Town.Management;
 using UI.LevelLoadingUI;
-using UI.Match3HelpUI.Messengers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

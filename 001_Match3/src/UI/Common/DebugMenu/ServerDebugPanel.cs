@@ -1,8 +1,6 @@
 using GameServer;
 using GameServer.Config;
 using UnityEngine;
-using Game.PlayerProgress;
-using Game.Saviour;
 
 namespace UI.Common.DebugMenu
 {

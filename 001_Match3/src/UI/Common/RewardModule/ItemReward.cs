@@ -1,6 +1,4 @@
-using Game.Features.Profile.Calculator.Characteristics;
 using UI.Common.RewardModule;
-using UI.Common.RewardModule.Views;
 
 namespace UI.Common.RewardModule
 {
@@ -12,7 +10,6 @@ namespace UI.Common.RewardModule
     using Utils.LocaleData;
     using Weldavo.Core.Components.Buttons;
 
-    using Game.Features.Retention;
     using Weldavo.MiscMobile.Vibration;
     
     public class ItemReward : UIModule

@@ -1,6 +1,4 @@
-using Game.Features.Profile.Calculator.Characteristics;
 using UI.Common.RewardModule;
-using UI.Common.RewardModule.Views;
 
 namespace UI.Common.RewardModule
 {
@@ -10,7 +8,6 @@ namespace UI.Common.RewardModule
     using UI.Components.Module;
     using Weldavo.Core.Components.Buttons;
 
-    using Game.Features.Retention;
     using Weldavo.MiscMobile.Vibration;
     
     public class ItemRewardInjection : ModuleInjection

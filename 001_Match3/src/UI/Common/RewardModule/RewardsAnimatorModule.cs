@@ -13,20 +13,13 @@ namespace UI.Common.RewardModule
     using Weldavo.Sequencer;
     using Weldavo.Sequencer.Base;
 
-    using Game.Features.Profile.Characteristics;
-    using Game.Features.TimeMachine.Info;
-    using Game.Features.Navigation;
 
     using Welrafen.MCMU.GD;
     using Welrafen.MCMU.Managers;
 
     using UI.Components.Module;
 
-    using Game.Features.PacketOpening;
-    using Game.Features.Retention;
-    using Game.Features.Shop.Packs;
 
-    using Game.Features.Gifts.Source;
     using Weldavo.MiscMobile.Vibration;
 
     public class RewardsAnimatorModule : MonoBehaviour

@@ -3,9 +3,6 @@ using Weldavo.Core;
 using Weldavo.Core.Common;
 using Welrafen.MCMU.Managers;
 using Welrafen.MCMU.Managers.LocaleManager;
-using Core.Localizations;
-using Game.Features.Profile.Characteristics;
-using UI.Common.RewardModule.Views;
 using Utils.LocaleData;
 
 namespace UI.Common.RewardModule

@@ -2,7 +2,6 @@ using Welrafen.MCMU.GD;
 using UI.ExitLevelUI.OfferUI;
 using UnityEngine;
 using UnityEngine.UI;
-using Views.StarBar;
 
 namespace UI.ExitLevelUI.SelectLevelUI
 {

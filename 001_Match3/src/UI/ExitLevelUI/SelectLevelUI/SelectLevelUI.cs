@@ -12,16 +12,13 @@ using Events;
 using Events.UIEvents;
 using LoadableContent.Core;
 using LoadableContent.CryptexGD;
-using LoadableContent.Essence;
 using LoadableContent.StoriesGD;
 using MEC;
 using UI.Cryptex.Progress;
 using UI.Common.Buttons.LevelButton;
-using UI.FreeLivesUI;
 using UI.GetLivesUI;
-using UI.Match3HelpUI.MechanicsLibrary;
+using static UI.Match3HelpUI.MechanicsLibrary;
 using UI.Modules.LevelGoals;
-using UI.StartBoosterUI;
 using UI.StartBoostersTutorialUI;
 using UI.TownMainUI;
 using UniRx;
@@ -35,7 +32,6 @@ using Sirenix.OdinInspector;
 using Town.Management;
 using UI.Components.Module;
 using UI.ExitLevelUI.SelectLevelUI;
-using UI.SelectLevelBeat;
 
 namespace UI.ExitLevelUI.SelectLevelUI
 {

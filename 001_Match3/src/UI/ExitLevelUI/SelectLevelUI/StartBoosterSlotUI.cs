@@ -7,7 +7,6 @@ using Match3;
 using System;
 using TMPro;
 using UI.Common.Timer;
-using UI.Common.Tips;
 using UI.Components.Tooltip;
 using UniRx;
 using UnityEngine;

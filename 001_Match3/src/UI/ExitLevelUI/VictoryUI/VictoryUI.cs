@@ -2,21 +2,17 @@ using System;
 using DG.Tweening;
 using LoadableContent.CryptexGD;
 using UI.Cryptex.Progress;
-using UI.RatingWindowUI;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Events;
 using Events.UIEvents;
 using Events.UIEvents.Match3;
 using LoadableContent.MagicPouch;
-using UI.BuyLivesUI;
 using UI.ExitLevelUI.VictoryUI;
 using TMPro;
 using UI.Components.Module;
 using Utils;
 using Event = Events.Event;
-using UI.FreeLivesUI;
-using UI.StartBoosterUI;
 
 namespace UI.ExitLevelUI.VictoryUI
 {

@@ -5,7 +5,6 @@ using Weldavo.Core.Extensions;
 using Weldavo.Core.Helpers;
 using Weldavo.SoundManagerCore;
 using DG.Tweening;
-using TownMapSystem;
 using UI.TownMainUI;
 using UI.WorldScreen;
 using UniRx;

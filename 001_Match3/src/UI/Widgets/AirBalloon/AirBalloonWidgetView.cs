@@ -4,7 +4,6 @@ using Weldavo.Core;
 using Weldavo.Core.Common;
 using Weldavo.Core.Extensions;
 using Weldavo.Core.Helpers;
-using TownMapSystem;
 using UI.TownMainUI;
 using UI.WorldScreen;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using Assets.Scripts.LoadableContent.Logic;
-using Assets.Scripts.LoadableContent.Puzzle.Logic;
 using Assets.Scripts.UI.Widgets;
 using GameEvents.Puzzle.Logic;
 using SelfOrderableEventChain.Entries.Puzzles.CNY;

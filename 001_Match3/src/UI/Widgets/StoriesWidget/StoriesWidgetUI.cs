@@ -1,4 +1,3 @@
-using Assets.Scripts.LoadableContent.Logic;
 using Assets.Scripts.UI.Widgets;
 using Events.UIEvents;
 using LoadableContent.StoriesGD;
@@ -10,7 +9,6 @@ using Utils;
 using Utils.LocaleData;
 using Events.UIEvents.Town;
 using Events.UIEvents.Stories;
-using UI.Town.Stories;
 
 namespace UI.Widgets.StoriesWidget
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.LoadableContent.Logic;
 using Assets.Scripts.UI.Widgets;
 using Welrafen.MCMU.Managers.OfferManager;
 using Events.UIEvents;

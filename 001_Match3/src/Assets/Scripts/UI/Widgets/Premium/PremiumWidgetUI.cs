@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.HubWidget;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using UnityEngine;

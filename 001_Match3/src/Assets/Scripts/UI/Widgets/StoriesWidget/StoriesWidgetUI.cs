@@ -2,7 +2,6 @@ using Weldavo.Core.Common;
 using Weldavo.Core.Extensions;
 using Welrafen.MCMU.Managers.LocaleManager;
 using Welrafen.MCMU.Managers.OfferManager;
-using Welrafen.MCMU.UI.ConstRes;
 using Events.UIEvents;
 using Events.UIEvents.Stories;
 using TMPro;

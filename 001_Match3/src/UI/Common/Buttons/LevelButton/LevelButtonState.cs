@@ -1,4 +1,4 @@
-namespace UI.ExitLevelUI.Common.Buttons.LevelButton
+namespace UI.Common.Buttons.LevelButton
 {
     public enum LevelButtonState
     {

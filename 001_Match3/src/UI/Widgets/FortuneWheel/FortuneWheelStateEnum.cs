@@ -1,0 +1,10 @@
+namespace UI.Widgets.FortuneWheel
+{
+    public enum FortuneWheelStateEnum
+    {
+        Inactive,
+        Active,
+        Advertisement,
+        Finished
+    }
+}
