@@ -9,14 +9,14 @@ namespace UI.ExitLevelUI
     {
         public void OnExitClick()
         {
-            aqf.TrackAction("EXIT_ACCEPT");
-            aqf.Exit();
+            _model.TrackAction("EXIT_ACCEPT");
+            _model.Exit();
         }
         
         [UIAction]
         public void OnNoClick()
         {
-            aqf.TrackAction("EXIT_CANCEL");
+            _model.TrackAction("EXIT_CANCEL");
             Close();
             PlayCloseSound();
         }

@@ -15,6 +15,7 @@ using Utils;
 using Utils.LocaleData;
 using Welrafen.MCMU.Managers.LocaleManager;
 using TMPro;
+using TOModel = LoadableContent.TournamentsGD.TOModel;
 
 namespace UI.Widgets.Tournament
 {
