@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.LoadableContent.Logic;
 using Assets.Scripts.UI.Widgets;
 using Welrafen.MCMU.Managers.OfferManager;
 using Events.UIEvents;
@@ -16,6 +15,7 @@ using Utils;
 using Utils.LocaleData;
 using Welrafen.MCMU.Managers.LocaleManager;
 using TMPro;
+using TOModel = LoadableContent.TournamentsGD.TOModel;
 
 namespace UI.Widgets.Tournament
 {
