@@ -1,0 +1,22 @@
+public class LDCommandPlaceGumJar : LDCommand
+{
+    public LDCommandPlaceGumJar(LDCommandType type, LDLevelManipulator levelManipulator) : base(type, levelManipulator)
+    {
+    }
+
+    public override void LeftClick(LDCell cell)
+    {
+        if (levelManipulator.HaveDonutAtPos(cell.Position.X, cell.Position.Y))
+            return;
+
+        levelManipulator.SetFireFly(cell.Position, true);
+    }
+
+    public override void RightClick(LDCell cell)
+    {
+        if (levelManipulator.HaveDonutAtPos(cell.Position.X, cell.Position.Y))
+            return;
+
+        levelManipulator.SetFireFly(cell.Position, false);
+    }
+}
