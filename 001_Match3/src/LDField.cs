@@ -155,7 +155,11 @@ public class LDField : MonoBehaviour
     private Direction DonutPart(int x, int y)
     {
         IPoint root = Parameters.GetDonutBoxRoot(x, y);
-        if (root == IPoint.NAN || root.Y == y)
+        if (root == IPoint.NAN)
+        {
+            return Direction.DOWN;
+        }
+        if (root.Y == y)
         {
             return root.X == x ? Direction.TOPLEFT : Direction.TOPRIGHT;
         }

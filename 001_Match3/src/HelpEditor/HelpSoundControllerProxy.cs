@@ -1,5 +1,4 @@
 using Weldavo.Core.Singleton;
-using CoreLib.SoundController;
 using UnityEngine;
 
 namespace HelpEditor
