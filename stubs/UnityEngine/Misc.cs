@@ -186,6 +186,7 @@ namespace UnityEngine
         public T LoadAsset<T>(string assetName) where T : Object => _assets.TryGetValue(assetName, out var a) ? a as T : null;
         public T[] LoadAllAssets<T>() where T : Object => _assets.Values.OfType<T>().ToArray();
         public string[] GetAllAssetNames() => _assets.Keys.ToArray();
+        public bool Contains(string name) => _assets.ContainsKey(name);
         public void Unload(bool unloadAllLoadedObjects) { _assets.Clear(); _destroyed = true; }
     }
 

@@ -7,7 +7,10 @@ namespace EventHandlers
         public override void Handle(GameSession gameSession, PlaySound e)
         {
             var @event = e;
-            gameSession.SoundController.PlaySound(@event.SoundId, e.VolumeFactor, 1f);
+            if (@event.SoundName != null)
+                gameSession.SoundController.PlaySound(@event.SoundName, e.VolumeFactor, 1f);
+            else
+                gameSession.SoundController.PlaySound(@event.SoundId, e.VolumeFactor, 1f);
         }
     }
 }

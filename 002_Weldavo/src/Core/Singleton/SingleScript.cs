@@ -21,5 +21,14 @@ namespace Weldavo.Core.Singleton
                 DontDestroyOnLoad(gameObject);
             }
         }
+
+        /// <summary>Gives up being the instance.</summary>
+        protected void Deinit()
+        {
+            if (Instance == this)
+            {
+                Instance = null;
+            }
+        }
     }
 }

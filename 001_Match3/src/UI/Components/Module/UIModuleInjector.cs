@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Weldavo.Core;
 using Weldavo.Core.Helpers;
@@ -15,6 +16,15 @@ namespace UI.Components.Module
             var module = Inject(injection);
             if (module != null)
                 module.Initialize(session, injection);
+        }
+
+        /// <summary>Injects the module and hands it (or null when there is no root for it) to the callback.</summary>
+        public void Inject(GameSession session, ModuleInjection injection, Action<UIModule> onInjected)
+        {
+            var module = Inject(injection);
+            if (module != null)
+                module.Initialize(session, injection);
+            onInjected?.Invoke(module);
         }
 
         public void Inject(GameSession session, List<ModuleInjection> injections)
