@@ -45,7 +45,7 @@ public class Match3LevelsLoadingState : ConfigFilesLoadingState {
             levelsJson = ConfigFilesVersionHelper.RemoveVersionText(levelsJson);
             Match3LevelsDataJsonContainer container = JsonUtility.FromJson<Match3LevelsDataJsonContainer>(levelsJson);
             var levels = container.configs.Select(a => new Match3LevelData(a)).OrderBy(a => a.GetLevelStructure().GetLevelInd()).ToList();
-            GameSession.SetMatch3Levels(new Match3LevelsData(levels));
+            GameSession.SetMatch3Levels(new Match3LevelsProvider(levels));
         } else {
             InitLoadAllLevels_New();
         }
@@ -123,7 +123,7 @@ public class Match3LevelsLoadingState : ConfigFilesLoadingState {
 
         }
 
-        GameSession.SetMatch3Levels(new Match3LevelsData(levelsStr, levels));
+        GameSession.SetMatch3Levels(new Match3LevelsProvider(levelsStr, levels));
     }
 
     private void SetNextFSMState() {

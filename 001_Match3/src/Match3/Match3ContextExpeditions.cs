@@ -1,0 +1,55 @@
+using System;
+using Events.UIEvents.Town;
+using LoadableContent.Expeditions;
+using LoadableContent.Expeditions.UI;
+using UI.BoostersUI;
+using UI.OutOfMovesUI;
+using Welrafen.MCMU.GD;
+
+namespace Match3
+{
+    /// <summary> Уровень экспедиции: её уровни, её жизни, её окна; после уровня — назад в экспедицию </summary>
+    public class Match3ContextExpeditions : Match3ContextBase
+    {
+        public readonly ExpeditionModel Model;
+
+        public Match3ContextExpeditions(GameSession session, Match3LevelStructure levelStructure, ExpeditionModel model)
+            : base(session, levelStructure, Match3ContextType.Expeditions)
+        {
+            Model = model;
+        }
+
+        public override int LevelIndInProgress => Model.ExpeditionData.LevelsComplete;
+
+        public override StateAdapter GetLivesState()
+        {
+            return new StateAdapter(GameSession, Model.ExpeditionData.LivesState);
+        }
+
+        public override void OpenSelectLevel(OpenSelectLevelEvent e)
+        {
+            UiManager.GetOrCreateUi<ExpeditionsSelectLevelUI>(GameSession).Initialize(this, Model, e.boosterToSelect);
+        }
+
+        public override void OpenOutOfMovesUI(DefeatReason reason, int continuedTimes, int continuedByAdTimes)
+        {
+            UiManager.GetOrCreateUi<ExpeditionsOutOfMovesUI>(GameSession).Initialize(Model, this, reason, continuedTimes);
+        }
+
+        public override void OpenBuyBoosterPopup(StartBoosterTemplate template, Action closed)
+        {
+            UiManager.GetOrCreateUi<ExpeditionsBuyBoostersUI>(GameSession).Initialize(Model, template, closed);
+        }
+
+        public override LogicProcessBase GetStartLevelProcess()
+        {
+            return new StartExpeditionsGame_LogicProcess(GameSession);
+        }
+
+        public override void ExitMatch3()
+        {
+            GameSession.Match3ContextKeeper.ClearContext();
+            GameSession.FSM.SetState(new LevelLoaderState(GameSession, new ExpeditionsGameState(GameSession, Model), "ExpeditionsScene", false, true));
+        }
+    }
+}
