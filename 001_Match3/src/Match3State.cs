@@ -80,7 +80,7 @@ public class Match3State : GameStateBase
 
   public override void OnEnter()
 	{
-		if (GameSession.firstSession && _match3Context.Type == Welrafen.MCMU.Messages.Responses.GameInitialization.LevelType.MAIN && _match3Context.LevelStructure.GetLevelInd() == 0 )
+		if (GameSession.firstSession && _match3Context.Type == Match3.Match3ContextType.Saga && _match3Context.LevelStructure.GetLevelInd() == 0 )
 		{
 			AnalyticsEventManager.LogEvent
 			(
@@ -206,7 +206,7 @@ public class Match3State : GameStateBase
 				break;
 
 			case UnavailableTricksClickedEvent unavailableTricksClickedEvent:
-				PopupTemplate template = unavailableTricksClickedEvent.TrickTemplate;
+				TrickTemplate template = unavailableTricksClickedEvent.TrickTemplate;
 				_match3Context.OpenBuyBoosterPopup(template, null);
 
 				break;
