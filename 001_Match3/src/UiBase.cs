@@ -128,7 +128,7 @@ public abstract class UiBase : MonoBehaviour
         return State != UIBaseState.Hidden && gameObject.activeSelf;
     }
 
-    public bool IsAlwaysVisible()
+    public virtual bool IsAlwaysVisible()
     {
         return IsAlwaysVibisleFlag || this is IAlwaysVisibleUI;
     }

@@ -7,6 +7,13 @@ namespace Weldavo.Core.Common
     {
         public TMPro.TMP_Text Text;
 
+        /// <summary>Shows the sprite of that name from the atlas loaded by name, or from the view's own atlas.</summary>
+        public void SetImageFromAtlas(string id, string atlasName)
+        {
+            var atlas = string.IsNullOrEmpty(atlasName) ? null : ResourcesProxy.Load<UnityEngine.U2D.SpriteAtlas>(atlasName);
+            SetImageFromAtlas(id, atlas);
+        }
+
         public void SetText(string text)
         {
             if (Text == null)

@@ -29,6 +29,13 @@ namespace Weldavo.Core.Common
 
         public void SetImageFromAtlas(string id)
         {
+            SetImageFromAtlas(id, Atlas);
+        }
+
+        /// <summary>Shows the sprite of that name from the given atlas, or from the view's own when none is given.</summary>
+        public void SetImageFromAtlas(string id, SpriteAtlas atlas)
+        {
+            var Atlas = atlas != null ? atlas : this.Atlas;
             if (Atlas == null)
             {
                 Debug.LogWarningFormat("{0} ({1}) has no atlas for sprite {2}", GetType().Name, name, id);
