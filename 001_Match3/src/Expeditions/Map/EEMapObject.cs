@@ -42,7 +42,7 @@ namespace Expeditions.Map
 			private set => _state = value;
 		}
 
-		public int GetBrushHash(bool asVirtual)
+		public int GetBrushHash(bool asVirtual = false)
 		{
 			return asVirtual ? VirtualBrushHash : brush;
 		}
