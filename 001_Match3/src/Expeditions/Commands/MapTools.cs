@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Weldavo.Core;
 using Weldavo.Core.Helpers;
 using Expeditions.Map;
 using Expeditions.Palette;

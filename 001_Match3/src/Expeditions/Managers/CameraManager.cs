@@ -6,7 +6,6 @@ using DG.Tweening;
 using Expeditions.Map;
 using Expeditions.Map.Events;
 using Expeditions.Palette;
-using LoadableContent.Common;
 using LoadableContent.Expeditions;
 using Sirenix.OdinInspector;
 using UnityEngine;

@@ -2,7 +2,6 @@ using Expeditions.Map;
 using Expeditions.Map.Dynamite;
 using Expeditions.Map.Events;
 using Expeditions.Palette;
-using Expeditions.Resources.DropTable;
 using LoadableContent.Expeditions.UI.WidgetsScreen;
 using UnityEngine;
 

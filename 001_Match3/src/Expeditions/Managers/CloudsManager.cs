@@ -6,7 +6,6 @@ using Expeditions.Map.Events;
 using Expeditions.Map.Exploration;
 using Expeditions.Palette;
 using Expeditions.Resources;
-using Expeditions.Resources.DropTable;
 using Weldavo.Core.Extensions;
 using UnityEngine;
 

@@ -18,6 +18,7 @@ using LoadableContent.Expeditions.Resources;
 using LoadableContent.Expeditions.UI;
 using LoadableContent.Expeditions.UI.Building;
 using UnityEngine;
+using PlaySound = Expeditions.Map.Events.PlaySound;
 
 namespace Expeditions.Managers {
 public class ResourcesManager : ExpeditionManagerBase

@@ -8,14 +8,15 @@ using Expeditions.Map;
 using Expeditions.Map.Events;
 using Expeditions.Palette;
 using Helpers.Log;
+using Weldavo.Core;
 using LoadableContent.Expeditions;
 using LoadableContent.Expeditions.Objects.Buildings;
 using LoadableContent.Expeditions.UI;
-using Models;
 using UI.Components;
 using UniRx;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using PlaySound = Expeditions.Map.Events.PlaySound;
 
 namespace Expeditions.Managers
 {
@@ -511,7 +512,7 @@ namespace Expeditions.Managers
             return true;
         }
 
-        public Rect BoundsToViewportRect(Camera camera, Bounds bounds)
+        public Rect BoundsToViewportRect(UnityEngine.Camera camera, Bounds bounds)
         {
             var bl = camera.WorldToViewportPoint(new Vector3(bounds.min.x, bounds.max.y, 0));
             var tr = camera.WorldToViewportPoint(new Vector3(bounds.max.x, bounds.min.y, 0));

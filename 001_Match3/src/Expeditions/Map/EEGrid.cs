@@ -313,9 +313,9 @@ namespace Expeditions.Map
 			return list;
 		}
 		
-		public List<GridPosition> Get(GridPosition position, EEBrush brush, bool validate = false)
+		public List<GridPosition> Get(GridPosition position, EEBrush brush, bool checkSize = false)
 		{
-			var list = Get(position, brush.GetSize);
+			var list = Get(position, brush.GetSize, checkSize);
 
 			if (brush.AdditionalCellsToBlock != null)
 			{

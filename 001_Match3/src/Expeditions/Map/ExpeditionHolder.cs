@@ -1,4 +1,3 @@
-using Common.Managers;
 using Expeditions.EditorMenu;
 using Expeditions.Managers;
 using LoadableContent.Expeditions;

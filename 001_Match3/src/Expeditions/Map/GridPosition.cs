@@ -29,6 +29,7 @@ namespace Expeditions.Map
         public static GridPosition operator +(GridPosition a, GridPosition b) => new GridPosition(a.X + b.X, a.Y + b.Y);
         public static GridPosition operator -(GridPosition a, GridPosition b) => new GridPosition(a.X - b.X, a.Y - b.Y);
         public static GridPosition operator *(GridPosition a, int scale) => new GridPosition(a.X * scale, a.Y * scale);
+        public static GridPosition operator /(GridPosition a, int scale) => new GridPosition(a.X / scale, a.Y / scale);
         public static bool operator ==(GridPosition a, GridPosition b) => a.X == b.X && a.Y == b.Y;
         public static bool operator !=(GridPosition a, GridPosition b) => !(a == b);
 

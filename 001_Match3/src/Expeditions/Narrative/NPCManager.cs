@@ -2,6 +2,7 @@ using Weldavo.Core.Extensions;
 using Expeditions.Managers;
 using Expeditions.Map;
 using Expeditions.Map.Events;
+using Expeditions.Map.Exploration;
 using Expeditions.Palette;
 using System.Collections.Generic;
 using UnityEngine;

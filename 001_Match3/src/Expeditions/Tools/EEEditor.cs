@@ -6,7 +6,6 @@ using Weldavo.Core.Helpers;
 using Expeditions.Camera;
 using Expeditions.Commands;
 using Expeditions.EditorMenu;
-using Expeditions.Layers;
 using Expeditions.Map;
 using Expeditions.Palette;
 using Expeditions.Resources;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Expeditions.Palette;
-using LoadableContent.Exploration;
 using UnityEngine;
 
 namespace Expeditions.Map.Exploration

@@ -1,4 +1,3 @@
-using Expeditions.Buildings;
 using Expeditions.Palette;
 
 namespace Expeditions.Map.Exploration

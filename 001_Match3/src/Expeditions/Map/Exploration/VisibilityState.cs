@@ -10,6 +10,7 @@ namespace Expeditions.Map.Exploration
         Visible,
         Available,
         SubVisible,
-        Hidden
+        Hidden,
+        Invisible
     }
 }

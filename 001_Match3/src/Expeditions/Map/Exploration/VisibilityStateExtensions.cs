@@ -1,4 +1,3 @@
-using LoadableContent.Exploration;
 
 namespace Expeditions.Map.Exploration
 {

@@ -1,5 +1,4 @@
 using System;
-using LoadableContent.Extensions;
 using Math = System.Math;
 
 namespace Expeditions.Map.Sorting

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using Weldavo.Core.Extensions;
 using Expeditions.Managers;
 using Expeditions.Map;
+using Expeditions.Map.Exploration;
 using Expeditions.Palette;
-using Expeditions.Serialization;
 using UnityEngine;
 
 namespace Expeditions.Narrative.Quests

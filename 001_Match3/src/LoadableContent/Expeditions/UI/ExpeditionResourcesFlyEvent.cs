@@ -1,4 +1,4 @@
-using Expeditions.Map.Events.AnimateGiveResources;
+using static Expeditions.Map.Events.AnimateGiveResources;
 using UnityEngine;
 
 namespace LoadableContent.Expeditions.UI
