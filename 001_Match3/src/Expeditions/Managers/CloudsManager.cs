@@ -162,7 +162,7 @@ namespace Expeditions.Managers
                     })
                     .Where(o => o != null).ToList();
 
-                _expeditionSession.SendEvent(new DespawnObjects(toDespawn, immediately: true));
+                _expeditionSession.SendEvent(new DespawnObjects(toDespawn, false));
             }
             
             if (delta.Spawned.Any())

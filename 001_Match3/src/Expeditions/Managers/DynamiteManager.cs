@@ -121,7 +121,7 @@ namespace Expeditions.Managers
 
 			Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(l =>
 			{
-				_expeditionSession.SendEvent(new PlaySound(_type == DynamiteType.Normal ? ExpeditionsSound.dynamite_explosion : ExpeditionsSound.dynamite_explosion_field));
+				_expeditionSession.SendEvent(new PlaySound(_type == DynamiteType.Normal ? ExpeditionsSound.explosion_dynamite : ExpeditionsSound.explosion_chargeable));
 
 				_expeditionSession.SendEvent(new HideWidget(_active.Uid, WidgetType.Timer));
 

@@ -6,6 +6,10 @@ namespace Expeditions.Map
         State2 = 1,
         State3 = 2,
         State4 = 3,
-        State5 = 4
+        State5 = 4,
+
+        // the dynamite gizmo: placeable here or not
+        Default = State1,
+        Incorrect = State2
     }
 }

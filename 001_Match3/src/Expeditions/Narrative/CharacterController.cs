@@ -47,7 +47,7 @@ namespace Expeditions.Narrative
             RelocateObject evt = new RelocateObject(
                 CharacterMapObj,
                 CharacterMapObj.Position,
-                expeditionSession.ResourcesManager.GetStartPosition(), animated: true
+                expeditionSession.ResourcesManager.GetStartPosition(), changeTransformPosition: true
             );
             expeditionSession.SendEvent(evt);
         }
@@ -164,7 +164,7 @@ namespace Expeditions.Narrative
             
             if (distanceOk && path != null)
             {
-                characterView.Move(path, expeditionSession.MapView, onCellPassed: () =>
+                characterView.Move(path, expeditionSession.MapView, updateCallback: () =>
                 {
                     var newPos = expeditionSession.MapView.CameraBehaviour.Camera.GetWorldGridPosition(characterView.transform.position);
                     
@@ -173,19 +173,19 @@ namespace Expeditions.Narrative
                         RelocateObject evt = new RelocateObject(
                             CharacterMapObj,
                             CharacterMapObj.Position,
-                            newPos, animated: false
+                            newPos, changeTransformPosition: false
                         );
                         expeditionSession.SendEvent(evt);
                         
                         expeditionSession.SortingManager.Sort(MapLayer.NPC);
                     }
                 },
-                    onCompleted: () =>
+                    finishCallback: () =>
                     {
                         RelocateObject evt = new RelocateObject(
                             CharacterMapObj,
                             CharacterMapObj.Position,
-                            pos, animated: true
+                            pos, changeTransformPosition: true
                         );
                         expeditionSession.SendEvent(evt);
                         
@@ -201,18 +201,18 @@ namespace Expeditions.Narrative
 
                 AngleDeg = -AngleDeg + 45f;
                 
-                characterView.Hide(AngleDeg, onCompleted: () =>
+                characterView.Hide(AngleDeg, callback: () =>
                 {
                     RelocateObject evt = new RelocateObject(
                         CharacterMapObj,
                         CharacterMapObj.Position,
-                        pos, animated: true
+                        pos, changeTransformPosition: true
                     );
                     expeditionSession.SendEvent(evt);
                     
                     expeditionSession.SortingManager.Sort(MapLayer.NPC);
                     
-                    characterView.Show(onCompleted: () =>
+                    characterView.Show(callback: () =>
                     {
                         characterView.PlayIdleAnimation();
 

@@ -158,7 +158,7 @@ namespace Expeditions.Narrative
 				if (ni != null)
 				{
 					expeditionSession.MapView.Map.Despawn(ni.MapObject);
-					expeditionSession.SendEvent(new DespawnObjects(ni.MapObject));
+					expeditionSession.SendEvent(new DespawnObjects(ni.MapObject, true));
 
 					ni.MapObject = null;
 					ni.View = null;
@@ -188,7 +188,7 @@ namespace Expeditions.Narrative
 					ni.MapObject.Id = npc.Brush.name;
 					ni.MapObject.SetBrushAsset(npc.Brush);
 
-					expeditionSession.SendEvent(new SpawnObjects(ni.MapObject));
+					expeditionSession.SendEvent(new SpawnObjects(ni.MapObject, true));
 					ni.InitView(expeditionSession);
 				}
 				else if (ni.MapObject.Position != position)
@@ -219,7 +219,7 @@ namespace Expeditions.Narrative
 
 		private GridPosition GetClosestFreeCell(GridPosition targetCell, EEMapObject npcObj)
 		{
-			var cell = CharacterController.GetClosestFreeCell(expeditionSession, npcObj, npcObj?.Position, targetCell);
+			var cell = CharacterController.GetClosestFreeCell(expeditionSession, npcObj, npcObj?.Position, targetCell, true);
 			return cell.Value;
 		}
 

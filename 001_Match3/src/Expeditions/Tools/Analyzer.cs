@@ -280,7 +280,6 @@ namespace Expeditions.Tools
 						AppendDestructible(mapObject);
 						break;
 					}
-					case ObjectSpecificType.CameraPath:
 					case ObjectSpecificType.Chest:
 					case ObjectSpecificType.Decoration:
 					case ObjectSpecificType.Building:

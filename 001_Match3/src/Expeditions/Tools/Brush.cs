@@ -74,7 +74,7 @@ namespace Expeditions.Tools
 				}
 			}
 
-			MapTools.DrawBrush(Editor.MapView.Map, _brushPositions, isClosed ? GridElementState.Closed : GridElementState.Open);
+			MapTools.DrawBrush(Editor.MapView.Map, _brushPositions, isClosed ? GridElementState.Unavailable : GridElementState.Available);
 
 			_preview.Show();
 			

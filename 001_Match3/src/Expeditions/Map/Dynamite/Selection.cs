@@ -25,6 +25,14 @@ namespace Expeditions.Map.Dynamite
             Send(mapObject, true);
         }
 
+        public void Add(IEnumerable<EEMapObject> mapObjects)
+        {
+            foreach (var mapObject in mapObjects)
+            {
+                Add(mapObject);
+            }
+        }
+
         public void Remove(EEMapObject mapObject)
         {
             if (mapObject == null || !_selected.Remove(mapObject)) return;
