@@ -3,6 +3,7 @@ using Expeditions.Map;
 using Expeditions.Map.Events;
 using Expeditions.Palette;
 using LoadableContent.Expeditions.UI;
+using WidgetsScreen = LoadableContent.Expeditions.UI.WidgetsScreen;
 
 namespace Expeditions.Managers
 {

@@ -19,6 +19,7 @@ using LoadableContent.Expeditions.UI;
 using LoadableContent.Expeditions.UI.Building;
 using UnityEngine;
 using PlaySound = Expeditions.Map.Events.PlaySound;
+using WidgetsScreen = LoadableContent.Expeditions.UI.WidgetsScreen;
 
 namespace Expeditions.Managers {
 public class ResourcesManager : ExpeditionManagerBase
