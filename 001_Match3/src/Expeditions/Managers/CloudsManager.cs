@@ -6,7 +6,6 @@ using Expeditions.Map.Events;
 using Expeditions.Map.Exploration;
 using Expeditions.Palette;
 using Expeditions.Resources;
-using Expeditions.Resources.DropTable;
 using Weldavo.Core.Extensions;
 using UnityEngine;
 
@@ -163,7 +162,7 @@ namespace Expeditions.Managers
                     })
                     .Where(o => o != null).ToList();
 
-                _expeditionSession.SendEvent(new DespawnObjects(toDespawn, immediately: true));
+                _expeditionSession.SendEvent(new DespawnObjects(toDespawn, false));
             }
             
             if (delta.Spawned.Any())

@@ -18,6 +18,8 @@ using LoadableContent.Expeditions.Resources;
 using LoadableContent.Expeditions.UI;
 using LoadableContent.Expeditions.UI.Building;
 using UnityEngine;
+using PlaySound = Expeditions.Map.Events.PlaySound;
+using WidgetsScreen = LoadableContent.Expeditions.UI.WidgetsScreen;
 
 namespace Expeditions.Managers {
 public class ResourcesManager : ExpeditionManagerBase

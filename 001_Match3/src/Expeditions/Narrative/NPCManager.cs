@@ -2,6 +2,7 @@ using Weldavo.Core.Extensions;
 using Expeditions.Managers;
 using Expeditions.Map;
 using Expeditions.Map.Events;
+using Expeditions.Map.Exploration;
 using Expeditions.Palette;
 using System.Collections.Generic;
 using UnityEngine;
@@ -157,7 +158,7 @@ namespace Expeditions.Narrative
 				if (ni != null)
 				{
 					expeditionSession.MapView.Map.Despawn(ni.MapObject);
-					expeditionSession.SendEvent(new DespawnObjects(ni.MapObject));
+					expeditionSession.SendEvent(new DespawnObjects(ni.MapObject, true));
 
 					ni.MapObject = null;
 					ni.View = null;
@@ -187,7 +188,7 @@ namespace Expeditions.Narrative
 					ni.MapObject.Id = npc.Brush.name;
 					ni.MapObject.SetBrushAsset(npc.Brush);
 
-					expeditionSession.SendEvent(new SpawnObjects(ni.MapObject));
+					expeditionSession.SendEvent(new SpawnObjects(ni.MapObject, true));
 					ni.InitView(expeditionSession);
 				}
 				else if (ni.MapObject.Position != position)
@@ -218,7 +219,7 @@ namespace Expeditions.Narrative
 
 		private GridPosition GetClosestFreeCell(GridPosition targetCell, EEMapObject npcObj)
 		{
-			var cell = CharacterController.GetClosestFreeCell(expeditionSession, npcObj, npcObj?.Position, targetCell);
+			var cell = CharacterController.GetClosestFreeCell(expeditionSession, npcObj, npcObj?.Position, targetCell, true);
 			return cell.Value;
 		}
 
