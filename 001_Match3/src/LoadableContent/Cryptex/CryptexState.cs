@@ -62,7 +62,7 @@ namespace LoadableContent.Cryptex
 
             StartedSec = TimeMachine.NowUnixSeconds(true);
             FinishedSec = 0;
-            FinishReason = OfferFinishReason.No;
+            FinishReason = default;
         }
 
         public override void Finish(OfferFinishReason reason)

@@ -37,7 +37,7 @@ namespace LoadableContent.Cryptex
                 ["cryptex"] = model.ID,
                 ["number"] = model.Points.ToString(),
                 ["action"] = action,
-                ["level_id"] = match3Context.LevelStructure.Id.ToString(),
+                ["level_id"] = match3Context.LevelStructure.GetLevelInd().ToString(),
                 ["version"] = match3Context.LevelStructure.GetVersion().ToString(),
                 ["group_id"] = match3Context.LevelStructure.Match3ContextType.ToString(),
             }, $"{TablePrefix}{TableLevel}");

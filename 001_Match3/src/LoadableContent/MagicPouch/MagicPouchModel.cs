@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LoadableContent.Puzzle.Logic;
-using LoadableContent.Common;
 using LoadableContent.Core;
 using LoadableContent.Core.Manifest.Entries;
 using LoadableContent.MagicPouch.UI;
@@ -95,10 +94,10 @@ namespace LoadableContent.MagicPouch
             {
                 switch (target)
                 {
-                    case global::UI.SelectLevelUI.SelectLevelUI _:
+                    case global::UI.ExitLevelUI.SelectLevelUI.SelectLevelUI _:
                         return new MagicPouchModuleInjection(this, CurrentRewards, "MagicPouchModule", "magic_pouch");
                     
-                    case global::UI.VictoryUI.VictoryUI _:
+                    case global::UI.ExitLevelUI.VictoryUI.VictoryUI _:
                         return new MagicPouchModuleInjection(this, UntakenRewards, "MagicPouchModule", "magic_pouch");
                 }
             }

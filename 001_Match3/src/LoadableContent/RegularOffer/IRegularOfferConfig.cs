@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Welrafen.MCMU.GD;
-using LoadableContent.RegularOffer.Requirements;
 using Newtonsoft.Json;
 
 namespace LoadableContent.RegularOffer
@@ -33,7 +32,7 @@ namespace LoadableContent.RegularOffer
         Order GetOrder();
         IEnumerable<IOffer> GetOffers();
         IOffer GetOffer(string offerID);
-        List<Requirement> GetRequirements();
+        List<Requirements.Requirement> GetRequirements();
     }
     
     public interface IBlock {

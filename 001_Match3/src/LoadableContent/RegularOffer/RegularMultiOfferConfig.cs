@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LoadableContent.Core;
-using LoadableContent.RegularOffer.Requirements;
 using Utils.LocaleData;
 
 namespace LoadableContent.RegularOffer

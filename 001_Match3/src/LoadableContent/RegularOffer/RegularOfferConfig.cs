@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Weldavo.Core.Extensions;
 using LoadableContent.Core;
-using LoadableContent.RegularOffer.Requirements;
 using Utils;
 using Utils.LocaleData;
 

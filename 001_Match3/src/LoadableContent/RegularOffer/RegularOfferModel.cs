@@ -134,7 +134,7 @@ namespace LoadableContent.RegularOffer
                 case Order.Random:
                     RegularOfferData.OfferID = RandomUtils.GetRandomElement(offersIDs);
                     break;
-                case Order.Sequential:
+                case Order.Series:
                 default:
                     RegularOfferData.OfferID = offersIDs[0];
                     break;

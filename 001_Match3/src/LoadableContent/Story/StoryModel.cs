@@ -6,7 +6,6 @@ using Match3;
 using UI;
 using UI.Common.Timer;
 using UI.Components.Module;
-using UI.HUD;
 using UI.Stories;
 using UI.Stories.StoriesInfoUI;
 using UI.Widgets;

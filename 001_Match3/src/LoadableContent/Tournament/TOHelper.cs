@@ -102,7 +102,7 @@ namespace LoadableContent.Tournament
 						UIEventManager.OnEvent(new TOLeaderboardDownloaded(toState.Id, tournamentData));
 						var tournamentState = gameSession.PlayerProgress.Match3ProgressState.currentLevelIndex + 1;
 						var analyticsEvent = new TOEvent("TOEvent.LEADERBOARD_GOT", tournamentState, tournamentData);
-						gameSession.TELVOTROEventDispatcher.DispatchEvent(analyticsEvent);
+						gameSession.BGSEventDispatcher.DispatchEvent(analyticsEvent);
 						
 						onSuccess.InvokeSafe();
 					});

@@ -4,9 +4,9 @@ namespace LoadableContent.Tournament
 	using System.Collections.Generic;
 	using Weldavo.Core.Extensions;
 	using LoadableContent.Core;
-	using Match3;
+	using global::Match3;
 	using Newtonsoft.Json;
-	using UI.Common;
+	using global::UI.Common.RewardModule;
 
 	public class TournamentConfig : LCConfig
 	{
@@ -56,7 +56,7 @@ namespace LoadableContent.Tournament
 	[Serializable]
 	public class RewardConfig
 	{
-		public RewardModule.ChestType Type;
+		public ChestType Type;
 		public int Place;
 		public List<Reward> Items;
 	}

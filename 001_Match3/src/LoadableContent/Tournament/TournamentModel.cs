@@ -196,7 +196,7 @@ namespace LoadableContent.Tournament
         public bool IsResultsPeriod() => TimeMachine.NowUnixSeconds() > StartResultsAtSeconds();
 
         // Бачимо кінець евенту
-        public long FinishProgressAfterSeconds() => TournamentData.DistributionData.Till;
+        public long FinishProgressAfterSeconds() => TournamentData.Distribution.Till;
 
         // Бачимо наскільки ми наблизились до кінця турніру в часі
         public long GetRemainingTime()

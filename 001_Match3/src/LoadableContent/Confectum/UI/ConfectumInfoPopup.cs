@@ -1,6 +1,6 @@
 using UI;
 using UI.Core.Popup;
-using UI.SelectLevelUI;
+using UI.ExitLevelUI.SelectLevelUI;
 
 namespace LoadableContent.Confectum.UI
 {

@@ -3,6 +3,7 @@ using Weldavo.Core.Helpers;
 using DG.Tweening;
 using UI.Common.Tooltip;
 using UI.Components.Module;
+using UI;
 using UnityEngine.UI;
 using UnityEngine;
 using Utils;

@@ -25,7 +25,7 @@ namespace LoadableContent.MagicPouch.UI
                 .Subscribe(l =>
                 {
                     var townMainUI = UiManager.GetUI<TownMainUI>();
-                    var widget = townMainUI.MagicPouchWidget;
+                    var widget = townMainUI.GetWidgets<MagicPouchWidget>()[0];
                     Selector.gameObject.SetActive(true);
                     Selector.transform.position = widget.transform.position;
                     Highlighter.Draw(GetScale());

@@ -57,7 +57,7 @@ namespace LoadableContent.Puzzle.Logic
             completed = false;
             StartedSec = TimeMachine.NowUnixSeconds(true);
             FinishedSec = 0;
-            FinishReason = OfferFinishReason.Unknown;
+            FinishReason = default;
             
             Reset();
         }

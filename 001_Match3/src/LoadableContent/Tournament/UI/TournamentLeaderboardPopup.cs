@@ -16,6 +16,7 @@ using UI.Core.State;
 using UI.Common.Tooltip;
 using UnityEngine;
 using UI;
+using Utils;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using TMPro;

@@ -1,4 +1,3 @@
-using UI.Components.Popup.Warning;
 
 namespace LoadableContent.Tournament.UI
 {

@@ -55,7 +55,7 @@ namespace LoadableContent.Tournament.UI
             InvokeRepeating(nameof(UpdateView), 0f, 1f);
             UpdateView();
             
-               _model.UpdateLeaderBoardByTimer();
+               _model.UpdateLeaderBoardByTimer(0);
                Initialize(session, _model.GetRemainingTime);
         }
 

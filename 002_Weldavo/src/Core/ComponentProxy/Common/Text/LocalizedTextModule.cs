@@ -113,7 +113,7 @@ namespace Weldavo.Core.ComponentProxy.Common.Text
             DoLocalize();
         }
 
-        public void UpdateKey(string key, object[] keyParams)
+        public void UpdateKey(string key, params object[] keyParams)
         {
             Key = key;
             SetKeyParams(keyParams);

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+
+namespace LoadableContent.Core.Manifest
+{
+    public static class ManifestExtensions
+    {
+        // The manifest text as an XML document; null when there is none or it does not parse.
+        public static XmlDocument ToXML(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return null;
+
+            var document = new XmlDocument();
+            try
+            {
+                document.LoadXml(text);
+            }
+            catch (XmlException e)
+            {
+                UnityEngine.Debug.LogWarning("manifest is no XML: " + e.Message);
+                return null;
+            }
+
+            return document;
+        }
+
+        // The address with the parameters added to its query, escaped.
+        public static Uri Query(this Uri uri, Dictionary<string, string> parameters)
+        {
+            if (parameters == null || parameters.Count == 0)
+                return uri;
+
+            var query = string.Join("&", parameters.Select(p =>
+                Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value ?? string.Empty)));
+            var builder = new UriBuilder(uri);
+            builder.Query = string.IsNullOrEmpty(builder.Query) || builder.Query == "?"
+                ? query
+                : builder.Query.TrimStart('?') + "&" + query;
+            return builder.Uri;
+        }
+    }
+}
