@@ -35,7 +35,7 @@ namespace GameEvents.Puzzle.UI
 
         protected override Transform Getter(RewardsAnimatorModule.RewardModel model)
         {
-            return UiManager.GetUI<TownMainUI>(false).PuzzleWidget
+            return UiManager.GetUI<TownMainUI>(false).GetWidgets<LoadableContent.Puzzle.UI.PuzzleWidget>()[0]
                 .GetVisualPivot();
         }
         public override void Close()

@@ -4,6 +4,7 @@ using UI.Widgets.PuzzleWidget;
 using UnityEngine;
 using UnityEngine.U2D;
 using UI.Prize;
+using UI;
 
 namespace GameEvents.Puzzle.UI
 {

@@ -173,10 +173,23 @@ namespace LoadableContent.Puzzle.Logic
 
         public void ShowSimplePointsReward(Action callback)
         {
+            ShowPointsReward(2, callback, false);
         }
 
         public void ShowPremiumPointsReward(Action callback)
         {
+            ShowPointsReward(6, callback, true);
+        }
+
+        private void ShowPointsReward(int coins, Action callback, bool premium)
+        {
+            var rewards = new List<Reward>();
+            for (int i = 0; i < coins; i++)
+                rewards.Add(new Reward(Welrafen.MCMU.GD.RewardType.Item, "coin", 1));
+
+            var ui = UiManager.GetOrCreateUi<GameEvents.Puzzle.UI.ConvertRewardUI>(asr);
+            ui.Initialize(rewards, callback, premium);
+            ui.ShowWindow();
         }
 
         public void CompleteCurrentReward()
