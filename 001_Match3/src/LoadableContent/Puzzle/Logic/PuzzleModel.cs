@@ -173,10 +173,23 @@ namespace LoadableContent.Puzzle.Logic
 
         public void ShowSimplePointsReward(Action callback)
         {
+            ShowPointsReward(2, callback, false);
         }
 
         public void ShowPremiumPointsReward(Action callback)
         {
+            ShowPointsReward(6, callback, true);
+        }
+
+        private void ShowPointsReward(int coins, Action callback, bool premium)
+        {
+            var rewards = new List<Reward>();
+            for (int i = 0; i < coins; i++)
+                rewards.Add(new Reward(Welrafen.MCMU.GD.RewardType.Item, "coin", 1));
+
+            var ui = UiManager.GetOrCreateUi<GameEvents.Puzzle.UI.ConvertRewardUI>(asr);
+            ui.Initialize(rewards, callback, premium);
+            ui.ShowWindow();
         }
 
         public void CompleteCurrentReward()
@@ -239,7 +252,7 @@ namespace LoadableContent.Puzzle.Logic
 
         public ModuleInjection GetInjection(UiBase target)
         {
-            if (target is global::UI.SelectLevelUI.SelectLevelUI)
+            if (target is global::UI.ExitLevelUI.SelectLevelUI.SelectLevelUI)
                 return new ModuleInjection(@"event_puzzles_chinese_new_year/Injections/Injection_cny_select_level", "levels_overlay", "cny_levels_overlay", int.MaxValue);
 
             return null;
