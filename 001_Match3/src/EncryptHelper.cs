@@ -1,11 +1,11 @@
 public static class EncryptHelper
 {
-    public static string Encrypt(string text)
+    public static string Encrypt(this string text)
     {
         return EncryptOrDecrypt(text, "ENCRYPTION_KEY_PLACEHOLDER");
     }
 
-    public static string Decrypt(string encryptedText)
+    public static string Decrypt(this string encryptedText)
     {
         return EncryptOrDecrypt(encryptedText, "ENCRYPTION_KEY_PLACEHOLDER");
     }

@@ -11,6 +11,12 @@ public class ItemState
     public string Id;
     public int Count;
     public int FreeCount;
+    public long InfiniteEndSeconds;
+
+    public bool IsInfinite()
+    {
+        return InfiniteEndSeconds > TimeMachine.NowUnixSeconds(true);
+    }
 }
 /// <summary>
 /// Состояние ресурсов игрока, счётчиков
@@ -45,6 +51,15 @@ public class ItemsState
             state.Count = 0;
         }
         UIEventManager.OnEvent(new ItemCountChangedEvent(id, delta, state.Count, state.FreeCount, source));
+    }
+
+    // бесконечный ресурс на время; продлевается, если уже действует
+    public void AddInfinite(string id, int seconds, string source = null)
+    {
+        var state = GetItemState(id);
+        long now = TimeMachine.NowUnixSeconds(true);
+        state.InfiniteEndSeconds = Math.Max(state.InfiniteEndSeconds, now) + seconds;
+        UIEventManager.OnEvent(new ItemCountChangedEvent(id, 0, state.Count, state.FreeCount, source));
     }
 
     public void SetAmount(string id, int count, int freeCount, string source = null)

@@ -6,8 +6,6 @@ using AirBalloon;
 using Weldavo.Core.Singleton;
 using Weldavo.SDK.Utils;
 using Welrafen.ABTests;
-using Welrafen.Extensions;
-using Welrafen.MCMU.Boosters;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.InApp;
 using Welrafen.MCMU.PP;
@@ -79,6 +77,10 @@ public class PlayerProgress
     public readonly FortuneWheelState FortuneWheelState;
     public readonly PaymentsState PaymentsState;
     public readonly NotificationsState NotificationsState;
+    public readonly OffersState OffersState;
+    public readonly StandardOffersState StandardOffersState;
+    public readonly Match3Statistics Match3Statistics;
+    public List<StoriesSyncModel> unsyncedStories;
     private PremiumState premiumState;
     public PremiumState PremiumState => premiumState;
     private StoriesState storiesState;
@@ -160,6 +162,9 @@ public class PlayerProgress
         AirBalloonState = new AirBalloonState();
         premiumState = new PremiumState();
         NotificationsState = new NotificationsState();
+        OffersState = new OffersState();
+        StandardOffersState = new StandardOffersState();
+        Match3Statistics = new Match3Statistics();
         Match3HelpState = new Match3HelpState();
         LivesState = new LivesState();
         Items = new ItemsState();
@@ -444,7 +449,7 @@ public class PlayerProgress
         };
 
         List<int> weights = test.entries.Select(e => e.weight).ToList();
-        int roll = UnityEngine.Random.Range(0, weights.Sum());
+        int roll = UnityEngine.Random.Range(0, weights.Sum(w => w));
         for (int i = 0; i < weights.Count; i++)
         {
             if (roll < weights[i])

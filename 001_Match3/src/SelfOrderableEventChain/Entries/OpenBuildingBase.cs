@@ -11,7 +11,7 @@ namespace SelfOrderableEventChain.Entries
         public override void OnEnter()
         {
             var hudDisabled = new HUDUIVibilityBehavior(false);
-            this.GameSession.PlayerProgress.TownTutorialsState.SetFirstBuildingAnimated();
+            this.GameSession.PlayerProgress.TownTutorialState.SetFirstBuildingAnimated();
             UIEventManager.OnEvent(new OpenBuildingEvent(buildingId =>
             {
                 UiManager.GetUI<TownMainUI>().HudVisibilityBehaviour.RemoveVibilityBehaviour(hudDisabled);

@@ -1,0 +1,5 @@
+public class AdsState
+{
+    public int ShownCount;
+    public long LastShownSeconds;
+}

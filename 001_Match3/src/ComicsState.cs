@@ -1,0 +1,5 @@
+public class ComicsState
+{
+    public bool InitialComicsCompleted = false;
+    public bool CurrentComicsCompleted = true;
+}
