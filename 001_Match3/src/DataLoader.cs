@@ -40,7 +40,7 @@ public abstract class DataLoader
   protected virtual void DownloadComplete(DownloadResult result, string downloadedString)
   {
     this.downloadCompleted = true;
-    if (result == DownloadResult.Success && !string.IsNullOrEmpty(downloadedString))
+    if (result == DownloadResult.Ok && !string.IsNullOrEmpty(downloadedString))
     {
       this.downloadedString = downloadedString;
       this.downloadCompleteTime = Time.time;

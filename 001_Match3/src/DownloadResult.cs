@@ -1,11 +1,6 @@
 using System.Security.Cryptography;
 using System.Threading;
-using Common.DownloadableContent;
-using Common.Net;
-using Core;
-using GameData;
 using LoadableContent;
-using Manager;
 using UnityEngine;
 using UnityEngine.Networking;
 

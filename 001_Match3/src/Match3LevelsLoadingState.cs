@@ -19,7 +19,7 @@ public class Match3LevelsLoadingState : ConfigFilesLoadingState {
     }
 
     protected override void DownloadComplete(DownloadResult result, string downloadedGameDataString) {
-        if (result == DownloadResult.SUCCESSFUL && !string.IsNullOrEmpty(downloadedGameDataString)) {
+        if (result == DownloadResult.Ok && !string.IsNullOrEmpty(downloadedGameDataString)) {
             Debug.LogError("Downloaded levels saved");
             SaveFileToLocal(downloadedGameDataString);
         }

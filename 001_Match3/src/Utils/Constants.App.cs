@@ -50,11 +50,11 @@ namespace Utils
         public static string GetGameDataUrl_Static() => StaticFilesUrl + "/gamedata/gamedata";
         public static string GetLevelsUrl_Static() => StaticFilesUrl + "/levels/levels";
         public static string GetLevelsABUrl_Static() => StaticFilesUrl + "/levels/levels_ab";
-        public static string GetLocalizationUrl_Static(string language) => StaticFilesUrl + "/localization/" + language;
+        public static string GetLocalizationUrl_Static(Welrafen.MCMU.GD.Language language) => StaticFilesUrl + "/localization/" + language;
 
-        public static string GetEmbeddedLocalizationFileName(string language) => "Localization/" + language;
-        public static string GetLocalizationFilePath(string language) => "localization_" + language + ".txt";
-        public static string GetLocalLocalizationFilePath(string language) => GetLocalPath(GetLocalizationFilePath(language));
+        public static string GetEmbeddedLocalizationFileName(Welrafen.MCMU.GD.Language language) => "Localization/" + language;
+        public static string GetLocalizationFilePath(Welrafen.MCMU.GD.Language language) => "localization_" + language + ".txt";
+        public static string GetLocalLocalizationFilePath(Welrafen.MCMU.GD.Language language) => GetLocalPath(GetLocalizationFilePath(language));
 
         // платформа для сервера: android или ios
         public static string GetSNAndroidOrIOSType()
