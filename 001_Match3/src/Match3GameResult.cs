@@ -2,15 +2,12 @@ using System;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.PP;
 using DG.Tweening;
-using EventHandlers.Events.UIEvents;
-using Expeditions.Helpers;
 using Expeditions.Map.Exploration;
 using Facebook.Unity;
 using Match3;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Object = System.Object;
-using TONET;
 
 
 	public enum Match3GameResult
