@@ -1,6 +1,7 @@
 public class NotificationsState
 {
     public bool Showed = false;
+    public bool Enabled = false;
 
     public void SetShowed(bool showed)
     {
