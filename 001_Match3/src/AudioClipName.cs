@@ -59,6 +59,8 @@ public enum AudioClipName
     cheers2_yumyum = 57,
     cheers3_omnomnom = 58,
     cheers4_sweetilicious = 59,
+    chip_land_1 = 60,
+    chip_land_2 = 61,
     reward_chest_open = 62,
     reward_fly_start = 63,
     reward_single_appear = 64,

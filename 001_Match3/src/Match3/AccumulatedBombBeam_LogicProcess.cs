@@ -26,7 +26,7 @@ namespace Match3
 
         protected override void DoOnExit()
         {
-            var reason = new HitReasonAccumulatedBombExplosion(_addons, false);
+            var reason = new HitReasonAccumulatedBombExplosion(_addons, false, Match3Utils.GetExtendedDirectionTargetBySource(_targetCell.Pos, _startPoint));
             var proc = new HitCell_LogicProcess(_targetCell, reason, _hitGroup);
             
             if (_proc_OnEnd != null)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Weldavo.Core.Extensions;
-using Match3.Debugging.Scripts.Debugging;
 using UnityEngine;
 using Utils;
 using Random = System.Random;

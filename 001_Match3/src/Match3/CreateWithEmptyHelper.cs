@@ -1,4 +1,3 @@
-using Match3.Scripts.Game.Components.Core.GridModifiers.Walls;
 
 namespace Match3
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Match3.Core.Utils;
 
 namespace Match3 {
 	public class DoubleClickInput {

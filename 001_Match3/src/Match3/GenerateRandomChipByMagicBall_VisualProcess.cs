@@ -1,4 +1,3 @@
-using Match3.Void;
 using UnityEngine;
 
 namespace Match3

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Match3.Void;
 using UnityEngine;
 
 namespace Match3

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Weldavo.Core.Extensions;
-using Match3.Void;
 using UnityEngine;
 
 namespace Match3

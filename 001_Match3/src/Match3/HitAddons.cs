@@ -10,7 +10,7 @@ namespace Match3
         Jam = 1,
     }
 
-    public static class HitAddonsExtensions
+    public static class FlagsHelper
     {
         public static void Set(ref this HitAddons addons, HitAddons flag)
         {

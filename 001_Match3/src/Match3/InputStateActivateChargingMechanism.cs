@@ -1,4 +1,3 @@
-using Match3.Core.Utils;
 using UnityEngine;
 
 namespace Match3 {

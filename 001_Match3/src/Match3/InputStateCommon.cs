@@ -1,4 +1,3 @@
-using Match3.Core.Utils;
 using UnityEngine;
 
 using Debug = UnityEngine.Debug;

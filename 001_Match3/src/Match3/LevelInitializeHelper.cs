@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Weldavo.Core.Extensions;
-using Config;
 using UnityEngine;
 using Utils;
 
@@ -288,7 +287,7 @@ namespace Match3
             data.ingredient = levelStructure.GetIngredient(x, y);
             data.gumJar = levelStructure.GetGumJar(x, y);
 
-            if (Utils.Common.IsAccumuluatedBomb(data.Type))
+            if (Common.IsAccumuluatedBomb(data.Type))
             {
                 data.Bonus = BonusType.ACCUMULATED_BOMB;
             }
@@ -300,7 +299,7 @@ namespace Match3
             }
             else
             {
-                if (Utils.Common.IsDonutBox(data.Type))
+                if (Common.IsDonutBox(data.Type))
                 {
                     data.DonutBox = data.Type;
                 }

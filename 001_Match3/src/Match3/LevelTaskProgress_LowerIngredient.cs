@@ -1,7 +1,6 @@
 using Weldavo.Core.Extensions;
 using System.Collections.Generic;
 using Welrafen.MCMU.GD;
-using Match3.Core.Utils;
 using Debug = UnityEngine.Debug;
 
 namespace Match3 {
@@ -23,7 +22,7 @@ namespace Match3 {
 			if (chipModelIngredient != null) {
 				var controllerUniqueName = chipModelIngredient.GetUiElementName_FlyToTask_LowerIngredientPenguin();
 				System.Action<ReusableFxGoal> onFlightStartAction = prefabObj => {
-					M3Core.Instance.ProcessManager.StartLogicProcess(new Penguin_FlyAfterIdle_LogicProcess(this, model.rootChip.Pos, prefabObj, -1, Match3.AudioClipName.item_to_target_1.ToString()));
+					M3Core.Instance.ProcessManager.StartLogicProcess(new Penguin_FlyAfterIdle_LogicProcess(this, model.rootChip.Pos, prefabObj, -1, AudioClipName.item_to_target_1.ToString()));
 				};
 				var logicP = new PlayReleasedGoalFxProcess_LogicProcess(controllerUniqueName, model.rootChip.Pos, onFlightStartAction);
 				M3Core.Instance.ProcessManager.StartLogicProcess(logicP);

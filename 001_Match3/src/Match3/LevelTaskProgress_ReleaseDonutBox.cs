@@ -66,7 +66,7 @@ namespace Match3
         #region Virtual
         protected override int GetAmountValue()
         {
-            var chips = M3Core.Instance.Grid.GetChipsByFunc(chip => chip.Properties.DonutBoxType == DonutBoxType.GOAL).Select(chip => chip.TopModel as ChipModelDonutBox).ToList();
+            var chips = M3Core.Instance.Grid.GetChipsByFunc(chip => chip.Properties.DonutBoxType == Common.DONUT_ROOT).Select(chip => chip.TopModel as ChipModelDonutBox).ToList();
             return chips.Sum(chip => chip.Level);
         }
 

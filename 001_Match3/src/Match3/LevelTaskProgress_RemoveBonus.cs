@@ -1,3 +1,5 @@
+using UI;
+
 namespace Match3
 {
     /// <summary>

@@ -39,7 +39,7 @@ namespace Match3
             if (valid)
             {
                 Amount--;
-                UiManager.GetUI<Match3MainUI>().UpdateTaskProgress(this);
+                UiManager.GetUI<Match3MainUI>().UpdateTaskProgress(this, true);
             }
         }
 

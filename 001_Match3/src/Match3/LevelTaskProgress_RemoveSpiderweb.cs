@@ -29,7 +29,7 @@ namespace Match3
         public override void OnSpiderWebCreated()
         {
             Amount++;
-            UiManager.GetUI<Match3MainUI>().UpdateTaskProgress(this);
+            UiManager.GetUI<Match3MainUI>().UpdateTaskProgress(this, true);
         }
         
 

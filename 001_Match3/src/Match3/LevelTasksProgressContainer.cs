@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using Weldavo.Core.Extensions;
-using Welrafen.Gameplay.GameServices.Extensions;
 using Welrafen.MCMU.GD;
 using DG.Tweening;
 using Match3;

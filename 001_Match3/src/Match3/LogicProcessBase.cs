@@ -72,7 +72,7 @@ namespace Match3
             return IsForceCompleted || ProcessTimer.IsComplete;
         }
 
-        protected void AddChild(LogicProcessBase process, int delayFrames)
+        public void AddChild(LogicProcessBase process, int delayFrames)
         {
             if (Children == null)
                 Children = new List<ProcessDelayer>();

@@ -1,4 +1,3 @@
-using GameRoot;
 using UnityEngine;
 
 namespace Match3 {
@@ -55,7 +54,7 @@ namespace Match3 {
 		}
 
 		public override void OnExit() {
-			_mainUi.UpdateTaskProgress(_task);
+			_mainUi.UpdateTaskProgress(_task, true);
 		}
 	}
 
@@ -518,7 +517,7 @@ namespace Match3 {
 
 		public override void OnExit() {
 			_flyObject.ReturnToCache();
-			_mainUi.UpdateTaskProgress(_task);
+			_mainUi.UpdateTaskProgress(_task, true);
 		}
 	}
 	
@@ -592,7 +591,7 @@ namespace Match3 {
 
 		public override void OnExit() {
 			_flyGo.GetComponent<ReusableObject>().ReturnToCache();
-			_mainUi.UpdateTaskProgress(_task);
+			_mainUi.UpdateTaskProgress(_task, true);
 		}
 	}
 
@@ -667,7 +666,7 @@ namespace Match3 {
 
 		public override void OnExit() {
 			Utils.GameObjectExtensions.ReturnToCache(_flyGo);
-			_mainUi.UpdateTaskProgress(_task);
+			_mainUi.UpdateTaskProgress(_task, true);
 		}
 	}
 	

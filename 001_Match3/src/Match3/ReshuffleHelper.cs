@@ -9,7 +9,7 @@ namespace Match3
 
         public static bool NeedReshuffle()
         {
-            return HintManager.GetAllPossibleMoves(considerShowed: true).Count == 0;
+            return HintManager.GetAllPossibleMoves(oneIsEnough: true).Count == 0;
         }
 
         public static System.Collections.Generic.List<Chip> GetChipsToShuffle()
@@ -104,7 +104,7 @@ namespace Match3
             {
                 return false;
             }
-            if (HintManager.GetAllPossibleMoves(considerShowed:true).Count == 0)
+            if (HintManager.GetAllPossibleMoves(oneIsEnough: true).Count == 0)
             {
                 return false;
             }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Weldavo.Fx.Particles;
-using Match3.Data;
-using Match3.UI;
 using UnityEngine;
 
 namespace Match3

@@ -1,6 +1,4 @@
 using Weldavo.Fx.Particles;
-using Match3.Data;
-using Match3.UI;
 using UnityEngine;
 
 namespace Match3

@@ -19,7 +19,7 @@ namespace Match3
         {
             _targetCell = targetCell;
             
-            _mainUi = UiManager.GetUI<Match3MainUI>(checkState: false);
+            _mainUi = UiManager.GetUI<Match3MainUI>();
             _startPos = _mainUi.GetAccumulatedBombIconPosition();
 
             Vector3 cellWorldPosition = Match3Utils.GridToWorld(_targetCell.Pos.X, _targetCell.Pos.Y, 0f);

@@ -57,7 +57,7 @@ namespace Match3
 
 			endPos = this.dough.GameObject.transform.position;
 			
-			parentDoughs = M3Core.Instance.OnGridStableManagers.DoughManager.GetNeighbourDoughs(dough.rootChip.Pos);
+			parentDoughs = M3Core.Instance.OnGridStableManagers.DoughManager.GetNeighbourDoughs(dough.rootChip.Pos, false);
 			var p = parentDoughs[0];
 			startPositions.Add(p.GameObject.transform.position);
 			

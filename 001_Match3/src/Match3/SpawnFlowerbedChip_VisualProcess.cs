@@ -20,7 +20,7 @@ namespace Match3
             _startPos = Match3Utils.GridToWorld(startPos.X, startPos.Y, 0);
             _endPos = Match3Utils.GridToWorld(endPos.X, endPos.Y, 0);
             
-            bezier = new BezierHelper(_startPos, _endPos);
+            bezier = new BezierHelper(_startPos, _endPos, 0.2f, 0.1f, false);
 
             targetRenderer = targetChip.GameObject.GetComponentInChildren<SpriteRenderer>();
         }

@@ -1,7 +1,6 @@
 using Welrafen.MCMU.GD;
 using Events.UIEvents;
 using Events.UIEvents.Match3;
-using Match3.TutorialNew;
 using UI;
 using UI.DescriptionUI;
 using UnityEngine;

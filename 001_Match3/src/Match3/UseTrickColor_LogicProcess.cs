@@ -28,7 +28,7 @@ namespace Match3
 
             foreach (var cell in _affectedCells)
             {
-                HitReason hitReason = new HitReasonTrickColor();
+                HitReasonBase hitReason = new HitReasonTrickColor();
                 HitCell_LogicProcess process = new HitCell_LogicProcess(cell, hitReason);
                 M3Core.Instance.ProcessManager.StartLogicProcess(process);
             }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using static Match3.GridHelper;
 
 namespace Match3
 {
@@ -22,7 +21,7 @@ namespace Match3
                     continue;
                 }
 
-                HitReason hitReason = new HitReasonTrickPurge();
+                HitReasonBase hitReason = new HitReasonTrickPurge();
                 HitCell_LogicProcess process = new HitCell_LogicProcess(affectedCell, hitReason);
                 M3Core.Instance.ProcessManager.StartLogicProcess(process);
             }

@@ -30,7 +30,7 @@ namespace Match3
                 }
                 
                 _cell.AddState(CellState.LOCK_FROM_FALL_FROM_ME);
-                HitReason hitReason = new HitReasonVioletExplosion(_matchInfo);
+                HitReasonBase hitReason = new HitReasonVioletExplosion(_matchInfo);
                 HitCell_LogicProcess process = new HitCell_LogicProcess(_cell, hitReason);
                 AddSuccessiveProcess(process);
             }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Source.Props;
 using Utils;
 
 namespace Match3

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace UI
 {
-    public static class UIHelper
+    public static partial class UIHelper
     {
         public static Sequence TweenUIElementColor(Graphic graphic, Color color, float duration, float delay = 0f)
         {

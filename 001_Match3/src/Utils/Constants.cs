@@ -13,6 +13,7 @@ namespace Utils
         // шаг логики match-3 (FixedUpdate), с. — в кадрах считают FrameManager и процессы
         public const float FixedDeltaTime = 0.02f;
         public const float ExplodePrepaireTiming = 0.5f;
+        public const float ReshuffleDuration = 1.5f;
         public const float Timing_DonutBoxHitByBonusCooldown = 0.3f;
         public const bool NeedDelayedFallForEachChip = true;
         public const float NewFallDelay = 0.05f;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Utils
 {
-    public static class ResourcesHelper
+    public static partial class ResourcesHelper
     {
         public static UIInstance InstantiatePrefabFromResources<T>(UIPath path, bool dontDestroyOnLoad)
             where T : Object

@@ -9,7 +9,7 @@ namespace Weldavo.Core.Extensions
     /// Each comes for sequences and for lists (the better match for lists and arrays, also where System.Linq is
     /// imported). Max with a selector gives the element with the largest key; SortBy sorts by a "less" function.
     /// </summary>
-    public static class LinqExtensions
+    public static partial class LinqExtensions
     {
         public static void Do<T>(this IEnumerable<T> source, Action<T> action)
         {
