@@ -3,7 +3,6 @@ using Weldavo.Match3;
 using LoadableContent.Confectum;
 using Match3.Processes;
 using Utils;
-using LoadableContent.StartBooster;
 
 namespace Match3
 {

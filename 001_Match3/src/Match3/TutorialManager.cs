@@ -502,7 +502,7 @@ namespace Match3
                 return;
             }
 
-            if (cell.Chip.Properties.BonusType != ChipBonusType.None)
+            if (cell.Chip.Properties.BonusType != BonusType.NONE)
             {
                 NextStep();
             }
