@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Analytics.Events;
 using Welrafen.Analytics;
-using Welrafen.Analytics.DataPackages;
 using Welrafen.MCMU.GD;
-using Welrafen.UI;
-using Welrafen.Util;
 using Events.UIEvents;
 using Events.UIEvents.AirBalloon;
 using Events.UIEvents.Match3;
-using Events.UIEvents.PopUps;
-using Level.Editor;
 using LoadableContent.Confectum;
 using LoadableContent.Confectum.UI;
 using LoadableContent.Expeditions;
@@ -21,16 +16,12 @@ using LoadableContent.MagicPouch.UI;
 using LoadableContent.Story;
 using LoadableContent.Tournament;
 using LoadableContent.Tournament.UI;
-using Match3.Balance;
-using Match3.Balance.Income;
 using Town;
 using Town.Management;
 using UI.LevelLoadingUI;
-using UI.PopUpsQueSystem;
 using UI.Warning;
 using UnityEngine;
 using Utils;
-using CommandProcesser.Commands;
 
 namespace Match3 {
   public class M3Core {
