@@ -25,7 +25,7 @@ namespace Match3
 
         protected override void DoOnEnter()
         {
-            GameObject fx_go = Core.Instance.ResourceManager.GetInstanceFromCache("Prefabs/Match3Fx/PREF_FX_TOCollectedScore");
+            GameObject fx_go = M3Core.Instance.ResourceManager.GetInstanceFromCache("Prefabs/Match3Fx/PREF_FX_TOCollectedScore");
             fx_go.transform.SetParent(_mainUi.transform);
             fx_go.transform.localScale = Vector3.one;
             fx_go.transform.position = _pos;
