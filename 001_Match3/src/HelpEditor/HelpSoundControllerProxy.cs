@@ -1,4 +1,5 @@
 using Weldavo.Core.Singleton;
+using Sounds;
 using UnityEngine;
 
 namespace HelpEditor

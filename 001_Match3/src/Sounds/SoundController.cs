@@ -63,7 +63,7 @@ namespace Sounds
 
         List<SoundObjectSnd> freeSoundObjects = new List<SoundObjectSnd>();
 
-        SoundController(bool useLateUpdate)
+        public SoundController(bool useLateUpdate)
         {
             mClipProvider = new AudioClipsProvider();
 
