@@ -1,0 +1,8 @@
+using Weldavo.Core.ComponentProxy;
+
+namespace UI.Modules.LevelGoals
+{
+    public class LevelGoalsViewComponentProxy : ComponentProxy<LevelGoalsViewComponent>
+    {
+    }
+}
