@@ -59,7 +59,7 @@ namespace UI.SettingsUI
 
             Action onSuccess = () =>
             {
-                UiManager.CreateUI<ExpeditionsAppReportUI>(GameSession, UIHelper.GetUIPath("PREF_UI_ExpeditionsAppReportUI"), ui =>
+                UiManager.CreateUI<ExpeditionsAppReportUI>(GameSession, _model.UIHelper.GetUIPath("PREF_UI_ExpeditionsAppReportUI"), ui =>
                 {
                     ui.Initialize(_model, "app.report.success");
                     ui.ShowWindow();
