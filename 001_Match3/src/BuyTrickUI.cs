@@ -51,7 +51,7 @@ public class BuyTrickUI : UiBase
         _blackVeil.image.color = Color.clear;
         _panelRoot.anchoredPosition = new Vector2(-Screen.width, 0);
 
-        UIHelper.TweenUIElementЗPosition(
+        UIHelper.TweenUIElementPosition(
             _panelRoot,
             Vector2.zero,
             Holoville.HOTween.EaseType.Linear,
@@ -60,7 +60,7 @@ public class BuyTrickUI : UiBase
             () => SetInteractable(true)
         );
 
-        UIHelper.TweenUIElementЗColor(
+        UIHelper.TweenUIElementColor(
             _blackVeil.image,
             Constants.BlackVeilColor,
             _tweenDuration,
@@ -71,7 +71,7 @@ public class BuyTrickUI : UiBase
     private void OnCloseClicked()
     {
         SetInteractable(false);
-        UIHelper.TweenUIElementЗPosition(
+        UIHelper.TweenUIElementPosition(
             _panelRoot,
             new Vector2(Screen.width, 0),
             Holoville.HOTween.EaseType.EaseOutQuad,
@@ -80,7 +80,7 @@ public class BuyTrickUI : UiBase
             Hide
         );
 
-        UIHelper.TweenUIElementЗColor(
+        UIHelper.TweenUIElementColor(
             _blackVeil.image,
             Color.clear,
             _tweenDuration,

@@ -42,7 +42,7 @@ public class CommonMessageUI : UiBase
         _blackVeil.image.color = Color.clear;
         _panelRoot.anchoredPosition = new Vector2(-Screen.width, 0);
 
-        UIHelper.TweenUIElementЗPosition(
+        UIHelper.TweenUIElementPosition(
             _panelRoot,
             Vector2.zero,
             Holoville.HOTween.EaseType.Linear,
@@ -51,7 +51,7 @@ public class CommonMessageUI : UiBase
             () => SetInteractable(true)
         );
 
-        UIHelper.TweenUIElementЗColor(
+        UIHelper.TweenUIElementColor(
             _blackVeil.image,
             Constants.BlackVeilColor,
             _tweenDuration,
@@ -62,7 +62,7 @@ public class CommonMessageUI : UiBase
     private void OnCloseClicked()
     {
         SetInteractable(false);
-        UIHelper.TweenUIElementЗPosition(
+        UIHelper.TweenUIElementPosition(
             _panelRoot,
             new Vector2(Screen.width, 0),
             Holoville.HOTween.EaseType.EaseOutQuad,
@@ -71,7 +71,7 @@ public class CommonMessageUI : UiBase
             Destroy
         );
 
-        UIHelper.TweenUIElementЗColor(
+        UIHelper.TweenUIElementColor(
             _blackVeil.image,
             Color.clear,
             _tweenDuration,

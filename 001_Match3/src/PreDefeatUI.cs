@@ -57,7 +57,7 @@ public class PreDefeatUI : UiBase
     _title.text = "Defeat";
     _mainTextTitile.text = GetMainTextTitle(reason);
     _mainText.text = 
-      Match3.Core.Instance.LevelTasksProgress.GetTask(0).GetTaskProgressTextOnDefeat();
+      Match3.M3Core.Instance.LevelTasksProgress.GetTask(0).GetTaskProgressTextOnDefeat();
 
     _itemPanel.Initialize(reason, GameSession);
 
@@ -94,23 +94,23 @@ public class PreDefeatUI : UiBase
     _blackVeil.image.color = Color.clear;
     _panelRoot.anchoredPosition = new Vector2(-Screen.width, 0);
 
-    UIHelper.TweenUIElementЗPosition(_panelRoot, Vector2.zero, Holoville.HOTween.EaseType.Linear,
+    UIHelper.TweenUIElementPosition(_panelRoot, Vector2.zero, Holoville.HOTween.EaseType.Linear,
       0.15f, 0, () =>
       {
         SetInteractable(true);
       });
 
-    UIHelper.TweenUIElementЗColor(_blackVeil.image, Constants.BlackVeilColor, 0.15f, 0);
+    UIHelper.TweenUIElementColor(_blackVeil.image, Constants.BlackVeilColor, 0.15f, 0);
   }
 
   private void StartClosing(System.Action onComplete)
   {
     SetInteractable(false);
 
-    UIHelper.TweenUIElementЗPosition(_panelRoot, new Vector2(Screen.width, 0),
+    UIHelper.TweenUIElementPosition(_panelRoot, new Vector2(Screen.width, 0),
       Holoville.HOTween.EaseType.EaseOutQuad, 0.15f, 0, onComplete);
 
-    UIHelper.TweenUIElementЗColor(_blackVeil.image, Color.clear, 0.15f, 0);
+    UIHelper.TweenUIElementColor(_blackVeil.image, Color.clear, 0.15f, 0);
   }
 
   private void HideByCancel()
@@ -182,8 +182,8 @@ public class PreDefeatUI : UiBase
     {
       GameSession.CommandProcessor.Execute(command);
       StartClosing(Hide);
-      Match3.Core.Instance.TurnsManager.OnBuyExtraTurns(5);
-      Match3.Core.Instance.OnGridStableManagers.OnGridStable();
+      Match3.M3Core.Instance.TurnsManager.OnBuyExtraTurns(5);
+      Match3.M3Core.Instance.OnGridStableManagers.OnGridStable();
     }
   }
   
@@ -203,7 +203,7 @@ public class PreDefeatUI : UiBase
     {
       GameSession.CommandProcessor.Execute(command);
       StartClosing(Hide);
-      Match3.Core.Instance.TimeBombManager.OnBuyExtraBombTicks(5);
+      Match3.M3Core.Instance.TimeBombManager.OnBuyExtraBombTicks(5);
     }
   }
 }

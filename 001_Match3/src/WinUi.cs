@@ -64,23 +64,23 @@ public class WinUI : UiBase
     _blackVeil.image.color = Color.clear;
     _panelRoot.anchoredPosition = new Vector2(-Screen.width, 0);
 
-    UIHelper.TweenUIElementЗPosition(_panelRoot, Vector2.zero, Holoville.HOTween.EaseType.Linear,
+    UIHelper.TweenUIElementPosition(_panelRoot, Vector2.zero, Holoville.HOTween.EaseType.Linear,
       0.15f, 0, () =>
       {
         SetInteractable(true);
       });
 
-    UIHelper.TweenUIElementЗColor(_blackVeil.image, Constants.BlackVeilColor, 0.15f, 0);
+    UIHelper.TweenUIElementColor(_blackVeil.image, Constants.BlackVeilColor, 0.15f, 0);
   }
 
   private void TweenOut()
   {
     SetInteractable(false);
 
-    UIHelper.TweenUIElementЗPosition(_panelRoot, new Vector2(Screen.width, 0),
+    UIHelper.TweenUIElementPosition(_panelRoot, new Vector2(Screen.width, 0),
       Holoville.HOTween.EaseType.EaseOutQuad, 0.15f, 0, OnClose);
 
-    UIHelper.TweenUIElementЗColor(_blackVeil.image, Color.clear, 0.15f, 0);
+    UIHelper.TweenUIElementColor(_blackVeil.image, Color.clear, 0.15f, 0);
   }
   
   private void OnClose()

@@ -10,7 +10,7 @@ namespace UnityEngine.Networking
         private byte[] _data;
         private bool _disposed;
 
-        internal byte[] data => _data;
+        public byte[] data => _data;
         public string text => _data == null ? "" : Encoding.UTF8.GetString(_data);
 
         internal virtual void ReceiveData(byte[] bytes)
@@ -68,6 +68,20 @@ namespace UnityEngine.Networking
     {
         public UploadHandlerRaw(byte[] data) : base(data)
         {
+        }
+    }
+
+    /// <summary>Receives an image: its bytes are read as a texture of the size a PNG header gives (nothing is
+    /// decoded: the stand-in draws nothing); other data gives no texture.</summary>
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        public static Texture2D GetContent(UnityWebRequest www)
+        {
+            var bytes = www.downloadHandler?.data;
+            if (bytes == null || bytes.Length < 24 || bytes[1] != 'P' || bytes[2] != 'N' || bytes[3] != 'G') return null;
+            int width = bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19];
+            int height = bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23];
+            return new Texture2D(width, height);
         }
     }
 }

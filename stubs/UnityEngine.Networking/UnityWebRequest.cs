@@ -223,4 +223,10 @@ namespace UnityEngine.Networking
         public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc) =>
             new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle { Name = System.IO.Path.GetFileName(uri), Version = hash }, null);
     }
+
+    public static class UnityWebRequestTexture
+    {
+        public static UnityWebRequest GetTexture(string uri) =>
+            new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null);
+    }
 }

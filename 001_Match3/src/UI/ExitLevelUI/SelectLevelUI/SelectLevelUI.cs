@@ -389,7 +389,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
             
             ResetLevels();
             
-            var useDelays = !Match3.Core.HaveInstance;
+            var useDelays = !Match3.M3Core.HaveInstance;
             foreach (var imageProgress in ProgressImages)
             {
                 imageProgress.gameObject.SetActive(false);
@@ -554,7 +554,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
         {
             base.OnClosed();
             ResetBoosters();
-            if (Match3.Core.HaveInstance)
+            if (Match3.M3Core.HaveInstance)
             {
                 if (!match3SceneLoadingAtClose)
                     GameSession.Match3ContextKeeper.Current.ExitMatch3();
@@ -577,7 +577,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
                 return;
 
             base.OnDarkVeilClicked();
-            if (!Match3.Core.HaveInstance)
+            if (!Match3.M3Core.HaveInstance)
             {
                 GameSession.Match3ContextKeeper.ClearContext();
             }
@@ -586,7 +586,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
         public override void OnCancelClick()
         {
             base.OnCancelClick();
-            if (!Match3.Core.HaveInstance)
+            if (!Match3.M3Core.HaveInstance)
             {
                 GameSession.Match3ContextKeeper.ClearContext();
             }

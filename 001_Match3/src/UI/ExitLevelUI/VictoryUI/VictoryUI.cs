@@ -118,7 +118,7 @@ namespace UI.ExitLevelUI.VictoryUI
 
             if (Constants.Instance.GameLoadType == GameLoadType.LEVEL_EDITOR)
             {
-                var movesUsed = Match3.Core.Instance.CreateGameResults(false).turnsUsed;
+                var movesUsed = Match3.M3Core.Instance.CreateGameResults(false).turnsUsed;
                 Header.UpdateKey($"Moves: {movesUsed}");
             }
 
