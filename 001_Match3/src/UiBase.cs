@@ -145,9 +145,38 @@ public abstract class UiBase : MonoBehaviour
         Object.Destroy(gameObject);
     }
 
+    /// While set, only the child elements the filter lets through take clicks (tutorials point the player this way).
+    private System.Func<GameObject, bool> _clickFilter;
+
+    public void SetClickFilter(System.Func<GameObject, bool> filter)
+    {
+        _clickFilter = filter;
+    }
+
+    /// Lets clicks through only on these objects and their children.
+    public void SetClickFilter(params GameObject[] allowed)
+    {
+        _clickFilter = element => System.Array.Exists(allowed, a => a != null && IsSelfOrChild(element.transform, a.transform));
+    }
+
+    private static bool IsSelfOrChild(Transform element, Transform parent)
+    {
+        for (var t = element; t != null; t = t.parent)
+        {
+            if (t == parent)
+                return true;
+        }
+        return false;
+    }
+
+    public void ResetClickFilter()
+    {
+        _clickFilter = null;
+    }
+
     public virtual bool CanClickOnChildElement(GameObject element)
     {
-        return true;
+        return _clickFilter == null || _clickFilter(element);
     }
 
     public virtual void OnClickedOnChildElement(GameObject element)

@@ -5,7 +5,8 @@ using UI.Bank.BundleBankUI;
 using UI.ExpeditionPopups;
 using Utils;
 using Expeditions.Tutorial;
-using UI.UIResource.TopPanelPack;
+using UI.GetLivesUI;
+using LoadableContent.Expeditions.UI.Friends;
 using LoadableContent.Expeditions;
 using LoadableContent.Expeditions.UI;
 using LoadableContent.Expeditions.UI.Building;
@@ -106,6 +107,26 @@ namespace Expeditions.Tools
         public void GetNoConnectionUI(Action<ExpeditionsAlertUI> callback = null)
         {
             UiManager.CreateUI(_gameSession, GetUIPath("PREF_UI_ExpeditionsNoConnectionUI"), callback);
+        }
+
+        public void GetAlertUI(Action<ExpeditionsAlertUI> callback = null)
+        {
+            UiManager.CreateUI(_gameSession, GetUIPath("PREF_UI_ExpeditionsAlertUI"), callback);
+        }
+
+        public void GetLivesUI(Action<ExpeditionsGetLivesUI> callback = null)
+        {
+            UiManager.CreateUI(_gameSession, GetUIPath("PREF_UI_ExpeditionsGetLivesUI"), callback);
+        }
+
+        public void GetStarsUI(Action<ExpeditionsStarsUI> callback = null)
+        {
+            UiManager.CreateUI(_gameSession, GetUIPath("PREF_UI_ExpeditionsStarsUI"), callback);
+        }
+
+        public void GetExpeditionsFriendsUI(Action<ExpeditionsFriendsUI> callback = null)
+        {
+            UiManager.CreateUI(_gameSession, GetUIPath("PREF_UI_ExpeditionsFriendsUI"), callback);
         }
 
         public void GetTutorialUI( Action<TutorialUI> callback = null)

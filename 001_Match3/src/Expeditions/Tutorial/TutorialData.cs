@@ -6,7 +6,6 @@ using Expeditions.Map.Events;
 using Expeditions.Map.Exploration;
 using Expeditions.Narrative;
 using Expeditions.Palette;
-using GameLogic;
 using LoadableContent.Expeditions;
 using LoadableContent.Expeditions.UI;
 using Sirenix.OdinInspector;

@@ -31,7 +31,7 @@ namespace LoadableContent.Expeditions
 {
     public class ExpeditionModel : LCModel
     {
-        public readonly ResourcesManager ResourcesManager;
+        public readonly LoadableContent.Expeditions.Resources.ResourcesManager ResourcesManager;
         public readonly DestructibleObjectsManager DestructibleObjects;
         public readonly DecorationObjectsManager DecorationObjects;
         public readonly BuildingObjectsManager BuildingObjects;
@@ -45,7 +45,7 @@ namespace LoadableContent.Expeditions
         {
             UIHelper = new ExpeditionsUIHelper(this);
             
-            ResourcesManager = new ResourcesManager(ExpeditionData, GameSession.PlayerProgress);
+            ResourcesManager = new LoadableContent.Expeditions.Resources.ResourcesManager(ExpeditionData, GameSession.PlayerProgress);
             DestructibleObjects = new DestructibleObjectsManager(ExpeditionData);
             DecorationObjects = new DecorationObjectsManager(ExpeditionData);
             BuildingObjects = new BuildingObjectsManager(ExpeditionData);
@@ -61,7 +61,7 @@ namespace LoadableContent.Expeditions
         public Match3LevelsProvider Match3LevelsProvider { get; private set; }
         public override bool TutorialComplete => ExpeditionData.SagaTutorialCompleted;
 
-        public GameSession GameSession => session;
+        public GameSession GameSession => asr;
 
         public override Dictionary<object, Action<AsyncOperationHandle<object>>> Initialize(LCConfig config)
         {
@@ -226,7 +226,7 @@ namespace LoadableContent.Expeditions
         {
             base.AddEntriesToEventChain(state, addEntry,isBuildingComplete);
             
-            if (state == EventChainAggregator.EventChainAggregateState.Town || state == EventChainAggregator.EventChainAggregateState.Start)
+            if (state == EventChainAggregator.EventChainAggregateState.Town || state == EventChainAggregator.EventChainAggregateState.Welcome)
             {
             
                 if (!TutorialComplete && !GameSession.PlayerProgress.NeedInitialTutorial())
@@ -242,7 +242,7 @@ namespace LoadableContent.Expeditions
             {
                 var needToShow = isBuildingComplete;
 
-                if (!needToShow && state == EventChainAggregator.EventChainAggregateState.Start)
+                if (!needToShow && state == EventChainAggregator.EventChainAggregateState.Welcome)
                 {
                     needToShow = TimeMachine.Now().Date.Subtract(ExpeditionData.LastCheckForceShowInfoTime.Date).TotalDays >= 1;
                  

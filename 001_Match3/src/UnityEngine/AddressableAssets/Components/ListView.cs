@@ -17,6 +17,8 @@ namespace UnityEngine.AddressableAssets.Components
     /// <summary>A view that can be selected in a list; its members are used by the game's toggle containers.</summary>
     public interface IToggle
     {
+        UnityEngine.UI.Toggle GetToggle();
+        void OnToggleStateChanged(bool state);
     }
 
     public class ListView : MonoBehaviour

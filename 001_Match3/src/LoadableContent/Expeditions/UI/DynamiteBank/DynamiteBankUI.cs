@@ -29,11 +29,11 @@ namespace LoadableContent.Expeditions.UI.DynamiteBank
 
         private void OnBuy(DynamiteBankElementModel model)
         {
-            var command = new BuyDynamiteCommand(model.Count, model.Price, ExpeditionResourceId, GameSession);
+            var command = new BuyDynamiteCommand(model.Count, model.Price, _model, GameSession);
             var predicateResults = command.CheckPreconditions(GameSession.GameData, GameSession.PlayerProgress);
             if (predicateResults.Any(r => r == RequirementCheckResult.NotEnoughItems))
             {
-                ExpeditionsBundleBankUI.TryOpenBank(GameSession, ExpeditionResourceId);
+                ExpeditionsBundleBankUI.TryOpenBank(GameSession, _model);
                 return;
             }
             GameSession.CommandProcessor.Execute(command);

@@ -29,11 +29,11 @@ namespace LoadableContent.Expeditions.UI.EnergyBank
 
         private void OnBuy(EnergyBankElementModel model)
         {
-            var command = new BuyEnergyCommand(model.Count, model.Price, ExpeditionResourceId, GameSession);
+            var command = new BuyEnergyCommand(model.Count, model.Price, _model, GameSession);
             var predicateResults = command.CheckPreconditions(GameSession.GameData, GameSession.PlayerProgress);
             if (predicateResults.Any(r => r == RequirementCheckResult.NotEnoughItems))
             {
-                ExpeditionsBundleBankUI.TryOpenBank(GameSession, ExpeditionResourceId);
+                ExpeditionsBundleBankUI.TryOpenBank(GameSession, _model);
                 return;
             }
             GameSession.CommandProcessor.Execute(command);

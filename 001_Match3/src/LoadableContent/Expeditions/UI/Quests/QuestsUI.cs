@@ -50,8 +50,8 @@ namespace LoadableContent.Expeditions.UI.Quests
 
         private int animatedPoints
         {
-            get => aqf.ExpeditionData.QuestData.AnimatedPoints;
-            set => aqf.ExpeditionData.QuestData.AnimatedPoints = value;
+            get => _model.ExpeditionData.QuestData.AnimatedPoints;
+            set => _model.ExpeditionData.QuestData.AnimatedPoints = value;
         }
 
         private List<string> _unseenQuestsIDs;
@@ -62,7 +62,7 @@ namespace LoadableContent.Expeditions.UI.Quests
             session = model.ExpeditionSession;
             
             timer.Formatter = (time) => Utils.TimeFormat.SecondsToDurationTimer72Hour(time).Localize();
-            timer.Countdown(aqf.GetTimer);
+            timer.Countdown(_model.GetTimer);
             
             _unseenQuestsIDs = new List<string>(model.ExpeditionData.QuestData.UnseenStartedQuests);
 
@@ -111,9 +111,9 @@ namespace LoadableContent.Expeditions.UI.Quests
                 return;
             }
 
-            if (animatedPoints < aqf.ExpeditionData.QuestData.Points)
+            if (animatedPoints < _model.ExpeditionData.QuestData.Points)
             {
-                int animatePointsAmount = aqf.ExpeditionData.QuestData.Points - animatedPoints;
+                int animatePointsAmount = _model.ExpeditionData.QuestData.Points - animatedPoints;
                 SetProgressBar(false,
                     () => { DoAnimation(callback); },
                     animatePointsAmount);
@@ -215,7 +215,7 @@ namespace LoadableContent.Expeditions.UI.Quests
 
             quests = new List<QuestUIElement>();
 
-            foreach (QuestState item in aqf.ExpeditionData.QuestData.StartedQuests)
+            foreach (QuestState item in _model.ExpeditionData.QuestData.StartedQuests)
             {
                 QuestUIElement questUIElement =
                     InstantiateProxy.Inst<QuestUIElement>(prefab_item).GetComponent<QuestUIElement>();
@@ -241,10 +241,10 @@ namespace LoadableContent.Expeditions.UI.Quests
             }
 
             rewards = new List<QuestsUIRewardElement>();
-            for (int i = 0; i < aqf.ExpeditionConfig.QuestConfig.Rewards.Count; i++)
+            for (int i = 0; i < _model.ExpeditionConfig.QuestConfig.Rewards.Count; i++)
             {
-                RewardConfig rewardsConfig = aqf.ExpeditionConfig.QuestConfig.Rewards[i];
-                bool last = (i == aqf.ExpeditionConfig.QuestConfig.Rewards.Count - 1);
+                RewardConfig rewardsConfig = _model.ExpeditionConfig.QuestConfig.Rewards[i];
+                bool last = (i == _model.ExpeditionConfig.QuestConfig.Rewards.Count - 1);
                 QuestsUIRewardElement questsUIRewardElement = InstantiateProxy.Inst(last ? prefab_reward_last : prefab_reward).GetComponent<QuestsUIRewardElement>();
                 questsUIRewardElement.IsLast = last;
                 questsUIRewardElement.transform.SetParent(rewardsParent);
@@ -275,7 +275,7 @@ namespace LoadableContent.Expeditions.UI.Quests
 
         private void UpdateItems()
         {
-            foreach (QuestState item in aqf.ExpeditionData.QuestData.StartedQuests)
+            foreach (QuestState item in _model.ExpeditionData.QuestData.StartedQuests)
             {
                 foreach (QuestUIElement quest in quests)
                 {
@@ -303,7 +303,7 @@ namespace LoadableContent.Expeditions.UI.Quests
                 }
 
                 float nextPoints = rewards[index].RewardsConfig.Points;
-                float currentPointsOnSection = aqf.ExpeditionData.QuestData.Points - prevPoints;
+                float currentPointsOnSection = _model.ExpeditionData.QuestData.Points - prevPoints;
                 result = index * (1f / rewards.Count) + currentPointsOnSection / (nextPoints - prevPoints) / rewards.Count;
                 
                 float maxProgressValue = 1f / rewards.Count * (index + 1);
@@ -318,7 +318,7 @@ namespace LoadableContent.Expeditions.UI.Quests
             for (int i = 0; i < rewards.Count; i++)
             {
                 QuestsUIRewardElement readyToGainReward = rewards[i];
-                if (!aqf.ExpeditionData.QuestData.GainedRewards.Contains(i) &&
+                if (!_model.ExpeditionData.QuestData.GainedRewards.Contains(i) &&
                     readyToGainReward.RewardsConfig.Points <= animatedPoints)
                 {
                     return rewards[i];
@@ -332,7 +332,7 @@ namespace LoadableContent.Expeditions.UI.Quests
         {
             for (int i = 0; i < rewards.Count; i++)
             {
-                if (!aqf.ExpeditionData.QuestData.GainedRewards.Contains(i))
+                if (!_model.ExpeditionData.QuestData.GainedRewards.Contains(i))
                 {
                     return rewards[i];
                 }
@@ -412,9 +412,9 @@ namespace LoadableContent.Expeditions.UI.Quests
         private void ShowNotGainedRewards()
         {
             bool first = true;
-            for (int i = 0; i < aqf.ExpeditionConfig.QuestConfig.Rewards.Count; i++)
+            for (int i = 0; i < _model.ExpeditionConfig.QuestConfig.Rewards.Count; i++)
             {
-                bool gained = aqf.ExpeditionData.QuestData.GainedRewards.Contains(i);
+                bool gained = _model.ExpeditionData.QuestData.GainedRewards.Contains(i);
                 bool nextToGain = (first && !gained);
                 if (gained == false)
                 {
@@ -423,8 +423,8 @@ namespace LoadableContent.Expeditions.UI.Quests
 
                 foreach (QuestsUIRewardElement reward in rewards)
                 {
-                    reward.UpdateInfo(aqf.ExpeditionConfig.QuestConfig.Rewards[i],
-                        aqf.ExpeditionData.QuestData.Points,
+                    reward.UpdateInfo(_model.ExpeditionConfig.QuestConfig.Rewards[i],
+                        _model.ExpeditionData.QuestData.Points,
                         gained,
                         nextToGain);
                 }
@@ -448,21 +448,21 @@ namespace LoadableContent.Expeditions.UI.Quests
 
         private void GiveReward(Action callback, RewardConfig rewardConfig)
         {
-            bool notIsLast = rewardConfig != aqf.ExpeditionConfig.QuestConfig.Rewards.Last();
+            bool notIsLast = rewardConfig != _model.ExpeditionConfig.QuestConfig.Rewards.Last();
             
             List<RewardDescription> rewardDescriptions = GetRewardDescriptions(rewardConfig.Items);
             
             RewardUI ui = UiManager.GetOrCreateUi<RewardUI>(GameSession);
             ui.PrewarmCamera(() =>
             {
-                ui.Initialize(new ExpeditionRewardInjection(aqf, notIsLast ? "RewardBlue" : "RewardRed"),
+                ui.Initialize(new ExpeditionRewardInjection(_model, notIsLast ? "RewardBlue" : "RewardRed"),
                               rewardConfig.Items,
                               rewardDescriptions,
                               () =>
                 {
                     if (session.QuestsManager.IsAllQuestsCompletedAndRewardsGained())
                     {
-                        aqf.TrackAction("SUCCESS");
+                        _model.TrackAction("SUCCESS");
                     }
                     
                     callback?.Invoke();
@@ -474,13 +474,13 @@ namespace LoadableContent.Expeditions.UI.Quests
 
             if (rewardConfig.ExpeditionReward)
             {
-                aqf.ResourcesManager.ApplyRewards(GameSession, rewardConfig.Items, "expedition_quest");
+                _model.ResourcesManager.ApplyRewards(GameSession, rewardConfig.Items, "expedition_quest");
             }
             else
             {
-                aqf.ResourcesManager.ApplyRewards(new StateAdapter(GameSession, GameSession.PlayerProgress.LivesState), rewardConfig.Items, "expedition_quest");
+                _model.ResourcesManager.ApplyRewards(new StateAdapter(GameSession, GameSession.PlayerProgress.LivesState), rewardConfig.Items, "expedition_quest");
             }
-            aqf.TrackAction("QUEST_REWARD_" + aqf.ExpeditionConfig.QuestConfig.Rewards.IndexOf(rewardConfig));
+            _model.TrackAction("QUEST_REWARD_" + _model.ExpeditionConfig.QuestConfig.Rewards.IndexOf(rewardConfig));
 
             GameSession.PlayerProgress.SavePlayerProgress(false);
         }
@@ -490,7 +490,7 @@ namespace LoadableContent.Expeditions.UI.Quests
             return rewards.Select(reward =>
             {
                 RewardDescription description = RewardHelper.GetRewardDescription(reward, RewardHelper.RewardDescriptionType.SHORT);
-                if (ResourcesManager.IsEEReward(reward))
+                if (LoadableContent.Expeditions.Resources.ResourcesManager.IsEEReward(reward))
                 {
                     description.IconAtlas = dynamitesRewardAtlas;
                 }
