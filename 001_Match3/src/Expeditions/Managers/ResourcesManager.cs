@@ -554,7 +554,7 @@ public class ResourcesManager : ExpeditionManagerBase
             if (drop.StandardReward.Type != RewardType.None && drop.StandardReward.Count > 0)
             {
                 _expeditionSession.ExpeditionModel.GameSession.CommandProcessor.Execute(new ApplyRewardsCommand(new()
-                    {drop.StandardReward}, source: source));
+                    {drop.StandardReward}, price: 0, source: source));
                 RewardDescription rewardDescription =
                     RewardHelper.GetRewardDescription(drop.StandardReward);
                 if (drop.StandardReward.Type == RewardType.Item)

@@ -243,7 +243,7 @@ namespace Expeditions.Narrative
 			}
 		}
 
-		public void ChangeNPCPosition(EEBrush npcBrush, GridPosition pos, float? rotation)
+		public void ChangeNPCPosition(EEBrush npcBrush, GridPosition pos, float? rotation = null)
 		{
 			var ni = GetNPCInfo(npcBrush);
 			if (ni != null)

@@ -10,6 +10,7 @@ using Expeditions.Map.Events;
 using Expeditions.Map.Exploration;
 using Expeditions.Narrative;
 using Expeditions.Palette;
+using LoadableContent.Expeditions;
 using LoadableContent.Expeditions.Resources;
 using LoadableContent.Expeditions.UI;
 using LoadableContent.Expeditions.UI.Building;

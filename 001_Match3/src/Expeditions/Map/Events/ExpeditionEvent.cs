@@ -235,7 +235,7 @@ namespace Expeditions.Map.Events
                 _count += count;
             }
 
-            public void Append(RewardType resource, string icon, int count)
+            public void Append(RewardType resource, string icon, int count = 1)
             {
                 Append(resource.ToString(), icon, count, 10);
                 _count += count;

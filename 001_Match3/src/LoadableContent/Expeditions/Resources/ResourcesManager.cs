@@ -58,7 +58,7 @@ namespace LoadableContent.Expeditions.Resources
 			return newValue;
 		}
 
-		public void AddResource(ExpeditionResource resource, int value, int price, string source)
+		public void AddResource(ExpeditionResource resource, int value, int price = 0, string source = "")
 		{
 			switch (resource) {
 				case ExpeditionResource.Energy:

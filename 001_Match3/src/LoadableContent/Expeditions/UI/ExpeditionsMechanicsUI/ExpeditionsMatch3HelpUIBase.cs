@@ -8,7 +8,6 @@ using UI.Match3HelpUI;
 using Utils;
 using Weldavo.Core;
 using Weldavo.Core.Extensions;
-using UI.Core.Legacy.Windows;
 using Newtonsoft.Json;
 using UniRx;
 using Sirenix.OdinInspector;

@@ -284,7 +284,27 @@ namespace LoadableContent.Expeditions.UI.Quests
             }
         }
 
-        private float GetProgress()
+        /// Shows the bar at the points already animated; not instant: moves it on by those points first.
+        private void SetProgressBar(bool instant = true, Action callback = null, int points = 0)
+        {
+            if (instant)
+            {
+                animatedPoints += points;
+                progressBar.SetProgress(GetProgress(animatedPoints));
+                callback.CallSafe();
+                return;
+            }
+
+            int from = animatedPoints;
+            DOTween.To(() => (float)from, value => progressBar.SetProgress(GetProgress(value)), from + points, 1f)
+                .OnComplete(() =>
+                {
+                    animatedPoints = from + points;
+                    callback.CallSafe();
+                });
+        }
+
+        private float GetProgress(float? points = null)
         {
             float result;
             QuestsUIRewardElement notGainedReward = GetFirstNotGainedReward();
@@ -303,7 +323,7 @@ namespace LoadableContent.Expeditions.UI.Quests
                 }
 
                 float nextPoints = rewards[index].RewardsConfig.Points;
-                float currentPointsOnSection = _model.ExpeditionData.QuestData.Points - prevPoints;
+                float currentPointsOnSection = (points ?? _model.ExpeditionData.QuestData.Points) - prevPoints;
                 result = index * (1f / rewards.Count) + currentPointsOnSection / (nextPoints - prevPoints) / rewards.Count;
                 
                 float maxProgressValue = 1f / rewards.Count * (index + 1);
@@ -492,7 +512,7 @@ namespace LoadableContent.Expeditions.UI.Quests
                 RewardDescription description = RewardHelper.GetRewardDescription(reward, RewardHelper.RewardDescriptionType.SHORT);
                 if (LoadableContent.Expeditions.Resources.ResourcesManager.IsEEReward(reward))
                 {
-                    description.IconAtlas = dynamitesRewardAtlas;
+                    description.IconAtlas = dynamitesRewardAtlas.name;
                 }
                 
                 return description;

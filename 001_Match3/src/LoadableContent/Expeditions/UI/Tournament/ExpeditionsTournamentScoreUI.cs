@@ -1,18 +1,10 @@
 using Weldavo.Core.Common;
 using DG.Tweening;
-using Expeditions.Map.Data;
 using Expeditions.Tutorial;
 using Events.UIEvents;
 using LoadableContent.Tournament;
 using TMPro;
-using UI.Components.Default;
-using UI.Core.Controllers;
 using UI.Core.Popup;
-using UI.Core.Popup.Messages;
-using UI.Core.Tutorial;
-using UI.Core.Widgets;
-using UI.Tutorial;
-using UI.UIComponents.Common;
 using Zenject;
 
 namespace LoadableContent.Expeditions.UI.Tournament

@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using Weldavo.Core.ComponentProxy.Common.Text;
 using Weldavo.Core.Extensions;
-using Expeditions.Map.Data;
 using Events.UIEvents;
-using UI.Components.Default;
 using UI.Components.Module;
-using UI.Core.Controllers;
-using UI.Core.Widgets;
-using UI.UIComponents.Common;
+using UI.Core.Popup;
 using UI.Warning;
 using UnityEngine.UI;
 
