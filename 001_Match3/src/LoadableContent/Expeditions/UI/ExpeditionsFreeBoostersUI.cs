@@ -1,6 +1,5 @@
 using System;
 using UI.Core.Popup;
-using Scripts.UI;
 using UnityEngine;
 
 namespace LoadableContent.Expeditions.UI

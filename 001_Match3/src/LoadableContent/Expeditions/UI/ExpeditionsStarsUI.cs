@@ -40,7 +40,7 @@ namespace LoadableContent.Expeditions.UI
             Close();
 
             if (TUTORIAL_TEMP_Hand.gameObject.activeSelf)
-                ExpeditionModel.Tracker.TrackTutorial("stars_ui", "play_click");
+                _model.Tracker.TrackTutorial("stars_ui", "play_click");
             UIEventManager.OnEvent(new OpenSelectLevelEvent(true, Match3ContextType.Expeditions, StartBoosterType.None, false));
         }
     }

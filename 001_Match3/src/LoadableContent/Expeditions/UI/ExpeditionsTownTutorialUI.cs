@@ -47,7 +47,7 @@ namespace LoadableContent.Expeditions.UI
 		[Button]
 		public void SetPage1()
 		{
-			var buildingWidget = UiManager.GetUI<TownMainUI>().GetWidget(Model.ID);
+			var buildingWidget = UiManager.GetUI<TownMainUI>().GetWidget(_model.ID);
 			SetPage(Page, Operator, Dialogue, VisualRoot, buildingWidget.transform as RectTransform);
 			UiHighlighter.Highlight(buildingWidget.gameObject);
 		}
@@ -64,7 +64,7 @@ namespace LoadableContent.Expeditions.UI
 			
 			if (!string.IsNullOrEmpty(dialogue))
 			{
-				DialoguesManager.ShowBubble(GameSession, Model, dialogue);
+				DialoguesManager.ShowBubble(GameSession, _model, dialogue, null);
 			}
 		}
 		

@@ -9,7 +9,6 @@ using LoadableContent.Expeditions.UI.ResourcesAnimation;
 using UI.Common.RewardModule;
 using UI.Components.Module;
 using UI.Core.Popup;
-using UI.Core.Popup.Victory;
 using UnityEngine;
 using Utils;
 
@@ -25,8 +24,8 @@ namespace LoadableContent.Expeditions.UI
             var rewardUI = UiManager.GetOrCreateUi<RewardUI>(GameSession);
             rewardUI.PrewarmCamera(() =>
             {
-                var root = new ExpeditionOverlayInjection(ExpeditionModel, "StarsWidget", "root", new Vector2(-186.5f, -83.09f));
-                rewardUI.Initialize(new ExpeditionRewardInjection(ExpeditionModel, "RewardStar"),
+                var root = new ExpeditionOverlayInjection(_model, "StarsWidget", "root", new Vector2(-186.5f, -83.09f));
+                rewardUI.Initialize(new ExpeditionRewardInjection(_model, "RewardStar"),
                     new List<Reward>(),
                     () => { UIEventManager.OnEvent(new WinUIClosedEvent()); }
                 );
@@ -50,7 +49,7 @@ namespace LoadableContent.Expeditions.UI
                         as StarModule;
                     if (starModule != null)
                         starModule.Play();
-                    UIEventManager.OnEvent(new RejectOverlayUI(new ExpeditionCharacterInjection(ExpeditionModel, "CharacterOverlay", "Overlay")));
+                    UIEventManager.OnEvent(new RejectOverlayUI(new ExpeditionCharacterInjection(_model, "CharacterOverlay", "Overlay")));
                     UIEventManager.OnEvent(new PlaySound(GetSoundKey(ExpeditionsSound.star_flight), 1f));
                 });
                 rewardUI.ShowWindow();

@@ -5,7 +5,6 @@ using DG.Tweening;
 using TMPro;
 using Sirenix.OdinInspector;
 using UI;
-using UI.Common.ChipView;
 using UnityEngine;
 using UnityEngine.U2D;
 using UnityEngine.UI;

@@ -1,7 +1,7 @@
 using Weldavo.Core.Extensions;
 using UnityEngine;
 using UnityEngine.AddressableAssets.Components;
-using UI.Match3HelpUI.MechanicsLibrary;
+using TechnicData = UI.Match3HelpUI.MechanicsLibrary.TechnicData;
 using UnityEngine.Events;
 
 namespace LoadableContent.Expeditions.UI.ExpeditionsMechanicsUI

@@ -3,7 +3,6 @@ using LoadableContent.Expeditions.UI.ExpeditionsMechanicsUI;
 using System.Collections.Generic;
 using UI.Match3HelpUI;
 using System;
-using UI.Common.PropsVendorItems;
 using UnityEngine;
 using UnityEngine.UI;
 using TechnicData = UI.Match3HelpUI.MechanicsLibrary.TechnicData;

@@ -1,18 +1,14 @@
 using UnityEngine.AddressableAssets.Components;
 using LoadableContent.Expeditions.UI.Friends;
-using Welrafen.MCMU.Common;
 using Welrafen.MCMU.Managers.Messages;
-using Welrafen.MCMU.Commands.Levels;
 using Welrafen.MCMU.Utils;
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.Managers.LocalizationManager;
 using Welrafen.Managers.Social;
 using Weldavo.Core;
 using Sirenix.OdinInspector;
 using UI.AskUI;
 using UI.Core.Popup;
 using UI.Core.State;
-using UI.Match3HUD.CharacterPanel;
 using UI;
 using Newtonsoft.Json;
 using UniRx;
@@ -77,7 +73,7 @@ namespace LoadableContent.Expeditions.UI.Friends
             StartCoroutine(ScrollFix());
         }
 
-        private Collections.IEnumerator ScrollFix()
+        private System.Collections.IEnumerator ScrollFix()
         {
             yield return new WaitForEndOfFrame();
 

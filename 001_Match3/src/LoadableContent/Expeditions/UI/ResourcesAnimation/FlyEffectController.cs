@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Weldavo.Animation;
 using Weldavo.Core.Helpers;
 using Weldavo.Sequencer.Abstract.TransformLerp;
-using Expeditions.Event;
 using Sirenix.OdinInspector;
 using UniRx;
 using UnityEngine;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Weldavo.Core.Common;
+using Weldavo.Core;
 using Weldavo.Core.Helpers;
 using DG.Tweening;
 using Sirenix.OdinInspector;

@@ -1,4 +1,5 @@
 using Weldavo.Core.Extensions;
+using Weldavo.Core;
 using Weldavo.Core.Helpers;
 using DG.Tweening;
 using System;
