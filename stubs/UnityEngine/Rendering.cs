@@ -24,6 +24,13 @@ namespace UnityEngine
         public void Apply() { }
     }
 
+    /// <summary>A texture a camera renders into; nothing is drawn here, so it only keeps its size.</summary>
+    public sealed class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public void Release() { }
+    }
+
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public sealed class Sprite : Object
@@ -62,7 +69,8 @@ namespace UnityEngine
         public void SetColor(int id, Color value) => _properties[id] = value;
         public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
         public Color GetColor(int id) => _properties.TryGetValue(id, out var v) ? (Color)v : default;
-        public void SetTexture(string name, Texture value) => _properties[Shader.PropertyToID(name)] = value;
+        public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
+        public void SetTexture(int id, Texture value) => _properties[id] = value;
     }
 
     public class Renderer : Component
@@ -117,6 +125,7 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+        public RenderTexture targetTexture { get; set; }
         public float aspect => (float)Screen.width / Screen.height;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
