@@ -6,7 +6,6 @@ using Helpers;
 using Helpers.Log;
 using UI;
 using UI.AirBalloonOfferUI;
-using UI.FTUE;
 using UI.SubscriptionUI;
 using Utils;
 

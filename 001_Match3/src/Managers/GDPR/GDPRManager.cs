@@ -1,6 +1,5 @@
 using Welrafen.MCMU.Managers.LocaleManager;
 using UI.Common;
-using UI.FTUE;
 using UnityEngine;
 using Utils;
 

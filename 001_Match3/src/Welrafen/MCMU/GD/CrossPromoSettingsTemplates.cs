@@ -1,6 +1,3 @@
-using Welrafen.GameServer.CrossPromoData;
-using Common.GameServer.CrossPromoData;
-using global::GameEvents.CrossPromoData;
 using Newtonsoft.Json;
 
 namespace Welrafen.MCMU.GD

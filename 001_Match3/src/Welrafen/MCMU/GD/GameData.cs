@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Weldavo.Core.Extensions;
 
-using Welrafen.Core;
 using Welrafen.GameEvents.Puzzle.Logic;
 using Welrafen.Helpers.JSON;
 
@@ -46,6 +45,8 @@ namespace Welrafen.MCMU.GD
             allPlayerTests = tests;
         }
         private readonly Dictionary<string, string> _adsSettings;
+        private readonly Dictionary<CrossPromoSettingsId, string> _crossPromoSettings;
+        private readonly SelfOrderableEventChainEntry[] _selfOrderableEventChainEntries;
 
         private readonly List<UnfoldedBundleBankTemplate> _unfoldedBundleBankTemplates;
         private readonly List<FoldedBundleBankTemplate> _foldedBundleBankTemplates;
@@ -100,6 +101,8 @@ namespace Welrafen.MCMU.GD
             _puzzleConfigs = new PuzzleConfigContainer(serializableGameData.PuzzlesTemplates);
 
             _adsSettings = serializableGameData.AdsSettings.ToDictionary(i => i.Id, i => i.Value);
+            _crossPromoSettings = (serializableGameData.CrossPromoSettings ?? new CrossPromoSettingsTemplates[0]).ToDictionary(i => i.CrossPromoSettingsId, i => i.Value);
+            _selfOrderableEventChainEntries = serializableGameData.SelfOrderableEventChainEntries ?? new SelfOrderableEventChainEntry[0];
             _unfoldedBundleBankTemplates = serializableGameData.UnfoldedBundleBankTemplates.ToList();
             _foldedBundleBankTemplates = serializableGameData.FoldedBundleBankTemplates.ToList();
 
@@ -415,6 +418,22 @@ namespace Welrafen.MCMU.GD
             }
 
             return null;
+        }
+
+        public string GetCrossPromoSetting(CrossPromoSettingsId id)
+        {
+            string result;
+            if (_crossPromoSettings.TryGetValue(id, out result))
+            {
+                return result;
+            }
+
+            return null;
+        }
+
+        public SelfOrderableEventChainEntry[] SelfOrderableEventChainEntries
+        {
+            get { return _selfOrderableEventChainEntries; }
         }
 
         public List<UnfoldedBundleBankTemplate> GetUnfoldedBundleBankTemplates (string mode)

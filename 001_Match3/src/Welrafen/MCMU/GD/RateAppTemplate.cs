@@ -1,6 +1,5 @@
 using Weldavo.Core.Extensions;
 using Welrafen.Helpers.JSON;
-using Welrafen.Screens;
 using Match3;
 using Newtonsoft.Json;
 

@@ -48,6 +48,10 @@ namespace Welrafen.MCMU.GD
 
         public readonly PuzzleConfig[] PuzzlesTemplates;
 
+        public readonly CrossPromoSettingsTemplates[] CrossPromoSettings;
+
+        public readonly SelfOrderableEventChainEntry[] SelfOrderableEventChainEntries;
+
         public readonly AdSettingTemplate[] AdsSettings;
 
         public readonly UnfoldedBundleBankTemplate[] UnfoldedBundleBankTemplates;
@@ -133,6 +137,8 @@ namespace Welrafen.MCMU.GD
             LogEmpty(ABTests);
 
             LogEmpty(AdsSettings);
+            LogEmpty(CrossPromoSettings);
+            LogEmpty(SelfOrderableEventChainEntries);
 
             return true;
         }

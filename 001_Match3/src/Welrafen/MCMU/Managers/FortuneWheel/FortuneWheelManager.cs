@@ -1,7 +1,6 @@
 using System;
 using Weldavo.Core.Extensions;
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.Save;
 using Helpers.Log;
 using Managers;
 using Managers.Ads;
@@ -117,7 +116,7 @@ namespace Welrafen.MCMU.Managers.FortuneWheel
 
 
             var rewardId = scenario.GetRewardId(day);
-            return gameData.FortuneWheelTemplates.IndexOf(
+            return Array.FindIndex(gameData.FortuneWheelTemplates,
                 template => template.Id.Equals(rewardId)
             );
         }

@@ -1,4 +1,3 @@
-using TONET;
 
 namespace Welrafen.MCMU.Managers.InApp
 {

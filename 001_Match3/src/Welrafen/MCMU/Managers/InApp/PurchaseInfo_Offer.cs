@@ -6,10 +6,10 @@ namespace Welrafen.MCMU.Managers.InApp
 	public class PurchaseInfo_Offer : PurchaseInfoBase
 	{
 		public readonly string OfferId;
-		public PurchaseInfo_Offer(InAppProductTemplate template, string offerId) : base(template)
+		public PurchaseInfo_Offer(InAppProductTemplate template, string offerId) : base(template, "default")
 		{
 			this.OfferId = offerId;
-			this.statistic.category = InAppProductStatisticInfo.OFFER;
+			this.productInfo.category = InAppProductStatisticInfo.OFFER;
 		}
 
 		public override void OnPurchaseSucceed(GameSession gs)

@@ -240,7 +240,6 @@ namespace Welrafen.MCMU.Managers.Manifest
 				this.reloadTimer.Dispose();
 			}
 			this._entryMap.Clear();
-			this.OnResultAction.RemoveAllListeners<bool>();
 			this.OnResultAction = null;
 		}
 

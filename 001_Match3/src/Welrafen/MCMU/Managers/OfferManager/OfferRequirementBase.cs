@@ -1,4 +1,5 @@
 using System.Linq;
+using Welrafen.MCMU.GD;
 
 namespace Welrafen.MCMU.Managers.OfferManager
 {

@@ -3,6 +3,7 @@ using Weldavo.Core.Common;
 using Welrafen.MCMU.Managers.OfferManager;
 using LoadableContent.TournamentsGD;
 using TMPro;
+using UI;
 using UI.Profile.Avatar;
 using UnityEngine;
 using UnityEngine.UI;
@@ -70,7 +71,7 @@ namespace Welrafen.MCMU.UI.Tournaments
             SetPosition(data.Place);
             SetScore(data.Score);
             
-            if ( model.TournamentType == TournamentTypes.Normal )
+            if ( model.TournamentType == TournamentTypes.Bonuses )
             {
                 _toTypeIcon_Bonuses.SetImageFromAtlas(TOHelper.GetUIIconId(model));
                 _toTypeIcon_Bonuses.gameObject.SetActive(true);
@@ -86,7 +87,7 @@ namespace Welrafen.MCMU.UI.Tournaments
 
         public void ShowRewardIcon(TournamentRewardTypes type)
         {
-            if ( type == TournamentRewardTypes.Gift || type == TournamentRewardTypes.None)
+            if ( type == TournamentRewardTypes.Gift || type == TournamentRewardTypes.NONE)
             {
                 _prizes.SetImage(null);
                 return;

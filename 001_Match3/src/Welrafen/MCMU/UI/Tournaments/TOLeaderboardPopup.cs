@@ -256,7 +256,7 @@ namespace Welrafen.MCMU.UI.Tournaments
                 InitializeState();
                 TweenIn();
                 
-                if ( _toModel.TournamentType == TournamentTypes.Normal )
+                if ( _toModel.TournamentType == TournamentTypes.Bonuses )
                 {
                     _titleLocalizer.UpdateKey ( "popup.tournamets.leaderboard.title.normal" );
                     _lbl_description.UpdateKey ( "popup.tournamets.leaderboard.description1" );
