@@ -42,8 +42,8 @@ namespace Analytics.Tracker {
       if (context != null) {
         data["game_id"] = context.GameID.ToString();
         data["group_id"] = context.LevelStructure.GetGroupId();
-        data["level_id"] = context.LevelStructure.Id.ToString();
-        data["version"] = context.LevelStructure.Version.ToString();
+        data["level_id"] = context.LevelStructure.GetLevelInd().ToString();
+        data["version"] = context.LevelStructure.GetVersion().ToString();
       }
 
       BGS?.CreateExtended(data, amount > 0 ? "consumable_hoard" : "consumable_spend");

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Welrafen.Bugaga;
-using Welrafen.GameServer;
-using Welrafen.GameServer.Config;
+using Analytics.Events;
 using Welrafen.Helpers.JSON;
 using Welrafen.Managers.Social;
 using Events.UIEvents;
 using GameEvents.TournamentsGD;
 using LoadableContent.TournamentsGD;
+using TournamentData = LoadableContent.Tournament.TournamentData;
 using Match3;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -54,11 +53,11 @@ namespace Welrafen.MCMU.Managers.OfferManager
                 {"regDate", playerProgress.RegDate.ToString()},
                 {"league", playerProgress.League.ToString()},
                 {"score", toState.Score.ToString()},
-                {"version", gameSession.DeviceManager.Version}
+                {"version", DeviceManager.Version}
             };
 
             var request = GameServer.CreateURLRequest(paramsRequest);
-            request.SetUri(Config.leaderboards);
+            request.SetUri(GameServer.Config.Config.leaderboards);
             request.SetSuccesCallback(response =>
             {
                 Debug.Log("InsertScore response:\n" + response);
@@ -81,11 +80,11 @@ namespace Welrafen.MCMU.Managers.OfferManager
                 {"internalUserID", internalUserID.ToString()},
                 {"name", name},
                 {"photoURL", photoURL},
-                {"version", gameSession.DeviceManager.Version}
+                {"version", DeviceManager.Version}
             };
 
             var request = GameServer.CreateURLRequest(paramsRequest);
-            request.SetUri(Config.leaderboards);
+            request.SetUri(GameServer.Config.Config.leaderboards);
             request.SetSuccesCallback(response => { Debug.Log("UpdateNameAndPhoto response:\n" + response); });
             request.SetErrorCallback(error => { Debug.LogError(error.Error); });
             request.SendGet("UpdateNameAndPhoto");
@@ -101,7 +100,7 @@ namespace Welrafen.MCMU.Managers.OfferManager
             };
 
             var request = GameServer.CreateURLRequest(paramsRequest);
-            request.SetUri(Config.leaderboards);
+            request.SetUri(GameServer.Config.Config.leaderboards);
             request.SetSuccesCallback(response =>
             {
                 Debug.Log("GetLeaderBoard: " + response);
@@ -122,11 +121,11 @@ namespace Welrafen.MCMU.Managers.OfferManager
                 {"internalUserID", internalUserID.ToString()},
                 {"leaderboardID", leaderboardID.ToString()},
                 {"score", myScore.ToString()},
-                {"version", gameSession.DeviceManager.Version}
+                {"version", DeviceManager.Version}
             };
 
             var request = GameServer.CreateURLRequest(paramsRequest);
-            request.SetUri(Config.leaderboards);
+            request.SetUri(GameServer.Config.Config.leaderboards);
             request.SetSuccesCallback(response => { Debug.Log("UpdateScore response: " + response); });
             request.SetErrorCallback(error => { Debug.LogError("Error UpdateScore: " + error.Error); });
             request.SendGet("UpdateScore");

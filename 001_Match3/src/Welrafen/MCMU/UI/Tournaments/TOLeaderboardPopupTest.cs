@@ -1,4 +1,4 @@
-using Offers;
+using LoadableContent.TournamentsGD;
 using Sirenix.OdinInspector;
 using UnityEngine;
 
