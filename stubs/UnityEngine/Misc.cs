@@ -144,6 +144,12 @@ namespace UnityEngine
         }
 
 
+        public static Hash128 Compute(string data)
+        {
+            var bytes = System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(data ?? ""));
+            return new Hash128(BitConverter.ToUInt64(bytes, 0), BitConverter.ToUInt64(bytes, 8));
+        }
+
         public override string ToString() => _u0.ToString("x16") + _u1.ToString("x16");
         public bool Equals(Hash128 other) => _u0 == other._u0 && _u1 == other._u1;
         public override bool Equals(object obj) => obj is Hash128 h && Equals(h);
