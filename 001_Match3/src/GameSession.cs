@@ -5,8 +5,6 @@ using Analytics.Events;
 using Analytics.Tracker;
 using Weldavo.Core.Extensions;
 using Welrafen.MCMU;
-using Welrafen.MCMU.Commands.Match3;
-using Welrafen.MCMU.Commands.Meta;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers;
 using Welrafen.MCMU.Managers.InApp;
@@ -14,29 +12,22 @@ using Welrafen.MCMU.Managers.Messages;
 using Welrafen.MCMU.PP;
 using Configs;
 using Controller;
-using DataModel;
 using Events;
 using Events.UIEvents;
-using Events.UIEvents.App;
-using Factory.MainScreenPage;
 using Firebase;
 using Firebase.Analytics;
 using Helpers.Log;
-using LoadableContent.Cryptex.Resources;
 using LoadableContent.Expeditions;
-using LoadableContent.Puzzle.Logic.Resources;
 using LoadableContent.Story.PlayerProgress;
 using Loading;
 using Managers;
 using Managers.Ads;
 using Match3;
-using Match3.Score;
 using Requirements;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.U2D;
 using Utils;
-using AnalyticsEvents = Analytics.Events.AnalyticsEvents;
 
 public class GameSession
 {

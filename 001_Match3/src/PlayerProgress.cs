@@ -5,7 +5,6 @@ using System.IO;
 using AirBalloon;
 using Weldavo.Core.Singleton;
 using Weldavo.SDK.Utils;
-using Welrafen.ABTests;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.InApp;
 using Welrafen.MCMU.PP;

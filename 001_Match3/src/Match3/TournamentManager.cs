@@ -1,23 +1,21 @@
 using System.Collections.Generic;
 using Weldavo.Core.Extensions;
-using LoadableContent.TournamentsGD;
+using LoadableContent.Tournament;
 
 namespace Match3
 {
     public class TournamentManager
     {
         readonly private Match3ProcessManager _processManager = null;
-        readonly private Match3GameStatistics _gameStatistics = null;
         readonly private List<HitGroupInfo> _hitGroups = null;
 
-        readonly public TOModel Model = null;
+        readonly public TournamentModel Model = null;
 
         private const int Color_GiveScoreForEachAmount = 20;
 
-        public TournamentManager(GameSession gameSession, Match3ProcessManager processManager, Match3GameStatistics gameStatistics, TOModel model)
+        public TournamentManager(Match3ProcessManager processManager, TournamentModel model)
         {
             _processManager = processManager;
-            _gameStatistics = gameStatistics;
 
             Model = model;
             if (Model != null)
@@ -42,10 +40,10 @@ namespace Match3
             {
                 var chipModel = (match3Event as Match3Event_OnChipBonusCreated).ChipModel;
                 var bonusType = chipModel.GetBonusType();
-                if (bonusType != BonusType.NONE && Model.TournamentType == TournamentTypes.Bonuses)
+                if (bonusType != BonusType.NONE && Model.IsBonusType)
                 {
                     var icon = $"Sprites/Icons/TO/{Model.Bonus}";
-                    var score = Welrafen.MCMU.Managers.OfferManager.TOHelper.GetScoreMultiplierByBonusType(Model, bonusType);
+                    var score = TOHelper.GetScoreMultiplierByBonusType(Model, bonusType);
                     _processManager.StartLogicProcess(new TOShowCollectedScoreProcess_LogicProcess(chipModel.rootChip.Pos, score, icon, true));
                 }
             }
@@ -100,7 +98,7 @@ namespace Match3
 
         private void SpawnCollectedVisual(HitGroupInfo hitGroup)
         {
-            if (Model.TournamentType == TournamentTypes.Color)
+            if (Model.IsColorType)
             {
                 var color = Model.Color;
                 var icon = $"Sprites/Icons/TO/{color}";

@@ -11,7 +11,7 @@ namespace Analytics.Events
         public readonly Match3ContextBase match3Context;
         public readonly Match3GameResults results;
 
-        public GameFinishedEvent(string type, Match3ContextBase match3Context, Match3GameResults results) : base(type)
+        public GameFinishedEvent(string type, Match3ContextBase match3Context, Match3GameResults results = null) : base(type)
         {
             this.match3Context = match3Context;
             this.results = results;

@@ -1,3 +1,4 @@
+using Match3;
 namespace Events.UIEvents
 {
     public class OpenVictoryWindowEvent : UIEventBase

@@ -4,7 +4,7 @@ namespace Events.UIEvents
 {
     public class UIEventsContainer
     {
-        private readonly List<UIEventBase> _events;
+        public readonly List<UIEventBase> Events;
 
         public UIEventsContainer(UIEventBase e) : this(new List<UIEventBase> { e })
         {
@@ -12,12 +12,12 @@ namespace Events.UIEvents
 
         public UIEventsContainer(List<UIEventBase> events)
         {
-            _events = events;
+            Events = events;
         }
 
         public void Execute()
         {
-            foreach (var e in _events)
+            foreach (var e in Events)
                 UIEventManager.OnEvent(e);
         }
     }

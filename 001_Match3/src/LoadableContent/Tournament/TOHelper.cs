@@ -190,7 +190,7 @@ namespace LoadableContent.Tournament
 			request.SendGet("UpdateScore");
 		}
 
-		public static int GetTOScoreDelta(TournamentModel model, Match3GameStatistics statistics)
+		public static int GetTOScoreDelta(this TournamentModel model, Match3GameStatistics statistics)
 		{
 			switch (model.TournamentMode)
 			{
