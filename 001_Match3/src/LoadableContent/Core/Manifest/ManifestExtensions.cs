@@ -26,20 +26,5 @@ namespace LoadableContent.Core.Manifest
 
             return document;
         }
-
-        // The address with the parameters added to its query, escaped.
-        public static Uri Query(this Uri uri, Dictionary<string, string> parameters)
-        {
-            if (parameters == null || parameters.Count == 0)
-                return uri;
-
-            var query = string.Join("&", parameters.Select(p =>
-                Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value ?? string.Empty)));
-            var builder = new UriBuilder(uri);
-            builder.Query = string.IsNullOrEmpty(builder.Query) || builder.Query == "?"
-                ? query
-                : builder.Query.TrimStart('?') + "&" + query;
-            return builder.Uri;
-        }
     }
 }
