@@ -1,21 +1,23 @@
 using System.Collections.Generic;
 using Weldavo.Core.Extensions;
-using LoadableContent.Tournament;
+using LoadableContent.TournamentsGD;
 
 namespace Match3
 {
     public class TournamentManager
     {
         readonly private Match3ProcessManager _processManager = null;
+        readonly private Match3GameStatistics _gameStatistics = null;
         readonly private List<HitGroupInfo> _hitGroups = null;
 
-        readonly public TournamentModel Model = null;
+        readonly public TOModel Model = null;
 
         private const int Color_GiveScoreForEachAmount = 20;
 
-        public TournamentManager(Match3ProcessManager processManager, TournamentModel model)
+        public TournamentManager(GameSession gameSession, Match3ProcessManager processManager, Match3GameStatistics gameStatistics, TOModel model)
         {
             _processManager = processManager;
+            _gameStatistics = gameStatistics;
 
             Model = model;
             if (Model != null)
@@ -40,10 +42,10 @@ namespace Match3
             {
                 var chipModel = (match3Event as Match3Event_OnChipBonusCreated).ChipModel;
                 var bonusType = chipModel.GetBonusType();
-                if (bonusType != BonusType.NONE && Model.IsBonusType)
+                if (bonusType != BonusType.NONE && Model.TournamentType == TournamentTypes.Bonuses)
                 {
                     var icon = $"Sprites/Icons/TO/{Model.Bonus}";
-                    var score = TOHelper.GetScoreMultiplierByBonusType(Model, bonusType);
+                    var score = Welrafen.MCMU.Managers.OfferManager.TOHelper.GetScoreMultiplierByBonusType(Model, bonusType);
                     _processManager.StartLogicProcess(new TOShowCollectedScoreProcess_LogicProcess(chipModel.rootChip.Pos, score, icon, true));
                 }
             }
@@ -98,7 +100,7 @@ namespace Match3
 
         private void SpawnCollectedVisual(HitGroupInfo hitGroup)
         {
-            if (Model.IsColorType)
+            if (Model.TournamentType == TournamentTypes.Color)
             {
                 var color = Model.Color;
                 var icon = $"Sprites/Icons/TO/{color}";
