@@ -25,7 +25,6 @@ public class GameHolder : MonoBehaviour
         var parameters = holder != null ? holder.Parameters : new LoadingParameters();
 
         _session = new GameSession(Config, parameters);
-        _session.OnApplicationStart();
         _session.FSM.SetState(new InitialState(_session));
     }
 
