@@ -3,7 +3,6 @@ using Welrafen.MCMU.GD;
 using Events.UIEvents;
 using LoadableContent.Expeditions;
 using LoadableContent.Expeditions.Resources;
-using Match3.Expedition;
 using Utils;
 
 public class BuyEnergyCommand : CommandBase

@@ -4,7 +4,6 @@ using Analytics.Models;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.PP;
 using Match3;
-using MiniJsonWithNull;
 using UnityEngine;
 using Utils;
 using PriceHelper = Utils.PriceHelper;

@@ -6,6 +6,7 @@ using UI.Bank;
 using UI.Bank.BankUI;
 using UnityEngine;
 using UnityEngine.UI;
+using UI;
 using Utils;
 
 public class BuyTrickUI : UiBase

@@ -1,6 +1,5 @@
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.PP;
-using Game.Types;
 using UnityEngine;
 
 public class CancelSubscriptionCommand : CommandBase

@@ -1,4 +1,3 @@
-using Assets.Scripts.Utils;
 using Welrafen.Helpers.JSON;
 using Welrafen.MCMU.GD;
 using Weldavo.Core.Extensions;
@@ -10,7 +9,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UI.Stories;
-using UI.Stories.StoryConfig.Map;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -1,6 +1,7 @@
 using Events.UIEvents;
 using UnityEngine;
 using UnityEngine.UI;
+using UI;
 using Utils;
 
 public class CommonMessageUI : UiBase

@@ -9,8 +9,6 @@ using LoadableContent.RegularOffer;
 using LoadableContent.Story;
 using LoadableContent.Tournament;
 using LoadableContent.Puzzle.Logic;
-using MCMU.Windows;
-using Notifications;
 using SelfOrderableEventChain.Chain;
 using SelfOrderableEventChain.Entries;
 using SelfOrderableEventChain.Entries.Confectum;
@@ -18,8 +16,6 @@ using SelfOrderableEventChain.Entries.Cryptex;
 using SelfOrderableEventChain.Entries.MagicPouch;
 using Town.Management;
 using UnityEngine;
-using VideoAds;
-using WorldMap;
 
 public static class EventChainAggregator
 {

@@ -1,8 +1,6 @@
 using Welrafen.MCMU.GD;
 using LoadableContent.Tournament;
 using Match3;
-using Match3.BattlePass;
-using Match3.Quests;
 
 public class FinishMatch3Command : CommandBase
 {

@@ -4,7 +4,6 @@ using Comics;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using Town;
-using TownState;
 using UI.ComicsPlayerUI;
 
 public class InitialComicsState : GameStateBase

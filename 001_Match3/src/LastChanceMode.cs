@@ -1,5 +1,4 @@
 using Match3;
-using TONET;
 
 
 	public enum LastChanceMode

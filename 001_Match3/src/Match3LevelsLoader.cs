@@ -1,4 +1,3 @@
-using BGSEvents;
 using System.IO;
 
 public class Match3LevelsLoader : LevelsLoader

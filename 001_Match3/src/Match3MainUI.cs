@@ -1,5 +1,4 @@
 using Weldavo.Core.Extensions;
-using Elements;
 using Events.UIEvents;
 using Events.UIEvents.Match3;
 using TMPro;

@@ -1,6 +1,5 @@
 using System;
 using UI;
-using UI.HUD;
 using Match3;
 
 public class Match3PrewarmState : GameStateBase

@@ -5,7 +5,6 @@ using Events.UIEvents.Match3;
 using UI;
 using UI.Common.RewardModule;
 using UI.DescriptionUI;
-using UI.HUD;
 using UI.ExpeditionPopups;
 using Welrafen.MCMU.GD;
 using Welrafen.Analytics;

@@ -1,5 +1,4 @@
 using Welrafen.MCMU.Managers;
-using Welrafen.MCMU.Managers.Commands;
 using UnityEngine;
 
 public static class OffersHelper

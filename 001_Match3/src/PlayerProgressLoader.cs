@@ -3,8 +3,6 @@ using System;
 using UnityEngine;
 
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.GD.Purchases;
-using Welrafen.RuntimeStoreManagerPackageID.Domain;
 
 using Utils;
 using Analytics.Events;

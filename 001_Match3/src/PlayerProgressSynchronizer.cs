@@ -8,7 +8,6 @@ using Welrafen.MCMU.GD;
 using Welrafen.MCMU.PP;
 using Events;
 using Events.UIEvents;
-using Events.UIEvents.Match3Events;
 using LoadableContent.Expeditions;
 using LoadableContent.Expeditions.Resources;
 using Newtonsoft.Json;

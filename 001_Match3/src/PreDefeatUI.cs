@@ -3,6 +3,7 @@ using Events.UIEvents;
 using Events.UIEvents.Match3;
 using UnityEngine;
 using UnityEngine.UI;
+using UI;
 using Utils;
 
 public class PreDefeatUI : UiBase

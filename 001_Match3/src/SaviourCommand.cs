@@ -1,6 +1,5 @@
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.PP;
-using Helpers.JSON;
 using Helpers.Log;
 using UnityEngine;
 

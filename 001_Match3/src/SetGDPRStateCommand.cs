@@ -1,4 +1,3 @@
-using GDPR;
 using UnityEngine;
 
 public class SetGDPRStateCommand : CommandBase

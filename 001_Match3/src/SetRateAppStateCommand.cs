@@ -1,5 +1,4 @@
 using Welrafen.MCMU.PP;
-using MonoScion.Logger;
 
 class SetRateAppStateCommand : CommandBase
 {

@@ -1,7 +1,6 @@
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.PP;
 using Helpers.Log;
-using Helpers.JSON;
 using UnityEngine;
 
 public class SetSoundOn : CommandBase

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.OfferManager;
 using Events.UIEvents;
-using Localization;
 
 public class SpawnNewOfferPackCommand : CommandBase
 {

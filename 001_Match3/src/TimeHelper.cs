@@ -220,6 +220,6 @@ public static class TimeHelper
 	public static bool IsPeriodExpired(long startTimeSeconds, long checkPeriod)
 	{
 		var localTimeSeconds = DateTime.Now;
-		return localTimeSeconds.TotalSeconds() - startTimeSeconds >= checkPeriod;
+		return Utils.TimeMachine.TotalUnixSeconds(localTimeSeconds) - startTimeSeconds >= checkPeriod;
 	}
 }

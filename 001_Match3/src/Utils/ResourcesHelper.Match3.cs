@@ -18,5 +18,11 @@ namespace Utils
         {
             return Resources.Load<Sprite>(path);
         }
+
+        /// <summary>An item's icon by its name, from the icons folder (as the tournament bonus icons, Sprites/Icons/TO).</summary>
+        public static Sprite LoadIcon(string iconName)
+        {
+            return LoadSprite($"Sprites/Icons/{iconName}");
+        }
     }
 }
