@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Welrafen.Bugaga;
 using Welrafen.MCMU.GD;
 
 public class BuyExtraBombTicksCommand : CommandBase
@@ -16,8 +15,10 @@ public class BuyExtraBombTicksCommand : CommandBase
         };
     }
 
-    public override void Execute(GameData gameData, PlayerProgress playerProgress)
+    public override void Execute(GameSession gameSession)
     {
+        GameData gameData = gameSession.GameData;
+        PlayerProgress playerProgress = gameSession.PlayerProgress;
         Price price = Utils.PriceHelper.GetBuyExtraBombTicksPrice(gameData);
 
         Reward reward = new Reward(RewardType.Item, price.ItemId, -price.Count);

@@ -105,7 +105,7 @@ public class BuyTrickUI : UiBase
 
     private void TryBuyTrick(ShopOfferTemplate offerTemplate)
     {
-        BuyShopOfferCommand buyShopOfferCommand = new BuyShopOfferCommand(GameSession, offerTemplate.Id, 1);
+        BuyShopOfferCommand buyShopOfferCommand = new BuyShopOfferCommand(GameSession, offerTemplate.Id, "buy_trick");
         var check = buyShopOfferCommand.CheckPreconditions(GameSession.GameData, GameSession.PlayerProgress);
         if (check.Any(r => r == RequirementCheckResult.NotEnoughItems))
         {

@@ -11,19 +11,20 @@ public class CompleteOfferPackCommand : CommandBase
         OfferId = id;
     }
 
-    public override IEnumerable<RequirementCheckFunc> GetPreconditionFuncs(GameData gameData, PlayerProgress playerProgress)
+    public override IEnumerable<RequirementCheck> GetPreconditions(GameData gameData, PlayerProgress playerProgress)
     {
-        List<RequirementCheckFunc> ret = new List<RequirementCheckFunc>()
+        List<RequirementCheck> ret = new List<RequirementCheck>()
         {
-            new RequirementCheckFunc(() => RequirementChecks.CheckOfferPackExists(gameData, OfferId), RequirementCheckFailureBehavior.Stop),
-            new RequirementCheckFunc(() => RequirementChecks.CheckOfferPackIsActive(playerProgress, OfferId), RequirementCheckFailureBehavior.Stop),
+            new RequirementCheck(() => RequirementChecks.CheckOfferPackExists(gameData, OfferId), RequirementCheckFailureBehavior.Stop),
+            new RequirementCheck(() => RequirementChecks.CheckOfferPackIsActive(playerProgress, OfferId), RequirementCheckFailureBehavior.Stop),
         };
 
         return ret;
     }
 
-    public override void Execute(GameData gameData, PlayerProgress playerProgress)
+    public override void Execute(GameSession gameSession)
     {
+        PlayerProgress playerProgress = gameSession.PlayerProgress;
         OfferStateBase offer = playerProgress.OffersState.GetOfferById(OfferId);
         offer.FinishedSec = TimeHelper.NowTotalSeconds();
         Events.UIEvents.UIEventManager.OnEvent(new OfferFinishedEvent(OfferId, OfferFinishReason.Applied));

@@ -68,7 +68,7 @@ public static class EventChainAggregator
 
             if (gameSession.PlayerProgress.RateAppState.CanShow(gameSession, context))
             {
-                chain.Add(new RateApp());
+                chain.Add(new RateApp(false));
             }
             // Building
             if (level % 10 == 0)
@@ -250,7 +250,7 @@ public static class EventChainAggregator
 
         if (gameSession.PlayerProgress.ConvertingOfferState.ShouldOpenWindowOnTownEnter())
         {
-            chain.Add(new ConvertingOffer());
+            chain.Add(new SelfOrderableEventChain.Entries.ConvertingOffer());
         }
 
         var regularOfferModel = gameSession.ContentManager.GetModel<RegularOfferModel>();

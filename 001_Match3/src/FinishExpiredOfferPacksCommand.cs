@@ -13,15 +13,17 @@ public class FinishExpiredOfferPacksCommand : CommandBase
     {
     }
 
-    public override IEnumerable<RequirementCheckFunc> GetPreconditionFuncs(GameData gameData, PlayerProgress playerProgress)
+    public override IEnumerable<RequirementCheck> GetPreconditions(GameData gameData, PlayerProgress playerProgress)
     {
-        List<RequirementCheckFunc> ret = new List<RequirementCheckFunc>();
+        List<RequirementCheck> ret = new List<RequirementCheck>();
 
         return ret;
     }
 
-    public override void Execute(GameData gameData, PlayerProgress playerProgress)
+    public override void Execute(GameSession gameSession)
     {
+        GameData gameData = gameSession.GameData;
+        PlayerProgress playerProgress = gameSession.PlayerProgress;
         var packsStates = playerProgress.OffersState.Offers.OfType<OfferPackDataState>();
         foreach (OfferPackDataState packState in  packsStates)
         {

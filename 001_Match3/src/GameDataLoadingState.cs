@@ -28,8 +28,8 @@ public class GameDataLoadingState : ConfigFilesLoadingState
 
             if (downloadedGameData != null)
             {
-                var isGameDataValid = GameDataIsValidForClientVersion(downloadedGameData);
-                if (isGameDataValid)
+                var isDownloadedGameDataValid = GameDataIsValidForClientVersion(downloadedGameData);
+                if (isDownloadedGameDataValid)
                 {
                     SaveFileToLocal(downloadedGameDataString);
                 }

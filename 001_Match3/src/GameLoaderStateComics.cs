@@ -39,7 +39,7 @@ public class GameLoaderStateComics : GameStateBase
                     var loaderState = new LevelLoaderState(session, townState);
                     session.FSM.SetState(loaderState);
                 }
-            })
+            }, true)
         });
 
         _input = new InputHandlerContainer(new List<InputHandler>

@@ -104,6 +104,11 @@ public abstract class GameStateBase : UIEventSubscriber
         return true;
     }
 
+    // called while the scene of this state loads, before OnEnter (GameLoaderState)
+    public virtual void OnPreEnter()
+    {
+    }
+
     public abstract void OnEnter();
     public abstract void OnUpdate();
 

@@ -169,7 +169,7 @@ public class PreDefeatUI : UiBase
   
   private void TryBuyExtraMoves()
   {
-    var command = new BuyExtraTurnsCommand(_alreadyContinuedTimes);
+    var command = new BuyExtraTurnsCommand(GameSession, _alreadyContinuedTimes, "pre_defeat");
     
     if (command.CheckPreconditions(GameSession.GameData, GameSession.PlayerProgress).Any(r =>
       r == RequirementCheckResult.NotEnoughItems))
@@ -183,7 +183,7 @@ public class PreDefeatUI : UiBase
     {
       GameSession.CommandProcessor.Execute(command);
       StartClosing(Hide);
-      Match3.M3Core.Instance.TurnsManager.OnBuyExtraTurns(5);
+      Match3.M3Core.Instance.TurnsManager.OnBuyExtraTurns(5, PriceHelper.GetBuyExtraTurnsPrice(GameSession.GameData, _alreadyContinuedTimes).Count);
       Match3.M3Core.Instance.OnGridStableManagers.OnGridStable();
     }
   }

@@ -28,5 +28,7 @@ public enum RequirementCheckResult
 
 	TONotEnoughtScoreForJoin,
 
-	TOIsAlreadyJoined
+	TOIsAlreadyJoined,
+
+	OfferPackDoesntExist
 }

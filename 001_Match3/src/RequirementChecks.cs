@@ -88,6 +88,17 @@ public static class RequirementChecks
     return !gameData.InAppProductExists(templateId) ? RequirementCheckResult.InAppProductDoesntExist : RequirementCheckResult.Ok;
   }
 
+  public static RequirementCheckResult CheckOfferPackExists(GameData gameData, string offerId)
+  {
+    return !gameData.HasOfferPackTemplate(offerId) ? RequirementCheckResult.OfferPackDoesntExist : RequirementCheckResult.Ok;
+  }
+
+  public static RequirementCheckResult CheckOfferPackIsActive(PlayerProgress playerProgress, string offerId)
+  {
+    OfferStateBase offer = playerProgress.OffersState.GetOfferById(offerId);
+    return !(offer is OfferPackDataState) || !offer.IsActive() ? RequirementCheckResult.OfferIsNotActive : RequirementCheckResult.Ok;
+  }
+
   public static RequirementCheckResult CheckPlayerProgressIsNew(PlayerProgress playerProgress)
   {
     UnityEngine.Debug.LogError((object) "Not implemented requirement CheckPlayerProgressIsNew");

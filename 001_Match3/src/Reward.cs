@@ -24,7 +24,7 @@ public class Reward
 
 	public string Id
 	{
-		get => Item == ItemType.NOT_SET ? _id : Item.ToString();
+		get => Item == ItemType.None ? _id : Item.ToString();
 		private set => _id = value;
 	}
 

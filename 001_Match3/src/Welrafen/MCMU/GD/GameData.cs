@@ -21,6 +21,7 @@ namespace Welrafen.MCMU.GD
         private readonly Dictionary<string, TrickTemplate> _trickTemplates;
         private readonly Dictionary<string, ShopOfferTemplate> _shopOfferTemplates;
         private readonly Dictionary<string, InAppProductTemplate> _inAppTemplates;
+        private readonly Dictionary<string, OfferPackTemplate> _offerPackTemplates;
         private readonly List<DialogueContainer> _dialogueContainers;
         private readonly Dictionary<int, RateAppTemplate> _rateAppTemplates;
         private readonly Dictionary<StartBoosterType, StartBoosterTemplate> _startBoostersTemplates;
@@ -65,6 +66,7 @@ namespace Welrafen.MCMU.GD
             _trickTemplates = serializableGameData.TrickTemplates.ToDictionary(i => i.Id, i => i);
             _shopOfferTemplates = serializableGameData.ShopOfferTemplates.ToDictionary(i => i.Id, i => i);
             _inAppTemplates = serializableGameData.InAppProductTemplates.ToDictionary(i => i.Id, i => i);
+            _offerPackTemplates = (serializableGameData.OfferPackTemplates ?? new OfferPackTemplate[0]).ToDictionary(i => i.Id, i => i);
             _rateAppTemplates = serializableGameData.RateAppTemplates
                                                     .ToDictionary(template => template.AfterLevelComplete,
                                                                   template => template);
@@ -147,6 +149,7 @@ namespace Welrafen.MCMU.GD
             ValidateCollection(_trickTemplates.Values.ToList());
             ValidateCollection(_shopOfferTemplates.Values.ToList());
             ValidateCollection(_inAppTemplates.Values.ToList());
+            ValidateCollection(_offerPackTemplates.Values.ToList());
             ValidateCollection(_startBoostersTemplates.Values.ToList());
             ValidateCollection(_houseChestRewardTemplates.ToList());
             ValidateCollection(_airBalloonSettingsTemplates.Values.ToList());
@@ -262,6 +265,21 @@ namespace Welrafen.MCMU.GD
                 throw new KeyNotFoundException("No ShopOfferTemplate with id: " + id);
             }
 
+            return result;
+        }
+
+        public bool HasOfferPackTemplate(string id)
+        {
+            return _offerPackTemplates.ContainsKey(id);
+        }
+
+        public OfferPackTemplate GetOfferPackTemplate(string id)
+        {
+            OfferPackTemplate result;
+            if (!_offerPackTemplates.TryGetValue(id, out result))
+            {
+                throw new KeyNotFoundException("No OfferPackTemplate with id: " + id);
+            }
             return result;
         }
 

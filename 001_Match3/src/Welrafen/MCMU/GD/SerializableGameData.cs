@@ -17,6 +17,8 @@ namespace Welrafen.MCMU.GD
 
         public readonly InAppProductTemplate[] InAppProductTemplates;
 
+        public readonly OfferPackTemplate[] OfferPackTemplates;
+
         public readonly DialogueTemplate[] DialogueTemplates;
 
         public readonly RateAppTemplate[] RateAppTemplates;
