@@ -148,7 +148,7 @@ public class Match3LevelsLoadingState : ConfigFilesLoadingState {
     }
 
     public override void OnExit() {
-        GameSession.InitializeBugaga();
+        GameSession.InitializeBGS();
         GameSession.SetInAppPurchaseGameManager();
         if (_needToDestroyLoadingScreen) {
             UiManager.Destroy<GameLoadingUI>();

@@ -1,6 +1,7 @@
 using System;
 using UI;
 using Match3;
+using Weldavo.Core;
 
 public class Match3PrewarmState : GameStateBase
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.PP;
 using UnityEngine;
-using Utils.Constants;
+using static Utils.Constants;
 
 public static class PassLevelOfferManager
 {

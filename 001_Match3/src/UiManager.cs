@@ -293,6 +293,19 @@ public static class UiManager
         }
     }
 
+    // all the windows but those of type T (the loading window that stays over the scene change)
+    public static void DestroyOther<T>()
+        where T : UiBase
+    {
+        var uis = UIPool.ToList();
+        for (var i = 0; i < uis.Count; i++)
+        {
+            if (!(uis[i] is T))
+                uis[i].Destroy();
+        }
+        UpdateRealVisible();
+    }
+
     public static void Dispose()
     {
         UIPool.ToList().Do(ui => { ui.Destroy(); });

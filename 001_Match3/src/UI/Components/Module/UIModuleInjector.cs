@@ -33,6 +33,20 @@ namespace UI.Components.Module
                 Inject(session, injection);
         }
 
+        /// <summary>Takes the injected module out of its root (back to the pool) and hands it (or null when it is not there) to the callback.</summary>
+        public void Reject(ModuleInjection injection, Action<UIModule> onRejected)
+        {
+            var targetRoot = injection == null ? null : Roots.Find(moduleRoot => moduleRoot.ID == injection.RootID);
+            var uiModule = targetRoot?.Injections.Find(module => module.InstanceID == injection.InstanceID);
+            if (uiModule != null)
+                targetRoot.Injections.Remove(uiModule);
+
+            onRejected?.Invoke(uiModule);
+
+            if (uiModule != null)
+                SimplePool.Despawn(uiModule.gameObject);
+        }
+
         private UIModule Inject(ModuleInjection injection)
         {
             if (injection == null)
