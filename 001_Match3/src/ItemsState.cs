@@ -17,6 +17,12 @@ public class ItemState
     {
         return InfiniteEndSeconds > TimeMachine.NowUnixSeconds(true);
     }
+
+    // секунд до конца бесконечного ресурса (0, если он не действует)
+    public long Duration()
+    {
+        return Math.Max(0, InfiniteEndSeconds - TimeMachine.NowUnixSeconds(true));
+    }
 }
 /// <summary>
 /// Состояние ресурсов игрока, счётчиков

@@ -153,7 +153,7 @@ public class PlayerProgresSynchronizer
 				while (enumerator.MoveNext())
 				{
 					StoriesSyncModel storyModel = enumerator.Current;
-					StoryStateData storyStateData = LinqExtensions.FirstOrDefault<StoryStateData>(playerProgress.StoriesState.Stories,
+					StoryStateData storyStateData = LinqExtensions.FirstOrDefault<StoryStateData>(playerProgress.StoriesState.GetList(),
 						(StoryStateData a) => a.Id == storyModel.eventID);
 					if (storyStateData != null)
 					{

@@ -14,6 +14,7 @@ public class PlayerProgressSyncModel
     public int lastLevelIndexInBalanceWin;
     public ProfileState profile;
     public StoriesState stories;
+    public List<StoriesSyncModel> specialEventsData;
     public CryptexState cryptex;
     public PuzzleState puzzles;
     public ExpeditionsSyncModel expeditions;
