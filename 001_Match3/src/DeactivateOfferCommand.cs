@@ -14,39 +14,40 @@ public class DeactivateOfferCommand : CommandBase
         _isActiveInManifest = isActiveInManifest;
     }
 
-    public override IEnumerable<RequirementCheckFunc> GetPreconditionFuncs(GameData gameData, PlayerProgress playerProgress)
+    public override IEnumerable<RequirementCheck> GetPreconditions(GameData gameData, PlayerProgress playerProgress)
     {
         var offerId = _offerId;
         var active = _isActiveInManifest;
-        List<RequirementCheckFunc> ret = new List<RequirementCheckFunc>()
+        List<RequirementCheck> ret = new List<RequirementCheck>()
         {
-            new RequirementCheckFunc(() => RequirementChecks.CheckOfferIsActive(playerProgress, offerId), RequirementCheckFailureBehavior.Stop),
-            new RequirementCheckFunc(() => RequirementChecks.CheckEntryIsDeactivated(active), RequirementCheckFailureBehavior.Stop),
+            new RequirementCheck(() => RequirementChecks.CheckOfferIsActive(playerProgress, offerId), RequirementCheckFailureBehavior.Stop),
+            new RequirementCheck(() => RequirementChecks.CheckEntryIsDeactivated(active), RequirementCheckFailureBehavior.Stop),
         };
 
         return ret;
     }
 
-    public override void Execute(GameData gameData, PlayerProgress playerProgress)
+    public override void Execute(GameSession gameSession)
     {
-        var TO = playerProgress.TournamentsState.FindActiveTO(_offerId);
+        PlayerProgress playerProgress = gameSession.PlayerProgress;
+        var TO = playerProgress.TournamentsState.FindActive(_offerId);
         if (TO == null)
         {
             //ничего не делаем, т.к. оффер не активен
         }
         else
         {
-            TO.FinishOffer(OfferFinishReason.DeactivatedInManifest);
+            TO.Finish(OfferFinishReason.DeactivatedInManifest);
         }
 
-        var story = playerProgress.StoriesState.FindActiveStory(_offerId);
+        var story = playerProgress.StoriesState.FindActive(_offerId);
         if (story == null)
         {
             //ничего не делаем, т.к. оффер не активен
         }
         else
         {
-            story.FinishOffer(OfferFinishReason.DeactivatedInManifest);
+            story.Finish(OfferFinishReason.DeactivatedInManifest);
         }
     }
 

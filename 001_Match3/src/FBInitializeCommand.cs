@@ -7,16 +7,16 @@ public class FBInitializeCommand : CommandBase
     public FBInitializeCommand()
     { }
 
-    public override IEnumerable<RequirementCheckFunc> GetPreconditionFuncs(GameData gameData, PlayerProgress playerProgress)
+    public override IEnumerable<RequirementCheck> GetPreconditions(GameData gameData, PlayerProgress playerProgress)
     {
-        List<RequirementCheckFunc> ret = new List<RequirementCheckFunc>();
+        List<RequirementCheck> ret = new List<RequirementCheck>();
 
         //нет проверки, можно вызывать в любых лейтерах
 
         return ret;
     }
 
-    public override void Execute(GameData gameData, PlayerProgress playerProgress)
+    public override void Execute(GameSession gameSession)
     {
         FacebookManager.Instance.Initialize(OnInitialized, true); //autoLogin
     }

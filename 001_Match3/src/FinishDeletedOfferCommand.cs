@@ -13,28 +13,29 @@ public class FinishDeletedOfferCommand : CommandBase
         _reason = reason;
     }
 
-    public override IEnumerable<RequirementCheckFunc> GetPreconditionFuncs(GameData gameData, PlayerProgress playerProgress)
+    public override IEnumerable<RequirementCheck> GetPreconditions(GameData gameData, PlayerProgress playerProgress)
     {
-        List<RequirementCheckFunc> ret = new List<RequirementCheckFunc>()
+        List<RequirementCheck> ret = new List<RequirementCheck>()
         {
-            new RequirementCheckFunc(() => RequirementChecks.CheckOfferIsActive(playerProgress, _offerId), RequirementCheckFailureBehavior.Stop),
+            new RequirementCheck(() => RequirementChecks.CheckOfferIsActive(playerProgress, _offerId), RequirementCheckFailureBehavior.Stop),
         };
 
         return ret;
     }
 
-    public override void Execute(GameData gameData, PlayerProgress playerProgress)
+    public override void Execute(GameSession gameSession)
     {
-        TOStateData TO = playerProgress.TournamentsState.FindActiveTO(_offerId);
+        PlayerProgress playerProgress = gameSession.PlayerProgress;
+        TOStateData TO = playerProgress.TournamentsState.FindActive(_offerId);
         if (TO != null)
         {
-            TO.FinishOffer(_reason);
+            TO.Finish(_reason);
         }
 
-        StoryStateData story = playerProgress.StoriesState.FindActiveStory(_offerId);
+        StoryStateData story = playerProgress.StoriesState.FindActive(_offerId);
         if (story != null)
         {
-            story.FinishOffer(_reason);
+            story.Finish(_reason);
         }
     }
 

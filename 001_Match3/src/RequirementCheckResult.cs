@@ -30,5 +30,7 @@ public enum RequirementCheckResult
 
 	TOIsAlreadyJoined,
 
-	OfferPackDoesntExist
+	OfferPackDoesntExist,
+
+	EntryIsActiveInManifest
 }

@@ -88,6 +88,18 @@ public static class RequirementChecks
     return !gameData.InAppProductExists(templateId) ? RequirementCheckResult.InAppProductDoesntExist : RequirementCheckResult.Ok;
   }
 
+  // a tournament or a story with this id runs for the player
+  public static RequirementCheckResult CheckOfferIsActive(PlayerProgress playerProgress, string offerId)
+  {
+    return playerProgress.TournamentsState.FindActive(offerId) == null && playerProgress.StoriesState.FindActive(offerId) == null ? RequirementCheckResult.OfferIsNotActive : RequirementCheckResult.Ok;
+  }
+
+  // the manifest switched the entry off
+  public static RequirementCheckResult CheckEntryIsDeactivated(bool isActiveInManifest)
+  {
+    return isActiveInManifest ? RequirementCheckResult.EntryIsActiveInManifest : RequirementCheckResult.Ok;
+  }
+
   public static RequirementCheckResult CheckOfferPackExists(GameData gameData, string offerId)
   {
     return !gameData.HasOfferPackTemplate(offerId) ? RequirementCheckResult.OfferPackDoesntExist : RequirementCheckResult.Ok;
