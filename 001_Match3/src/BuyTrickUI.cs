@@ -6,6 +6,7 @@ using UI.Bank;
 using UI.Bank.BankUI;
 using UnityEngine;
 using UnityEngine.UI;
+using UI;
 using Utils;
 
 public class BuyTrickUI : UiBase
@@ -104,7 +105,7 @@ public class BuyTrickUI : UiBase
 
     private void TryBuyTrick(ShopOfferTemplate offerTemplate)
     {
-        BuyShopOfferCommand buyShopOfferCommand = new BuyShopOfferCommand(GameSession, offerTemplate.Id, 1);
+        BuyShopOfferCommand buyShopOfferCommand = new BuyShopOfferCommand(GameSession, offerTemplate.Id, "buy_trick");
         var check = buyShopOfferCommand.CheckPreconditions(GameSession.GameData, GameSession.PlayerProgress);
         if (check.Any(r => r == RequirementCheckResult.NotEnoughItems))
         {

@@ -9,8 +9,6 @@ using LoadableContent.RegularOffer;
 using LoadableContent.Story;
 using LoadableContent.Tournament;
 using LoadableContent.Puzzle.Logic;
-using MCMU.Windows;
-using Notifications;
 using SelfOrderableEventChain.Chain;
 using SelfOrderableEventChain.Entries;
 using SelfOrderableEventChain.Entries.Confectum;
@@ -18,8 +16,6 @@ using SelfOrderableEventChain.Entries.Cryptex;
 using SelfOrderableEventChain.Entries.MagicPouch;
 using Town.Management;
 using UnityEngine;
-using VideoAds;
-using WorldMap;
 
 public static class EventChainAggregator
 {
@@ -72,7 +68,7 @@ public static class EventChainAggregator
 
             if (gameSession.PlayerProgress.RateAppState.CanShow(gameSession, context))
             {
-                chain.Add(new RateApp());
+                chain.Add(new RateApp(false));
             }
             // Building
             if (level % 10 == 0)
@@ -254,7 +250,7 @@ public static class EventChainAggregator
 
         if (gameSession.PlayerProgress.ConvertingOfferState.ShouldOpenWindowOnTownEnter())
         {
-            chain.Add(new ConvertingOffer());
+            chain.Add(new SelfOrderableEventChain.Entries.ConvertingOffer());
         }
 
         var regularOfferModel = gameSession.ContentManager.GetModel<RegularOfferModel>();

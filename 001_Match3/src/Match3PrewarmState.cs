@@ -1,7 +1,7 @@
 using System;
 using UI;
-using UI.HUD;
 using Match3;
+using Weldavo.Core;
 
 public class Match3PrewarmState : GameStateBase
 {

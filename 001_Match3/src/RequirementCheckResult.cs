@@ -28,5 +28,9 @@ public enum RequirementCheckResult
 
 	TONotEnoughtScoreForJoin,
 
-	TOIsAlreadyJoined
+	TOIsAlreadyJoined,
+
+	OfferPackDoesntExist,
+
+	EntryIsActiveInManifest
 }
