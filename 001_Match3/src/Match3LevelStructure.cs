@@ -20,6 +20,11 @@ public class Match3LevelStructure : ILevelStructure
 	public string GetGroupId() { return _params.groupId; }
 	public void SetGroupID(string value) { _params.groupId = value; }
 	public IMatch3LevelParameters GetParams() { return _params; }
+	public int Id => _params.index;
+	public int GetUndertileCount() { return _params.UndertileObjectsCount(); }
+	public int GetReleaseIngridientsCount() { return _params.ReleaseIngridientsCount(); }
+	public int GetCellCount() { return _params.CellCount(); }
+	public int GetDonutsCount() { return _params.GetDonutsCount(); }
 
 	public int GetWidth() { return _params.fieldPattern.GetLength(0); }
 	public int GetHeight() { return _params.fieldPattern.GetLength(1); }

@@ -186,4 +186,11 @@ public abstract class UiBase : MonoBehaviour
     public virtual void OnClickedNotOnChildElement()
     {
     }
+
+    /// <summary>A coroutine that calls the action once the given seconds have passed.</summary>
+    protected static System.Collections.IEnumerator Timeout(float seconds, System.Action action)
+    {
+        yield return new WaitForSeconds(seconds);
+        action?.Invoke();
+    }
 }

@@ -12,7 +12,7 @@ using UI.ThanksGivingUI;
 using UI.BoostersUI;
 using Utils;
 using Welrafen.MCMU.GD;
-using SelectLevelUI = UI.ExitLevelUI.SelectLevelUI.SelectLevelUI;
+using SelectLevelUI = UI.SelectLevelUI.SelectLevelUI;
 
 namespace Match3
 {

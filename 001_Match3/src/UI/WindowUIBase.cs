@@ -268,12 +268,5 @@ namespace UI
                 _darkVeilComponentProxy.gameObject.SetActive(enabled);
             }
         }
-
-        /// <summary>A coroutine that calls the action once the given seconds have passed.</summary>
-        protected static System.Collections.IEnumerator Timeout(float seconds, Action action)
-        {
-            yield return new WaitForSeconds(seconds);
-            action?.Invoke();
-        }
     }
 }

@@ -96,7 +96,7 @@ namespace LoadableContent.Confectum
         {
             return target switch
             {
-                global::UI.ExitLevelUI.SelectLevelUI.SelectLevelUI _ => new UI.ConfectumModuleInjection(this, "ConfectumModule",
+                global::UI.SelectLevelUI.SelectLevelUI _ => new UI.ConfectumModuleInjection(this, "ConfectumModule",
                     "confectum", "Brief", true),
                 UI.ConfectumMatch3Screen _ => new UI.ConfectumModuleInjection(this, "ConfectumModule",
                     "confectum", "Field", false),

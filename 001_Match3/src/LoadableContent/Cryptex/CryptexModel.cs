@@ -117,9 +117,9 @@ namespace LoadableContent.Cryptex
         {
             switch (target)
             {
-                case global::UI.ExitLevelUI.SelectLevelUI.SelectLevelUI ui:
+                case global::UI.SelectLevelUI.SelectLevelUI ui:
                     return new CryptexModuleInjection(this, "CryptexModule", "cryptex", true, false);
-                case global::UI.ExitLevelUI.VictoryUI.VictoryUI ui:
+                case global::UI.VictoryUI.VictoryUI ui:
                     return new CryptexModuleInjection(this, "CryptexModule", "cryptex", false, true);
                 default:
                     return null;

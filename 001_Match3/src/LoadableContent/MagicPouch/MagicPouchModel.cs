@@ -94,10 +94,10 @@ namespace LoadableContent.MagicPouch
             {
                 switch (target)
                 {
-                    case global::UI.ExitLevelUI.SelectLevelUI.SelectLevelUI _:
+                    case global::UI.SelectLevelUI.SelectLevelUI _:
                         return new MagicPouchModuleInjection(this, CurrentRewards, "MagicPouchModule", "magic_pouch");
                     
-                    case global::UI.ExitLevelUI.VictoryUI.VictoryUI _:
+                    case global::UI.VictoryUI.VictoryUI _:
                         return new MagicPouchModuleInjection(this, UntakenRewards, "MagicPouchModule", "magic_pouch");
                 }
             }

@@ -9,7 +9,7 @@ using Events.UIEvents;
 using Events.UIEvents.Match3;
 using LoadableContent.MagicPouch;
 using UI.BuyLivesUI;
-using UI.ExitLevelUI.VictoryUI;
+using UI.VictoryUI;
 using TMPro;
 using Event = Events.Event;
 using UI.FreeLivesUI;

@@ -28,7 +28,7 @@ namespace UI.StartBoostersTutorialUI
 
         protected override ScreenUIBase ScreenBasedOn()
         {
-            return UiManager.GetUI<ExitLevelUI.SelectLevelUI.SelectLevelUI>(false);
+            return UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false);
         }
 
         public new WindowUIBase Initialize(StartBoosterType booster)
@@ -37,8 +37,8 @@ namespace UI.StartBoostersTutorialUI
             if (booster == StartBoosterType.BombAndCross) SetBooster1();
             if (booster == StartBoosterType.Rainbow) SetBooster2();
             if (booster == StartBoosterType.RainbowAndBlast) SetBooster3();
-            selectLevelUIWasPhysicalClosable = UiManager.GetUI<ExitLevelUI.SelectLevelUI.SelectLevelUI>(false).IsPhysicalClosableFlag;
-            UiManager.GetUI<ExitLevelUI.SelectLevelUI.SelectLevelUI>(false).SetPhysicalClosable(false);
+            selectLevelUIWasPhysicalClosable = UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false).IsPhysicalClosableFlag;
+            UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false).SetPhysicalClosable(false);
             return this;
         }
         
@@ -87,7 +87,7 @@ namespace UI.StartBoostersTutorialUI
         {
             DisablePages();
             Booster1.SetActive (true);
-            var ui = UiManager.GetUI<ExitLevelUI.SelectLevelUI.SelectLevelUI>(false);
+            var ui = UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false);
             var obj = ui.startBoostersSlots[0].gameObject;
             UiHighlighter.Highlight (obj);
 
@@ -102,7 +102,7 @@ namespace UI.StartBoostersTutorialUI
         {
             DisablePages();
             Booster2.SetActive (true);
-            var ui = UiManager.GetUI<ExitLevelUI.SelectLevelUI.SelectLevelUI>(false);
+            var ui = UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false);
             var obj = ui.startBoostersSlots[1].gameObject;
             UiHighlighter.Highlight (obj);
 
@@ -117,7 +117,7 @@ namespace UI.StartBoostersTutorialUI
         {
             DisablePages();
             Booster3.SetActive (true);
-            var ui = UiManager.GetUI<ExitLevelUI.SelectLevelUI.SelectLevelUI>(false);
+            var ui = UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false);
             var obj = ui.startBoostersSlots[2].gameObject;
             UiHighlighter.Highlight (obj);
 
@@ -133,7 +133,7 @@ namespace UI.StartBoostersTutorialUI
             switch (e)
             {
                 case SelectLevelBoosterSelected play:
-                    UiManager.GetUI<ExitLevelUI.SelectLevelUI.SelectLevelUI>(false).SetPhysicalClosable(selectLevelUIWasPhysicalClosable);
+                    UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false).SetPhysicalClosable(selectLevelUIWasPhysicalClosable);
                     UiHighlighter.Release (true);
                     DisablePages();
                     Destroy();

@@ -67,7 +67,7 @@ namespace UI.TownTutorial1UI
                 AnalyticsEventManager.LogEvent(new FirstSessionFunnelEvent(FirstSessionFunnelEvent.FirstSessionStep.StartLevelPopupShown, null));
             }
             DisablePages();
-            var ui = UiManager.GetUI<ExitLevelUI.SelectLevelUI.SelectLevelUI>(false);
+            var ui = UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false);
             SetupScreen (ui);
             UiHighlighter.Highlight (ui.PlayButton.gameObject);
             Page2.SetActive (true);

@@ -81,7 +81,7 @@ namespace UI.VictoryUI
                 });
             }
 
-            var showStories = context.Type == EMatch3Context.Main && context.GetActiveContentModels<StoryModel>(model => model.CanGainCoins()) != null;
+            var showStories = context.Type == Match3ContextType.Saga && context.GetActiveContentModels<StoryModel>(model => model.CanGainCoins()) != null;
             SetStoriesWidget(showStories, 1);
 
             if (Constants.Instance.GameLoadType == GameLoadType.LEVEL_EDITOR)

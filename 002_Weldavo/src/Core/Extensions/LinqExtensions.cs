@@ -24,6 +24,15 @@ namespace Weldavo.Core.Extensions
             Do((IEnumerable<T>)source, action);
         }
 
+        public static void Do<T>(this IEnumerable<T> source, Action<T, int> action)
+        {
+            var index = 0;
+            foreach (var item in source)
+            {
+                action(item, index++);
+            }
+        }
+
         public static bool Any<T>(this IEnumerable<T> source)
         {
             using (var e = source.GetEnumerator())

@@ -1,6 +1,6 @@
 using UI;
 using UI.Core.Popup;
-using UI.ExitLevelUI.SelectLevelUI;
+using UI.SelectLevelUI;
 
 namespace LoadableContent.Confectum.UI
 {

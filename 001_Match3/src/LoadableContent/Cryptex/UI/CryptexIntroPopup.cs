@@ -25,7 +25,7 @@ namespace LoadableContent.Cryptex.UI
             GameSession.PlayerProgress.CryptexState.TutorialCompleteState = true;
             GameSession.PlayerProgress.SavePlayerProgress();
             Close();
-            if (!UiManager.IsVisible<global::UI.ExitLevelUI.SelectLevelUI.SelectLevelUI>())
+            if (!UiManager.IsVisible<global::UI.SelectLevelUI.SelectLevelUI>())
             {
                 var context = GameSession.Match3ContextKeeper.CreateContext(Match3ContextType.Saga);
                 UIEventManager.OnEvent(new OpenSelectLevelEvent(true, context));

@@ -2,7 +2,7 @@ using Events.UIEvents;
 using Events.UIEvents.Town;
 using LoadableContent.MagicPouch;
 using UI.Core.Popup;
-using UI.ExitLevelUI.SelectLevelUI;
+using UI.SelectLevelUI;
 using UI;
 
 namespace LoadableContent.MagicPouch.UI
@@ -26,7 +26,7 @@ namespace LoadableContent.MagicPouch.UI
             
             Close();
             
-            if (!UiManager.IsVisible<global::UI.ExitLevelUI.SelectLevelUI.SelectLevelUI>())
+            if (!UiManager.IsVisible<global::UI.SelectLevelUI.SelectLevelUI>())
             {
                 var match3Ctx = GameSession.Match3ContextKeeper.CreateContext(Match3.Match3ContextType.Saga);
                 UIEventManager.OnEvent(new OpenSelectLevelEvent(true, match3Ctx));

@@ -252,7 +252,7 @@ namespace LoadableContent.Puzzle.Logic
 
         public ModuleInjection GetInjection(UiBase target)
         {
-            if (target is global::UI.ExitLevelUI.SelectLevelUI.SelectLevelUI)
+            if (target is global::UI.SelectLevelUI.SelectLevelUI)
                 return new ModuleInjection(@"event_puzzles_chinese_new_year/Injections/Injection_cny_select_level", "levels_overlay", "cny_levels_overlay", int.MaxValue);
 
             return null;

@@ -12,13 +12,16 @@ using Events;
 using Events.UIEvents;
 using LoadableContent.Core;
 using LoadableContent.CryptexGD;
+using LoadableContent.Essence;
 using LoadableContent.StoriesGD;
 using MEC;
 using UI.Cryptex.Progress;
 using UI.Common.Buttons.LevelButton;
+using UI.FreeLivesUI;
 using UI.GetLivesUI;
-using static UI.Match3HelpUI.MechanicsLibrary;
+using UI.Match3HelpUI.MechanicsLibrary;
 using UI.Modules.LevelGoals;
+using UI.StartBoosterUI;
 using UI.StartBoostersTutorialUI;
 using UI.TownMainUI;
 using UniRx;
@@ -30,8 +33,9 @@ using Event = Events.Event;
 using Match3;
 using Sirenix.OdinInspector;
 using Town.Management;
-using UI.Components.Module;
+using UI.Common.Module;
 using UI.ExitLevelUI.SelectLevelUI;
+using UI.SelectLevelBeat;
 
 namespace UI.ExitLevelUI.SelectLevelUI
 {
@@ -389,7 +393,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
             
             ResetLevels();
             
-            var useDelays = !Match3.M3Core.HaveInstance;
+            var useDelays = !Match3.Core.HaveInstance;
             foreach (var imageProgress in ProgressImages)
             {
                 imageProgress.gameObject.SetActive(false);
@@ -554,7 +558,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
         {
             base.OnClosed();
             ResetBoosters();
-            if (Match3.M3Core.HaveInstance)
+            if (Match3.Core.HaveInstance)
             {
                 if (!match3SceneLoadingAtClose)
                     GameSession.Match3ContextKeeper.Current.ExitMatch3();
@@ -577,7 +581,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
                 return;
 
             base.OnDarkVeilClicked();
-            if (!Match3.M3Core.HaveInstance)
+            if (!Match3.Core.HaveInstance)
             {
                 GameSession.Match3ContextKeeper.ClearContext();
             }
@@ -586,7 +590,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
         public override void OnCancelClick()
         {
             base.OnCancelClick();
-            if (!Match3.M3Core.HaveInstance)
+            if (!Match3.Core.HaveInstance)
             {
                 GameSession.Match3ContextKeeper.ClearContext();
             }

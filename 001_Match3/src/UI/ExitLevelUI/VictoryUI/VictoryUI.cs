@@ -2,17 +2,21 @@ using System;
 using DG.Tweening;
 using LoadableContent.CryptexGD;
 using UI.Cryptex.Progress;
+using UI.RatingWindowUI;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Events;
 using Events.UIEvents;
 using Events.UIEvents.Match3;
 using LoadableContent.MagicPouch;
+using UI.BuyLivesUI;
 using UI.ExitLevelUI.VictoryUI;
 using TMPro;
-using UI.Components.Module;
+using UI.Common.Module;
 using Utils;
 using Event = Events.Event;
+using UI.FreeLivesUI;
+using UI.StartBoosterUI;
 
 namespace UI.ExitLevelUI.VictoryUI
 {
@@ -118,7 +122,7 @@ namespace UI.ExitLevelUI.VictoryUI
 
             if (Constants.Instance.GameLoadType == GameLoadType.LEVEL_EDITOR)
             {
-                var movesUsed = Match3.M3Core.Instance.CreateGameResults(false).turnsUsed;
+                var movesUsed = Match3.Core.Instance.CreateGameResults(false).turnsUsed;
                 Header.UpdateKey($"Moves: {movesUsed}");
             }
 
