@@ -421,7 +421,7 @@ public class LDFilesBrowserWindow : LDBaseWindow
                     Debug.Log(j + " / " + list.Count);
                     Match3Level copy = CopyLevel(list[j]);
                     copy.index = index++;
-                    copy.version = "-10";
+                    copy.version = -10;
                     parsedContainer.configs.Add(copy);
                     if (parsedContainer.configs.Count == levelCount)
                     {

@@ -78,7 +78,7 @@ public class LDLevelOperationsPanel : LDBasePanel
 	public void InitWithLevel(Match3Level level)
 	{
 		levelVersion.onValueChanged.RemoveListener(LevelVersionEdited);
-		levelVersion.text = level.version;
+		levelVersion.text = level.version.ToString();
 		levelVersion.onValueChanged.AddListener(LevelVersionEdited);
 	}
 

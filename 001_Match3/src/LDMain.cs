@@ -64,13 +64,13 @@ public class LDMain : MonoBehaviour
         levelParameters = new Match3LevelParameters(level);
         levelTasks = changeLevel.tasks;
 
-        if (string.IsNullOrEmpty(changeLevel.version))
+        if (changeLevel.version == 0)
         {
             levelVersion = "0";
         }
         else
         {
-            levelVersion = changeLevel.version;
+            levelVersion = changeLevel.version.ToString();
         }
 
         RefreshField();
@@ -100,7 +100,7 @@ public class LDMain : MonoBehaviour
         {
             level = levelParameters.ToLevel();
             level.index = LDFilesBrowserWindow.LevelWithLastAction;
-            level.version = levelVersion;
+            int.TryParse(levelVersion, out level.version);
             levelTasks.ForEach(t =>
             {
                 if (t.all)
@@ -147,7 +147,7 @@ public class LDMain : MonoBehaviour
         SaveLevelBackup("_last");
 
         Match3ContextBase context = this.GameSession.Match3ContextKeeper.CreateContext(
-            new Match3LevelStructure(this.Level),
+            new Match3LevelStructure(new Match3LevelParameters(this.Level)),
             Match3ContextType.LevelEditor);
 
         this.GameSession.FSM.SetState(new LevelLoaderState(

@@ -8,6 +8,7 @@ using Welrafen.Helpers.JSON;
 using Welrafen.Managers.Bundles;
 using Welrafen.MCMU.Managers.LocaleManager;
 using Events.UIEvents;
+using LoadableContent.Core.Manifest;
 using Loading;
 using Newtonsoft.Json;
 using Sounds;

@@ -154,7 +154,7 @@ namespace Match3
             container.Prewarm<Match3MainUI>();
             container.Prewarm<OutOfMovesUI>();
             container.Prewarm<SelectLevelUI>();
-            container.Prewarm<UI.VictoryUI.VictoryUI>();
+            container.Prewarm<UI.ExitLevelUI.VictoryUI.VictoryUI>();
             container.Prewarm<DefeatUI>();
             container.Prewarm<ExitLevelUI>();
             container.Prewarm<RestartLevelUI>();
@@ -202,6 +202,11 @@ namespace Match3
         {
             UiManager.GetOrCreateUi<OutOfMovesUI>(GameSession)
                 .Initialize(this, reason, continuedTimes, continuedByAdTimes, Type == Match3ContextType.AirBalloon).ShowWindow();
+        }
+
+        public virtual void OpenVictoryUI()
+        {
+            UiManager.GetOrCreateUi<UI.ExitLevelUI.VictoryUI.VictoryUI>(GameSession).Initialize(this).ShowWindow();
         }
 
         public virtual void OnGameLoose(Action onClosed)

@@ -36,6 +36,13 @@ namespace Match3
             UiManager.GetOrCreateUi<ExpeditionsOutOfMovesUI>(GameSession).Initialize(Model, this, reason, continuedTimes);
         }
 
+        public override void OpenVictoryUI()
+        {
+            var ui = UiManager.GetOrCreateUi<ExpeditionsVictoryUI>(GameSession);
+            ui.Initialize(Model);
+            ui.ShowWindow();
+        }
+
         public override void OpenBuyBoosterPopup(StartBoosterTemplate template, Action closed)
         {
             UiManager.GetOrCreateUi<ExpeditionsBuyBoostersUI>(GameSession).Initialize(Model, template, closed);

@@ -27,7 +27,7 @@ namespace Match3
                     var level = model.Match3LevelsProvider.GetLevel(model.ExpeditionData.LevelsComplete) as Match3LevelStructure;
                     return Current = new Match3ContextExpeditions(_session, level, model);
                 case Match3ContextType.Story:
-                    var story = _session.ContentManager.GetModel<LoadableContent.StoriesGD.StoryModel>();
+                    var story = _session.ContentManager.GetModel<LoadableContent.Story.StoryModel>();
                     return CreateContext(story.Match3LevelsProvider.GetLevel(story.StoryData.levelsComplete) as Match3LevelStructure, type);
                 default:
                     return CreateContext(_session.Match3LevelsProvider.GetLevel(_session.PlayerProgress.Match3ProgressState) as Match3LevelStructure, type);

@@ -16,7 +16,7 @@ namespace Match3
             {
                 foreach (var type in _list)
                 {
-                    if (UiManager.IsTypeVisible(type))
+                    if (UiManager.IsTypeVisible(type, true))
                         return true;
                 }
                 return false;

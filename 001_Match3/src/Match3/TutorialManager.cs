@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Weldavo.Core.Extensions;
 using DG.Tweening;
 using LoadableContent.Expeditions;
+using UI;
 using UI.BoostersUI;
 using UnityEngine;
 using UnityEngine.UI;

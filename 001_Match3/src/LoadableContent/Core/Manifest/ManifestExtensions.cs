@@ -28,7 +28,7 @@ namespace LoadableContent.Core.Manifest
         }
 
         // The address with the parameters added to its query, escaped.
-        public static Uri Query(this Uri uri, Dictionary<string, string> parameters)
+        public static Uri Query(this Uri uri, IDictionary<string, string> parameters)
         {
             if (parameters == null || parameters.Count == 0)
                 return uri;
@@ -40,6 +40,15 @@ namespace LoadableContent.Core.Manifest
                 ? query
                 : builder.Query.TrimStart('?') + "&" + query;
             return builder.Uri;
+        }
+
+        // The address with the request's signature added, as the server signs its answers: a head character, then
+        // four characters of the MD5 of the head, the parameters' values in key order and the body.
+        public static Uri Sign(this Uri uri, IDictionary<string, string> parameters, string data)
+        {
+            var head = ((char)('a' + UnityEngine.Random.Range(0, 26))).ToString();
+            var text = head + string.Concat(parameters.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Value)) + data;
+            return uri.Query(new Dictionary<string, string> { { "sign", head + CommonUtils.GetMD5OfString(text).Substring(3, 4) } });
         }
     }
 }

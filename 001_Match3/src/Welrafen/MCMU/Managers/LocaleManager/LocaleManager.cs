@@ -141,11 +141,11 @@ namespace Welrafen.MCMU.Managers.LocaleManager
 
         public static string GetLangText(Language language)
         {
-            var localName = Constants.GetEmbeddedLocalizationFileName(language.ToString());
-            var serverName = Constants.GetLocalizationFilePath(language.ToString());
+            var localName = Constants.GetEmbeddedLocalizationFileName(language);
+            var serverName = Constants.GetLocalizationFilePath(language);
 
             var languageFileText =
-                new LoadableTextAsset(Constants.GetLocalLocalizationFilePath(language.ToString()), serverName);
+                new LoadableTextAsset(Constants.GetLocalLocalizationFilePath(language), serverName);
             var text = languageFileText.Load();
 
             LogHelper.LogFormat(LogLevel.Debug, Color.gray, "LocaleManager. LoadData from {0}", languageFileText.Result);
@@ -156,7 +156,7 @@ namespace Welrafen.MCMU.Managers.LocaleManager
         private void LoadData(string fromText = null)
         {
             var text = fromText ?? GetLangText(CurrentLanguage);
-            _data = ConvertTextToKeyValue(Constants.GetEmbeddedLocalizationFileName(CurrentLanguage.ToString()), text);
+            _data = ConvertTextToKeyValue(Constants.GetEmbeddedLocalizationFileName(CurrentLanguage), text);
         }
 
         public static Dictionary<string, string> ConvertTextToKeyValue(string fileName, string text)
