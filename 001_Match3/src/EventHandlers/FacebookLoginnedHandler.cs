@@ -19,7 +19,7 @@ namespace EventHandlers
         public override void Handle(GameSession gameSession, FacebookLoginnedEvent e)
         {
             gameSession.BGSEventDispatcher.OnFacebookConnected(FacebookManager.Instance);
-            gameSession.CommandProcessor.Execute(new FBAuthorizedCommand(e.facebookId, null));
+            gameSession.CommandProcessor.Execute(new FBAuthorizedCommand(e.facebookId));
 
             gameSession.MessageManager.LoadInbox(e.facebookId, () => { });
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UI.UIAnimatorBehavior;
 using UnityEngine;
 
 namespace UI

@@ -22,7 +22,7 @@ using System.Collections.Generic;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using Expeditions.Managers;
-using UI.SelectLevelUI;
+using UI.ExitLevelUI.SelectLevelUI;
 using UnityEngine;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using Object = UnityEngine.Object;

@@ -103,7 +103,7 @@ namespace SelfOrderableEventChain.Entries
             {
                 widget.StandardClick();
                 tutorialUi.Destroy();
-                var selectLevelUI = UiManager.GetUI<UI.SelectLevelUI.SelectLevelUI>();
+                var selectLevelUI = UiManager.GetUI<UI.ExitLevelUI.SelectLevelUI.SelectLevelUI>();
                 selectLevelUI.SetPhysicalClosable(false);
 
                 AirBalloonLevelTutorialUI airBalloonLevelTutorialUi =

@@ -17,6 +17,7 @@ namespace UI.HighlightUI
 
         public RawImage Veil;
         public List<Hole> Holes = new List<Hole>();
+        public HighlighterComponent HighlighterComponent;
 
         private Texture2D _texture;
 

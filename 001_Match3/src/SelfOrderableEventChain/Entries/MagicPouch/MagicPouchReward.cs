@@ -22,17 +22,17 @@ namespace SelfOrderableEventChain.Entries.MagicPouch
             screen.PrewarmCamera(() =>
             {
                 screen.Initialize(
-                    injection: new ModuleInjection(
+                    icon: new ModuleInjection(
                         injectId: $"Assets/Events/MagicPouch/{_model.TemplateID}/Prefabs/Inject/Rewards/RewardTier{_model.Tier + 1}.prefab",
                         positionAnchorDesignId: "icon",
                         rewardsAnchorDesignId: "icon",
                         pixelsPerUnit: int.MaxValue),
-                    items: _model.UntakenRewards,
-                    onStart: () =>
+                    rewards: _model.UntakenRewards,
+                    callback: () =>
                     {
                         this.GameSession.EventChainManager.ResumeChain(new Resumers.StandardChainResumer());
                     })
-                .SetDescription("popup.pouch.reward.title", _model.Tier + 1)
+                .SetDescription("popup.pouch.reward.title", new object[] { _model.Tier + 1 })
                 .ShowWindow();
 
                 _model.Reset();
