@@ -48,7 +48,10 @@ namespace LoadableContent.Core.Manifest
         {
             var head = ((char)('a' + UnityEngine.Random.Range(0, 26))).ToString();
             var text = head + string.Concat(parameters.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Value)) + data;
-            return uri.Query(new Dictionary<string, string> { { "sign", head + CommonUtils.GetMD5OfString(text).Substring(3, 4) } });
+            string md5;
+            using (var hash = System.Security.Cryptography.MD5.Create())
+                md5 = string.Concat(hash.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
+            return uri.Query(new Dictionary<string, string> { { "sign", head + md5.Substring(3, 4) } });
         }
     }
 }
