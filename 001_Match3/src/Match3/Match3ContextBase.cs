@@ -204,6 +204,11 @@ namespace Match3
                 .Initialize(this, reason, continuedTimes, continuedByAdTimes, Type == Match3ContextType.AirBalloon).ShowWindow();
         }
 
+        public virtual void OpenVictoryUI()
+        {
+            UiManager.GetOrCreateUi<UI.VictoryUI.VictoryUI>(GameSession).Initialize(this).ShowWindow();
+        }
+
         public virtual void OnGameLoose(Action onClosed)
         {
             UiManager.GetOrCreateUi<DefeatUI>(GameSession).Initialize(onClosed).ShowWindow();

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Weldavo.Core.ComponentProxy.Common.Text;
 using Weldavo.Core.Extensions;
-using Assets.Events.Match3.Scripts.Contexts;
 using Welrafen.Analytics;
 using Welrafen.MCMU.GD;
 using Events.UIEvents;
@@ -14,9 +13,7 @@ using Events.UIEvents.Town;
 using Expeditions.Map.Events;
 using LoadableContent.Core;
 using LoadableContent.Expeditions.Resources;
-using LoadableContent.Expeditions.UI.StartBoosters;
 using Match3;
-using Match3.UI.Events;
 using UI;
 using UI.Components.Module;
 using UI.Core.Popup;
@@ -55,7 +52,7 @@ namespace LoadableContent.Expeditions.UI
             _match3SceneLoadingAtClose = false;
             _context = context;
             var data = context.LevelStructure;
-            var models = data.GetLevelTasksData().GetSorted().Select((task, i) =>
+            var models = data.GetLevelTasksData().GetSorted().ToArray().Select((task, i) =>
             {
                 var icon = LevelTaskIconsMap.GetIconId(task.Type, task.BonusType, task.Color);
                 var count = task.Amount.ToString();
