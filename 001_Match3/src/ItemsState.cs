@@ -17,6 +17,12 @@ public class ItemState
     {
         return InfiniteEndSeconds > TimeMachine.NowUnixSeconds(true);
     }
+
+    // сколько секунд ещё действует бесконечный запас
+    public long Duration()
+    {
+        return Math.Max(0, InfiniteEndSeconds - TimeMachine.NowUnixSeconds(true));
+    }
 }
 /// <summary>
 /// Состояние ресурсов игрока, счётчиков

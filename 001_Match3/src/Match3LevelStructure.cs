@@ -125,4 +125,20 @@ public class Match3LevelStructure : ILevelStructure
 	public uint GetRandomSeed() { return _params.randomSeed == 0 ? 0 : _params.randomSeed + (uint)_loopIndex; }
 	public bool IsOwlSpecialTarget(int x, int y) { return _params.owlSpecialsTarget[x, y] != 0; }
 	public List<TeleportObjectData> GetTeleportsData() { return _params.teleportsData; }
+
+	public int Id { get { return _params.index; } }
+
+	// цели уровня для окна перед уровнем: золотые плитки, ингредиенты на поле, клетки поля без джема
+	public int GetUndertileCount() { return CountCells((x, y) => GetUndertileObjectData(x, y) != null); }
+	public int GetReleaseIngridientsCount() { return CountCells((x, y) => GetIngredient(x, y) != null); }
+	public int GetCellCount() { return CountCells((x, y) => GetFieldValue(x, y) > 0 && !HasJam(x, y)); }
+
+	private int CountCells(System.Func<int, int, bool> test)
+	{
+		int count = 0;
+		for (int x = 0; x < GetWidth(); x++)
+			for (int y = 0; y < GetHeight(); y++)
+				if (test(x, y)) count++;
+		return count;
+	}
 }

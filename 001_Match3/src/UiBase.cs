@@ -90,6 +90,15 @@ public abstract class UiBase : MonoBehaviour
         }
     }
 
+    /// Places the screen's canvas in the middle of the UI camera's depth, as the UI manager does on creation.
+    public void UpdateCamera()
+    {
+        if (!UICameraRender || Canvas == null)
+            return;
+        var camera = UI.Components.UICamera.Instance.Camera;
+        Canvas.planeDistance = (camera.farClipPlane - camera.nearClipPlane) / 2;
+    }
+
     public void SetPhysicalClosable(bool state)
     {
         _physicalClosable = state;

@@ -1,20 +1,16 @@
 using DG.Tweening;
 using LoadableContent.CryptexGD;
 using UI.Cryptex.Progress;
-using UI.RatingWindowUI;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Events;
 using Events.UIEvents;
 using Events.UIEvents.Match3;
 using LoadableContent.MagicPouch;
-using UI.BuyLivesUI;
 using UI.ExitLevelUI.VictoryUI;
 using TMPro;
 using Event = Events.Event;
-using UI.FreeLivesUI;
 using UI.Prize;
-using UI.StartBoosterUI;
 
 namespace UI.GetLivesUI
 {
@@ -22,7 +18,7 @@ namespace UI.GetLivesUI
     {
         public override void OnAnimationComplete()
         {
-            RewardHelper.ApplyReward(GameSession.PlayerProgress, GameSession.GameData,
+            RewardHelper.ApplyReward(GameSession.PlayerProgress, GameSession,
                 new Reward(_data.RewardType, _data.RewardId, 1));
             GameSession.PlayerProgress.SavePlayerProgress();
             Close();

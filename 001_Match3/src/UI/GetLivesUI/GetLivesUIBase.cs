@@ -1,15 +1,11 @@
 using Weldavo.Core.Extensions;
 using Welrafen.Managers.Social;
-using Welrafen.Managers.Social.Facebook;
-using Welrafen.MCMU.Localization;
-using Welrafen.MCMU.Managers.Localization;
 using Welrafen.MCMU.Managers.Messages;
 using Events.UIEvents;
 using Sirenix.OdinInspector;
 using TMPro;
 using UI.AskUI;
 using UI.DescriptionUI;
-using UI.DescriptionUI.InstantJumpUI;
 using UI.Widgets.Lives;
 using UnityEngine;
 using Facebook.Unity;

@@ -43,7 +43,11 @@ namespace UI.Match3HelpUI
 
         private void SetData(string id)
         {
-            var data = Data.List.First(technicData => technicData.Id.Equals(id, StringComparison.OrdinalIgnoreCase));
+            SetData(Data.List.First(technicData => technicData.Id.Equals(id, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        protected virtual void SetData(MechanicsLibrary.TechnicData data)
+        {
             if (_currentData == data)
             {
                 return;

@@ -1,12 +1,13 @@
 using Weldavo.Core.Extensions;
 using Sirenix.OdinInspector;
-using UI.Match3HelpUI.MechanicsLibrary;
+using static UI.Match3HelpUI.MechanicsLibrary;
+using LoadableContent.Expeditions.UI.ExpeditionsMechanicsUI;
 
 namespace UI.MechanicsUI
 {
-    public class MechanicsLibraryUI : MechanicUIBase
+    public class MechanicsLibraryUI : Match3HelpUI.Match3HelpUI
     {
-        public MechanicsButtonsView MechanicsButtonsView;
+        public ExpeditionsMechanicsButtonsView MechanicsButtonsView;
 
         [Button]
         public override WindowUIBase Initialize() 

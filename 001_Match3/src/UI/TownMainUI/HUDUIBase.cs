@@ -5,6 +5,7 @@ using Welrafen.MCMU.GD;
 using Events.UIEvents;
 using JetBrains.Annotations;
 using UI.Components.Module;
+using UI.Components.TweenIn;
 using UI.Widgets;
 using UI.Widgets.Lives;
 using UI.Widgets.Mail;

@@ -185,9 +185,9 @@ namespace UI.Common.DebugMenu
         [UIAction]
         public void ToggleAnalytics()
         {
-            if (GameSession.TELVOTROEventDispatcher?.TELVOTRO != null)
+            if (GameSession.BGSEventDispatcher?.BGS != null)
             {
-                GameSession.TELVOTROEventDispatcher.TELVOTRO.Active = !GameSession.TELVOTROEventDispatcher.TELVOTRO.Active;
+                GameSession.BGSEventDispatcher.BGS.Active = !GameSession.BGSEventDispatcher.BGS.Active;
             }
         }
 

@@ -65,7 +65,7 @@ namespace UI.Common.DebugMenu
         [UICallback]
         public void RemoveStar()
         {
-            GameSession.ContentManager.GetModel<ExpeditionModel>()?.ResourcesManager.SpendResource(ExpeditionResource.Stars, 1);
+            GameSession.ContentManager.GetModel<ExpeditionModel>()?.ResourcesManager.SpendResource(ExpeditionResource.Stars, 1, "debug");
         }
 
         [UICallback]
@@ -77,14 +77,14 @@ namespace UI.Common.DebugMenu
         [UICallback]
         public void RemoveEnergy()
         {
-            GameSession.ContentManager.GetModel<ExpeditionModel>()?.ResourcesManager.SpendResource(ExpeditionResource.Energy, 5);
+            GameSession.ContentManager.GetModel<ExpeditionModel>()?.ResourcesManager.SpendResource(ExpeditionResource.Energy, 5, "debug");
         }
         
         [UICallback]
         public void RemoveAllEnergy()
         {
             var model = GameSession.ContentManager.GetModel<ExpeditionModel>();
-            model?.ResourcesManager.SpendResource(ExpeditionResource.Energy, model.ResourcesManager.Energy.GetCurrent());
+            model?.ResourcesManager.SpendResource(ExpeditionResource.Energy, model.ResourcesManager.Energy.GetCurrent(), "debug");
         }
         
         [UICallback]
@@ -96,7 +96,7 @@ namespace UI.Common.DebugMenu
         [UICallback]
         public void RemoveDynamite()
         {
-            GameSession.ContentManager.GetModel<ExpeditionModel>()?.ResourcesManager.SpendResource(ExpeditionResource.Dynamite, 1);
+            GameSession.ContentManager.GetModel<ExpeditionModel>()?.ResourcesManager.SpendResource(ExpeditionResource.Dynamite, 1, "debug");
         }
         
         [UICallback]
@@ -118,7 +118,7 @@ namespace UI.Common.DebugMenu
         {
             UiManager.Clear();
             var model = GameSession.ContentManager.GetModel<ExpeditionModel>();
-            var testScene = new TestGameState(GameSession, model);
+            var testScene = new ExpeditionsGameState(GameSession, model);
             var loader = new LevelLoaderState(model.UIHelper.GetLoadingUIPath(), GameSession, testScene, "TestScene", true, true);
             GameSession.FSM.SetState(loader);
         }

@@ -33,6 +33,19 @@ namespace UI.Components.Module
                 Inject(session, injection);
         }
 
+        /// <summary>Takes the injected module out of its root and hands it (or null when it was not there) to the callback.</summary>
+        public void Reject(ModuleInjection injection, Action<UIModule> onRejected)
+        {
+            var targetRoot = Roots.Find(moduleRoot => moduleRoot.ID == injection.RootID);
+            var uiModule = targetRoot?.Injections.Find(module => module.InstanceID == injection.InstanceID);
+            if (uiModule != null)
+            {
+                targetRoot.Injections.Remove(uiModule);
+                SimplePool.Despawn(uiModule.gameObject);
+            }
+            onRejected?.Invoke(uiModule);
+        }
+
         private UIModule Inject(ModuleInjection injection)
         {
             if (injection == null)

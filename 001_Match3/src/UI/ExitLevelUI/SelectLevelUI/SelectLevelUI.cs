@@ -4,15 +4,13 @@ using Weldavo.Core.ComponentProxy.Common.Buttons;
 using Weldavo.Core.ComponentProxy.Common.Text;
 using Weldavo.Core.Extensions;
 using Welrafen.Analytics;
-using Welrafen.Analytics.PopUpEvents;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.LocaleManager;
 using DG.Tweening;
 using Events;
 using Events.UIEvents;
 using LoadableContent.Core;
-using LoadableContent.CryptexGD;
-using LoadableContent.StoriesGD;
+using LoadableContent.Cryptex;
 using MEC;
 using UI.Cryptex.Progress;
 using UI.Common.Buttons.LevelButton;
@@ -142,7 +140,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
             if(boosterToSelect != StartBoosterType.None)
             {
                 StartBoosterSlotUI slotToSelect = startBoostersSlots.FirstOrDefault(a => a.type == boosterToSelect);
-                slotToSelect.TrySelect(false);
+                slotToSelect.TrySelect();
             }
 
             return window;
@@ -170,10 +168,10 @@ namespace UI.ExitLevelUI.SelectLevelUI
                 {
                     if(slot.IsSelected)
                     {
-                        startBoosters.selectedBoosters.Add(new SelectedStartBooster(slot.type, slot.HasFree()));
+                        startBoosters.selectedBoosters.Add(new StartBooster(slot.type, slot.HasFree()));
                     }
                 }
-                var command = new StartMatch3Command(startBoosters.selectedBoosters, _context);
+                var command = new StartMatch3Command(GameSession, startBoosters.selectedBoosters, _context);
 
                 if (command.CheckFast(GameSession.GameData, GameSession.PlayerProgress))
                 {
@@ -184,12 +182,12 @@ namespace UI.ExitLevelUI.SelectLevelUI
                         {
                             if (startBoosters.selectedBoosters != null && startBoosters.selectedBoosters.Count > 0)
                             {
-                                if (startBoosters.selectedBoosters.Any(a => !a.Equals(StartBoosterType.None)))
+                                if (startBoosters.selectedBoosters.Any(a => a.Type != StartBoosterType.None))
                                 {
                                     foreach (var booster in startBoosters.selectedBoosters)
                                     {
                                         GameSession.PlayerProgress.AirBalloonState.SendAnalyticsEvent(
-                                            "RUBY_SPENT", booster.type.ToString());
+                                            "RUBY_SPENT", booster.Type.ToString());
                                     }
                                 }
                             }

@@ -1,6 +1,6 @@
 using System;
 using DG.Tweening;
-using LoadableContent.CryptexGD;
+using LoadableContent.Cryptex;
 using UI.Cryptex.Progress;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -87,14 +87,14 @@ namespace UI.ExitLevelUI.VictoryUI
             
             SetStoriesWidget(
                 context.Type == Match3.Match3ContextType.Classic &&
-                context.GetActiveContentModels<LoadableContent.StoriesGD.StoryModel>(a => a.CanGainCoins()) != null,
+                context.GetActiveContentModels<LoadableContent.Story.StoryModel>(a => a.CanGainCoins()).Count > 0,
                 1);
 
 
             var cryptexModel = context.GetActiveContentModel<CryptexModel>();
             if (cryptexModel != null)
             {
-                bool changeState = cryptexModel.Points == cryptexModel.GetConfig()[cryptexModel.TakenCount].Points;
+                bool changeState = cryptexModel.StateChange;
                 CryptexBar.Initialize(GameSession, cryptexModel, this, true, changeState);
 
                 onTweenedIn += (() =>

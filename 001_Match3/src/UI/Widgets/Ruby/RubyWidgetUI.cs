@@ -32,7 +32,7 @@ namespace UI.Widgets.Ruby
         {
             if (_openBankOnClick)
             {
-                GameSession.TELVOTROEventDispatcher.DispatchEvent(new BankEvent(_mode, "SHOW", GameSession.PlayerProgress.Match3ProgressState.currentLevelIndex, "WIDGET"));
+                GameSession.BGSEventDispatcher.DispatchEvent(new BankEvent(_mode, "SHOW", GameSession.PlayerProgress.Match3ProgressState.currentLevelIndex, "WIDGET"));
                 _open?.Invoke();
             }
         }

@@ -3,7 +3,7 @@ using Weldavo.Core;
 using Weldavo.Core.ComponentProxy;
 using Weldavo.Core.ComponentProxy.Common.Text;
 using TMPro;
-using UI.Common.Tips;
+using UI.Components.Tooltip;
 using UnityEngine;
 using UnityEngine.UI;
 

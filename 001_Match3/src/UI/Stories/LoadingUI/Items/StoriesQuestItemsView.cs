@@ -5,7 +5,7 @@ using Weldavo.Core.Common;
 using Weldavo.Core.ComponentProxy;
 using Weldavo.Core.ComponentProxy.Common.Text;
 using TMPro;
-using UI.Common.Tips;
+using UI.Components.Tooltip;
 using UnityEngine;
 using UnityEngine.U2D;
 using UnityEngine.UI;

@@ -131,7 +131,7 @@ namespace Weldavo.Core.ComponentProxy.Common.Text
             _keyParams = keyParams;
         }
 
-        public void SetKeyParamsAndUpdate(object[] keyParams)
+        public void SetKeyParamsAndUpdate(params object[] keyParams)
         {
             _keyParams = keyParams;
             DoLocalize();
