@@ -9,15 +9,11 @@ using Match3;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using EventTypes = Analytics.EventTypes;
 using Weldavo.Core.Extensions;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using UI.Bank.BundleBankUI;
 using UI.ExitLevelUI;
-using UI.LevelSelectUI;
-using UI.Top.Boosters;
-using UI.TownMapUI;
 
 namespace UI.BoostersUI
 {

@@ -5,7 +5,6 @@ using Weldavo.Core.Extensions;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.LocaleManager;
 using Events.UIEvents;
-using Ref;
 using System;
 using TMPro;
 using UnityEngine;

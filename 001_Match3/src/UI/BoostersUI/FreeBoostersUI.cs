@@ -1,6 +1,5 @@
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.LocaleManager;
-using Ref;
 using System;
 using TMPro;
 using UI.Core.State;

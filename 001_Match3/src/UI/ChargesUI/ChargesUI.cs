@@ -1,5 +1,5 @@
 using System;
-using Charger;
+using static Charger;
 using TMPro;
 using UI.Widgets.Lives;
 using UnityEngine;

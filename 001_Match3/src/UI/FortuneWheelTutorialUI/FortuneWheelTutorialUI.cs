@@ -4,7 +4,6 @@ using Garrorex.UI;
 using UI.HighlightUI;
 using UI.TownMainUI;
 using UI.Widgets.FortuneWheel;
-using UI.Widgets.Selector;
 using UniRx;
 using UnityEngine;
 

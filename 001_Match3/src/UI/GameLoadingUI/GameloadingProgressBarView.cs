@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.Managers.Localization;
 using Welrafen.MCMU.Utils;
-using MCMU.Utils;
 using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;

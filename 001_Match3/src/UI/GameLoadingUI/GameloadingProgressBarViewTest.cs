@@ -1,7 +1,5 @@
 using Welrafen.MCMU.GD;
-using Welrafen.MCMU.Managers.Localization;
 using Welrafen.MCMU.Utils;
-using MCMU.Utils;
 using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;

@@ -6,7 +6,6 @@ using Events.UIEvents.Match3;
 using LoadableContent.Tournament;
 using Match3;
 using Analytics.Events;
-using Analytics.TrackLog;
 using UI.Bank.BundleBankUI;
 using UI.Core.Popup;
 using UI.Modules.LevelGoals;

@@ -10,11 +10,9 @@ using Events.UIEvents;
 using LoadableContent.Tournament;
 using Match3;
 using Managers.Ads;
-using Match3.Config;
 using UI.Modules.LevelGoals;
 using UnityEngine;
 using UnityEngine.UI;
-using Analytics.TrackLog;
 using TMPro;
 
 namespace UI.OutOfMovesUI

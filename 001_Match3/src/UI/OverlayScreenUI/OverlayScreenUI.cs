@@ -1,4 +1,3 @@
-using UI.Modules.OverlayManager;
 using UnityEngine;
 
 namespace UI.OverlayScreenUI

@@ -5,7 +5,6 @@ using Events.UIEvents;
 using JetBrains.Annotations;
 using LoadableContent.Expeditions;
 using Match3;
-using Match3.AirBalloonLogic;
 using UI.Bank.BundleBankUI;
 using UI.ExitLevelUI;
 using Utils;

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using UI.BoostersUI;
 using Analytics;
-using AudioPlayer.Core;
 using Events.UIEvents;
 using JetBrains.Annotations;
-using LoadableContent.Civilization;
 using Match3;
-using Match3.AirBalloonLogic;
 using UI.Bank.BundleBankUI;
 using UI.ExitLevelUI;
 using Utils;

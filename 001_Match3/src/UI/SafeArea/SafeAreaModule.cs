@@ -1,7 +1,7 @@
 namespace UI.SafeArea
 {
     using Weldavo.Core;
-    using Extensions;
+    using Weldavo.Core.Extensions;
     using UnityEngine;
     using Sirenix.OdinInspector;
 

@@ -34,6 +34,8 @@ namespace UI.TownMainUI
         private bool _hudState;
         private readonly System.Collections.Generic.Dictionary<string, Widget> _widgets = new System.Collections.Generic.Dictionary<string, Widget>();
 
+        private readonly System.Collections.Generic.Dictionary<WidgetType, Widget> _widgetsByType = new System.Collections.Generic.Dictionary<WidgetType, Widget>();
+
         public Action OnTweenInCompleted;
 
         public override void Initialize()
@@ -165,6 +167,8 @@ namespace UI.TownMainUI
                     if (module is Widget widget)
                     {
                         _widgets[widget.InstanceID] = widget;
+                        if (injection.WidgetType.HasValue)
+                            _widgetsByType[injection.WidgetType.Value] = widget;
                     }
                 }
 
@@ -181,6 +185,8 @@ namespace UI.TownMainUI
                     if(module is Widget widget)
                     {
                         _widgets.Remove(widget.InstanceID);
+                        if (injection.WidgetType.HasValue)
+                            _widgetsByType.Remove(injection.WidgetType.Value);
                     }
                 }
             });
@@ -189,6 +195,11 @@ namespace UI.TownMainUI
         #endregion
 
         #region Getter Setter
+
+        public Widget GetWidget(WidgetType type)
+        {
+            return _widgetsByType[type];
+        }
 
         public Widget GetWidget(string id)
         {

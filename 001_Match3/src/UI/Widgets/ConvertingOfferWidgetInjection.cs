@@ -1,5 +1,6 @@
 using UI.Common;
 using UI.Components.Module;
+using UI.TownMainUI;
 
 namespace UI.Widgets
 {

@@ -1,6 +1,7 @@
 using LoadableContent.Expeditions;
 using UI.Common;
 using UI.Components.Module;
+using UI.TownMainUI;
 
 namespace UI.Widgets
 {

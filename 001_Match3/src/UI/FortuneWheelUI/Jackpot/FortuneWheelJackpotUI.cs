@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Weldavo.Animation;
 using Weldavo.Core.Helpers;
-using Welrafen.MCMU.Managers.SoundManager;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using UI.Common.RewardModule;
