@@ -75,7 +75,7 @@ namespace UI.BoostersUI
 
         private void TryBuyTrick(ShopOfferTemplate offerTemplate)
         {
-            var buyOfferCommand = new BuyShopOfferCommand(GameSession, offerTemplate.Id);
+            var buyOfferCommand = new BuyShopOfferCommand(GameSession, offerTemplate.Id, "boosters");
             if (buyOfferCommand.CheckPreconditions(GameSession.GameData, GameSession.PlayerProgress)
                 .Any(r => r == RequirementCheckResult.NotEnoughItems))
             {

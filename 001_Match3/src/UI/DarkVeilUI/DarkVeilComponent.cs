@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using DG.Tweening;
 using Weldavo.Core.ComponentProxy.Common.Buttons;
 using UnityEngine;
 using UnityEngine.UI;

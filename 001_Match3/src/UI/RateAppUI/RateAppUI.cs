@@ -9,7 +9,6 @@ namespace UI.RateAppUI
     using UI.Components;
     using UI.Components.Module;
     using UI.ExitLevelUI;
-    using UI.Modules.Attention;
     using UI.SafeArea;
     using UnityEngine;
 

@@ -167,8 +167,8 @@ namespace UI.TownMainUI
                     if (module is Widget widget)
                     {
                         _widgets[widget.InstanceID] = widget;
-                        if (injection.WidgetType.HasValue)
-                            _widgetsByType[injection.WidgetType.Value] = widget;
+                        if (injection.HudWidgetType.HasValue)
+                            _widgetsByType[injection.HudWidgetType.Value] = widget;
                     }
                 }
 
@@ -185,8 +185,8 @@ namespace UI.TownMainUI
                     if(module is Widget widget)
                     {
                         _widgets.Remove(widget.InstanceID);
-                        if (injection.WidgetType.HasValue)
-                            _widgetsByType.Remove(injection.WidgetType.Value);
+                        if (injection.HudWidgetType.HasValue)
+                            _widgetsByType.Remove(injection.HudWidgetType.Value);
                     }
                 }
             });

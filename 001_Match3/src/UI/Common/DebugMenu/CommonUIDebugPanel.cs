@@ -17,7 +17,7 @@ namespace UI.Common.DebugMenu
         [UIAction]
         public void RateAppDialogueUI()
         {
-            UIEventManager.OnEvent(new OpenRateAppDialogueEvent(false));
+            UIEventManager.OnEvent(new OpenRateAppDialogueEvent(false, null));
             HideWindow();
         }
 

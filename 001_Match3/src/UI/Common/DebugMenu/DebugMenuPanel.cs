@@ -10,7 +10,7 @@ namespace UI.Common.DebugMenu
         protected void ReloadTownScene()
         {
             if (BlockReload) return;
-            GameSession.FSM.SetState(new LevelLoaderState(GameSession, new TownSupreme(GameSession), "TownScene", hideLoadingScreen:false, isTownReload:true));
+            GameSession.FSM.SetState(new LevelLoaderState(GameSession, new TownSupreme(GameSession), "TownScene", false, true));
         }
 
         protected void HideWindow()

@@ -2,7 +2,6 @@ using Weldavo.Core.Extensions;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using UnityEngine.UI;
-using Object = Welrafen.MCMU.GD.Object;
 
 namespace UI.Common.DebugMenu
 {

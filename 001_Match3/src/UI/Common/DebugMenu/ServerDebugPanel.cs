@@ -1,5 +1,3 @@
-using GameServer;
-using GameServer.Config;
 using UnityEngine;
 
 namespace UI.Common.DebugMenu

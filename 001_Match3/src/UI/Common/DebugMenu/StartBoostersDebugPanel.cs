@@ -25,7 +25,7 @@ namespace UI.Common.DebugMenu
                     Type = RewardType.InfiniteItem,
                     Count = 60
                 }
-            }, transactionSource:"admin"));
+            }, 0, "admin"));
         }
 
         private ItemType ToItemType(StartBoosterType startBoosterType)

@@ -7,7 +7,7 @@ using Input = UnityEngine.Input;
 using Slider = UnityEngine.UI.Slider;
 using InputField = UnityEngine.UI.InputField;
 using Object = UnityEngine.Object;
-using StoryContentEvent = Events.ContentEvent;
+using StoryContentEvent = Events.UIEvents.ContentEvent;
 using UnityEngine;
 using Events;
 using UnityEngine.EventSystems;

@@ -7,7 +7,7 @@ namespace UI.Common.RewardModule
 {
     public class ElementsAnimator : MonoBehaviour
     {
-        [SerializeField] private List<Pattern> _patterns = new List<Pattern>();
+        [SerializeField] private List<RewardsAnimatorModule.Pattern> _patterns = new List<RewardsAnimatorModule.Pattern>();
         
         private bool                               _initialized;
         private int                                _count;

@@ -66,7 +66,7 @@ namespace UI.Common.RewardModule
                 RewardDescription rewardDescription = RewardHelper.GetRewardDescription(reward, RewardHelper.RewardDescriptionType.SHORT);
                 return new RewardModel
                 {
-                    RewardId = rewardDescription.ID,
+                    RewardId = rewardDescription.Id,
                     RewardType = rewardDescription.Type
                 };
             }).ToList();

@@ -7,7 +7,7 @@ namespace UI.Components.Module
         public readonly string InstanceID;
         public readonly int PixelsPerUnit;
         // The HUD widget this injection makes, when it is one (SetWidgetState finds the widget by it).
-        public readonly UI.TownMainUI.WidgetType? WidgetType;
+        public readonly UI.TownMainUI.WidgetType? HudWidgetType;
         
         public ModuleInjection(string path, string rootID, string instanceID)
         {
@@ -19,7 +19,7 @@ namespace UI.Components.Module
         public ModuleInjection(string path, string rootID, string instanceID, UI.TownMainUI.WidgetType widgetType)
             : this(path, rootID, instanceID)
         {
-            WidgetType = widgetType;
+            HudWidgetType = widgetType;
         }
 
         public ModuleInjection(string injectId, string positionAnchorDesignId, string rewardsAnchorDesignId, int pixelsPerUnit)

@@ -42,7 +42,7 @@ namespace UI.ExitLevelUI.DefeatUI
 
             if(Constants.Instance.GameLoadType == GameLoadType.LEVEL_EDITOR)
             {
-                int movesCount = M3Core.Instance.CreateGameResults().turnsUsed;
+                int movesCount = M3Core.Instance.CreateGameResults(false).turnsUsed;
                 Header.UpdateKey($"Moves: {movesCount}");
             }
 
