@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Weldavo.Core.Extensions;
 using Events.UIEvents;
 using Events.UIEvents.Match3;

@@ -2,6 +2,7 @@ using System;
 using Events.UIEvents;
 using LoadableContent.Story;
 using Utils;
+using Weldavo.Core.Extensions;
 using Button = UnityEngine.UI.Button;
 using Input = UnityEngine.Input;
 using Slider = UnityEngine.UI.Slider;

@@ -5,6 +5,7 @@ using Weldavo.Core.Extensions;
 using Weldavo.Core.Helpers;
 using Weldavo.SoundManagerCore;
 using DG.Tweening;
+using AirBalloon;
 using UI.TownMainUI;
 using UI.WorldScreen;
 using UniRx;
