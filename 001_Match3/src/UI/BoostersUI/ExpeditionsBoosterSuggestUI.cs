@@ -82,7 +82,7 @@ namespace UI.BoostersUI
         private static void OpenSelectLevelWindow(Match3ContextBase context, StartBoosterType booster)
         {
             var (fromLevelIndex, toLevelIndex) = context.GetLevelIndicesForSelectLevelUI(false);
-			UIEventManager.OnEvent(new OpenSelectLevelEvent(true, context, StartBoosterType.None, booster: booster).TrySetLevels(toLevelIndex, fromLevelIndex));
+			UIEventManager.OnEvent(new OpenSelectLevelEvent(true, context, StartBoosterType.None, boosterToSelect: booster).TrySetLevels(toLevelIndex, fromLevelIndex));
         }
         protected override void OnClosed()
         {

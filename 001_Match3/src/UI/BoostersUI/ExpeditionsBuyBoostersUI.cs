@@ -1,10 +1,8 @@
 using System;
 using Analytics.Events;
 using Weldavo.Core.Extensions;
-using Welrafen.GameEntities.Core;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.LocaleManager;
-using Events.UIEvents.Spells;
 using LoadableContent.Expeditions;
 using Match3;
 using UI.Bank.BundleBankUI;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Weldavo.Core.Extensions;
 using Welrafen.MCMU.GD;
-using Garrorex.Utils.TweenEngine;
-using Garrorex.Utils.TweenEngine.Units.Implementation.TweenUnits;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Analytics.Events;
 using Weldavo.Core.ComponentProxy.Common.Text;
 using Weldavo.Core.Extensions;
-using Beetroot.Limits;
 using Managers.Ads;
 using Welrafen.Managers.Social;
 using Welrafen.MCMU.GD;

@@ -19,7 +19,7 @@ namespace UI.Bank.BankUI
         {
             this.isPromo = isPromo;
 
-            GameSession.InAppGameManager.StartInitialize(() => CreateBankModel());
+            GameSession.InAppGameManager.StartInitialize(_ => CreateBankModel());
 
             return this;
         }

@@ -44,7 +44,7 @@ namespace UI.Bank.BundleBankUI {
             _fullModel = fullModel;
             Initialize(simpleModel);
             RubyWidget.SetGameSession(GameSession);
-            RubyWidget.Initialize("default", isExpedition: false, onRubyShopClick: () => {
+            RubyWidget.Initialize("default", true, () => {
                 UIEventManager.OnEvent(new OpenBankWindowEvent());
 
                 GameSession.FSM.State.PlayButtonSound();

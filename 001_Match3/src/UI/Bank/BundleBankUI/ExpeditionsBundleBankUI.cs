@@ -48,7 +48,7 @@ namespace UI.Bank.BundleBankUI {
             _fullModel = fullModel;
             Initialize(simpleModel);
             RubyWidget.SetGameSession(GameSession);
-            RubyWidget.Initialize(expeditionModel.ID, isExpedition: false);
+            RubyWidget.Initialize(expeditionModel.ID, false, null);
         }
 
         private void Initialize(Models.BundleBankModel model) {
@@ -57,10 +57,9 @@ namespace UI.Bank.BundleBankUI {
                 _animator = null;
             }
 
-            AsyncAwait<GameObject> asyncAwait = new AsyncAwait<GameObject>();
-            asyncAwait.Add(BundlesView.Initialize(model.Bundles));
-            asyncAwait.Add(SimpleBundlesView.Initialize(model.SimpleBundles));
-            asyncAwait.Ready += list => {
+            BundlesView.Initialize(model.Bundles);
+            SimpleBundlesView.Initialize(model.SimpleBundles);
+            {
                 List<Views.ViewBase> views = new List<Views.ViewBase>();
             
                 views.AddRange(BundlesView.Instances.Cast<Views.ViewBase>().ToList());
@@ -68,8 +67,7 @@ namespace UI.Bank.BundleBankUI {
             
                 _animator = StartCoroutine(Animate(views));
                 StartCoroutine(ScrollFix());
-            };
-            asyncAwait.Await();
+            }
             
             StartCoroutine(ScrollFix());
         }

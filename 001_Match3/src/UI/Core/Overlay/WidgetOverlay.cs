@@ -15,7 +15,7 @@ namespace UI.Core.Overlay
             var overlayInjection = (ExpeditionOverlayInjection)injection;
             
             ((RectTransform)transform).anchoredPosition = overlayInjection.Position;
-            Widget.Initialize(overlayInjection.Model.ResourcesManager.GetResourceValue(ExpeditionResource.Stars));
+            Widget.Initialize(overlayInjection.Model.ResourcesManager.GetResourceValue(ExpeditionResource.Stars), null);
         }
     }
 }

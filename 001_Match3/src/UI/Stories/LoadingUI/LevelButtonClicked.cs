@@ -3,7 +3,6 @@ using Events.UIEvents;
 using UnityEngine;
 using Utils;
 using Action = System.Action;
-using EventHandler = EventHandlers.EventHandler;
 
 namespace UI.Stories.LoadingUI
 {

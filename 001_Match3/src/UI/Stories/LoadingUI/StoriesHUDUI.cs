@@ -3,11 +3,9 @@ using Match3;
 using Sirenix.OdinInspector;
 using Stories.Map;
 using UI.DarkVeilUI;
-using UI.Graphic;
 using UI.TownMainUI;
 using UI.Widgets;
 using UnityEngine;
-using UI.Utils;
 using Utils;
 
 namespace UI.Stories.LoadingUI

@@ -18,6 +18,8 @@ namespace Welrafen.MCMU.GD
         public string ProductId;
         [JsonConverter(typeof(StringEnumConverter))]
         public readonly InAppType Type;
+        [JsonConverter(typeof(StringEnumConverter))]
+        public BankOfferType OfferType;
         public IInAppData Product;
         
         public int RewardRuby()
