@@ -24,4 +24,17 @@ public class StoryStateData : LCData
     }
 
     public override bool IsActive() => base.IsActive() && !completed;
+
+    // отладка: история как только что начатая
+    public void DBG_Reset()
+    {
+        levelsComplete = 0;
+        SagaWinsCount = 0;
+        rewardsCount = 0;
+        coins = 0;
+        boughtItemsIds.Clear();
+        completed = false;
+        tutorialCompleted = false;
+        sceneTutorialCompeted = false;
+    }
 }

@@ -9,9 +9,9 @@ namespace UI.ExitLevelUI.SelectLevelUI
     {
         public OfferView OfferView;
         
-        public WindowUIBase Initialize(StandardOffer standardOffer, int current, int from, bool shouldUpdateNotifications)
+        public WindowUIBase Initialize(StandardOffer standardOffer, int current, int from, Match3.Match3ContextBase context)
         {
-            Initialize(current, from, shouldUpdateNotifications);
+            Initialize(current, from, context);
 
             OfferView.Set(new OfferModel()
             {

@@ -58,7 +58,7 @@ namespace UI.Stories.LoadingUI.Items
             view.CompletedMark.SetActive(model.State == StoriesQuestState.Completed); 
             
             view.Count.text = model.Count.ToString();
-            view.Icon.SetImageFromAtlas(Atlas, model.IconId);
+            view.Icon.sprite = Atlas.GetSprite(model.IconId);
             if (model.State == StoriesQuestState.Available && view.LocalizedTextModule != null)
             {
                 view.LocalizedTextModule.UpdateKey(model.DescriptionKey);
