@@ -41,7 +41,12 @@ namespace UI.Widgets
 
             this.gameObject.SetActive(true);
         }
-        
+
+        // Shows or hides the widget in the HUD (SetWidgetState).
+        public void SetState(bool state)
+        {
+            this.gameObject.SetActive(state);
+        }
         
         [UIAction]
         public virtual void OnClick()
