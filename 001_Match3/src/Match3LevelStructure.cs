@@ -130,4 +130,5 @@ public class Match3LevelStructure : ILevelStructure
 	public uint GetRandomSeed() { return _params.randomSeed == 0 ? 0 : _params.randomSeed + (uint)_loopIndex; }
 	public bool IsOwlSpecialTarget(int x, int y) { return _params.owlSpecialsTarget[x, y] != 0; }
 	public List<TeleportObjectData> GetTeleportsData() { return _params.teleportsData; }
+
 }

@@ -5,7 +5,6 @@ using Weldavo.Core.Extensions;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.LocaleManager;
 using Events.UIEvents;
-using Ref;
 using System;
 using TMPro;
 using UnityEngine;
@@ -76,7 +75,7 @@ namespace UI.BoostersUI
 
         private void TryBuyTrick(ShopOfferTemplate offerTemplate)
         {
-            var buyOfferCommand = new BuyShopOfferCommand(GameSession, offerTemplate.Id);
+            var buyOfferCommand = new BuyShopOfferCommand(GameSession, offerTemplate.Id, "boosters");
             if (buyOfferCommand.CheckPreconditions(GameSession.GameData, GameSession.PlayerProgress)
                 .Any(r => r == RequirementCheckResult.NotEnoughItems))
             {

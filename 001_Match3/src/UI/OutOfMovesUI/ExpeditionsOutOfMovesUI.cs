@@ -1,12 +1,10 @@
 using System;
-using System.Linq;
 using Weldavo.Core.Extensions;
 using Events.UIEvents;
 using Events.UIEvents.Match3;
 using LoadableContent.Tournament;
 using Match3;
 using Analytics.Events;
-using Analytics.TrackLog;
 using UI.Bank.BundleBankUI;
 using UI.Core.Popup;
 using UI.Modules.LevelGoals;

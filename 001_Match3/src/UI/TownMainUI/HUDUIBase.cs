@@ -5,6 +5,7 @@ using Welrafen.MCMU.GD;
 using Events.UIEvents;
 using JetBrains.Annotations;
 using UI.Components.Module;
+using UI.Components.TweenIn;
 using UI.Widgets;
 using UI.Widgets.Lives;
 using UI.Widgets.Mail;
@@ -32,6 +33,8 @@ namespace UI.TownMainUI
 
         private bool _hudState;
         private readonly System.Collections.Generic.Dictionary<string, Widget> _widgets = new System.Collections.Generic.Dictionary<string, Widget>();
+
+        private readonly System.Collections.Generic.Dictionary<WidgetType, Widget> _widgetsByType = new System.Collections.Generic.Dictionary<WidgetType, Widget>();
 
         public Action OnTweenInCompleted;
 
@@ -164,6 +167,8 @@ namespace UI.TownMainUI
                     if (module is Widget widget)
                     {
                         _widgets[widget.InstanceID] = widget;
+                        if (injection.HudWidgetType.HasValue)
+                            _widgetsByType[injection.HudWidgetType.Value] = widget;
                     }
                 }
 
@@ -180,6 +185,8 @@ namespace UI.TownMainUI
                     if(module is Widget widget)
                     {
                         _widgets.Remove(widget.InstanceID);
+                        if (injection.HudWidgetType.HasValue)
+                            _widgetsByType.Remove(injection.HudWidgetType.Value);
                     }
                 }
             });
@@ -188,6 +195,11 @@ namespace UI.TownMainUI
         #endregion
 
         #region Getter Setter
+
+        public Widget GetWidget(WidgetType type)
+        {
+            return _widgetsByType[type];
+        }
 
         public Widget GetWidget(string id)
         {

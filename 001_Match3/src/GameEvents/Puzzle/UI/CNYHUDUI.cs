@@ -4,6 +4,7 @@ using DG.Tweening;
 using GameEvents.Puzzle.Scene;
 using LoadableContent.Puzzle.Logic;
 using UI;
+using UI.Components.TweenIn;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,7 +16,7 @@ namespace GameEvents.Puzzle.UI
     /// </summary>
     public class CNYHUDUI : ScreenUIBase, IAlwaysVisibleUI
     {
-        public UIPanelsAnimator PanelsAnimator = new UIPanelsAnimator();
+        public UIPanelsAnimator PanelsAnimator;
         public GameObject ForwardButton;
         public GameObject BackwardButton;
         public GameObject BarRoot;
