@@ -370,7 +370,7 @@ public class Match3CheatUi : UiBase, IAlwaysVisibleUI
 	public void ShowTechnicsLibraryUI()
 	{
 		HidePanels();
-		UiManager.GetOrCreateUi<Match3HelpLibraryUI>(GameSession).Initialize().ShowWindow();
+		UiManager.GetOrCreateUi<UI.MechanicsUI.MechanicsLibraryUI>(GameSession).Initialize().ShowWindow();
 	}
 
 	private void HandleForceRandomSeedBtn()

@@ -18,7 +18,7 @@ namespace EventHandlers
             }
             else
             {
-                UiManager.GetOrCreateUi<Match3HelpLibraryUI>(gameSession).Initialize().ShowWindow();
+                UiManager.GetOrCreateUi<UI.MechanicsUI.MechanicsLibraryUI>(gameSession).Initialize().ShowWindow();
             }
         }
     }

@@ -114,6 +114,11 @@ namespace Expeditions.Tools
             UiManager.CreateUI(_gameSession, GetUIPath("PREF_UI_ExpeditionsAlertUI"), callback);
         }
 
+        public void GetMessengerUI(Action<UI.MessengerUI.ExpeditionsMessengerUI> callback = null)
+        {
+            UiManager.CreateUI(_gameSession, GetUIPath("PREF_UI_ExpeditionsMessengerUI"), callback);
+        }
+
         public void GetLivesUI(Action<ExpeditionsGetLivesUI> callback = null)
         {
             UiManager.CreateUI(_gameSession, GetUIPath("PREF_UI_ExpeditionsGetLivesUI"), callback);
