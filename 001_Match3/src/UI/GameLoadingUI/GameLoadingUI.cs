@@ -16,6 +16,8 @@ namespace UI.GameLoadingUI
     public class GameLoadingUI : WindowUIBase, IAlwaysVisibleUI
     {
         public static bool CanLoadNextState = true;
+        // levels parsed the old way: the whole levels file at once (a switch for testers)
+        public static bool UseOldLevelInit;
 
         public GameloadingProgressBarView ProgressBarView;
 

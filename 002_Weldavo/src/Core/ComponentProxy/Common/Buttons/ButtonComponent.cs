@@ -24,6 +24,11 @@ namespace Weldavo.Core.ComponentProxy.Common.Buttons
             return MainComponent;
         }
 
+        public void SetOnClick(Button.ButtonClickedEvent onClick)
+        {
+            GetButton().onClick = onClick;
+        }
+
         public void SetInteractable(bool state)
         {
             StateApplyCommand command = state
