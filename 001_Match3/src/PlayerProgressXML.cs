@@ -174,7 +174,7 @@ public class PlayerProgressXML
 	public double neighborhoodJoinRequest { get; set; }
 
 	[XmlArrayAttribute("puzzles")]
-	public List<PuzzleState> puzzles { get; set; }
+	public List<PuzzleStateXML> puzzles { get; set; }
 
 	[XmlArrayAttribute("puzzlesData")]
 	public List<PuzzleDataState> puzzlesData { get; set; }

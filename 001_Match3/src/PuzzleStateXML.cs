@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 [XmlTypeAttribute("Puzzle")]
-public class PuzzleState
+public class PuzzleStateXML
 {
-	public PuzzleState() { }
+	public PuzzleStateXML() { }
 
 	[XmlAttributeAttribute("name")]
 	public string name { get; set; }
