@@ -15,7 +15,10 @@ public static class Program
         UIEventManager.OnEventAction += e =>
         {
             if (e is OnGameStateEnter enter)
+            {
                 lastState = enter.GameState.GetType().Name;
+                Console.WriteLine($"GameStarter: state entered: {lastState}");
+            }
         };
 
         SceneManager.sceneLoaded += (scene, mode) =>
