@@ -1,5 +1,5 @@
 // GameStarter: plays the engine's part for the game, and nothing more. As the engine does at start, it loads the
-// first scene, "GameStarter", whose one object holds GameHolder (the loading windows' scene holds WindowsContainer); then it runs the stand-in's frame loop (Update,
+// first scene, "GameStarter", whose one object holds GameHolder; then it runs the stand-in's frame loop (Update,
 // OnGUI...) for a bounded number of frames and prints the game's log, with each game state it enters.
 using System;
 using Events.UIEvents;
@@ -26,8 +26,6 @@ public static class Program
             Console.WriteLine($"GameStarter: scene '{scene.name}' loaded ({mode})");
             if (scene.name == "GameStarter")
                 new GameObject("GameHolder").AddComponent<GameHolder>();
-            if (scene.name == "GameLoadingWindowsContainer")
-                new GameObject("WindowsContainer").AddComponent<UI.WindowsContainer>();
         };
         SceneManager.LoadScene("GameStarter");
 
