@@ -1,6 +1,6 @@
 namespace Match3
 {
-    public class ChipModelLicoriceStatic : ChipModelMultiLevelBase
+    public class ChipModelLicoriceStatic : ChipModelStaticBlockerBase
     {
         private const int MAX_LEVELS = 2;
 
@@ -23,62 +23,6 @@ namespace Match3
         public override string GetPrefabName()
         {
             return "Prefabs/Match3Elements/PREF_Chip_Model_Licorice_Static";
-        }
-
-        // самостоятельная неподвижная фишка-препятствие
-        public override bool IsBlocker()
-        {
-            return true;
-        }
-
-        public override bool IsStaticBlocker()
-        {
-            return true;
-        }
-
-        public override bool DoStopBonusJamSpread()
-        {
-            return true;
-        }
-
-        public override TornadoAffectType GetTornadoAffectType()
-        {
-            return TornadoAffectType.HIT;
-        }
-
-        public override bool IsValidForTrickColor()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickBomb()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickHammer()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickPurge()
-        {
-            return true;
-        }
-
-        public override bool IsNeighbourHittable()
-        {
-            return true;
-        }
-
-        public override bool CanBeHittedByNeigbourDestroyNotInMatch()
-        {
-            return true;
-        }
-
-        public override bool DoStopBonusLinkedJamSpread()
-        {
-            return true;
         }
 
         public override string GetHitSound()
