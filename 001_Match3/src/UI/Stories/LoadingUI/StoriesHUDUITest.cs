@@ -22,7 +22,7 @@ namespace UI.Stories.LoadingUI
             StoryConfig.Map mapController = Config.GetMap(Level);
             
             var mapView = View.MapController.Current;
-            mapView.SetFromLevel(FromLevel, Level);
+            mapView.SetFromLevel(FromLevel, Level, null);
             mapView.SetItems(Level);
             mapView.SetGifts(Level);
         }
