@@ -1,6 +1,8 @@
 // Stand-in for Unity's asset types (ScriptableObject, TextAsset) and Resources: Resources.Load finds what the
 // project ships in the Resources folder copied beside the program (001_Match3/Resources): a TextAsset from any
-// file, a ScriptableObject from a JSON file of its fields; anything else, as the engine does for a missing asset, null.
+// file, a ScriptableObject from a JSON file of its fields, a GameObject from a blank placeholder `.prefab` file (an
+// empty object of that name: the engine's prefabs are not rebuilt); anything else, as the engine does for a missing
+// asset, null.
 using System;
 using System.IO;
 using System.Linq;
@@ -50,6 +52,7 @@ namespace UnityEngine
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
                 asset = so;
             }
+            else if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) && file.EndsWith(".prefab")) asset = new GameObject();
             if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
             return asset;
         }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's GameObject: a named object with components and a Transform in a hierarchy; activation
-// calls Awake/OnEnable/OnDisable on its behaviours as the engine does (through EngineLoop).
+// calls Awake/OnEnable/OnDisable on its behaviours as the engine does (through EngineLoop). A component added gets
+// what the engine's serializer gives a new one: empty lists and arrays, and a new object for each serializable class.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,9 +58,32 @@ namespace UnityEngine
                 return rect;
             }
             var component = (Component)Activator.CreateInstance(componentType);
+            InitializeSerializedFields(component, 0);
             AttachComponent(component);
             if (activeInHierarchy) EngineLoop.OnComponentAdded(component);
             return component;
+        }
+
+        private static void InitializeSerializedFields(object target, int depth)
+        {
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            for (var t = target.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+                foreach (var field in t.GetFields(flags | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (field.IsNotSerialized || field.IsInitOnly || field.GetValue(target) != null || !(field.IsPublic || field.IsDefined(typeof(SerializeField), true)))
+                        continue;
+                    var type = field.FieldType;
+                    if (type.IsArray)
+                        field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+                    else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                        field.SetValue(target, Activator.CreateInstance(type));
+                    else if (depth < 7 && type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        var value = Activator.CreateInstance(type);
+                        InitializeSerializedFields(value, depth + 1);
+                        field.SetValue(target, value);
+                    }
+                }
         }
 
         internal void AttachComponent(Component component)
