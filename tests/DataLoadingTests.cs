@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Linq;
+using Configs;
+using Loading;
+using SelfOrderableEventChain;
+using UnityEngine;
+using Welrafen.MCMU.GD;
+using Welrafen.MCMU.Managers.LocaleManager;
+using Xunit;
+
+public class DataLoadingTests : EngineTest
+{
+    [Fact]
+    public void TheLoadingStateReadsTheShippedGameDataLocalizationLevelsAndStartsAFreshPlayer()
+    {
+        var persistent = Application.persistentDataPath;
+        var folder = Path.Combine(Path.GetTempPath(), "data-loading-" + Guid.NewGuid().ToString("N"));
+        Application.persistentDataPath = folder;
+        // offline: the loaders give up on the server at once and go on with the shipped copies
+        Application.internetReachability = NetworkReachability.NotReachable;
+        try
+        {
+            var session = new GameSession(Resources.Load<ClientConfig>("ClientConfig"), new LoadingParameters());
+            session.InitializeBGS();
+            session.FSM.SetState(new DataLoadingState(session, Language.EN));
+            for (var i = 0; i < 10; i++)
+            {
+                EngineLoop.Frame();
+                session.FSM.Update();
+            }
+
+            Assert.Equal("5", session.GameData.GetGameSetting(GameSettingId.MaxLivesCount));
+            Assert.Equal("HAMMER", LocaleManager.Instance.GetText("item.trickHummer"));
+            Assert.Equal(2, session.Match3LevelsProvider.GetLevelsCount());
+            Assert.Equal(20, session.Match3LevelsProvider.GetLevel(0).GetMovesCount());
+            Assert.Equal(50, session.PlayerProgress.Items.GetItemCount("ruby"));
+            Assert.Equal(Enum.GetValues<ChainEntryId>(), session.Config.Chain.Entries.Select(e => e.Entry));
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Application.persistentDataPath = persistent;
+            Directory.Delete(folder, true);
+        }
+    }
+}
