@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Events.UIEvents;
+using Loading;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Utils;
+using Welrafen.Helpers.JSON;
+using Welrafen.MCMU.GD;
+using Welrafen.MCMU.Managers.InApp;
+using Xunit;
+
+/// Tests on a game session joined as the loading states join it; each ends with the game's clock and UI events reset.
+public abstract class SessionTest : EngineTest, IDisposable
+{
+    const string Data = @"{
+        GameSettingsTemplates: [ { GameSettingId: 'InitialRubyCount', Value: '10' }, { GameSettingId: 'InitialTrickHummerCount', Value: '1' } ],
+        ItemTemplates: [ { Id: 'ruby', Name: 'ruby', Icon: 'ruby' }, { Id: 'trickHummer', Name: 'hammer', Icon: 'hammer' } ],
+        InAppProductTemplates: [ { Id: 'pile', Name: 'pile', Price: 1.99, Icon: 'pile', ProductId: 'rubies.pile', Type: 'Bank', Rewards: 'Item=ruby=100' } ],
+        ConvertingOffersContainer: [ { entry: ""{ Config: { secondsFromLastPayment: 100, minLvlForStarterPackSpecialTrigger: 5 },
+            ConvertingOfferTemplates: [ { id: 'starter', durationSeconds: 3600, inAppTemplateId: 'pile', oldInAppTemplateId: 'pile', isStarterPack: true } ] }"" } ],
+        ShopOfferTemplates: [ { Id: 'hammers', Type: 'Trick', Price: 'ruby=6', Rewards: 'Item=trickHummer=3' } ],
+        AirBalloonSettingsTemplates: [ { AirBalloonSettingId: 'MinLvl', Value: '30' }, { AirBalloonSettingId: 'LosesInRowToDecrementDifficulty', Value: '3' },
+            { AirBalloonSettingId: 'Reward_UnlimLivesSeconds', Value: '60' }, { AirBalloonSettingId: 'Reward_Ruby', Value: '5' } ]
+    }";
+
+    /// Analytics, game data read from JSON, a new player's progress, commands, the in-app manager, the levels, a state.
+    protected static GameSession NewSession(string moreData = "{}")
+    {
+        var json = new JObject();
+        foreach (var field in typeof(SerializableGameData).GetFields()) json[field.Name] = new JArray();
+        json.Merge(JObject.Parse(Data));
+        json.Merge(JObject.Parse(moreData));
+        UIEventManager.Dispose();
+        var session = new GameSession(null, new LoadingParameters());
+        session.InitializeBGS();
+        session.SetGameData(json.ToString().Deserialize<SerializableGameData>());
+        session.SetPlayerProgress(new PlayerProgress("player", session.GameData));
+        session.SetCommandProcessor();
+        session.SetInAppPurchaseGameManager();
+        session.SetMatch3Levels(new Match3LevelsProvider(new List<Match3LevelData> { new Match3LevelData(new Match3Level()) }));
+        session.FSM.SetState(new ScreenlessState(session));
+        return session;
+    }
+
+    public new void Dispose()
+    {
+        TimeMachine.Timelapse = 0;
+        UIEventManager.Dispose();
+        base.Dispose();
+    }
+}
+
+public class EconomyTests : SessionTest
+{
+    [Fact]
+    public void BuyingAShopOfferSpendsItsPriceAndGivesItsRewardsOnlyWhenThePlayerCanPay()
+    {
+        var session = NewSession();
+        var items = session.PlayerProgress.Items;
+
+        session.CommandProcessor.Execute(new BuyShopOfferCommand(session, "hammers", "shop"));
+        Assert.Equal(4, items.GetItemCount("ruby"));
+        Assert.Equal(4, items.GetItemCount("trickHummer"));
+
+        session.CommandProcessor.Execute(new BuyShopOfferCommand(session, "hammers", "shop"));
+        Assert.Equal(4, items.GetItemCount("ruby"));
+        Assert.Equal(4, items.GetItemCount("trickHummer"));
+    }
+
+    [Fact]
+    public void TheStarterPackIsOfferedOnceFromItsLevelToPlayersWhoHaveNotPaidLately()
+    {
+        var session = NewSession();
+        session.InitManifestManager();
+        var progress = session.PlayerProgress;
+        var offers = progress.ConvertingOfferState;
+        progress.Match3ProgressState.currentLevelIndex = 4;
+        offers.ShouldOpenWindowOnTownEnter();
+        Assert.Null(offers.curOffer_new);
+
+        progress.Match3ProgressState.currentLevelIndex = 5;
+        session.CommandProcessor.Execute(new InAppPurchaseCommand("pile", null));
+        offers.ShouldOpenWindowOnTownEnter();
+        Assert.Null(offers.curOffer_new);
+
+        TimeMachine.Timelapse = 101;
+        offers.ShouldOpenWindowOnTownEnter();
+        Assert.Equal("starter", offers.curOffer_new?.templateId);
+        Assert.True(offers.HaveActiveOffer());
+
+        TimeMachine.Timelapse += 3601;
+        offers.ShouldOpenWindowOnTownEnter();
+        Assert.False(offers.HaveActiveOffer());
+    }
+
+    [Fact]
+    public void ABankPurchaseThatBillingRefusesGivesNothingAndTellsThePlayer()
+    {
+        var session = NewSession();
+        var finished = new List<bool>();
+        UIEventManager.AddListener(new UIEventManager.SingleEventListener(typeof(InAppPurchaseFinishedEvent), e => finished.Add(((InAppPurchaseFinishedEvent)e).IsSuccess)));
+        var catalog = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(catalog, "IAPProductCatalog.json"), "{ products: [ { id: 'rubies.pile', type: 0 } ] }");
+        var resources = Resources.Root;
+        var platform = Application.platform;
+        Resources.Root = catalog;
+        Application.platform = RuntimePlatform.Android;
+        try
+        {
+            session.SetInAppPurchaseGameManager();
+            EngineLoop.Frame();
+            Assert.True(session.InAppGameManager.IsInited);
+
+            session.InAppGameManager.Purchase(new PurchaseInfo_Bank(session.GameData.GetInAppProductTemplate("pile"), "default"));
+            EngineLoop.Frame();
+        }
+        finally
+        {
+            Resources.Root = resources;
+            Application.platform = platform;
+            Directory.Delete(catalog, true);
+        }
+
+        Assert.Equal(10, session.PlayerProgress.Items.GetItemCount("ruby"));
+        Assert.Equal(new[] { false }, finished);
+        Assert.Empty(session.PlayerProgress.lastPurchaseInfos);
+        Assert.Equal(new[] { NoInternetEvent.PURCHASE_UNSUCCESSFULL_REASON }, ((ScreenlessState)session.FSM.State).NoInternet);
+    }
+}
+
+/// A game state for a session without scenes: it opens no windows (their handlers need scenes) and notes what it would show.
+class ScreenlessState : GameStateBase
+{
+    public readonly List<string> NoInternet = new List<string>();
+
+    public ScreenlessState(GameSession session) : base(session) { }
+
+    public override void OnEnter() { }
+    public override void OnUpdate() { }
+    public override void OnExit() { }
+    protected override void OnUiEvent(UIEventBase e) { }
+    public override void ShowNoInternet(string reason) => NoInternet.Add(reason);
+}
