@@ -12,7 +12,7 @@ using Xunit;
 public class DataLoadingTests : EngineTest
 {
     [Fact]
-    public void TheLoadingStateReadsTheShippedGameDataLocalizationLevelsAndStartsAFreshPlayer()
+    public void TheLoadingStatesReadTheShippedDataStartAFreshPlayerInTheTownAndTheNextStartFindsItsProgress()
     {
         var persistent = Application.persistentDataPath;
         var folder = Path.Combine(Path.GetTempPath(), "data-loading-" + Guid.NewGuid().ToString("N"));
@@ -21,21 +21,35 @@ public class DataLoadingTests : EngineTest
         Application.internetReachability = NetworkReachability.NotReachable;
         try
         {
-            var session = new GameSession(Resources.Load<ClientConfig>("ClientConfig"), new LoadingParameters());
-            session.InitializeBGS();
-            session.FSM.SetState(new DataLoadingState(session, Language.EN));
-            for (var i = 0; i < 10; i++)
+            GameSession Start()
             {
-                EngineLoop.Frame();
-                session.FSM.Update();
+                var started = new GameSession(Resources.Load<ClientConfig>("ClientConfig"), new LoadingParameters());
+                started.InitializeBGS();
+                started.FSM.SetState(new DataLoadingState(started, Language.EN));
+                for (var i = 0; i < 10; i++)
+                {
+                    EngineLoop.Frame();
+                    started.FSM.Update();
+                }
+                return started;
             }
 
+            var session = Start();
+            Assert.IsType<TownSupreme>(session.FSM.State);
+            Assert.True(session.firstSession);
             Assert.Equal("5", session.GameData.GetGameSetting(GameSettingId.MaxLivesCount));
             Assert.Equal("HAMMER", LocaleManager.Instance.GetText("item.trickHummer"));
             Assert.Equal(2, session.Match3LevelsProvider.GetLevelsCount());
             Assert.Equal(20, session.Match3LevelsProvider.GetLevel(0).GetMovesCount());
             Assert.Equal(50, session.PlayerProgress.Items.GetItemCount("ruby"));
             Assert.Equal(Enum.GetValues<ChainEntryId>(), session.Config.Chain.Entries.Select(e => e.Entry));
+
+            // the next start finds the progress that the first one saved
+            session.PlayerProgress.Items.SetDelta("ruby", 5);
+            session.PlayerProgress.SavePlayerProgress();
+            var next = Start();
+            Assert.False(next.firstSession);
+            Assert.Equal(55, next.PlayerProgress.Items.GetItemCount("ruby"));
         }
         finally
         {

@@ -160,10 +160,15 @@ public class GameSession
         GameData = new GameData(serializableGameData);
     }
 
+    private PlayerProgressSynchronizer _synchronizer;
+
     public void SetPlayerProgress(PlayerProgress playerProgress)
     {
         PlayerProgress = playerProgress;
         PlayerProgress.Init(this);
+        if (_synchronizer != null) PlayerProgress.onStateChanged -= _synchronizer.OnSyncDataChanged;
+        _synchronizer = new PlayerProgressSynchronizer(PlayerProgress, GameData, null);
+        PlayerProgress.onStateChanged += _synchronizer.OnSyncDataChanged;
         Saviour = new Saviour(this, PlayerProgress);
         Checker = new RequirementChecker(this);
     }

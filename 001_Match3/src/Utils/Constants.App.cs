@@ -38,8 +38,8 @@ namespace Utils
             return Path.Combine(PersistentDataPath, fileName);
         }
 
-        public static string PlayerProgressPath => GetLocalPath("player_progress.xml");
-        public static string PlayerProgressRestorePath => GetLocalPath("player_progress_restore.xml");
+        public static string PlayerProgressPath => GetLocalPath("PlayerProgress");
+        public static string PlayerProgressRestorePath => GetLocalPath("PlayerProgressRestore");
         public static string BGSSharedObjectPath => GetLocalPath("bgs_shared.json");
         public static string LocalGameDataPath => GetLocalPath("gamedata.json");
         public static string LocalLevelsPath => GetLocalPath("levels");
