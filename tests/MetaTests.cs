@@ -66,7 +66,7 @@ public class MetaTests : SessionTest
     }
 
     [Fact]
-    public void ALevelStartsOnlyWithALifeAndLivesComeBackWithTimeAndOnAWin()
+    public void ALevelStartsOnlyWithALifeAndSpendsItAndLivesComeBackWithTimeAndOnAWin()
     {
         var session = NewSession();
         var lives = session.PlayerProgress.LivesState;
@@ -79,9 +79,12 @@ public class MetaTests : SessionTest
         Assert.Equal(1, lives.GetCurrentLives());
         Assert.True(start.CheckFast(session.GameData, session.PlayerProgress));
 
+        session.CommandProcessor.Execute(start);
+        Assert.Equal(0, lives.GetCurrentLives());
+
         var won = new Match3GameStatistics(0, 1) { GameResultState = Match3GameResult.PlayerWin };
         session.CommandProcessor.Execute(new FinishMatch3Command(won, saga, false, false));
-        Assert.Equal(2, lives.GetCurrentLives());
+        Assert.Equal(1, lives.GetCurrentLives());
     }
 
     [Fact]

@@ -52,6 +52,8 @@ public class StartMatch3Command : CommandBase
         var rewards = StartBoostersInfo
             .GetBoostersPrice(gameSession, _selectedBoosters, _match3Context.CanShowBoostersTutorial)
             .Select(p => new Reward(RewardType.Item, p.Key, -p.Value)).ToList();
+        if (_match3Context.SpendLive)
+            rewards.Add(new Reward(RewardType.Life, null, -1));
         RewardHelper.ApplyRewards(gameSession.PlayerProgress, gameSession.GetState(), rewards, 0, "match3_start");
     }
 
