@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Match3;
+using Xunit;
+
+public class Match3Tests : EngineTest, IDisposable
+{
+    // A level whose top-left corner holds these rows ("0".."3" colours, "21" two-level chocolate), rest no cell.
+    private static Match3Level Level(params string[] rows)
+    {
+        string Pattern(Func<string, string> cell, string none) => string.Join("\n", Enumerable.Range(0, 9).Select(y =>
+            string.Join(",", Enumerable.Range(0, 12).Select(x =>
+                y < rows.Length && x < rows[y].Split(',').Length ? cell(rows[y].Split(',')[x]) : none))));
+        return new Match3Level { colors = 4, turns = 10, tasks = { new LevelTaskDataJson { color = "5" } },
+            fieldPattern = Pattern(c => "1", "0"), colorPattern = Pattern(c => c, "-1") };
+    }
+
+    // M3Core's constructor opens the match-3 scene's windows and prefabs, which the stand-in engine has not: this
+    // builds the managers a move goes through as the constructor does, in its order, and plays without visuals.
+    private static M3Core Board(params string[] rows)
+    {
+        Utils.Constants.Instance.Match3WithVisual = false;
+        Utils.Constants.Instance.GameLoadType = Utils.GameLoadType.LEVEL_EDITOR;
+        var ls = new Match3LevelStructure(new Match3LevelParameters(Level(rows)));
+        var session = new GameSession(null, new Loading.LoadingParameters());
+        var core = (M3Core)RuntimeHelpers.GetUninitializedObject(typeof(M3Core));
+        void Set(string name, Func<object> value) => typeof(M3Core).GetField(name,
+            BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).SetValue(core, value());
+        Set("instance", () => core);
+        Set("Random", () => new HashRandom(1));
+        Set("_gameSession", () => session);
+        Set("Match3Context", () => session.Match3ContextKeeper.CreateContext(ls, Match3ContextType.LevelEditor));
+        Set("ChipGeneratorManager", () => new ChipGeneratorManager(ls));
+        Set("OnGridStableManagers", () => new OnGridStableManagers(session, ls));
+        Set("TimeBombManager", () => new TimeBombManager());
+        Set("Grid", () => new Grid(ls));
+        Set("TutorialManager", () => new TutorialManager(ls, session));
+        Set("TeleportManager", () => new TeleportManager(core.Grid, ls));
+        Set("BornManager", () => new BornManager(core.Grid, ls));
+        Set("WallManager", () => new WallManager(core.Grid.Width, core.Grid.Height, ls));
+        Set("JamManager", () => new JamManager(core.Grid, ls));
+        Set("TileManager", () => new TileManager(ls, core.Grid.Width, core.Grid.Height));
+        Set("BlanketManager", () => new BlanketManager(core.Grid, ls));
+        LevelInitializeHelper.InitializeChips(core.Grid, ls);
+        Set("LowerIngredientManager", () => new LowerIngredientManager(core.Grid, ls));
+        Set("IceCreamManager", () => new IceCreamManager());
+        Set("ChargingMechanismManager", () => new ChargingMechanismManager(ls));
+        Set("StartBoostersManager", () => new StartBoostersManager(session, core, new StartBoostersInfo(), null));
+        Set("FrameManager", () => new FrameManager());
+        Set("ProcessManager", () => new Match3ProcessManager());
+        Set("FallManager", () => new FallManager(ls.IsDiagonalFallAllowed()));
+        Set("InputManager", () => new InputManager());
+        Set("MatchManager", () => new MatchManager());
+        Set("HintManager", () => new HintManager());
+        Set("TurnsManager", () => new TurnsManager(session, core.Match3Context));
+        Set("LevelTasksProgress", () => new LevelTasksProgressContainer(null, ls));
+        Set("TournamentManager", () => new LoadableContent.Tournament.TournamentManager(core.ProcessManager, null));
+        Set("GameSounds", () => new GameSounds(null));
+        core.FrameManager.OnStartGame();
+        return core;
+    }
+
+    // the player drags the chip at (x1, y1) onto (x2, y2) (InputStateCommon is the state the input starts in);
+    // then the board plays on for two seconds
+    private static void Swap(M3Core core, int x1, int y1, int x2, int y2)
+    {
+        new InputStateCommon().OnSwap(new IPoint(x1, y1), new IPoint(x2, y2));
+        for (int i = 0; i < 100; i++) core.FixedUpdate();
+    }
+
+    private static Chip ChipAt(M3Core core, int x, int y) => core.Grid.GetCell(x, y).Chip;
+
+    private static List<Chip> Chips(M3Core core) => Enumerable.Range(0, 12 * 9)
+        .Select(i => core.Grid.GetCellSafe(i % 12, i / 12)).Where(c => c != null).Select(c => c.Chip).ToList();
+
+    public new void Dispose()
+    {
+        typeof(M3Core).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Utils.Constants.Instance.Match3WithVisual = true;
+        Utils.Constants.Instance.GameLoadType = Utils.GameLoadType.NORMAL;
+        base.Dispose();
+    }
+
+    [Fact]
+    public void SwappingAChipIntoALineOfThreeRemovesTheLineAndTheChipsAboveFallIntoItsPlace()
+    {
+        var core = Board("3,2,3,1", "0,1,0,3", "2,0,1,2");
+        var line = new[] { ChipAt(core, 0, 1), ChipAt(core, 1, 2), ChipAt(core, 2, 1) };
+        var above = ChipAt(core, 1, 0);
+
+        Swap(core, 1, 1, 1, 2);
+
+        Assert.DoesNotContain(Chips(core), line.Contains);
+        Assert.DoesNotContain(null, Chips(core));
+        Assert.Same(above, ChipAt(core, 1, 1));
+        Assert.Equal(9, core.TurnsManager.Turns);
+    }
+
+    [Fact]
+    public void ASwapMakingNoLineIsSwappedBackAndDiagonalOrDistantSwapsAreRefused()
+    {
+        var core = Board("3,2,3,1,2", "0,1,0,3,1", "2,3,0,2,1");
+        var before = Chips(core);
+
+        Swap(core, 0, 0, 0, 1);
+        Swap(core, 1, 1, 2, 2);
+        Swap(core, 1, 0, 1, 2);
+
+        Assert.Equal(before, Chips(core));
+        Assert.Equal(10, core.TurnsManager.Turns);
+    }
+
+    [Fact]
+    public void LinesOfFourAndFiveAndCrossingLinesMakeBombBlastAndCrossBonusesAndALineOfThreeNone()
+    {
+        var cases = new (string[] rows, int x1, int y1, int x2, int y2, BonusType bonus)[]
+        {
+            (new[] { "3,2,3,1", "0,1,0,3", "2,0,1,2" }, 1, 1, 1, 2, BonusType.NONE),
+            (new[] { "0,0,1,0", "1,2,0,3", "2,3,1,1" }, 2, 0, 2, 1, BonusType.BOMB),
+            (new[] { "0,0,1,0,0", "1,2,0,3,1", "2,3,1,1,2" }, 2, 0, 2, 1, BonusType.BLAST),
+            (new[] { "0,0,1,0", "1,2,0,3", "2,3,0,1" }, 2, 0, 3, 0, BonusType.CROSS),
+        };
+        foreach (var c in cases)
+        {
+            var created = new List<BonusType>();
+            Action<Match3EventBase> track = e => { if (e is Match3Event_OnChipBonusCreated b) created.Add(b.ChipModel.GetBonusType()); };
+            var core = Board(c.rows);
+            Match3EventManager.OnEventAction += track;
+            try { Swap(core, c.x1, c.y1, c.x2, c.y2); }
+            finally { Match3EventManager.OnEventAction -= track; }
+
+            Assert.Equal(c.bonus, created.DefaultIfEmpty(BonusType.NONE).First());
+        }
+    }
+
+    [Fact]
+    public void AMatchHitsTheBlockerBesideItButNotTheOneFurtherAway()
+    {
+        var core = Board("0,1,0,21,21", "2,0,1,3,2", "1,2,2,0,3");
+
+        Swap(core, 1, 0, 1, 1);
+
+        Assert.Equal(1, ((ChipModelChocolate)ChipAt(core, 3, 0).TopModel).Level);
+        Assert.Equal(2, ((ChipModelChocolate)ChipAt(core, 4, 0).TopModel).Level);
+    }
+}
