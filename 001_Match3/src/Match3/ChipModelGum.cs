@@ -1,6 +1,7 @@
 namespace Match3
 {
-    public class ChipModelGum : ChipModelMultiLevelBase
+    // слой поверх фишки: пока он цел, фишка под ним не матчится и не двигается
+    public class ChipModelGum : ChipModelBlockerBase
     {
         private const int MAX_LEVELS = 2;
 
@@ -23,52 +24,6 @@ namespace Match3
         public override string GetPrefabName()
         {
             return "Prefabs/Match3Elements/PREF_Chip_Model_Gum";
-        }
-
-        // слой поверх фишки: пока он цел, фишка под ним не матчится и не двигается
-        public override bool IsBlocker()
-        {
-            return true;
-        }
-
-        public override TornadoAffectType GetTornadoAffectType()
-        {
-            return TornadoAffectType.HIT;
-        }
-
-        public override bool IsValidForTrickColor()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickBomb()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickHammer()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickPurge()
-        {
-            return true;
-        }
-
-        public override bool IsNeighbourHittable()
-        {
-            return true;
-        }
-
-        public override bool CanBeHittedByNeigbourDestroyNotInMatch()
-        {
-            return true;
-        }
-
-        public override bool DoStopBonusLinkedJamSpread()
-        {
-            return true;
         }
 
         public override string GetHitSound()

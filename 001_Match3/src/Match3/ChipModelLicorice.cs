@@ -1,6 +1,6 @@
 namespace Match3
 {
-    public class ChipModelLicorice : ChipModelMultiLevelBase
+    public class ChipModelLicorice : ChipModelBlockerBase
     {
         private const int MAX_LEVELS = 2;
 
@@ -26,57 +26,12 @@ namespace Match3
         }
 
         // лакрица падает вместе с полем, но не меняется местами и не матчится
-        public override bool IsBlocker()
-        {
-            return true;
-        }
-
         public override bool IsFallable()
         {
             return true;
         }
 
         public override bool DoStopBonusJamSpread()
-        {
-            return true;
-        }
-
-        public override TornadoAffectType GetTornadoAffectType()
-        {
-            return TornadoAffectType.HIT;
-        }
-
-        public override bool IsValidForTrickColor()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickBomb()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickHammer()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickPurge()
-        {
-            return true;
-        }
-
-        public override bool IsNeighbourHittable()
-        {
-            return true;
-        }
-
-        public override bool CanBeHittedByNeigbourDestroyNotInMatch()
-        {
-            return true;
-        }
-
-        public override bool DoStopBonusLinkedJamSpread()
         {
             return true;
         }
