@@ -94,40 +94,6 @@ public class EconomyTests : SessionTest
         offers.ShouldOpenWindowOnTownEnter();
         Assert.False(offers.HaveActiveOffer());
     }
-
-    [Fact]
-    public void ABankPurchaseThatBillingRefusesGivesNothingAndTellsThePlayer()
-    {
-        var session = NewSession();
-        var finished = new List<bool>();
-        UIEventManager.AddListener(new UIEventManager.SingleEventListener(typeof(InAppPurchaseFinishedEvent), e => finished.Add(((InAppPurchaseFinishedEvent)e).IsSuccess)));
-        var catalog = Directory.CreateTempSubdirectory().FullName;
-        File.WriteAllText(Path.Combine(catalog, "IAPProductCatalog.json"), "{ products: [ { id: 'rubies.pile', type: 0 } ] }");
-        var resources = Resources.Root;
-        var platform = Application.platform;
-        Resources.Root = catalog;
-        Application.platform = RuntimePlatform.Android;
-        try
-        {
-            session.SetInAppPurchaseGameManager();
-            EngineLoop.Frame();
-            Assert.True(session.InAppGameManager.IsInited);
-
-            session.InAppGameManager.Purchase(new PurchaseInfo_Bank(session.GameData.GetInAppProductTemplate("pile"), "default"));
-            EngineLoop.Frame();
-        }
-        finally
-        {
-            Resources.Root = resources;
-            Application.platform = platform;
-            Directory.Delete(catalog, true);
-        }
-
-        Assert.Equal(10, session.PlayerProgress.Items.GetItemCount("ruby"));
-        Assert.Equal(new[] { false }, finished);
-        Assert.Empty(session.PlayerProgress.lastPurchaseInfos);
-        Assert.Equal(new[] { NoInternetEvent.PURCHASE_UNSUCCESSFULL_REASON }, ((ScreenlessState)session.FSM.State).NoInternet);
-    }
 }
 
 /// A game state for a session without scenes: it opens no windows (their handlers need scenes) and notes what it would show.

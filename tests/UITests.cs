@@ -80,7 +80,7 @@ public class UITests : SessionTest
     }
 
     [Fact]
-    public void TheBankShowsTheStoresProductsAndStaysOpenWhenBillingRefusesAPurchase()
+    public void TheBankShowsTheStoresProductsAndAPurchaseThatBillingRefusesGivesNothingAndKeepsItOpen()
     {
         var session = NewSession();
         var catalog = Directory.CreateTempSubdirectory().FullName;
@@ -110,11 +110,16 @@ public class UITests : SessionTest
             ui.Elements.Add(element);
             ui.SetGameSession(session);
 
+            var finished = new List<bool>();
+            UIEventManager.AddListener(new UIEventManager.SingleEventListener(typeof(InAppPurchaseFinishedEvent), e => finished.Add(((InAppPurchaseFinishedEvent)e).IsSuccess)));
             ui.Initialize(false).ShowWindow();
             Assert.Equal("100", element.Value.text);
 
             element.Button.Component.GetButton().onClick.Invoke();
             EngineLoop.Frame();
+            Assert.Equal(new[] { false }, finished);
+            Assert.Equal(10, session.PlayerProgress.Items.GetItemCount("ruby"));
+            Assert.Empty(session.PlayerProgress.lastPurchaseInfos);
             Assert.Equal(new[] { NoInternetEvent.PURCHASE_UNSUCCESSFULL_REASON }, ((ScreenlessState)session.FSM.State).NoInternet);
             Assert.Contains(ui, UiManager.GetRealVisible());
         }
