@@ -22,7 +22,9 @@ public class TownSupreme : GameStateBase
             new SetWorldHandler(TownViewSystem),
             new DBG_SetWorldHandler(TownViewSystem),
             new AnimateCurrentOpenBuildingHandler(TownViewSystem),
-            new ShowWorldDialogueHandler()
+            new ShowWorldDialogueHandler(),
+            new SetWidgetStateHandler(),
+            new EventHandlers.Stories.LoadStoriesHandler()
         });
     }
 
