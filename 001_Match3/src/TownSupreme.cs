@@ -22,6 +22,7 @@ public class TownSupreme : GameStateBase
             new SetWorldHandler(TownViewSystem),
             new DBG_SetWorldHandler(TownViewSystem),
             new AnimateCurrentOpenBuildingHandler(TownViewSystem),
+            new OpenBuildingHandler(TownViewSystem),
             new ShowWorldDialogueHandler(),
             new SetWidgetStateHandler(),
             new EventHandlers.Stories.LoadStoriesHandler()
