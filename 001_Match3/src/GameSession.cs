@@ -160,7 +160,8 @@ public class GameSession
         GameData = new GameData(serializableGameData);
     }
 
-    private PlayerProgressSynchronizer _synchronizer;
+    // one for the game: a restarted session unhooks the one before it from the progress changes
+    private static PlayerProgressSynchronizer _synchronizer;
 
     public void SetPlayerProgress(PlayerProgress playerProgress)
     {
