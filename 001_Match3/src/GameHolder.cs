@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// The object of the first scene ("GameStarter") that starts the game: it creates the session with the client config
 /// and the loading parameters (those a restore left behind, if any), sets the FSM to its first state and passes the
-/// engine's messages on to them.
+/// engine's messages on to them, to the UI manager (which tells at the end of a frame when the count of visible
+/// windows changed) and to the sound controller (which plays a sound once a frame).
 /// </summary>
 public class GameHolder : MonoBehaviour
 {
@@ -31,6 +32,13 @@ public class GameHolder : MonoBehaviour
     private void Update()
     {
         _session?.FSM.Update();
+        UiManager.Update();
+    }
+
+    private void LateUpdate()
+    {
+        UiManager.LateUpdate();
+        _session?.SoundController?.LateUpdate(Utils.TimeMachine.Now().Ticks);
     }
 
     private void FixedUpdate()
