@@ -15,7 +15,7 @@ namespace Town
 
         public override void Set(TownViewSystem viewSystem)
         {
-            var level = _gameSession.PlayerProgress.currentLevelIndex;
+            var level = _gameSession.PlayerProgress.Match3ProgressState.currentLevelIndex;
             WorldModelBuilder builder = new WorldModelBuilder(viewSystem.GetCurrent());
             int worldIndex = WorldsMapping.I.GetBuldingIndex(level, 10);
             WorldModel model = builder.Build(worldIndex);

@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using System.Linq;
+using Configs;
+using EventHandlers;
+using Events.UIEvents.Town;
+using Town;
+using Town.Buildings;
+using Town.Buildings.View;
+using Town.Buildings.View.Sphere;
+using Town.Management;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class TownTests : SessionTest
+{
+    // The world scene as the engine loads it: the WorldView root and, per building, its house and its sphere.
+    private static void BuildWorldScene(Scene scene, LoadSceneMode mode)
+    {
+        var world = new GameObject(scene.name).AddComponent<WorldView>();
+        for (var i = 0; i < 3; i++)
+        {
+            var building = new GameObject("building" + i).AddComponent<BuildingView>();
+            building.transform.SetParent(world.transform);
+            building.Building = Child(building.gameObject, "house");
+            var sphere = Child(building.gameObject, "sphere").AddComponent<BuildingSphereComponent>();
+            sphere.SphereAnimator = sphere.gameObject.AddComponent<SphereAnimator>();
+            sphere.SphereDestroy = Child(sphere.gameObject, "destroy");
+            sphere.NextGlow = Child(sphere.gameObject, "nextGlow");
+            sphere.SphereGlow = Child(sphere.gameObject, "glow");
+            sphere.SphereNormal = Child(sphere.gameObject, "normal");
+            sphere.SphereTray = Child(sphere.gameObject, "tray");
+            building.Sphere = sphere;
+            world.BuildingViews.List.Add(building);
+        }
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform);
+        return child;
+    }
+
+    [Fact]
+    public void EnteringTheTownShowsTheBuildingsOfThePlayersLevelAndOpeningTheNextOneMakesItStandAndCallsBack()
+    {
+        // the shipped world has one building; here three of ten levels each, as the scene above holds
+        var shipped = WorldsMapping.I.Worlds[0];
+        var buildingsCount = shipped.BuildingsCount;
+        shipped.BuildingsCount = 3;
+        SceneManager.sceneLoaded += BuildWorldScene;
+        try
+        {
+            // the town's chain asks the wheel's first level
+            var session = NewSession("{ FortuneWheelSettings: [ { Id: 'MinLvl', Value: '3' } ] }");
+            session.InitManifestManager();
+            session.Config = Resources.Load<ClientConfig>("ClientConfig");
+            session.PlayerProgress.SetCurrentLevel(15);
+            var town = new TownSupreme(session);
+
+            // on entering the town: the chain's world loader loads the scene, whose WorldView hands itself over
+            EventChainAggregator.FromTown(session.EventChainManager.EventsChain, session, town);
+            session.EventChainManager.ExecuteChain();
+            EngineLoop.Frame();
+
+            var views = town.TownViewSystem.GetCurrent().BuildingViews.List;
+            BuildingState[] States() => views.Select(v => v.State).ToArray();
+            Assert.Equal(new[] { BuildingState.Opened, BuildingState.Open, BuildingState.Closed }, States());
+            Assert.Equal(new[] { true, false, false }, views.Select(v => v.Building.activeSelf));
+            Assert.False(session.EventChainManager.Any());
+
+            // the open building's sphere plays; the building stands and the caller hears once it has played
+            string opened = "none";
+            var handler = new OpenBuildingHandler(town.TownViewSystem);
+            handler.Handle(session, new OpenBuildingEvent(id => opened = id));
+            Assert.Equal("none", opened);
+            Assert.False(views[1].Building.activeSelf);
+
+            views[1].Sphere.SphereAnimator.OnAnimationComplete();
+            Assert.Equal("building1", opened);
+            Assert.Equal(new[] { BuildingState.Opened, BuildingState.Opened, BuildingState.Closed }, States());
+            Assert.True(views[1].Building.activeSelf);
+
+            // with no building open, the callback comes at once with no name, so the chain does not wait
+            handler.Handle(session, new OpenBuildingEvent(id => opened = id));
+            Assert.Null(opened);
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= BuildWorldScene;
+            TownViewSystem.Clear();
+            shipped.BuildingsCount = buildingsCount;
+        }
+    }
+
+    [Fact]
+    public void ALevelIsInTheWorldOfItsRangeAndPastTheLastWorldTheWorldsRepeatFromTheLoopStart()
+    {
+        var mapping = WorldsMapping.I;
+        var (shipped, loopStart) = (mapping.Worlds, mapping.LoopStartWorld);
+        // three worlds of 10, 20 and 10 levels; after the last, the second and the third come round again
+        mapping.Worlds = new List<WorldsMapping.World>
+        {
+            new WorldsMapping.World { Index = 0, SceneName = "w0", BuildingsCount = 1 },
+            new WorldsMapping.World { Index = 1, SceneName = "w1", BuildingsCount = 2 },
+            new WorldsMapping.World { Index = 2, SceneName = "w2", BuildingsCount = 1 },
+        };
+        mapping.LoopStartWorld = 1;
+        try
+        {
+            var progress = NewSession().PlayerProgress;
+            string World() => mapping.GetWorld(progress.Match3ProgressState).SceneName;
+
+            // a new player winning on from the last world's last level: the worlds come round from the loop start
+            progress.SetCurrentLevel(39);
+            var worlds = new List<string>();
+            foreach (var level in new[] { 40, 59, 60, 70 })
+            {
+                while (progress.Match3ProgressState.currentLevelIndex < level) progress.CompleteCurrentLevel();
+                worlds.Add(World());
+            }
+            Assert.Equal(new[] { "w1", "w1", "w2", "w1" }, worlds);
+
+            // a level set at once (a synced or migrated progress) is in the same worlds
+            Assert.Equal(new[] { "w0", "w1", "w2", "w1", "w1", "w2", "w1" },
+                new[] { 9, 10, 39, 40, 59, 60, 70 }.Select(level => { progress.SetCurrentLevel(level); return World(); }));
+        }
+        finally
+        {
+            (mapping.Worlds, mapping.LoopStartWorld) = (shipped, loopStart);
+        }
+    }
+}
