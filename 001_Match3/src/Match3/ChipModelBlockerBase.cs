@@ -2,7 +2,7 @@ namespace Match3
 {
     /// <summary>
     /// A blocker that tricks, tornadoes and neighbouring matches hit, and that linked jam does not spread across
-    /// (the layers block and gum, licorice, and the static blockers).
+    /// (the layers block and gum, licorice, and the static blockers and gum jar).
     /// </summary>
     public abstract class ChipModelBlockerBase : ChipModelMultiLevelBase
     {

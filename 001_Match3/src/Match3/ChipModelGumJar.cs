@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Match3
 {
     // банка с жвачками: каждый удар выпускает одну жвачку к цели ReleaseGumJar
-    public class ChipModelGumJar : ChipModelMultiLevelBase
+    public class ChipModelGumJar : ChipModelStaticBlockerBase
     {
         private const int MAX_LEVELS = 5;
 
@@ -46,57 +46,13 @@ namespace Match3
             return "Prefabs/UI/Match3MainElements/TaskFly/GumJarReleased_" + Mathf.Clamp(Level - 1, 0, MAX_LEVELS - 1);
         }
 
-        public override bool IsBlocker()
+        // цветной трюк банку не берёт
+        public override bool IsValidForTrickColor()
         {
-            return true;
-        }
-
-        public override bool IsStaticBlocker()
-        {
-            return true;
-        }
-
-        public override TornadoAffectType GetTornadoAffectType()
-        {
-            return TornadoAffectType.HIT;
-        }
-
-        public override bool IsValidForTrickBomb()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickHammer()
-        {
-            return true;
-        }
-
-        public override bool IsValidForTrickPurge()
-        {
-            return true;
-        }
-
-        public override bool IsNeighbourHittable()
-        {
-            return true;
-        }
-
-        public override bool CanBeHittedByNeigbourDestroyNotInMatch()
-        {
-            return true;
+            return false;
         }
 
         public override bool IsNeedToProtectFromMultiHit()
-        {
-            return true;
-        }
-
-        public override bool DoStopBonusJamSpread()
-        {
-            return true;
-        }
-
-        public override bool DoStopBonusLinkedJamSpread()
         {
             return true;
         }
