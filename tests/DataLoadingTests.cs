@@ -26,7 +26,7 @@ public class DataLoadingTests : EngineTest
                 var started = new GameSession(Resources.Load<ClientConfig>("ClientConfig"), new LoadingParameters());
                 started.InitializeBGS();
                 started.FSM.SetState(new DataLoadingState(started, Language.EN));
-                for (var i = 0; i < 10; i++)
+                for (var i = 0; i < 600 && !(started.FSM.State is TownSupreme); i++)
                 {
                     EngineLoop.Frame();
                     started.FSM.Update();

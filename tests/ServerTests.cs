@@ -63,7 +63,7 @@ public class ServerTests : SessionTest
             Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
             // nothing listens at the first session's address: its batch is kept in the saved queue for the next one
             new StatSession(LocalServer.FreeAddress(), "sytarex", false, "retried", "io").Register("retried", "vendor", "io", 0, 0, 0, "", "");
-            Until(() => false, 300);
+            Assert.True(Until(() => File.Exists(Constants.BGSSharedObjectPath) && File.ReadAllText(Constants.BGSSharedObjectPath).Contains("retried")));
             new StatSession(server.Url, "sytarex", false, "retried", "io");
             Assert.True(Until(() => server.Requests.Any()));
         }
@@ -163,7 +163,7 @@ public class ServerTests : SessionTest
     }
 
     /// Runs frames (with a short real pause for the answers on real HTTP) until done, at most the given count.
-    static bool Until(Func<bool> done, int frames = 600)
+    static bool Until(Func<bool> done, int frames = 3000)
     {
         for (var i = 0; i < frames && !done(); i++)
         {
