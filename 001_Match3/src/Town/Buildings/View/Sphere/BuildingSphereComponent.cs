@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Town.Buildings.View.Sphere
 {
-    public class BuildingSphereComponent : MonoBehaviour
+    public class BuildingSphereComponent : MonoBehaviour, ITownClickable
     {
         public SphereAnimator SphereAnimator;
         public GameObject SphereDestroy;
@@ -31,6 +31,19 @@ namespace Town.Buildings.View.Sphere
             SphereTray.SetActive(false);
         }
 
+        // a click on the sphere plays its click animation, then the normal one again; press and release show nothing
+        public void OnClick()
+        {
+            SphereAnimator.Play(SphereAnimation.Click, SphereAnimator.PlayDefault, true);
+        }
+
+        public void OnDown()
+        {
+        }
+
+        public void OnUp()
+        {
+        }
     }
 
     public class BuildingSphereComponentProxy : ComponentProxy<BuildingSphereComponent>
