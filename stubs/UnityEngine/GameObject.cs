@@ -77,7 +77,7 @@ namespace UnityEngine
                         field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
                     else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
                         field.SetValue(target, Activator.CreateInstance(type));
-                    else if (depth < 7 && type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+                    else if (depth < 7 && IsSerializableClass(type))
                     {
                         var value = Activator.CreateInstance(type);
                         InitializeSerializedFields(value, depth + 1);
@@ -85,6 +85,12 @@ namespace UnityEngine
                     }
                 }
         }
+
+        // a class of the project's own marked [Serializable] (not the engine's objects, not a system type or generic)
+        private static bool IsSerializableClass(Type type) =>
+            type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
+            && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+            && type.Namespace?.StartsWith("System") != true && type.GetConstructor(Type.EmptyTypes) != null;
 
         internal void AttachComponent(Component component)
         {
