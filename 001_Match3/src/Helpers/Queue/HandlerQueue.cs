@@ -55,24 +55,29 @@ namespace Helpers.Queue
 			}
 
 			var done = _current;
-			_current = null;
+			// the next handler is current before the finished one exits: a trigger raised on exit reaches it
+			var next = TakeNext() ? _current : null;
 			done.OnExit();
-			Next();
+			if (next != null && _current == next)
+			{
+				next.OnEnter();
+			}
 		}
 
 		private void Next()
 		{
-			if (_handlers.Count == 0)
-			{
-				return;
-			}
-
-			_current = _handlers.Dequeue();
-			_waitingForResumer = _current.HasResumer();
-			if (!_waitingForResumer)
+			if (TakeNext())
 			{
 				_current.OnEnter();
 			}
+		}
+
+		// makes the next handler current; true when it enters at once (it waits for no resumer)
+		private bool TakeNext()
+		{
+			_current = _handlers.Count > 0 ? _handlers.Dequeue() : null;
+			_waitingForResumer = _current != null && _current.HasResumer();
+			return _current != null && !_waitingForResumer;
 		}
 	}
 }
