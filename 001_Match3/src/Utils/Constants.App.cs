@@ -52,7 +52,7 @@ namespace Utils
         public static string GetLevelsABUrl_Static() => StaticFilesUrl + "/levels/levels_ab";
         public static string GetLocalizationUrl_Static(Welrafen.MCMU.GD.Language language) => StaticFilesUrl + "/localization/" + language;
 
-        public static string GetEmbeddedLocalizationFileName(Welrafen.MCMU.GD.Language language) => "Localization/" + language;
+        public static string GetEmbeddedLocalizationFileName(Welrafen.MCMU.GD.Language language) => "localization_" + language;
         public static string GetLocalizationFilePath(Welrafen.MCMU.GD.Language language) => "localization_" + language + ".txt";
         public static string GetLocalLocalizationFilePath(Welrafen.MCMU.GD.Language language) => GetLocalPath(GetLocalizationFilePath(language));
 
