@@ -146,4 +146,21 @@ public class Match3Tests : EngineTest, IDisposable
         Assert.Equal(1, ((ChipModelChocolate)ChipAt(core, 3, 0).TopModel).Level);
         Assert.Equal(2, ((ChipModelChocolate)ChipAt(core, 4, 0).TopModel).Level);
     }
+
+    [Fact]
+    public void CellsTheLevelLeavesUnsetGetChipsOfItsColoursAtRandomWithNoLineReadyMade()
+    {
+        var core = Board(Enumerable.Repeat("-1,-1,-1,-1,-1", 5).ToArray());
+        ChipColor At(int x, int y) => ((ChipModelColor)ChipAt(core, x, y).TopModel).Color;
+
+        var colours = Enumerable.Range(0, 25).Select(i => At(i % 5, i / 5)).ToList();
+        Assert.All(colours, c => Assert.InRange((int)c, 0, 3));
+        Assert.True(colours.Distinct().Count() > 1);
+        for (int x = 0; x < 5; x++)
+            for (int y = 0; y < 3; y++)
+            {
+                Assert.False(At(x, y) == At(x, y + 1) && At(x, y) == At(x, y + 2));
+                Assert.False(At(y, x) == At(y + 1, x) && At(y, x) == At(y + 2, x));
+            }
+    }
 }

@@ -28,8 +28,8 @@ public class Match3LevelStructure : ILevelStructure
 
 	public int GetWidth() { return _params.fieldPattern.GetLength(0); }
 	public int GetHeight() { return _params.fieldPattern.GetLength(1); }
-	public int GetFieldValue(int x, int y) { return _params.fieldPattern[x, y] > 0 ? 1 : 0; }
-	public int GetChipType(int x, int y) { return _params.colorPattern[x, y] < 0 ? 0 : _params.colorPattern[x, y]; }
+	public int GetFieldValue(int x, int y) { return _params.fieldPattern[x, y] > 0 ? 1 : _params.fieldPattern[x, y]; }
+	public int GetChipType(int x, int y) { return _params.colorPattern[x, y]; }
 	public bool IsSetInConfig(int x, int y) { return _params.colorPattern[x, y] >= 0; }
 
 	// веса цветов: из уровня, иначе поровну на первые colors цветов
