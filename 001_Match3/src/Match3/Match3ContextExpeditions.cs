@@ -1,4 +1,5 @@
 using System;
+using Weldavo.Core.Extensions;
 using Events.UIEvents.Town;
 using LoadableContent.Expeditions;
 using LoadableContent.Expeditions.UI;
@@ -28,12 +29,24 @@ namespace Match3
 
         public override void OpenSelectLevel(OpenSelectLevelEvent e)
         {
-            UiManager.GetOrCreateUi<ExpeditionsSelectLevelUI>(GameSession).Initialize(this, Model, e.boosterToSelect);
+            var ui = UiManager.GetOrCreateUi<ExpeditionsSelectLevelUI>(GameSession);
+            ui.Initialize(this, Model, e.boosterToSelect);
+            ui.ShowWindow();
+        }
+
+        public override void OpenLevelGoalsPopup(Action<UiBase> onOpened)
+        {
+            var ui = UiManager.GetOrCreateUi<UI.LevelGoalsUI.ExpeditionsLevelGoalsUI>(GameSession);
+            ui.Initialize(Model);
+            ui.ShowWindow();
+            onOpened.CallSafe(ui);
         }
 
         public override void OpenOutOfMovesUI(DefeatReason reason, int continuedTimes, int continuedByAdTimes)
         {
-            UiManager.GetOrCreateUi<ExpeditionsOutOfMovesUI>(GameSession).Initialize(Model, this, reason, continuedTimes);
+            var ui = UiManager.GetOrCreateUi<ExpeditionsOutOfMovesUI>(GameSession);
+            ui.Initialize(Model, this, reason, continuedTimes);
+            ui.ShowWindow();
         }
 
         public override void OpenVictoryUI()
@@ -45,7 +58,16 @@ namespace Match3
 
         public override void OpenBuyBoosterPopup(StartBoosterTemplate template, Action closed)
         {
-            UiManager.GetOrCreateUi<ExpeditionsBuyBoostersUI>(GameSession).Initialize(Model, template, closed);
+            var ui = UiManager.GetOrCreateUi<ExpeditionsBuyBoostersUI>(GameSession);
+            ui.Initialize(Model, template, closed);
+            ui.ShowWindow();
+        }
+
+        public override void OpenBuyBoosterPopup(TrickTemplate template, Action closed)
+        {
+            var ui = UiManager.GetOrCreateUi<ExpeditionsBuyBoostersUI>(GameSession);
+            ui.Initialize(Model, template, closed);
+            ui.ShowWindow();
         }
 
         public override LogicProcessBase GetStartLevelProcess()
