@@ -48,9 +48,11 @@ namespace Match3
             }
         }
 
+        // заряд копится, а полоска бомбы в худе заполняется на него
         public void Charge(int delta)
         {
             _charge += delta;
+            M3Core.Instance.ProcessManager.StartLogicProcess(new ChargeAccumulatedBomb_LogicProcess(delta));
         }
 
         public bool IsCharged()
