@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
@@ -107,16 +108,29 @@ public class DownloaderMono : MonoBehaviour
             yield break;
         }
 
-        if (_data.IsZip)
-        {
-            // архив читается из байтов ответа; заглушка движка их пока не отдаёт (DownloadHandler.data)
-            Debug.LogError("Zip download can't be read: " + _data.Url);
-            Complete(DownloadResult.DownloadJsonFailed, null);
-            yield break;
-        }
+        string content = _data.IsZip ? Unzip(request.downloadHandler.data) : request.downloadHandler.text;
+        Complete(content != null ? DownloadResult.Ok : DownloadResult.DownloadJsonFailed, content);
+    }
 
-        string content = request.downloadHandler.text;
-        Complete(DownloadResult.Ok, content);
+    // архив с файлом данных: текст файла с именем встроенной копии (или первого), null если архив не читается
+    private string Unzip(byte[] bytes)
+    {
+        try
+        {
+            using (var zip = Ionic.Zip.ZipFile.Read(new MemoryStream(bytes)))
+            {
+                var entry = zip.Entries.FirstOrDefault(e => Path.GetFileName(e.FileName) == _data.EmbeddedFileName) ?? zip.Entries.FirstOrDefault();
+                if (entry == null)
+                    return null;
+                using (var reader = new StreamReader(entry.OpenReader()))
+                    return reader.ReadToEnd();
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.LogError("Zip download can't be read: " + _data.Url + " " + e.Message);
+            return null;
+        }
     }
 
     private static bool Succeeded(UnityWebRequest request)
