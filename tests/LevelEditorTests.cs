@@ -58,9 +58,10 @@ public class LevelEditorTests : EngineTest
     }
 
     [Fact]
-    public void APlacedBlockerIsSavedAndTheSavedLevelReadsBackWithIt()
+    public void APlacedBlockerAndTheIngredientsTurnsAreSavedAndTheSavedLevelReadsBackWithThem()
     {
         Click(LDCommandType.PlacePiece, Common.CHOCOLATE_1, 3, 4);
+        _main.levelParameters.ingredientsOnTurnsPercents = new List<int> { 30, 60 };
         _main.SaveLevelBackup("_test");
 
         var loaded = new List<Match3Level>();
@@ -78,7 +79,9 @@ public class LevelEditorTests : EngineTest
             File.Delete(Application.dataPath + "/level_backup_test.json");
         }
 
-        Assert.Equal(Common.CHOCOLATE_1, new Match3LevelStructure(new Match3LevelParameters(loaded.Single())).GetChipType(3, 4));
+        var read = new Match3LevelParameters(loaded.Single());
+        Assert.Equal(Common.CHOCOLATE_1, new Match3LevelStructure(read).GetChipType(3, 4));
+        Assert.Equal(new[] { 30, 60 }, read.ingredientsOnTurnsPercents);
         Assert.Equal(new[] { "Chocolate" }, LevelParser.ParseLevel(loaded.Single()).blockersUsed);
     }
 

@@ -46,6 +46,12 @@ public class Match3Level
 	public int bonusAccumulation;
 	public int bonusComboAccumulation;
 	public string groupId = "";
+	public double[] colorWeights;
+	public List<int> flowerbedColors;
+	public List<int> ingredientsOnTurnsPercents;
+	public int pandaMax;
+	public int pandaColor;
+	public Match3.IPoint pandaPosition;
 
 	public string fieldPattern = "";
 	public string colorPattern = "";

@@ -42,6 +42,10 @@ public class Match3LevelParameters : IMatch3LevelParameters
 		disabledHintOnIdle = level.disabledHintOnIdle;
 		bonusAccumulation = level.bonusAccumulation;
 		bonusComboAccumulation = level.bonusComboAccumulation;
+		colorWeights = level.colorWeights;
+		flowerbedColors = level.flowerbedColors;
+		ingredientsOnTurnsPercents = level.ingredientsOnTurnsPercents;
+		pandaMax = level.pandaMax; pandaColor = level.pandaColor; pandaPosition = level.pandaPosition;
 
 		fieldPattern = Numbers(level.fieldPattern, 1);
 		colorPattern = Numbers(level.colorPattern, -1);
@@ -88,6 +92,8 @@ public class Match3LevelParameters : IMatch3LevelParameters
 			jarIngredientProbability = jarIngredientProbability, jarIngredientDeepSensor = jarIngredientDeepSensor,
 			boostersLocked = boostersLocked, disabledHintOnIdle = disabledHintOnIdle,
 			bonusAccumulation = bonusAccumulation, bonusComboAccumulation = bonusComboAccumulation,
+			colorWeights = colorWeights, flowerbedColors = flowerbedColors, ingredientsOnTurnsPercents = ingredientsOnTurnsPercents,
+			pandaMax = pandaMax, pandaColor = pandaColor, pandaPosition = pandaPosition,
 			fieldPattern = GridToString(fieldPattern), colorPattern = GridToString(colorPattern),
 			superPattern = GridToString(superPattern), modifiersPattern = GridToString(modifiersPattern),
 			tilesPattern = GridToString(tilesPattern), gumPattern = GridToString(gumPattern),
