@@ -43,7 +43,7 @@ public class TownTests : SessionTest
     }
 
     [Fact]
-    public void EnteringTheTownShowsTheBuildingsOfThePlayersLevelAndOpeningTheNextOneMakesItStandAndCallsBack()
+    public void EnteringTheTownShowsTheBuildingsOfThePlayersLevelAndOpeningTheEarnedOneMakesItStandAndCallsBack()
     {
         // the shipped world has one building; here three of ten levels each, as the scene above holds
         var shipped = WorldsMapping.I.Worlds[0];
@@ -70,19 +70,25 @@ public class TownTests : SessionTest
             Assert.Equal(new[] { true, false, false }, views.Select(v => v.Building.activeSelf));
             Assert.False(session.EventChainManager.Any());
 
-            // the open building's sphere plays; the building stands and the caller hears once it has played
+            // the building just earned (before the one being built) shows its sphere, which breaks; then it stands
             string opened = "none";
             var handler = new OpenBuildingHandler(town.TownViewSystem);
             handler.Handle(session, new OpenBuildingEvent(id => opened = id));
             Assert.Equal("none", opened);
-            Assert.False(views[1].Building.activeSelf);
+            Assert.False(views[0].Building.activeSelf);
 
-            views[1].Sphere.SphereAnimator.OnAnimationComplete();
-            Assert.Equal("building1", opened);
-            Assert.Equal(new[] { BuildingState.Opened, BuildingState.Opened, BuildingState.Closed }, States());
-            Assert.True(views[1].Building.activeSelf);
+            views[0].Sphere.SphereAnimator.OnAnimationComplete();
+            Assert.Equal("building0", opened);
+            Assert.Equal(new[] { BuildingState.Opened, BuildingState.Open, BuildingState.Closed }, States());
+            Assert.True(views[0].Building.activeSelf);
 
-            // with no building open, the callback comes at once with no name, so the chain does not wait
+            // a previous world shown as it was before its last building: that one opens
+            new LastClosed().Set(town.TownViewSystem);
+            handler.Handle(session, new OpenBuildingEvent(id => opened = id));
+            views[2].Sphere.SphereAnimator.OnAnimationComplete();
+            Assert.Equal("building2", opened);
+
+            // with every building built, the callback comes at once with no name, so the chain does not wait
             handler.Handle(session, new OpenBuildingEvent(id => opened = id));
             Assert.Null(opened);
         }

@@ -8,8 +8,9 @@ using Town.Buildings.View.Sphere;
 namespace EventHandlers
 {
     /// <summary>
-    /// Opens the town's next building: its sphere plays the destroy animation, then the building stands and the
-    /// event's callback gets the building's name; with no building to open the callback gets none at once.
+    /// Opens the building just earned (the one before the building being built, or in a world shown as it was before
+    /// its last building, that last one): its sphere shows and plays the destroy animation, then the building stands
+    /// and the event's callback gets the building's name; with no building to open the callback gets none at once.
     /// </summary>
     public class OpenBuildingHandler : EventHandler<OpenBuildingEvent>
     {
@@ -22,13 +23,16 @@ namespace EventHandlers
 
         public override void Handle(GameSession gameSession, OpenBuildingEvent e)
         {
-            var view = _townViewSystem.GetCurrent()?.BuildingViews.List.FirstOrDefault(b => b.State == BuildingState.Open);
+            var views = _townViewSystem.GetCurrent()?.BuildingViews.List;
+            var current = views?.FindIndex(b => b.State == BuildingState.Open) ?? -1;
+            var view = current > 0 ? views[current - 1] : current < 0 ? views?.LastOrDefault(b => b.State == BuildingState.Closed) : null;
             if (view == null)
             {
                 e.OnOpened?.Invoke(null);
                 return;
             }
 
+            new Open(view, _townViewSystem).OnEnter();
             view.Sphere.SphereAnimator.Play(SphereAnimation.Destroy, () =>
             {
                 new Opened(view, _townViewSystem).OnEnter();
