@@ -117,16 +117,18 @@ public class TownTests : SessionTest
         {
             var progress = NewSession().PlayerProgress;
             string World() => mapping.GetWorld(progress.Match3ProgressState).SceneName;
+            string Previous() => mapping.GetPreviousWorld(progress.Match3ProgressState).SceneName;
 
-            // a new player winning on from the last world's last level: the worlds come round from the loop start
+            // a new player winning on from the last world's last level: the worlds come round from the loop start,
+            // each after the one before it
             progress.SetCurrentLevel(39);
             var worlds = new List<string>();
             foreach (var level in new[] { 40, 59, 60, 70 })
             {
                 while (progress.Match3ProgressState.currentLevelIndex < level) progress.CompleteCurrentLevel();
-                worlds.Add(World());
+                worlds.Add(Previous() + ">" + World());
             }
-            Assert.Equal(new[] { "w1", "w1", "w2", "w1" }, worlds);
+            Assert.Equal(new[] { "w2>w1", "w2>w1", "w1>w2", "w2>w1" }, worlds);
 
             // a level set at once (a synced or migrated progress) is in the same worlds
             Assert.Equal(new[] { "w0", "w1", "w2", "w1", "w1", "w2", "w1" },

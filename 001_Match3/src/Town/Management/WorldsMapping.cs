@@ -111,11 +111,13 @@ namespace Town.Management
                 : Worlds[Mathf.Clamp(state.curSagaWorldIndex, 0, Worlds.Count - 1)];
         }
 
+        // в круге миров предыдущий - мир круга перед текущим; перед первым миром круга - последний мир списка
+        // (и при первом входе в круг, и при новом круге)
         public World GetPreviousWorld(Match3ProgressState state)
         {
-            if (state.inWorldLoop && state.prevWorldIndex >= 0)
-                return Worlds[LoopStartWorld + state.prevWorldIndex % LoopLength];
-            return state.inWorldLoop ? Worlds[Worlds.Count - 1] : Worlds[Mathf.Clamp(state.prevWorldIndex, 0, Worlds.Count - 1)];
+            if (state.inWorldLoop)
+                return state.curLoopWorldIndex > 0 ? Worlds[LoopStartWorld + (state.curLoopWorldIndex - 1) % LoopLength] : Worlds[Worlds.Count - 1];
+            return Worlds[Mathf.Clamp(state.prevWorldIndex, 0, Worlds.Count - 1)];
         }
 
         private void OnEnable()
