@@ -45,16 +45,33 @@ namespace UnityEngine
             var file = Find(path);
             if (file == null) return null;
             Object asset = null;
-            if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) asset = new TextAsset(File.ReadAllBytes(file));
+            if (file.EndsWith(".prefab"))
+            {
+                if (systemTypeInstance.IsAssignableFrom(typeof(GameObject))) asset = Placeholder(file);
+            }
+            else if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) asset = new TextAsset(File.ReadAllBytes(file));
             else if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && file.EndsWith(".json"))
             {
                 var so = ScriptableObject.CreateInstance(systemTypeInstance);
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
                 asset = so;
             }
-            else if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) && file.EndsWith(".prefab")) asset = new GameObject();
             if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
             return asset;
+        }
+
+        // one empty object a placeholder file, as an asset: in no scene, so nothing finds, runs or unloads it
+        private static readonly System.Collections.Generic.Dictionary<string, GameObject> Placeholders = new System.Collections.Generic.Dictionary<string, GameObject>();
+
+        private static GameObject Placeholder(string file)
+        {
+            if (!Placeholders.TryGetValue(file, out var placeholder))
+            {
+                placeholder = new GameObject();
+                GameObject.All.Remove(placeholder);
+                Placeholders[file] = placeholder;
+            }
+            return placeholder;
         }
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Load<T>(path));

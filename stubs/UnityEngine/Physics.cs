@@ -17,12 +17,6 @@ namespace UnityEngine
         public override Bounds bounds => new Bounds(transform.TransformPoint(offset), Vector3.Scale(size, transform.lossyScale));
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        public override Bounds bounds => new Bounds(transform.TransformPoint(offset), Vector3.one * 2f * radius * transform.lossyScale.x);
-    }
-
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }

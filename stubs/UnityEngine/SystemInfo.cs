@@ -1,5 +1,6 @@
 // Stand-in for Unity's SystemInfo: the values of this machine where .NET tells them (processors, memory, OS),
-// no graphics device, and the capabilities of a desktop player without sensors.
+// no graphics device, and the capabilities of a desktop player without sensors. The device's unique identifier is, as
+// the engine's desktop player makes it, a hash of this machine's id (its name where it has none).
 using System;
 using System.Runtime.InteropServices;
 
@@ -20,7 +21,15 @@ namespace UnityEngine
         public static string deviceModel => RuntimeInformation.OSArchitecture.ToString();
         public static string deviceName => Environment.MachineName;
         public static DeviceType deviceType => DeviceType.Desktop;
-        public static string deviceUniqueIdentifier => unsupportedIdentifier;
+        public static string deviceUniqueIdentifier { get; } = MachineHash();
+
+        private static string MachineHash()
+        {
+            var id = System.IO.File.Exists("/etc/machine-id") ? System.IO.File.ReadAllText("/etc/machine-id").Trim() : Environment.MachineName;
+            using (var sha = System.Security.Cryptography.SHA1.Create())
+                return BitConverter.ToString(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(id))).Replace("-", "").ToLowerInvariant();
+        }
+
         public static int graphicsDeviceID => 0;
         public static string graphicsDeviceName => "Null Device";
         public static string graphicsDeviceVendor => "";
