@@ -9,13 +9,13 @@ using UI.Widgets.Ruby;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.UI;
-using Views = UI.Bank.ExpeditionsBundleBank.Views;
+using ExpeditionsViews = UI.Bank.ExpeditionsBundleBank.Views;
 
 namespace UI.Bank.BundleBankUI {
     public class ExpeditionsBundleBankUI : ExpeditionsPopup {
         public RubyWidgetUI RubyWidget;
-        public Views.BundlesView BundlesView;
-        public Views.SimpleBundlesView SimpleBundlesView;
+        public ExpeditionsViews.BundlesView BundlesView;
+        public ExpeditionsViews.SimpleBundlesView SimpleBundlesView;
         private Models.BundleBankModel _fullModel;
         public ScrollRect ScrollRect;
         private Coroutine _animator;
@@ -57,23 +57,25 @@ namespace UI.Bank.BundleBankUI {
                 _animator = null;
             }
 
-            BundlesView.Initialize(model.Bundles);
-            SimpleBundlesView.Initialize(model.SimpleBundles);
-            {
-                List<Views.ViewBase> views = new List<Views.ViewBase>();
+            AsyncAwait<GameObject> asyncAwait = new AsyncAwait<GameObject>();
+            asyncAwait.Add(BundlesView.Initialize(model.Bundles));
+            asyncAwait.Add(SimpleBundlesView.Initialize(model.SimpleBundles));
+            asyncAwait.Ready += list => {
+                List<ExpeditionsViews.ViewBase> views = new List<ExpeditionsViews.ViewBase>();
             
-                views.AddRange(BundlesView.Instances.Cast<Views.ViewBase>().ToList());
-                views.AddRange(SimpleBundlesView.Instances.Cast<Views.ViewBase>().ToList());
+                views.AddRange(BundlesView.Instances.Cast<ExpeditionsViews.ViewBase>().ToList());
+                views.AddRange(SimpleBundlesView.Instances.Cast<ExpeditionsViews.ViewBase>().ToList());
             
                 _animator = StartCoroutine(Animate(views));
                 StartCoroutine(ScrollFix());
-            }
+            };
+            asyncAwait.Await();
             
             StartCoroutine(ScrollFix());
         }
 
-        private IEnumerator Animate(List<Views.ViewBase> views) {
-            foreach (Views.ViewBase view in views) {
+        private IEnumerator Animate(List<ExpeditionsViews.ViewBase> views) {
+            foreach (ExpeditionsViews.ViewBase view in views) {
                 view.Animate();
 
                 yield return new WaitForSeconds(AnimationOffset);
