@@ -171,12 +171,12 @@ namespace LoadableContent.Puzzle.Logic
             });
         }
 
-        public void ShowSimplePointsReward(Action callback)
+        public void ShowSimplePointsReward(Action callback = null)
         {
             ShowPointsReward(2, callback, false);
         }
 
-        public void ShowPremiumPointsReward(Action callback)
+        public void ShowPremiumPointsReward(Action callback = null)
         {
             ShowPointsReward(6, callback, true);
         }

@@ -19,11 +19,11 @@ namespace SelfOrderableEventChain.Entries.Puzzles
             base.OnEnter();
             if (_premium)
             {
-                _model.ShowPremiumPointsReward(() => GameSession.EventChainManager.ResumeChain(new StandardChainResumer()));
+                _model.ShowPremiumPointsReward();
             }
             else
             {
-                _model.ShowSimplePointsReward(() => GameSession.EventChainManager.ResumeChain(new StandardChainResumer()));
+                _model.ShowSimplePointsReward();
             }
         }
 
