@@ -49,7 +49,6 @@ namespace SelfOrderableEventChain
         tutorial_Tournament,
         tutorial_STORIES_TOWN,
         tutorial_CRYPTEX,
-        tutorial_CONFECTUM,
         tutorial_MAGIC_POUCH,
         tutorial_PUZZLE,
         tutorial_EXPEDITIONS,

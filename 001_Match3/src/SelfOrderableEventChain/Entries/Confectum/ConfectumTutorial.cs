@@ -22,7 +22,7 @@ namespace SelfOrderableEventChain.Entries.Confectum
         private HighlightScreen _screen;
         
         public ConfectumTutorial(ConfectumModel model)
-            : base(ChainEntryId.tutorial_CONFECTUM) {
+            : base(ChainEntryId.tutorial_MAGIC_POUCH) {
             _model = model;
         }
 
