@@ -58,12 +58,17 @@ public class StoriesGameState : GameStateBase
 		hud.Initialize();
 		hud.SetProgress(_model.StoryData.levelsComplete, config.LastLevel());
 		hud.MapController.Clear();
-		hud.MapController.Current = hud.MapController.Create(config.GetMap(level));
-		if (hud.MapController.Current != null)
+		// the map of the level to play (the config counts levels from 0 there), its buttons from the map's first level
+		var map = config.GetMap(_model.StoryData.levelsComplete);
+		var view = hud.MapController.Current = hud.MapController.Create(map);
+		if (view != null)
 		{
-			hud.MapController.Current.SetFromLevel(config.GetFirstMapLevel(level), level, OnLevelClick);
-			hud.MapController.Current.SetItems(level);
-			hud.MapController.Current.SetGifts(level);
+			view.StoryConfig = config;
+			view.Config = map;
+			view.SetRewardsTooltips(map.Rewards);
+			view.SetFromLevel(config.GetFirstMapLevel(_model.StoryData.levelsComplete), level, OnLevelClick);
+			view.SetItems(level);
+			view.SetGifts(level);
 		}
 		hud.Show();
 
