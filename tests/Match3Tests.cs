@@ -148,6 +148,20 @@ public class Match3Tests : EngineTest, IDisposable
     }
 
     [Fact]
+    public void ALightningBonusInAMatchHitsEveryChipOfItsColourOnTheBoard()
+    {
+        var core = Board("3,2,3,1,0", "0,1,0,3,2", "2,0,1,2,0");
+        LogicFactory.CreateBonusLightningInCell(core.Grid.GetCell(0, 1), ChipColor.BLUE);
+        var blue = new[] { ChipAt(core, 4, 0), ChipAt(core, 4, 2) };
+
+        Swap(core, 1, 1, 1, 2);
+
+        Assert.DoesNotContain(Chips(core), blue.Contains);
+        Assert.DoesNotContain(null, Chips(core));
+        Assert.Equal(9, core.TurnsManager.Turns);
+    }
+
+    [Fact]
     public void CellsTheLevelLeavesUnsetGetChipsOfItsColoursAtRandomWithNoLineReadyMade()
     {
         var core = Board(Enumerable.Repeat("-1,-1,-1,-1,-1", 5).ToArray());

@@ -2,8 +2,8 @@ namespace Match3
 {
     public enum LightningReason
     {
-        BONUS,
         BONUS_LIGHTNING,
+        BONUS = BONUS_LIGHTNING,
         CHARGING_MECHANISM,
     }
 }
