@@ -88,9 +88,9 @@ public class TownTests : SessionTest
             views[2].Sphere.SphereAnimator.OnAnimationComplete();
             Assert.Equal("building2", opened);
 
-            // with every building built, the callback comes at once with no name, so the chain does not wait
-            handler.Handle(session, new OpenBuildingEvent(id => opened = id));
-            Assert.Null(opened);
+            // with every building built there is no callback: the entry is instant, and a callback would resume the one after it
+            handler.Handle(session, new OpenBuildingEvent(id => opened = null));
+            Assert.Equal("building2", opened);
         }
         finally
         {

@@ -10,7 +10,8 @@ namespace EventHandlers
     /// <summary>
     /// Opens the building just earned (the one before the building being built, or in a world shown as it was before
     /// its last building, that last one): its sphere shows and plays the destroy animation, then the building stands
-    /// and the event's callback gets the building's name; with no building to open the callback gets none at once.
+    /// and the event's callback gets the building's name; with no building to open there is no callback (the chain's
+    /// open-building entries are instant, so a callback then would resume the entry after them).
     /// </summary>
     public class OpenBuildingHandler : EventHandler<OpenBuildingEvent>
     {
@@ -28,7 +29,6 @@ namespace EventHandlers
             var view = current > 0 ? views[current - 1] : current < 0 ? views?.LastOrDefault(b => b.State == BuildingState.Closed) : null;
             if (view == null)
             {
-                e.OnOpened?.Invoke(null);
                 return;
             }
 
