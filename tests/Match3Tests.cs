@@ -177,4 +177,14 @@ public class Match3Tests : EngineTest, IDisposable
                 Assert.False(At(y, x) == At(y + 1, x) && At(y, x) == At(y + 2, x));
             }
     }
+
+    [Fact]
+    public void BlockersLoadAtEveryLevelTheBoardCodesName()
+    {
+        var core = Board("118,47,35,1", "0,0,1,0", "2,3,2,3");
+
+        Assert.Equal(5, ((ChipModelStone)ChipAt(core, 0, 0).TopModel).Level);
+        Assert.Equal(3, ((ChipModelLicoriceStatic)ChipAt(core, 1, 0).TopModel).Level);
+        Assert.Equal(3, ((ChipModelLicorice)ChipAt(core, 2, 0).TopModel).Level);
+    }
 }

@@ -3,7 +3,7 @@ namespace Match3
     // слой поверх фишки: пока он цел, фишка под ним не матчится и не двигается
     public class ChipModelGum : ChipModelBlockerBase
     {
-        private const int MAX_LEVELS = 2;
+        private const int MAX_LEVELS = 4;
 
         public ChipModelGum(Chip rootChip, int level) : base(rootChip, level)
         {

@@ -2,7 +2,7 @@ namespace Match3
 {
     public class ChipModelLicorice : ChipModelBlockerBase
     {
-        private const int MAX_LEVELS = 2;
+        private const int MAX_LEVELS = 3;
 
         public ChipModelLicorice(Chip rootChip, int level) : base(rootChip, level)
         {

@@ -2,7 +2,7 @@ namespace Match3
 {
     public class ChipModelStone : ChipModelStaticBlockerBase
     {
-        private const int MAX_LEVELS = 2;
+        private const int MAX_LEVELS = 5;
 
         public ChipModelStone(Chip rootChip, int level) : base(rootChip, level)
         {
