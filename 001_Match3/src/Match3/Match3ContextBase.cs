@@ -135,7 +135,9 @@ namespace Match3
 
         public virtual string GetMatch3BackgroundPath()
         {
-            return "Assets/Prefabs/Match3/Backgrounds/PREF_Match3Background_" + Type + ".prefab";
+            // the saga's old names share its value: its name is said outright, not left to the enum's ToString
+            var name = Type == Match3ContextType.Saga ? nameof(Match3ContextType.Saga) : Type.ToString();
+            return "Assets/Prefabs/Match3/Backgrounds/PREF_Match3Background_" + name + ".prefab";
         }
 
         public virtual string GetMatch3ResourcesKeeperScene()
