@@ -45,7 +45,7 @@ public static class TimeHelper
 		return (long)(time.Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
 	}
 
-	public static long TotalSeconds(DateTime date)
+	public static long TotalSeconds(this DateTime date)
 	{
 		return (long) date.Subtract(DateTime.MinValue).TotalSeconds;
 	}
@@ -220,6 +220,6 @@ public static class TimeHelper
 	public static bool IsPeriodExpired(long startTimeSeconds, long checkPeriod)
 	{
 		var localTimeSeconds = DateTime.Now;
-		return Utils.TimeMachine.TotalUnixSeconds(localTimeSeconds) - startTimeSeconds >= checkPeriod;
+		return localTimeSeconds.TotalSeconds() - startTimeSeconds >= checkPeriod;
 	}
 }
