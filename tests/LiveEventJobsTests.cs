@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Events.UIEvents;
 using GameEvents.Puzzle.Logic;
 using LoadableContent.Confectum;
 using LoadableContent.Core;
@@ -166,6 +167,19 @@ public class LiveEventJobsTests : SessionTest
         model.OnChainAggregate(EventChainAggregator.EventChainAggregateState.Town, chain);
         Assert.Equal(new[] { ChainEntryId.tutorial_STORIES_TOWN, ChainEntryId.popup_STORIES_INFO }, chain.List.Select(e => e.Id));
         Assert.Equal(0, data.SagaWinsCount);
+    }
+
+    [Fact]
+    public void AStoryInTheManifestGetsItsPlayersDataFromTheContentManagerAsTheOtherContentsDo()
+    {
+        var session = NewSession();
+        session.InitManifestManager();
+        session.ManifestManager.Manifest.Add(new EntrySE { _campaignId = "story_1", _templateId = "detective", _type = LCConst.SE,
+            _distribution = ManifestEntry.FIXED, _till = TimeMachine.NowUnixSeconds(true) + 3600 });
+
+        UIEventManager.OnEvent(new ManifestEvent("ManifestEvent.UPDATE"));
+
+        Assert.IsType<StoryStateData>(session.PlayerProgress.GetLCData(LCConst.SE, "story_1"));
     }
 
     [Fact]

@@ -23,6 +23,11 @@ public class StoryStateData : LCData
         this.lastChance = lastChance;
     }
 
+    // as the content manager makes each content's data: from its id and distribution
+    public StoryStateData(string id, DistributionData distribution) : this(id, distribution, false)
+    {
+    }
+
     public override bool IsActive() => base.IsActive() && !completed;
 
     // отладка: история как только что начатая
