@@ -39,10 +39,6 @@ namespace DG.Tweening
         /// <summary>Kills every tween (without calling their callbacks); the ones of every update type.</summary>
         public static void Clear(bool destroy = false) => TweenRunner.Clear();
 
-        /// <summary>Updates the tweens set to UpdateType.Manual.</summary>
-        public static void ManualUpdate(float deltaTime, float unscaledDeltaTime) =>
-            TweenRunner.Run(UpdateType.Manual, deltaTime, unscaledDeltaTime);
-
         internal static Color LerpColor(Color a, Color b, float t) =>
             new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
     }

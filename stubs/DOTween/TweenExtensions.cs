@@ -21,13 +21,5 @@ namespace DG.Tweening
         public static bool IsActive(this Tween t) => t != null && t.active;
 
         public static bool IsComplete(this Tween t) => t != null && t.active && t.isComplete;
-
-        /// <summary>Elapsed part (0..1) of the current loop.</summary>
-        public static float ElapsedDirectionalPercentage(this Tween t)
-        {
-            if (t == null || !t.active) return 0f;
-            if (t.isComplete || t.duration <= 0f) return t.started ? 1f : 0f;
-            return t.position / t.duration;
-        }
     }
 }

@@ -30,22 +30,8 @@ namespace DG.Tweening
         }
 
         /// <summary>Which update runs the tween; isIndependentUpdate: unscaled time (ignores Time.timeScale).</summary>
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
-        {
-            if (t != null && t.active)
-            {
-                t.updateType = updateType;
-                t.isIndependentUpdate = isIndependentUpdate;
-            }
-            return t;
-        }
 
         /// <summary>If set, the duration given is a speed in units per second.</summary>
-        public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween
-        {
-            if (t != null && t.active && !t.started) t.isSpeedBased = isSpeedBased;
-            return t;
-        }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
         {
@@ -53,11 +39,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null && t.active) t.onUpdate = action;
-            return t;
-        }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {

@@ -26,8 +26,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public bool IsDone => _operation != null && _operation.IsDone;
         public TObject Result => _operation == null ? default : _operation.Result;
-        public AsyncOperationStatus Status => _operation == null ? AsyncOperationStatus.None : _operation.Status;
-        public Exception OperationException => _operation?.Exception;
 
         public event Action<AsyncOperationHandle<TObject>> Completed
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
     public class AnimationClip : Motion
     {
         public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -23,8 +22,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal int _hash; internal float _time, _length;
-        public float normalizedTime => _length > 0 ? _time / _length : 1f;
-        public float length => _length;
         public float speed => 1f;
     }
 
@@ -49,9 +46,7 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) => Play(StringToHash(stateName), -1, 0f);
-        public void Play(string stateName, int layer) => Play(StringToHash(stateName), layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) => Play(StringToHash(stateName), layer, normalizedTime);
-        public void Play(int stateNameHash) => Play(stateNameHash, -1, 0f);
         public void Play(int stateNameHash, int layer, float normalizedTime) { _state = stateNameHash; _stateTime = normalizedTime; }
 
         public void SetTrigger(string name) => _triggers.Add(StringToHash(name));
@@ -59,10 +54,7 @@ namespace UnityEngine
         public void ResetTrigger(string name) => _triggers.Remove(StringToHash(name));
         public void SetBool(string name, bool value) => _parameters[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => _parameters[id] = value;
-        public bool GetBool(string name) => _parameters.TryGetValue(StringToHash(name), out var v) && (bool)v;
-        public void SetFloat(string name, float value) => _parameters[StringToHash(name)] = value;
         public void SetFloat(int id, float value) => _parameters[id] = value;
-        public float GetFloat(string name) => _parameters.TryGetValue(StringToHash(name), out var v) ? (float)v : 0f;
         public void Update(float deltaTime) => _stateTime += deltaTime * speed;
         public void Rebind() { _parameters.Clear(); _triggers.Clear(); _state = 0; _stateTime = 0f; }
 
@@ -80,8 +72,6 @@ namespace UnityEngine
         public float time { get; set; }
         public float speed { get; set; } = 1f;
         public float length => clip?.length ?? 0f;
-        public float normalizedTime { get => length > 0 ? time / length : 0f; set => time = value * length; }
-        public WrapMode wrapMode { get; set; }
     }
 
     public sealed class Animation : Behaviour, IEnumerable<AnimationState>
@@ -90,7 +80,6 @@ namespace UnityEngine
         private AnimationState _playing;
 
         public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
         public bool isPlaying => _playing != null;
 
         public AnimationState this[string name] => _states.FirstOrDefault(s => s.name == name);
@@ -132,9 +121,6 @@ namespace UnityEngine
         public AnimationCurve(params Keyframe[] keys) { _keys = keys.OrderBy(k => k.time).ToList(); }
         public AnimationCurve() : this(new Keyframe[0]) { }
 
-        public Keyframe[] keys { get => _keys.ToArray(); set => _keys = value.OrderBy(k => k.time).ToList(); }
-        public int length => _keys.Count;
-        public Keyframe this[int index] => _keys[index];
 
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
             new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
@@ -146,7 +132,6 @@ namespace UnityEngine
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
         public int AddKey(Keyframe key)
         {
             _keys.Add(key);

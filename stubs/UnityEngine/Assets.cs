@@ -74,7 +74,6 @@ namespace UnityEngine
             return placeholder;
         }
 
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Load<T>(path));
 
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
         public static void UnloadAsset(Object assetToUnload) { }

@@ -12,21 +12,16 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject?.transform;
         public new string name { get => gameObject?.name; set { if (gameObject != null) gameObject.name = value; } }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         internal virtual void ResetState() { }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => gameObject.GetComponentsInChildren(includeInactive, results);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => EngineLoop.Send(this, methodName);
     }
 
     public class Behaviour : Component
@@ -71,14 +66,11 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
         /// <summary>Stops the coroutines started by name; this stand-in starts none by name.</summary>
-        public void StopCoroutine(string methodName) { }
-        public void StopCoroutine(IEnumerator routine) => _coroutines.Find(c => c.Routine == routine)?.Stop();
         public void StopAllCoroutines() { foreach (var c in _coroutines.ToArray()) c.Stop(); }
 
         public void Invoke(string methodName, float time) => EngineLoop.Schedule(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.Schedule(this, methodName, time, repeatRate);
         public void CancelInvoke() => EngineLoop.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => EngineLoop.CancelInvoke(this, methodName);
 
     }
 }

@@ -113,7 +113,6 @@ namespace UnityEngine
         public bool isDone { get; protected set; }
         public float progress { get; protected set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed
         {

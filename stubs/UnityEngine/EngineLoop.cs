@@ -48,7 +48,6 @@ namespace UnityEngine
         }
 
         /// <summary>Runs the given number of frames.</summary>
-        public static void Run(int frames) { for (int i = 0; i < frames; i++) Frame(); }
 
         /// <summary>Runs frames until the given (unscaled) seconds have passed.</summary>
         public static void RunFor(float seconds)
@@ -58,11 +57,6 @@ namespace UnityEngine
         }
 
         /// <summary>Runs frames until the condition holds or maxFrames have run; returns whether it holds.</summary>
-        public static bool RunUntil(Func<bool> condition, int maxFrames = 10000)
-        {
-            for (int i = 0; i < maxFrames && !condition(); i++) Frame();
-            return condition();
-        }
 
         /// <summary>Sends OnApplicationPause(paused) to every active behaviour, as the engine does.</summary>
         public static void ApplicationPause(bool paused) { foreach (var b in Behaviours().ToList()) if (b.isActiveAndEnabled) Call(b, "OnApplicationPause", paused); }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Input (no device here): nothing is pressed or touched unless a host that plays the
-// device's part (a test) sets the state through Input.Simulate*; the state holds for the current frame.
+// Stand-in for Unity's Input (no device here): nothing is pressed or touched; the mouse position, acceleration and
+// gyroscope keep the values they are given.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,9 +22,6 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
         private static readonly List<Touch> _touches = new List<Touch>();
 
         public static Vector3 mousePosition { get; set; }
@@ -34,23 +31,13 @@ namespace UnityEngine
         public static Touch[] touches => _touches.ToArray();
         public static Touch GetTouch(int index) => _touches[index];
 
-        public static bool GetKey(KeyCode key) => _held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => _down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => _up.Contains(key);
-        public static bool GetMouseButton(int button) => _held.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => _down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => _up.Contains(KeyCode.Mouse0 + button);
+        public static bool GetKey(KeyCode key) => false;
+        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetKeyUp(KeyCode key) => false;
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
         public static float GetAxis(string axisName) => 0f;
-
-        /// <summary>For a host playing the device: presses (true) or releases (false) a key or mouse button this frame.</summary>
-        public static void SimulateKey(KeyCode key, bool pressed)
-        {
-            if (pressed) { _held.Add(key); _down.Add(key); } else { _held.Remove(key); _up.Add(key); }
-            EngineLoop.EndOfFrame -= ClearFrame;
-            EngineLoop.EndOfFrame += ClearFrame;
-        }
-
-        private static void ClearFrame() { _down.Clear(); _up.Clear(); }
     }
 
     public enum KeyCode

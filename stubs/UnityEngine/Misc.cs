@@ -13,7 +13,6 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         private bool _playing;
-        public bool isPlaying => _playing;
         public MainModule main => new MainModule(this);
 
         public struct MainModule
@@ -26,7 +25,6 @@ namespace UnityEngine
         private float _duration = 5f;
         public void Play() => Play(true);
         public void Play(bool withChildren) { foreach (var ps in Family(withChildren)) ps._playing = true; }
-        public void Stop() => Stop(true);
         public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { foreach (var ps in Family(withChildren)) ps._playing = false; }
         public void Clear() => Clear(true);
@@ -41,13 +39,11 @@ namespace UnityEngine
 
     public sealed class TrailRenderer : Renderer
     {
-        public float time { get; set; } = 5f;
         public void Clear() { }
     }
 
     public sealed class SpriteMask : Renderer
     {
-        public Sprite sprite { get; set; }
     }
 
     public sealed class TextMesh : Component
@@ -84,14 +80,12 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
@@ -135,7 +129,6 @@ namespace UnityEngine
     {
         private readonly ulong _u0, _u1;
         public Hash128(ulong u64_0, ulong u64_1) { _u0 = u64_0; _u1 = u64_1; }
-        public bool isValid => _u0 != 0 || _u1 != 0;
 
         public static Hash128 Parse(string hashString)
         {

@@ -48,7 +48,6 @@ namespace UnityEngine
             return copy;
         }
         public static Object Instantiate(Object original) => CloneObject(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => CloneObject(original, parent, false);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)

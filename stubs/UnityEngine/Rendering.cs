@@ -17,8 +17,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; _pixels = new Color[width * height]; }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
         public TextureFormat format { get; } = TextureFormat.RGBA32;
-        public Color[] GetPixels() => (Color[])_pixels.Clone();
-        public void SetPixels(Color[] colors) => _pixels = (Color[])colors.Clone();
         public Color32[] GetPixels32() => System.Array.ConvertAll(_pixels, c => (Color32)c);
         public void SetPixels32(Color32[] colors) => _pixels = System.Array.ConvertAll(colors, c => (Color)c);
         public void Apply() { }
@@ -41,7 +39,6 @@ namespace UnityEngine
         public float pixelsPerUnit { get; private set; } = 100f;
         public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit));
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
             new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
     }
@@ -61,15 +58,10 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public void SetFloat(int id, float value) => _properties[id] = value;
-        public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
         public float GetFloat(int id) => _properties.TryGetValue(id, out var v) ? (float)v : 0f;
-        public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
         public void SetColor(int id, Color value) => _properties[id] = value;
-        public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
         public Color GetColor(int id) => _properties.TryGetValue(id, out var v) ? (Color)v : default;
-        public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
         public void SetTexture(int id, Texture value) => _properties[id] = value;
     }
 
@@ -77,16 +69,13 @@ namespace UnityEngine
     {
         private Material _material;
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public Material sharedMaterial { get; set; }
         public Material material
         {
             get => _material ??= sharedMaterial == null ? null : new Material(sharedMaterial);
             set { _material = value; sharedMaterial = value; }
         }
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public enum SpriteDrawMode { Simple, Sliced, Tiled }
@@ -118,12 +107,10 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture { get; set; }
         public float aspect => (float)Screen.width / Screen.height;
