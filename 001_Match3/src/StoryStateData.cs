@@ -18,13 +18,7 @@ public class StoryStateData : LCData
     // можно дать последний шанс по окончании (новичкам)
     public bool lastChance;
 
-    public StoryStateData(string id, DistributionData distribution = null, bool lastChance = false) : base(id, distribution)
-    {
-        this.lastChance = lastChance;
-    }
-
-    // as the content manager makes each content's data: from its id and distribution
-    public StoryStateData(string id, DistributionData distribution) : this(id, distribution, false)
+    public StoryStateData(string id, DistributionData distribution = null) : base(id, distribution)
     {
     }
 

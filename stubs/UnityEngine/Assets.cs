@@ -1,6 +1,7 @@
 // Stand-in for Unity's asset types (ScriptableObject, TextAsset) and Resources: Resources.Load finds what the
 // project ships in the Resources folder copied beside the program (001_Match3/Resources): a TextAsset from any
-// file, a ScriptableObject from a JSON file of its fields, a GameObject from a blank placeholder `.prefab` file (an
+// file, a ScriptableObject from a JSON file of its fields (of the class its "m_Script" names, as an engine asset names
+// its script, when it names one: so a load asked as a base class gives the asset's own class), a GameObject from a blank placeholder `.prefab` file (an
 // empty object of that name: the engine's prefabs are not rebuilt); anything else, as the engine does for a missing
 // asset, null.
 using System;
@@ -52,9 +53,16 @@ namespace UnityEngine
             else if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) asset = new TextAsset(File.ReadAllBytes(file));
             else if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && file.EndsWith(".json"))
             {
-                var so = ScriptableObject.CreateInstance(systemTypeInstance);
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
-                asset = so;
+                var json = File.ReadAllText(file);
+                var script = Newtonsoft.Json.Linq.JObject.Parse(json).Value<string>("m_Script");
+                var type = script == null ? systemTypeInstance : AppDomain.CurrentDomain.GetAssemblies()
+                    .Select(a => a.GetType(script)).FirstOrDefault(t => t != null && systemTypeInstance.IsAssignableFrom(t));
+                if (type != null)
+                {
+                    var so = ScriptableObject.CreateInstance(type);
+                    JsonUtility.FromJsonOverwrite(json, so);
+                    asset = so;
+                }
             }
             if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
             return asset;

@@ -148,6 +148,12 @@ namespace LoadableContent.Core
             {
                 return;
             }
+
+            if (model is Story.StoryModel { Match3LevelsProvider: null } story)
+            {
+                story.LoadContent(OnContentLoadSuccess, OnContentLoadFailure);
+                return;
+            }
             
             UIEventManager.OnEvent(new ContentEvent("ContentEvent.LOADED", model));
             if (model.Start())
