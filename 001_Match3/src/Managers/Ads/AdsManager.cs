@@ -4,8 +4,8 @@ using UnityEngine;
 
 namespace Managers.Ads
 {
-    /// Rewarded video ads by placement. No ad network is reachable on this machine: no ad is ever available,
-    /// so CanShow is false and Show goes through the "no ad available" path (the fail callback).
+    /// Rewarded video ads by placement, through the ironSource SDK: when it has no ad, CanShow is false and Show
+    /// calls the fail callback; the SDK's rewarded event calls the success callback of the ad shown.
     public class AdsManager
     {
         public enum Placement
@@ -17,6 +17,7 @@ namespace Managers.Ads
 
         private readonly GameSession _gameSession;
         private bool _paused;
+        private Action<IronSourcePlacement> _onSuccess;
 
         public AdsManager(GameSession gameSession)
         {
@@ -25,7 +26,7 @@ namespace Managers.Ads
 
         public void Init()
         {
-            Debug.Log("AdsManager: no ad network on this machine, no ad available");
+            IronSourceEvents.onRewardedVideoAdRewardedEvent += placement => _onSuccess?.Invoke(placement);
         }
 
         public void OnApplicationPaused(bool pauseState)
@@ -55,12 +56,15 @@ namespace Managers.Ads
             }
 
             Track(AdEvent.SHOW, placement);
+            _onSuccess = onSuccess;
+            IronSource.Agent.showRewardedVideo(placement.ToString());
             return true;
         }
 
         private static bool IsRewardedVideoAvailable(Placement placement)
         {
-            return false;
+            return IronSource.Agent.isRewardedVideoAvailable() &&
+                   !IronSource.Agent.isRewardedVideoPlacementCapped(placement.ToString());
         }
 
         private void Track(string action, Placement placement)
