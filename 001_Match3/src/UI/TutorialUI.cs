@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Match3;
 using TMPro;
 using UnityEngine;
+using Welrafen.MCMU.Managers.LocaleManager;
 
 namespace UI
 {
@@ -28,8 +29,15 @@ namespace UI
 
         public void Init()
         {
+            SetupScreen();
             HideBubbles();
             ResetHighlight();
+        }
+
+        [UIAction]
+        public void OnClick()
+        {
+            M3Core.Instance.TutorialManager.OnUIClicked();
         }
 
         public void Show(Direction textPos, string text, TutorialStep step)
@@ -43,7 +51,7 @@ namespace UI
             }
             else
             {
-                bubble.Text.text = text;
+                bubble.Text.text = LocaleManager.Instance.Localize(text);
                 bubble.Root.SetActive(true);
             }
 
