@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using Events.UIEvents;
+using Match3;
+using Utils;
 using Xunit;
 
-public class ProgressTests : EngineTest
+public class ProgressTests : SessionTest
 {
     [Fact]
     public void SpendingTakesFreeItemsFirstAndReportsTheNewCount()
@@ -35,5 +37,20 @@ public class ProgressTests : EngineTest
 
         Assert.Equal(10, items.GetItemCount(Utils.Constants.Items.Ruby, false));
         Assert.Equal(0, items.GetFreeItemCount(Utils.Constants.Items.Ruby));
+    }
+
+    [Fact]
+    public void ASagaWinOpensTheNextLevelAndSavesItAndAStoryWinLeavesTheSagaLevel()
+    {
+        var session = NewSession();
+        var won = new Match3GameStatistics(0, 1) { GameResultState = Match3GameResult.PlayerWin };
+
+        session.CommandProcessor.Execute(new FinishMatch3Command(won, new Match3ContextBase(session, null, Match3ContextType.Saga), false, false));
+        Assert.Equal(1, session.PlayerProgress.Match3ProgressState.currentLevelIndex);
+        var saved = PlayerProgress.Deserialize(FileStorageUtils.LoadTextFile(Constants.PlayerProgressPath).Decrypt());
+        Assert.Equal(1, saved.Match3ProgressState.currentLevelIndex);
+
+        session.CommandProcessor.Execute(new FinishMatch3Command(won, new Match3ContextBase(session, null, Match3ContextType.Story), false, false));
+        Assert.Equal(1, session.PlayerProgress.Match3ProgressState.currentLevelIndex);
     }
 }

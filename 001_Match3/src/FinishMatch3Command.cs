@@ -22,7 +22,7 @@ public class FinishMatch3Command : CommandBase
     {
         if (_gameStatistics.GameResultState == Match3GameResult.PlayerWin)
         {
-            if (_match3Context.Type == Match3ContextType.Story)
+            if (_match3Context.Type == Match3ContextType.Saga)
                 gameSession.PlayerProgress.CompleteCurrentLevel();
 
             if (_match3Context.SpendLive && !_startedWithInfiniteLives)

@@ -32,10 +32,10 @@ public class Match3CheatSelectLevel : UiBase
         Button buttonComponent = instance.GetComponent<Button>();
         buttonComponent.GetComponentInChildren<Text>().text = $"{level.Id} ({level.Id - 989})";
         buttonComponent.onClick.RemoveAllListeners();
-        Match3ContextBase match3Context = GameSession.Match3ContextKeeper.CreateContext(Match3ContextType.Saga);
             
         buttonComponent.onClick.AddListener(delegate
         {
+            Match3ContextBase match3Context = GameSession.Match3ContextKeeper.CreateContext(level.GetLevelStructure(), Match3ContextType.Saga);
             GameSession.FSM.SetState(new LevelLoaderState(
                 GameSession,
                 new Match3PrewarmState(Utils.UIPath.FromType<LevelLoadingUI>(), GameSession, match3Context, new StartBoostersInfo()),
