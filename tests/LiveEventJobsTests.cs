@@ -9,6 +9,7 @@ using LoadableContent.Core.Manifest.Entries;
 using LoadableContent.MagicPouch;
 using LoadableContent.Puzzle.Logic;
 using LoadableContent.Story;
+using LoadableContent.Tournament;
 using Match3;
 using SelfOrderableEventChain;
 using SelfOrderableEventChain.Chain;
@@ -25,10 +26,10 @@ public class LiveEventJobsTests : SessionTest
         .Select(b => $"{{ Id: '{b}', BoosterId: '{b}', RequiresLevel: 100, ItemId: 'ruby', ShopOffer: 'hammers', Description: 'd' }}")) + "] }";
 
     /// The content's data spawned, its model created and given its config as the content manager does.
-    static T Spawn<T>(GameSession session, string type, LCData data, LCConfig config = null) where T : LCModel
+    static T Spawn<T>(GameSession session, string type, LCData data, LCConfig config = null, ManifestEntry entry = null) where T : LCModel
     {
         session.CommandProcessor.Execute(new LCSpawn(type, data));
-        var model = (T)System.Activator.CreateInstance(LCConst.MODELS[type], session, data, new ManifestEntry { _type = type });
+        var model = (T)System.Activator.CreateInstance(LCConst.MODELS[type], session, data, entry ?? new ManifestEntry { _type = type });
         model.Initialize(config);
         return model;
     }
@@ -219,5 +220,38 @@ public class LiveEventJobsTests : SessionTest
         Assert.True(balloon.IsActive(false));
         balloon.OnWin();
         Assert.False(balloon.IsActive(false));
+    }
+
+    [Fact]
+    public void AWonLevelScoresTheTournamentsColourAndJoiningIsRefusedBelowItsInitialScore()
+    {
+        var session = NewSession();
+        session.InitManifestManager();
+        var config = ScriptableObject.CreateInstance<TournamentConfig>();
+        config.Settings = new List<TournamentSettings> { new TournamentSettings { Type = TournamentType.ColorBlue, InitialScore = 3 } };
+        var data = new TOStateData("to_1", new Welrafen.MCMU.Managers.Manifest.Entries.DistributionData(ManifestEntry.FIXED, 2000000000, 0));
+        var model = Spawn<TournamentModel>(session, LCConst.TO, data, config, new EntryTO { _type = LCConst.TO, Mode = TournamentType.ColorBlue });
+        // the content manager's step once a content has loaded: it starts the model and keeps it
+        typeof(ContentManager).GetMethod("OnContentLoadSuccess", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(session.ContentManager, new object[] { model });
+        void Win(params ChipColor[] destroyed)
+        {
+            var won = new Match3GameStatistics(0, 1);
+            foreach (var colour in destroyed) Match3EventManager.OnEvent(new Match3Event_OnColorChipModelDestroyed(new ChipModelColor(null, colour)));
+            won.Dispose();
+            won.GameResultState = Match3GameResult.PlayerWin;
+            session.CommandProcessor.Execute(new FinishMatch3Command(won, Level(session, 0), false, false));
+        }
+        var join = new JoinTOCommand("to_1", model.InitialScore, new List<Reward>());
+
+        Win(ChipColor.BLUE, ChipColor.RED, ChipColor.BLUE, ChipColor.GREEN);
+        Assert.Equal(2, model.Score);
+        session.CommandProcessor.TryExecute(join);
+        Assert.False(model.InitRewardTaken);
+
+        Win(ChipColor.BLUE);
+        session.CommandProcessor.TryExecute(join);
+        Assert.Equal(3, model.Score);
+        Assert.True(model.InitRewardTaken);
     }
 }
