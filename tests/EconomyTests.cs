@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using Events.UIEvents;
 using Loading;
+using Match3;
 using Newtonsoft.Json.Linq;
+using UI.OutOfMovesUI;
 using UnityEngine;
 using Utils;
 using Welrafen.Helpers.JSON;
@@ -37,6 +39,7 @@ public abstract class SessionTest : EngineTest, IDisposable
         session.InitializeBGS();
         session.SetGameData(json.ToString().Deserialize<SerializableGameData>());
         session.SetPlayerProgress(new PlayerProgress("player", session.GameData));
+        session.BGSEventDispatcher.InitDataDependantStatManagers();
         session.SetCommandProcessor();
         session.SetInAppPurchaseGameManager();
         session.SetMatch3Levels(new Match3LevelsProvider(new List<Match3LevelData> { new Match3LevelData(new Match3Level()) }));
@@ -67,6 +70,35 @@ public class EconomyTests : SessionTest
         session.CommandProcessor.Execute(new BuyShopOfferCommand(session, "hammers", "shop"));
         Assert.Equal(4, items.GetItemCount("ruby"));
         Assert.Equal(4, items.GetItemCount("trickHummer"));
+    }
+
+    [Fact]
+    public void ATrickSpendsItsItemAndExtraMovesPayTheirPriceOrOpenTheBankWhenRubiesAreShort()
+    {
+        var session = NewSession(@"{ TrickTemplates: [ { Id: 'trickHummer', ItemId: 'trickHummer', Description: 'smash', ShopOfferId: 'hammers' } ],
+            GameSettingsTemplates: [ { GameSettingId: 'ExtraTurnsInMatch3Price', Value: '9' } ] }");
+        var items = session.PlayerProgress.Items;
+        var level = session.Match3ContextKeeper.CreateContext(Match3ContextType.Saga);
+
+        // the hammer as TrickManager runs it on a chip: its one item is spent; with none left it is refused
+        session.CommandProcessor.Execute(new UseTrickCommand("trickHummer", false, level));
+        session.CommandProcessor.Execute(new UseTrickCommand("trickHummer", false, level));
+        Assert.Equal(0, items.GetItemCount("trickHummer"));
+
+        // the first extra moves as OutOfMovesUI buys them (its checks, then the command; the board is not built here)
+        var buy = new BuyExtraTurnsCommand(session, 0, "moar");
+        Assert.DoesNotContain(RequirementCheckResult.NotEnoughItems, buy.CheckPreconditions(session.GameData, session.PlayerProgress));
+        session.CommandProcessor.Execute(buy);
+        Assert.Equal(1, items.GetItemCount("ruby"));
+
+        // the screen's buy button with one ruby left: the bank opens instead and nothing is paid
+        var bank = new List<UIEventBase>();
+        UIEventManager.AddListener(new UIEventManager.SingleEventListener(typeof(OpenBankWindowEvent), bank.Add));
+        var ui = new GameObject("outOfMoves").AddComponent<OutOfMovesUI>();
+        ui.SetGameSession(session);
+        ui.OnClickBuy();
+        Assert.Single(bank);
+        Assert.Equal(1, items.GetItemCount("ruby"));
     }
 
     [Fact]
