@@ -7,14 +7,19 @@ using TMPro;
 using UI;
 using UI.Bank;
 using UI.Bank.BankUI;
+using UI.Common.Buttons;
 using UI.Common.DebugMenu;
 using UI.GetLivesUI;
+using UI.Profile.Avatar;
+using UI.SettingsUI;
 using UI.Widgets.Lives;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;
 using Weldavo.Core.ComponentProxy.Common.Buttons;
 using Weldavo.Core.ComponentProxy.Common.Text;
+using Welrafen.MCMU.GD;
+using Welrafen.MCMU.Managers.LocaleManager;
 using Xunit;
 
 /// Screens built as their prefabs would hold them: child objects for the serialized fields they read.
@@ -161,7 +166,67 @@ public class UITests : SessionTest
         }
     }
 
-    static T Child<T>(Component parent, string name) where T : Component
+    [Fact]
+    public void TheSettingsTogglesSaveSoundAndMusicAndReachTheSoundControllerAndALanguageChangeChangesTheTexts()
+    {
+        var session = NewSession();
+        var persistent = Application.persistentDataPath;
+        var provider = LocalizedTextModule.LocalizationProvider;
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        try
+        {
+            File.WriteAllText(Constants.GetLocalLocalizationFilePath(Language.EN), "popup.settings.title = Settings");
+            File.WriteAllText(Constants.GetLocalLocalizationFilePath(Language.DE), "popup.settings.title = Einstellungen");
+            LocaleManager.Initialize(Language.EN, null);
+            LocalizedTextModule.LocalizationProvider = LocaleManager.Instance;
+            session.InitSoundController();
+            session.SoundController.LoadValues(session);
+
+            var ui = new GameObject("settings").AddComponent<SettingsUI>();
+            ToggleButton Toggle(string name)
+            {
+                var toggle = Child<ToggleButton>(ui, name);
+                toggle.Button = toggle.gameObject.AddComponent<Button>();
+                toggle.EnabledState = new GameObject("on");
+                toggle.DisabledState = new GameObject("off");
+                return toggle;
+            }
+            ui.SoundButton = Toggle("sound");
+            ui.MusicButton = Toggle("music");
+            ui.InfoText = Child<TextMeshProUGUI>(ui, "info");
+            ui.AvatarIcon = Child<Image>(ui, "avatar");
+            ui.AvatarView = Child<AvatarView>(ui, "view");
+            ui.AvatarViewFB = Child<AvatarViewFB>(ui, "viewFB");
+            var title = Localized(ui);
+            title.Key = "popup.settings.title";
+            ui.gameObject.SetActive(false); // as the UI manager keeps a screen until it is shown
+            ui.SetGameSession(session);
+            ui.Initialize().ShowWindow();
+            Assert.Equal("SETTINGS", Text(title));
+
+            ui.SoundButton.Button.onClick.Invoke();
+            ui.MusicButton.Button.onClick.Invoke();
+            var saved = PlayerProgress.Deserialize(File.ReadAllText(Constants.PlayerProgressPath).Decrypt()).SettingsState;
+            Assert.False(saved.Sound || saved.Music || session.PlayerProgress.SettingsState.Sound || session.PlayerProgress.SettingsState.Music);
+            Assert.False(session.SoundController.CanPlaySounds || session.SoundController.CanPlayMusic);
+            Assert.True(ui.SoundButton.DisabledState.activeSelf && ui.MusicButton.DisabledState.activeSelf);
+
+            ui.SoundButton.Button.onClick.Invoke();
+            Assert.True(session.PlayerProgress.SettingsState.Sound && session.SoundController.CanPlaySounds);
+
+            LocaleManager.Instance.SetLanguage(Language.DE);
+            Assert.Equal("EINSTELLUNGEN", Text(title));
+        }
+        finally
+        {
+            LocaleManager.Instance.Dispose();
+            LocalizedTextModule.LocalizationProvider = provider;
+            Directory.Delete(Application.persistentDataPath, true);
+            Application.persistentDataPath = persistent;
+        }
+    }
+
+    internal static T Child<T>(Component parent, string name) where T : Component
     {
         var child = new GameObject(name);
         child.transform.SetParent(parent.transform);
@@ -169,7 +234,7 @@ public class UITests : SessionTest
     }
 
     /// A text with its localizer, linked as the editor links it when the module is added and validated.
-    static LocalizedTextModule Localized(Component parent)
+    internal static LocalizedTextModule Localized(Component parent)
     {
         var text = Child<TextMeshProUGUI>(parent, "timer");
         var module = text.gameObject.AddComponent<LocalizedTextModule>();
@@ -178,10 +243,10 @@ public class UITests : SessionTest
         return module;
     }
 
-    static string Text(LocalizedTextModule module) => module.GetComponent<TextMeshProUGUI>().text;
+    internal static string Text(LocalizedTextModule module) => module.GetComponent<TextMeshProUGUI>().text;
 
     /// Sets a private serialized field, as the engine's serializer does from the prefab.
-    static void Set(object target, string field, object value)
+    internal static void Set(object target, string field, object value)
     {
         for (var type = target.GetType(); type != null; type = type.BaseType)
         {
