@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using UI;
+using UI.LoginFBUI;
 using UnityEngine;
 using UnityEngine.UI;
+using Welrafen.Managers.Social;
 using Xunit;
 
-public class ScreenTests : EngineTest
+public class ScreenTests : SessionTest
 {
     [Fact]
     public void AWindowsButtonsCallTheUIActionsOfTheirNameAndClosingTakesItOffTheVisibleList()
@@ -22,5 +25,38 @@ public class ScreenTests : EngineTest
         veil.onClick.Invoke();
         Assert.Equal(UiBase.UIBaseState.TweenOut, window.State);
         Assert.DoesNotContain(window, UiManager.GetRealVisible());
+    }
+
+    [Fact]
+    public void TheFacebookLoginWindowsLoginIsCancelledOnTheStandInAndClosesTheWindowLeavingThePlayersFacebookId()
+    {
+        var session = NewSession();
+        var window = new GameObject("loginFB").AddComponent<LoginFBUI>();
+        var login = UITests.Child<Button>(window, "OnLoginClick");
+        window.SetGameSession(session);
+        var (succeeded, onSuccess) = (false, FacebookManager.Instance.OnLoginSuccess);
+        FacebookManager.Instance.OnLoginSuccess = () => succeeded = true;
+        try
+        {
+            window.Initialize().ShowWindow();
+            login.onClick.Invoke();
+            Assert.True(window.IsVisible());
+
+            EngineLoop.Frame();
+            Assert.Equal(UiBase.UIBaseState.TweenOut, window.State);
+            Assert.False(succeeded || FacebookManager.Instance.IsAuthenticated);
+            Assert.Null(FacebookManager.Instance.User);
+            Assert.Equal("", session.PlayerProgress.facebookID);
+
+            // the window closes whatever the answer; the answer itself, as any caller gets it
+            var answers = new List<bool>();
+            FacebookManager.Instance.Login(answers.Add, true);
+            EngineLoop.Frame();
+            Assert.Equal(new[] { false }, answers);
+        }
+        finally
+        {
+            FacebookManager.Instance.OnLoginSuccess = onSuccess;
+        }
     }
 }
