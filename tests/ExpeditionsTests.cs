@@ -1,9 +1,22 @@
 using System.Collections.Generic;
+using System.Reflection;
+using Expeditions.Camera;
+using Expeditions.Managers;
 using Expeditions.Map;
+using Expeditions.Map.Exploration;
 using Expeditions.Map.PathFinding;
+using Expeditions.Narrative;
+using Expeditions.Narrative.Quests;
+using Expeditions.Palette;
+using Expeditions.Resources;
+using Expeditions.Tutorial;
+using LoadableContent.Core.Manifest;
+using LoadableContent.Core.Manifest.Entries;
+using LoadableContent.Expeditions;
+using UnityEngine;
 using Xunit;
 
-public class ExpeditionsTests
+public class ExpeditionsTests : SessionTest
 {
     private static readonly HashSet<GridPosition> Wall = new HashSet<GridPosition>
     {
@@ -28,5 +41,68 @@ public class ExpeditionsTests
     public void NoPathWhenTheTargetIsFartherThanTheAllowedLength()
     {
         Assert.Null(PathFinding.GetPath(new GridPosition(0, 0), new GridPosition(4, 0), Walkable, 3));
+    }
+
+    /// An expedition as the content manager loads it: its data spawned, its model given its config and the configs
+    /// its managers read (no quests, NPCs, tutorial or dialogues).
+    static ExpeditionModel Expedition(GameSession session)
+    {
+        session.InitSoundController();
+        var data = new ExpeditionData("expedition_1");
+        session.CommandProcessor.Execute(new LCSpawn(LCConst.EE, data));
+        var model = new ExpeditionModel(session, data, new ManifestEntry { _type = LCConst.EE, _templateId = "jungle" });
+        var config = ScriptableObject.CreateInstance<ExpeditionConfig>();
+        model.Initialize(config);
+        config.QuestConfig = ScriptableObject.CreateInstance<QuestConfig>();
+        config.QuestConfig.Quests = new List<Quest>();
+        config.NPCConfig = ScriptableObject.CreateInstance<NPCConfig>();
+        config.NPCConfig.Brushes = new List<NPCBrush>();
+        config.TutorialConfig = ScriptableObject.CreateInstance<TutorialConfig>();
+        config.TutorialConfig.Checkpoints = new List<TutorialBigStepConfig>();
+        config.DialogueConfig = ScriptableObject.CreateInstance<DialogueConfig>();
+        return model;
+    }
+
+    static EEBrush Brush(int hash, ObjectSpecificType specific)
+    {
+        var brush = ScriptableObject.CreateInstance<EEBrush>();
+        (brush.Hash, brush.Specific) = (hash, specific);
+        return brush;
+    }
+
+    [Fact]
+    public void AnExpeditionSessionStartsOnAMapWithCloudsAndItsObjectGridHoldsEachCloudInTheCloudsLayerWithItsBrush()
+    {
+        var model = Expedition(NewSession());
+        var resources = ScriptableObject.CreateInstance<EEMapResources>();
+        resources.BrushFallback = Brush(1, ObjectSpecificType.Decal);
+        (resources.SmallCloud, resources.MediumCloud, resources.BigCloud) =
+            (Brush(2, ObjectSpecificType.Cloud), Brush(3, ObjectSpecificType.Cloud), Brush(4, ObjectSpecificType.Cloud));
+        (resources.DynamiteGizmos, resources.Dynamite, resources.ChargeableDynamiteGizmos, resources.ChargeableDynamite) =
+            (Brush(5, ObjectSpecificType.Dynamite), Brush(6, ObjectSpecificType.Dynamite), Brush(7, ObjectSpecificType.Dynamite), Brush(8, ObjectSpecificType.Dynamite));
+        resources.CharacterBrush = Brush(9, ObjectSpecificType.NPC);
+        // an 8x8 map explored from its corner (0, 0) but for its far quarter, which the clouds cover
+        var map = new EEMapData(new GridData(8, 8), new List<EEMapObject>());
+        map.SetTileMeta(new GridPosition(1, 1), VisibilityState.Hidden);
+        resources.Level = new TextAsset(EEMapHolder.SerializeToJSON(map));
+        // the clouds' views, as ExpeditionsGameState registers the brushes' views before the session starts
+        var views = (Dictionary<int, GameObject>)typeof(BrushCatalog).GetField("_views", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BrushCatalog.Instance);
+        for (int hash = 2; hash <= 4; hash++) views[hash] = new GameObject("cloud");
+        // the expedition scene's map, and the session started on it as ExpeditionHolder.Load does
+        var mapView = new GameObject("map").AddComponent<EEMapHolder>();
+        mapView.MapResources = resources;
+        mapView.Grid = new GameObject("grid").AddComponent<VisualIsometricGrid>();
+        mapView.GizmosGrid = new GameObject("gizmos").AddComponent<GizmosIsometricGrid>();
+        var camera = new GameObject("camera");
+        mapView.CameraBehaviour = camera.AddComponent<ExpeditionsCameraBehaviour>();
+        mapView.CameraBehaviour.Camera = camera.AddComponent<ExpeditionsCamera>();
+        mapView.CameraBehaviour.Camera.Camera = camera.AddComponent<Camera>();
+        mapView.Load();
+        var expedition = new ExpeditionSession(model) { MapView = mapView, MapData = mapView.Map.Data, MapResources = resources };
+        expedition.Init();
+        BrushCatalog.Instance.Clear();
+
+        Assert.Same(resources.SmallCloud, expedition.ObjectsManager.CurrentObjects.Get(MapLayer.Clouds, new GridPosition(4, 4)).BrushAsset);
+        Assert.Null(expedition.ObjectsManager.CurrentObjects.Get(MapLayer.Clouds, new GridPosition(3, 3)));
     }
 }

@@ -99,8 +99,7 @@ namespace Expeditions.Map
 		{
 			Clear();
 
-			EEPaletteTable = new EEPaletteTable(MapResources.BrushFallback);
-			EEPaletteTable.Add(MapResources.Palettes);
+			EEPaletteTable = new EEPaletteTable(MapResources);
 			
 			foreach (EEMapObject eeMapObject in data.Objects)
 			{

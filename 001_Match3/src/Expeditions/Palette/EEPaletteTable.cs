@@ -1,33 +1,24 @@
 using System;
 using System.Collections.Generic;
+using Expeditions.Resources;
 
 namespace Expeditions.Palette
 {
-	/// <summary>The brushes of the loaded palettes by hash; an unknown hash gives the fallback brush.</summary>
+	/// <summary>The brushes the map resources find (their palettes' and their own) by hash; an unknown hash gives the fallback brush.</summary>
 	public class EEPaletteTable : IDisposable
 	{
-		private readonly EEBrush _fallback;
+		private readonly EEMapResources _resources;
 		private readonly Dictionary<int, EEBrush> _brushes = new Dictionary<int, EEBrush>();
 
-		public EEPaletteTable(EEBrush fallback)
+		public EEPaletteTable(EEMapResources resources)
 		{
-			_fallback = fallback;
-		}
-
-		public void Add(List<EEPalette> palettes)
-		{
-			foreach (var palette in palettes)
-			{
-				foreach (var brush in palette.Views)
-				{
-					if (brush != null) _brushes[brush.Hash] = brush;
-				}
-			}
+			_resources = resources;
 		}
 
 		public EEBrush GetBrush(int hash)
 		{
-			return _brushes.TryGetValue(hash, out var brush) ? brush : _fallback;
+			if (!_brushes.TryGetValue(hash, out var brush)) _brushes[hash] = brush = _resources.GetBrush(hash) ?? _resources.BrushFallback;
+			return brush;
 		}
 
 		public void Dispose()
