@@ -92,11 +92,13 @@ public class ExpeditionsTests : SessionTest
         var mapView = new GameObject("map").AddComponent<EEMapHolder>();
         mapView.MapResources = resources;
         mapView.Grid = new GameObject("grid").AddComponent<VisualIsometricGrid>();
+        (mapView.Grid.Root, mapView.Grid.Size) = (mapView.Grid.transform, 1);
         mapView.GizmosGrid = new GameObject("gizmos").AddComponent<GizmosIsometricGrid>();
         var camera = new GameObject("camera");
         mapView.CameraBehaviour = camera.AddComponent<ExpeditionsCameraBehaviour>();
         mapView.CameraBehaviour.Camera = camera.AddComponent<ExpeditionsCamera>();
         mapView.CameraBehaviour.Camera.Camera = camera.AddComponent<Camera>();
+        mapView.CameraBehaviour.Camera.Grid = mapView.Grid;
         mapView.Load();
         var expedition = new ExpeditionSession(model) { MapView = mapView, MapData = mapView.Map.Data, MapResources = resources };
         expedition.Init();
