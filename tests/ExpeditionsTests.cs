@@ -10,9 +10,12 @@ using Expeditions.Narrative.Quests;
 using Expeditions.Palette;
 using Expeditions.Resources;
 using Expeditions.Tutorial;
+using LoadableContent.Core;
 using LoadableContent.Core.Manifest;
 using LoadableContent.Core.Manifest.Entries;
 using LoadableContent.Expeditions;
+using LoadableContent.Expeditions.Resources;
+using Match3;
 using UnityEngine;
 using Xunit;
 
@@ -106,5 +109,31 @@ public class ExpeditionsTests : SessionTest
 
         Assert.Same(resources.SmallCloud, expedition.ObjectsManager.CurrentObjects.Get(MapLayer.Clouds, new GridPosition(4, 4)).BrushAsset);
         Assert.Null(expedition.ObjectsManager.CurrentObjects.Get(MapLayer.Clouds, new GridPosition(3, 3)));
+    }
+
+    [Fact]
+    public void AWonExpeditionLevelCountsInItsProgressAndTheNextContextIsItsNextLevelWhileASagaWinLeavesIt()
+    {
+        var session = NewSession();
+        session.InitManifestManager();
+        var model = Expedition(session);
+        // its levels (the shipped levels file) and its start among the active contents, as the content loader does
+        var levels = ScriptableObject.CreateInstance<LevelsKeeper>();
+        levels.LevelsString = Resources.Load<TextAsset>("SYTAREXLevels_Nina").text;
+        typeof(ExpeditionModel).GetMethod("ParseLevels", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, new object[] { levels });
+        typeof(ContentManager).GetMethod("OnContentLoadSuccess", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(session.ContentManager, new object[] { model });
+        var stars = model.ResourcesManager.GetResourceValue(ExpeditionResource.Stars);
+        // a win as M3Core.GameFinishedPlayerWin reports it: to each active content's model
+        void Win(Match3ContextBase level) { foreach (var content in level.GetActiveContentModels<LCModel>()) content.OnLevelWin(level); }
+
+        var first = session.Match3ContextKeeper.CreateContext(Match3ContextType.Expeditions);
+        Assert.Equal(0, first.LevelStructure.GetLevelInd());
+        Win(first);
+        Assert.Equal((1, 1), (model.ExpeditionData.LevelsComplete, stars.Value));
+        var next = session.Match3ContextKeeper.CreateContext(Match3ContextType.Expeditions);
+        Assert.Equal((1, 1), (next.LevelIndInProgress, next.LevelStructure.GetLevelInd()));
+
+        Win(session.Match3ContextKeeper.CreateContext(Match3ContextType.Saga));
+        Assert.Equal((1, 1), (model.ExpeditionData.LevelsComplete, stars.Value));
     }
 }
