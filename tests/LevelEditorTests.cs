@@ -29,7 +29,7 @@ public class LevelEditorTests : EngineTest
     }
 
     // a component on an inactive object (as in a prefab), its scene references pointing at fresh objects
-    private static T Prefab<T>() where T : Component
+    internal static T Prefab<T>() where T : Component
     {
         var go = new GameObject(typeof(T).Name);
         go.SetActive(false);

@@ -20,7 +20,7 @@ public class Match3Tests : EngineTest, IDisposable
 
     // M3Core's constructor opens the match-3 scene's windows and prefabs, which the stand-in engine has not: this
     // builds the managers a move goes through as the constructor does, in its order, and plays without visuals.
-    private static M3Core Board(params string[] rows)
+    internal static M3Core Board(params string[] rows)
     {
         Utils.Constants.Instance.Match3WithVisual = false;
         Utils.Constants.Instance.GameLoadType = Utils.GameLoadType.LEVEL_EDITOR;
@@ -65,7 +65,7 @@ public class Match3Tests : EngineTest, IDisposable
 
     // the player drags the chip at (x1, y1) onto (x2, y2) (InputStateCommon is the state the input starts in);
     // then the board plays on for two seconds
-    private static void Swap(M3Core core, int x1, int y1, int x2, int y2)
+    internal static void Swap(M3Core core, int x1, int y1, int x2, int y2)
     {
         new InputStateCommon().OnSwap(new IPoint(x1, y1), new IPoint(x2, y2));
         for (int i = 0; i < 100; i++) core.FixedUpdate();

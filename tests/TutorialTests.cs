@@ -11,16 +11,6 @@ using Xunit;
 
 public class TutorialTests : SessionTest, IDisposable
 {
-    // the match-3 and screen tests' own helpers (Match3Tests.Board and Swap, LevelEditorTests.Prefab)
-    private static object Use(Type tests, string name, Type generic, params object[] args)
-    {
-        var method = tests.GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static);
-        return (generic == null ? method : method.MakeGenericMethod(generic)).Invoke(null, args);
-    }
-
-    private static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-
     public new void Dispose()
     {
         typeof(M3Core).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -43,29 +33,29 @@ public class TutorialTests : SessionTest, IDisposable
         LocaleManager.Initialize(Language.EN, "tutorial.1.1.1.1.1 = Swap them\ntutorial.1.1.1.1.2 = Collect the pieces");
 
         // level index 0 of the saga: its tutorial's move swaps (6,2) and (6,3); (2,6) and (2,7) make a line after it
-        var core = (M3Core)Use(typeof(Match3Tests), "Board", null, (object)new[] { "0,1,2,3,0,1,2,3", "2,3,0,1,2,3,0,1",
-            "0,1,2,3,0,1,2,3", "2,3,0,1,3,2,0,2", "0,1,2,3,0,1,2,3", "2,3,0,1,2,3,0,1", "0,1,2,3,0,1,2,3", "2,2,0,1,2,3,0,1" });
+        var core = Match3Tests.Board("0,1,2,3,0,1,2,3", "2,3,0,1,2,3,0,1",
+            "0,1,2,3,0,1,2,3", "2,3,0,1,3,2,0,2", "0,1,2,3,0,1,2,3", "2,3,0,1,2,3,0,1", "0,1,2,3,0,1,2,3", "2,2,0,1,2,3,0,1");
         Utils.Constants.Instance.GameLoadType = Utils.GameLoadType.NORMAL;
         var session = NewSession("{ TrickTemplates: [ { Id: 'trickHummer', ItemId: 'trickHummer', Description: 'hammer', " +
             "ShopOfferId: 'hammers' } ] }");
         // the HUD's trick panel, which each tutorial step recounts (the rest of the HUD stays off)
         var hud = new GameObject("hud").AddComponent<Match3MainUI>();
         hud.gameObject.SetActive(false);
-        hud.TrickPanelHorizontal = (Match3TrickPanel)Use(typeof(LevelEditorTests), "Prefab", typeof(Match3TrickPanel));
-        Set(core, "_gameSession", session);
-        Set(core, "_mainUi", hud);
-        Set(core, "Match3Context",
+        hud.TrickPanelHorizontal = LevelEditorTests.Prefab<Match3TrickPanel>();
+        UITests.Set(core, "_gameSession", session);
+        UITests.Set(core, "_mainUi", hud);
+        UITests.Set(core, "Match3Context",
             session.Match3ContextKeeper.CreateContext((Match3LevelStructure)core.LevelStructure, Match3ContextType.Saga));
-        Set(core, "TutorialManager", new TutorialManager(core.LevelStructure, session));
+        UITests.Set(core, "TutorialManager", new TutorialManager(core.LevelStructure, session));
         for (int i = 0; i < 10; i++) core.FixedUpdate(); // the board settles and the tutorial's first step shows
 
-        Use(typeof(Match3Tests), "Swap", null, core, 6, 2, 6, 3);
-        Use(typeof(Match3Tests), "Swap", null, core, 2, 6, 2, 7);
+        Match3Tests.Swap(core, 6, 2, 6, 3);
+        Match3Tests.Swap(core, 2, 6, 2, 7);
         Assert.Equal(9, core.TurnsManager.Turns);
         Assert.Equal("COLLECT THE PIECES", UiManager.GetUI<TutorialUI>().Bubbles[0].Text.text);
 
         UiManager.GetUI<TutorialUI>().GetComponentInChildren<Button>(true).onClick.Invoke();
-        Use(typeof(Match3Tests), "Swap", null, core, 2, 6, 2, 7);
+        Match3Tests.Swap(core, 2, 6, 2, 7);
         Assert.False(core.TutorialManager.IsTutorialActive);
         Assert.Equal(8, core.TurnsManager.Turns);
     }
