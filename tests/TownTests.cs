@@ -10,6 +10,7 @@ using Town.Buildings.View.Sphere;
 using Town.Management;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Welrafen.MCMU.Managers.Messages;
 using Xunit;
 
 public class TownTests : SessionTest
@@ -138,5 +139,25 @@ public class TownTests : SessionTest
         {
             (mapping.Worlds, mapping.LoopStartWorld) = (shipped, loopStart);
         }
+    }
+
+    [Fact]
+    public void InTheTownTheSagasLifeMessagesAreInTheMailAndLivesAreSentAndAskedWithTheSagasTypes()
+    {
+        var session = NewSession("{ FortuneWheelSettings: [ { Id: 'MinLvl', Value: '3' } ] }");
+        session.InitManifestManager();
+        session.Config = Resources.Load<ClientConfig>("ClientConfig");
+        session.InitializeMessagesManager();
+        session.InitSoundController();
+        session.FSM.SetState(new TownSupreme(session));
+
+        // as the debug panel adds them
+        session.MessageManager.Add("player", "friend", MessageType.LIVE_RECEIVED_MESSAGE);
+        session.MessageManager.Add("friend", "friend", MessageType.LIVE_REQUEST_MESSAGE);
+        session.MessageManager.Add("friend", "friend", MessageType.EXPEDITION_LIVE_REQUEST_MESSAGE);
+
+        Assert.Equal(2, session.MessageManager.GetInbox().Count);
+        Assert.Equal(MessageType.LIVE_RECEIVED_MESSAGE, session.MessageManager.GetSendLivesMessageType());
+        Assert.Equal(MessageType.LIVE_REQUEST_MESSAGE, session.MessageManager.GetAskLivesMessageType());
     }
 }

@@ -3,6 +3,7 @@ using EventHandlers;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using Town;
+using Welrafen.MCMU.Managers.Messages;
 
 // состояние игры «город»: мир с постройками, ввод города и цепочка событий при входе
 public class TownSupreme : GameStateBase
@@ -66,6 +67,12 @@ public class TownSupreme : GameStateBase
         BaseOnUiEvent(e);
         _townHandlers.Handle(GameSession, e);
         GameSession.EventChainManager.OnUIEvent(e);
+    }
+
+    public override bool IsMessageAllowed(MessageType messageType)
+    {
+        return messageType == MessageType.LIVE_REQUEST_MESSAGE
+               || messageType == MessageType.LIVE_RECEIVED_MESSAGE;
     }
 
     public override void PlayMusic()
