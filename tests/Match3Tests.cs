@@ -4,9 +4,10 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Match3;
+using UnityEngine;
 using Xunit;
 
-public class Match3Tests : EngineTest, IDisposable
+public class Match3Tests : SessionTest, IDisposable
 {
     // A level whose top-left corner holds these rows ("0".."3" colours, "21" two-level chocolate), rest no cell.
     private static Match3Level Level(params string[] rows)
@@ -186,5 +187,52 @@ public class Match3Tests : EngineTest, IDisposable
         Assert.Equal(5, ((ChipModelStone)ChipAt(core, 0, 0).TopModel).Level);
         Assert.Equal(3, ((ChipModelLicoriceStatic)ChipAt(core, 1, 0).TopModel).Level);
         Assert.Equal(3, ((ChipModelLicorice)ChipAt(core, 2, 0).TopModel).Level);
+    }
+
+    // a saga level whose HUD is the prefab's, shown and not initialized (its panels are the scene's)
+    class Saga : Match3ContextBase
+    {
+        public Saga(GameSession session, Match3LevelStructure level) : base(session, level, Match3ContextType.Saga) { }
+        public override void CreateMatch3HUD(Action<Match3MainUI> onCreated) { }
+    }
+
+    [Fact]
+    public void ConfirmingTheExitLevelPopupLeavesTheLevelForTheTownsLoadingWithTheLifeSpent()
+    {
+        var session = NewSession();
+        session.InitSoundController();
+        session.BGSEventDispatcher.InitDataDependantStatManagers();
+        Utils.Constants.Instance.Match3WithVisual = false;
+        // the match-3 scenes as the engine loads them: the windows container, the resources keeper, the camera
+        var windows = new GameObject("windows").AddComponent<UI.WindowsContainer>();
+        foreach (var type in new[] { typeof(UI.LevelLoadingUI.LevelLoadingUI), typeof(UI.TownCheatUI.TownCheatUI),
+                     typeof(Match3MainUI), typeof(UI.ExitLevelUI.ExitLevelUI) })
+        {
+            var prefab = new GameObject(type.Name);
+            prefab.AddComponent<GuiGraphicRaycaster>();
+            windows.Prefabs.Add((UiBase)prefab.AddComponent(type));
+        }
+        M3Core.Match3Resources = new Match3Resources(session);
+        new GameObject("keeper").AddComponent<Match3ResourcesKeeper>();
+        new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        UiManager.GetOrCreateUi<Match3MainUI>(session);
+        var map = Level("3,2,3,1", "0,1,0,3", "2,0,1,2");
+        map.index = 20; // past the tutorials' levels
+        var level = new Saga(session, new Match3LevelStructure(new Match3LevelParameters(map)));
+        typeof(Match3ContextKeeper).GetProperty("Current").SetValue(session.Match3ContextKeeper, level);
+        var resources = (ResourceManager_test)RuntimeHelpers.GetUninitializedObject(typeof(ResourceManager_test));
+        foreach (var field in typeof(ResourceManager_test).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+            field.SetValue(resources, Activator.CreateInstance(field.FieldType));
+        session.FSM.SetState(new Match3State(session, level, resources, new UIPrewarmContainer(), new StartBoostersInfo()));
+        Assert.Equal(4, session.PlayerProgress.LivesState.GetCurrentLives());
+
+        Events.UIEvents.UIEventManager.OnEvent(new Events.UIEvents.Match3.OpenExitWindowEvent());
+        EngineLoop.RunFor(1f);
+        UiManager.GetUI<UI.ExitLevelUI.ExitLevelUI>().OnExitClick();
+
+        Assert.IsType<LevelLoaderState>(session.FSM.State);
+        Assert.Equal(4, session.PlayerProgress.LivesState.GetCurrentLives());
+        Assert.Equal(1f, Time.timeScale);
+        session.FSM.Update();
     }
 }

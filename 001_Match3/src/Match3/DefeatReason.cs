@@ -7,7 +7,7 @@ namespace Match3
         NO_MORE_TURNS,
         BOMB_EXPLODE,
         NO_AVAILABLE_MOVES,
-        DID_NOT_COMPLETE_LEVEL,
         STATE_IS_NOT_STABLE,
+        DID_NOT_COMPLETE_LEVEL = NO_TURNS,
     }
 }

@@ -205,7 +205,7 @@ namespace Match3
 			if (uncompletedTasks.Count > 1)
 				return false;
 			for (var i = 0; i < spoonHighlightCheckers.Count; i++)
-				if (uncompletedTasks.Contains(tasks[i]) && spoonHighlightCheckers[i].CanHighlight())
+				if (uncompletedTasks.Contains(tasks[i]) && spoonHighlightCheckers[i] != null && spoonHighlightCheckers[i].CanHighlight())
 					return true;
 			return false;
 		}

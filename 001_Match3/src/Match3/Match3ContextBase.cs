@@ -189,7 +189,6 @@ namespace Match3
 
         public virtual void ExitMatch3()
         {
-            GameSession.Match3ContextKeeper.ClearContext();
             GameSession.FSM.SetState(new LevelLoaderState(GameSession, new TownSupreme(GameSession), "TownScene", false, true));
         }
 

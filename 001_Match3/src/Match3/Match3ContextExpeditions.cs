@@ -77,7 +77,6 @@ namespace Match3
 
         public override void ExitMatch3()
         {
-            GameSession.Match3ContextKeeper.ClearContext();
             GameSession.FSM.SetState(new LevelLoaderState(GameSession, new ExpeditionsGameState(GameSession, Model), "ExpeditionsScene", false, true));
         }
     }
