@@ -1,19 +1,31 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Configs;
 using EventHandlers;
 using Events.UIEvents.Town;
+using TMPro;
 using Town;
 using Town.Buildings;
 using Town.Buildings.View;
 using Town.Buildings.View.Sphere;
 using Town.Management;
+using UI;
+using UI.Components.Module;
+using UI.Components.TweenIn;
+using UI.SafeArea;
+using UI.TownMainUI;
+using UI.Widgets.Lives;
+using UI.Widgets.Premium;
+using UI.Widgets.Ruby;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Weldavo.Core.ComponentProxy.Common.Text;
 using Welrafen.MCMU.Managers.Messages;
 using Xunit;
 
-public class TownTests : SessionTest
+public class TownTests : SessionTest, System.IDisposable
 {
     // The world scene as the engine loads it: the WorldView root and, per building, its house and its sphere.
     private static void BuildWorldScene(Scene scene, LoadSceneMode mode)
@@ -41,6 +53,76 @@ public class TownTests : SessionTest
         var child = new GameObject(name);
         child.transform.SetParent(parent.transform);
         return child;
+    }
+
+    private static T Child<T>(GameObject parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
+
+    // The town scene's windows container with the HUD as its prefab holds it (widgets, play button, panels' animator).
+    private static void TownScene()
+    {
+        var hud = new GameObject("TownMainUI");
+        hud.AddComponent<GuiGraphicRaycaster>();
+        var ui = hud.AddComponent<TownMainUI>();
+        ui.SafeAreaModule = Child<SafeAreaModule>(hud, "safe");
+        ui.ModuleInjector = Child<UIModuleInjector>(hud, "modules");
+        ui.RubyWidget = Child<RubyWidgetUI>(hud, "ruby");
+        ui.RubyWidget.Count = Child<TextMeshProUGUI>(hud, "rubies");
+        ui.LifeWidget = Child<LifeWidgetUI>(hud, "lives");
+        ui.LifeWidget.Count = Child<TextMeshProUGUI>(hud, "count");
+        ui.LifeWidget.TimerLocalizer = Child<TextMeshProUGUI>(hud, "timer").gameObject.AddComponent<LocalizedTextModule>();
+        ui.LifeWidget.TimerLocalizer.Reset();
+        ui.LifeWidget.TimerLocalizer.OnValidate();
+        ui.PremiumWidget = Child<PremiumWidgetUI>(hud, "premium");
+        ui.PlayButtonInactive = Child(hud, "inactive");
+        var play = new GameObject("play");
+        play.AddComponent<Button>();
+        play.AddComponent<TextMeshProUGUI>();
+        play.AddComponent<TextMeshProAdapter>();
+        var component = play.AddComponent<PlayButtonComponent>();
+        component.OnValidate();
+        component.Cryptex = Child(play, "cryptex");
+        ui.PlayButton = Child<PlayButtonComponentProxy>(hud, "playButton");
+        var animator = Child<UIPanelsAnimator>(hud, "panels");
+        animator.Panels.Add(new UIPanelsAnimator.Panel { Root = Child<RectTransform>(hud, "top"), HiddenY = 200 });
+        void Set(object target, string field, object value)
+        {
+            var type = target.GetType();
+            while (type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance) == null) type = type.BaseType;
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+        Set(ui.PlayButton, "_prefab", play);
+        Set(ui.LifeWidget, "_liveInfinity", Child(hud, "infinity"));
+        Set(ui.LifeWidget, "_livesAmount", Child(hud, "amount"));
+        Set(ui, "_panelsAnimator", animator);
+        Set(ui.PremiumWidget, "_activeState", Child(hud, "premiumOn"));
+        Set(ui.PremiumWidget, "_disabledState", Child(hud, "premiumOff"));
+        new GameObject("windows").AddComponent<WindowsContainer>().Prefabs.Add(ui);
+    }
+
+    // A player at the given level entering the town (whose chain asks the wheel's first level) after the given entries.
+    private static GameSession EnterTown(int level, params SelfOrderableEventChain.Entries.ChainEntryBase[] after)
+    {
+        var session = NewSession("{ FortuneWheelSettings: [ { Id: 'MinLvl', Value: '3' } ] }");
+        session.InitManifestManager();
+        session.Config = Resources.Load<ClientConfig>("ClientConfig");
+        session.InitializeMessagesManager();
+        session.InitSoundController();
+        session.PlayerProgress.SetCurrentLevel(level);
+        TownScene();
+        foreach (var entry in after) session.EventChainManager.EventsChain.Add(entry);
+        SceneManager.sceneLoaded += BuildWorldScene;
+        try { session.FSM.SetState(new TownSupreme(session)); }
+        finally { SceneManager.sceneLoaded -= BuildWorldScene; }
+        return session;
+    }
+
+    // a town that another test entered (the start's) still waits for its world; this test's world is not for it
+    public TownTests() => typeof(WorldView).GetField("event_OnLoad", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
+    public new void Dispose()
+    {
+        TownViewSystem.Clear();
+        base.Dispose();
     }
 
     [Fact]
@@ -144,12 +226,7 @@ public class TownTests : SessionTest
     [Fact]
     public void InTheTownTheSagasLifeMessagesAreInTheMailAndLivesAreSentAndAskedWithTheSagasTypes()
     {
-        var session = NewSession("{ FortuneWheelSettings: [ { Id: 'MinLvl', Value: '3' } ] }");
-        session.InitManifestManager();
-        session.Config = Resources.Load<ClientConfig>("ClientConfig");
-        session.InitializeMessagesManager();
-        session.InitSoundController();
-        session.FSM.SetState(new TownSupreme(session));
+        var session = EnterTown(0);
 
         // as the debug panel adds them
         session.MessageManager.Add("player", "friend", MessageType.LIVE_RECEIVED_MESSAGE);
@@ -159,5 +236,34 @@ public class TownTests : SessionTest
         Assert.Equal(2, session.MessageManager.GetInbox().Count);
         Assert.Equal(MessageType.LIVE_RECEIVED_MESSAGE, session.MessageManager.GetSendLivesMessageType());
         Assert.Equal(MessageType.LIVE_REQUEST_MESSAGE, session.MessageManager.GetAskLivesMessageType());
+    }
+
+    [Fact]
+    public void EnteringTheTownShowsTheHudWithThePlayersLevelAndABuildingOpeningHidesItUntilItStands()
+    {
+        // a player who has just won level 10 and earned the first of three buildings
+        var shipped = WorldsMapping.I.Worlds[0];
+        var buildingsCount = shipped.BuildingsCount;
+        shipped.BuildingsCount = 3;
+        try
+        {
+            var session = EnterTown(10, new SelfOrderableEventChain.Entries.OpenBuildingCurrentWorld());
+            var hud = UiManager.GetUI<TownMainUI>();
+            var panel = hud.GetComponentInChildren<UIPanelsAnimator>().Panels[0].Root;
+            Assert.True(hud.IsVisible());
+            Assert.Equal("11", hud.PlayButton.text);
+
+            // the building opens: the HUD's panels slide out, and back in when it stands
+            EngineLoop.RunFor(1f);
+            Assert.Equal(200, panel.anchoredPosition.y);
+            Assert.True(session.EventChainManager.Any());
+            ((TownSupreme)session.FSM.State).TownViewSystem.GetCurrent().BuildingViews.List[0].Sphere.SphereAnimator.OnAnimationComplete();
+            EngineLoop.RunFor(1f);
+            Assert.Equal(0, panel.anchoredPosition.y);
+        }
+        finally
+        {
+            shipped.BuildingsCount = buildingsCount;
+        }
     }
 }

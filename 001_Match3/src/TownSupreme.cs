@@ -3,6 +3,8 @@ using EventHandlers;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using Town;
+using UI;
+using UI.TownMainUI;
 using Welrafen.MCMU.Managers.Messages;
 
 // состояние игры «город»: мир с постройками, ввод города и цепочка событий при входе
@@ -38,6 +40,9 @@ public class TownSupreme : GameStateBase
 
     public override void OnEnter()
     {
+        // худ города берётся из контейнера окон сцены города (как прогрев три-в-ряд ждёт свой контейнер)
+        if (WindowsContainer.instance != null)
+            ScreenUIBase.InitializeAndShow<TownMainUI>(GameSession).SetVisibility(true);
         var chain = GameSession.EventChainManager.EventsChain;
         if (_welcomedSession != GameSession)
         {

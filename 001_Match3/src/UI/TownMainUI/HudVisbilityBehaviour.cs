@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Events.UIEvents;
 
 namespace UI.TownMainUI
 {
@@ -10,11 +11,19 @@ namespace UI.TownMainUI
         public void AddVibilityBehaviour(HUDUIVibilityBehavior behaviour)
         {
             _behaviours.Add(behaviour);
+            UpdateVisibility();
         }
 
         public void RemoveVibilityBehaviour(HUDUIVibilityBehavior behaviour)
         {
             _behaviours.Remove(behaviour);
+            UpdateVisibility();
+        }
+
+        // the HUD is shown only while none of them says not visible
+        private void UpdateVisibility()
+        {
+            UIEventManager.OnEvent(new HudVisibilityStateChanged(_behaviours.TrueForAll(b => b.Visible)));
         }
     }
 }
