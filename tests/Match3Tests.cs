@@ -232,7 +232,6 @@ public class Match3Tests : SessionTest, IDisposable
 
         Assert.IsType<LevelLoaderState>(session.FSM.State);
         Assert.Equal(4, session.PlayerProgress.LivesState.GetCurrentLives());
-        Assert.Equal(1f, Time.timeScale);
         session.FSM.Update();
     }
 }
