@@ -3,6 +3,9 @@ using EventHandlers;
 using Events.UIEvents;
 using Events.UIEvents.Town;
 using Town;
+using UI;
+using UI.TownMainUI;
+using Welrafen.MCMU.Managers.Messages;
 
 // состояние игры «город»: мир с постройками, ввод города и цепочка событий при входе
 public class TownSupreme : GameStateBase
@@ -37,6 +40,9 @@ public class TownSupreme : GameStateBase
 
     public override void OnEnter()
     {
+        // худ города берётся из контейнера окон сцены города (как прогрев три-в-ряд ждёт свой контейнер)
+        if (WindowsContainer.instance != null)
+            ScreenUIBase.InitializeAndShow<TownMainUI>(GameSession).SetVisibility(true);
         var chain = GameSession.EventChainManager.EventsChain;
         if (_welcomedSession != GameSession)
         {
@@ -66,6 +72,12 @@ public class TownSupreme : GameStateBase
         BaseOnUiEvent(e);
         _townHandlers.Handle(GameSession, e);
         GameSession.EventChainManager.OnUIEvent(e);
+    }
+
+    public override bool IsMessageAllowed(MessageType messageType)
+    {
+        return messageType == MessageType.LIVE_REQUEST_MESSAGE
+               || messageType == MessageType.LIVE_RECEIVED_MESSAGE;
     }
 
     public override void PlayMusic()

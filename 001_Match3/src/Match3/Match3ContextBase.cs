@@ -120,7 +120,8 @@ namespace Match3
             int current = Math.Max(0, LevelIndInProgress - (previousLevel ? 1 : 0));
             if (Type != Match3ContextType.Saga)
                 return (current, current);
-            int from = Weldavo.Core.Singleton.SOSingleton<Town.Management.WorldsMapping>.Instance.GetFirstLevelIndexOfCurrentWorld(current);
+            // ряд из десяти кнопок здания, в котором текущий уровень
+            int from = Weldavo.Core.Singleton.SOSingleton<Town.Management.WorldsMapping>.Instance.GetLastLevelIndexInBuilding(current) - 9;
             return (from, current);
         }
 
@@ -189,7 +190,6 @@ namespace Match3
 
         public virtual void ExitMatch3()
         {
-            GameSession.Match3ContextKeeper.ClearContext();
             GameSession.FSM.SetState(new LevelLoaderState(GameSession, new TownSupreme(GameSession), "TownScene", false, true));
         }
 
