@@ -5,6 +5,8 @@ using Configs;
 using Loading;
 using SelfOrderableEventChain;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.LocaleManager;
 using Xunit;
@@ -19,6 +21,9 @@ public class DataLoadingTests : EngineTest
         Application.persistentDataPath = folder;
         // offline: the loaders give up on the server at once and go on with the shipped copies
         Application.internetReachability = NetworkReachability.NotReachable;
+        // the town's scene holds its windows, the HUD among them
+        UnityAction<Scene, LoadSceneMode> town = (scene, mode) => { if (scene.name == "TownScene") TownTests.TownScene(); };
+        SceneManager.sceneLoaded += town;
         try
         {
             GameSession Start()
@@ -53,6 +58,7 @@ public class DataLoadingTests : EngineTest
         }
         finally
         {
+            SceneManager.sceneLoaded -= town;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.persistentDataPath = persistent;
             Directory.Delete(folder, true);

@@ -58,7 +58,7 @@ public class TownTests : SessionTest, System.IDisposable
     private static T Child<T>(GameObject parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
 
     // The town scene's windows container with the HUD as its prefab holds it (widgets, play button, panels' animator).
-    private static void TownScene()
+    internal static void TownScene()
     {
         var hud = new GameObject("TownMainUI");
         hud.AddComponent<GuiGraphicRaycaster>();

@@ -40,9 +40,8 @@ public class TownSupreme : GameStateBase
 
     public override void OnEnter()
     {
-        // худ города берётся из контейнера окон сцены города (как прогрев три-в-ряд ждёт свой контейнер)
-        if (WindowsContainer.instance != null)
-            ScreenUIBase.InitializeAndShow<TownMainUI>(GameSession).SetVisibility(true);
+        // худ города (из контейнера окон сцены города) показан до цепочки города
+        ScreenUIBase.InitializeAndShow<TownMainUI>(GameSession).SetVisibility(true);
         var chain = GameSession.EventChainManager.EventsChain;
         if (_welcomedSession != GameSession)
         {
