@@ -19,6 +19,7 @@ public class GameHolder : MonoBehaviour
 
     private void Start()
     {
+        DontDestroyOnLoad(gameObject);
         if (Config == null)
             Config = Resources.Load<ClientConfig>("ClientConfig");
 
