@@ -1,7 +1,12 @@
+using System.Collections.Generic;
+using System.Reflection;
 using MEC;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Weldavo.Core;
+using Weldavo.Core.ComponentProxy;
+using Weldavo.Core.ComponentProxy.Common.Buttons;
 using Weldavo.Core.ComponentProxy.Common.Text;
 using Weldavo.Helpers;
 using Weldavo.Sequencer.Abstract;
@@ -61,5 +66,37 @@ public class WeldavoTests : EngineTest
 
         Assert.Equal("42 lives", tmp.text);
         Assert.Equal("42 lives", text.text);
+    }
+
+    [Fact]
+    public void ButtonProxiesMadeFromOnePrefabShowEachTheirOwnCaptionAndRaiseOnlyTheirOwnClick()
+    {
+        var prefab = new GameObject("button");
+        prefab.AddComponent<Button>();
+        var caption = new GameObject("caption");
+        caption.transform.SetParent(prefab.transform);
+        caption.AddComponent<TextMeshProUGUI>();
+        caption.AddComponent<TextMeshProAdapter>();
+        prefab.AddComponent<ButtonComponent>();
+        var clicks = new List<string>();
+        ButtonComponentProxy Proxy(string name)
+        {
+            var holder = new GameObject(name);
+            holder.SetActive(false);
+            var proxy = holder.AddComponent<ButtonComponentProxy>();
+            typeof(ComponentProxyManual<ButtonComponent>).GetField("_prefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(proxy, prefab);
+            holder.SetActive(true);
+            proxy.OnClick.AddListener(() => clicks.Add(name));
+            return proxy;
+        }
+        var (buy, cancel) = (Proxy("buy"), Proxy("cancel"));
+
+        buy.text = "Buy";
+        buy.Component.GetButton().onClick.Invoke();
+
+        Assert.Equal("Buy", buy.text);
+        Assert.Equal("", cancel.text);
+        Assert.Equal("", prefab.GetComponent<ButtonComponent>().text);
+        Assert.Equal(new[] { "buy" }, clicks);
     }
 }

@@ -87,7 +87,7 @@ namespace UnityEngine
         }
 
         // a class of the project's own marked [Serializable] (not the engine's objects, not a system type or generic)
-        private static bool IsSerializableClass(Type type) =>
+        internal static bool IsSerializableClass(Type type) =>
             type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
             && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
             && type.Namespace?.StartsWith("System") != true && type.GetConstructor(Type.EmptyTypes) != null;

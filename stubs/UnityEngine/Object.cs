@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object: names, instance ids, Instantiate (copies a GameObject with its
-// components and children, remapping references inside the copy), Destroy (a destroyed object equals null).
+// components and children, remapping references inside the copy and giving it its own nested serialized objects),
+// Destroy (a destroyed object equals null).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -112,6 +113,7 @@ namespace UnityEngine
                     if (f.IsInitOnly && f.FieldType.IsValueType) continue;
                     var value = f.GetValue(target);
                     if (value is Object o && !ReferenceEquals(o, null) && map.TryGetValue(o, out var mapped)) f.SetValue(target, mapped);
+                    else if (value != null && GameObject.IsSerializableClass(value.GetType())) f.SetValue(target, CopySerialized(value, map));
                     else if (value is IList list && !(value is string) && IsObjectList(f.FieldType))
                     {
                         IList copy;
@@ -119,6 +121,7 @@ namespace UnityEngine
                         else { copy = (IList)Activator.CreateInstance(value.GetType()); foreach (var e in list) copy.Add(e); }
                         for (int i = 0; i < copy.Count; i++)
                             if (copy[i] is Object e && map.TryGetValue(e, out var m)) copy[i] = m;
+                            else if (copy[i] != null && GameObject.IsSerializableClass(copy[i].GetType())) copy[i] = CopySerialized(copy[i], map);
                         f.SetValue(target, copy);
                     }
                 }
@@ -128,7 +131,20 @@ namespace UnityEngine
         private static bool IsObjectList(Type t)
         {
             var element = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : null;
-            return element != null && (typeof(Object).IsAssignableFrom(element) || element.IsInterface);
+            return element != null && (typeof(Object).IsAssignableFrom(element) || element.IsInterface || GameObject.IsSerializableClass(element));
+        }
+
+        /// <summary>A nested serialized object's copy as the engine's serializer makes it: a new one with the serialized
+        /// fields (not the listeners added at run time), its references remapped.</summary>
+        private static object CopySerialized(object original, IDictionary<Object, Object> map)
+        {
+            var copy = Activator.CreateInstance(original.GetType());
+            for (var type = original.GetType(); type != null; type = type.BaseType)
+                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                        f.SetValue(copy, f.GetValue(original));
+            RemapFields(copy, map);
+            return copy;
         }
     }
 
