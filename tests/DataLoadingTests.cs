@@ -5,7 +5,6 @@ using Configs;
 using Loading;
 using SelfOrderableEventChain;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Welrafen.MCMU.GD;
 using Welrafen.MCMU.Managers.LocaleManager;
@@ -21,9 +20,7 @@ public class DataLoadingTests : EngineTest
         Application.persistentDataPath = folder;
         // offline: the loaders give up on the server at once and go on with the shipped copies
         Application.internetReachability = NetworkReachability.NotReachable;
-        // the town's scene holds its windows, the HUD among them
-        UnityAction<Scene, LoadSceneMode> town = (scene, mode) => { if (scene.name == "TownScene") TownTests.TownScene(); };
-        SceneManager.sceneLoaded += town;
+        SceneManager.sceneLoaded += TownTests.TownSceneLoaded;
         try
         {
             GameSession Start()
@@ -58,7 +55,7 @@ public class DataLoadingTests : EngineTest
         }
         finally
         {
-            SceneManager.sceneLoaded -= town;
+            SceneManager.sceneLoaded -= TownTests.TownSceneLoaded;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.persistentDataPath = persistent;
             Directory.Delete(folder, true);

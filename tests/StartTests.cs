@@ -39,6 +39,7 @@ public class StartTests : EngineTest
     {
         // offline: the loaders go on with the shipped copies
         Application.internetReachability = NetworkReachability.NotReachable;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += TownTests.TownSceneLoaded;
         try
         {
             var holder = new GameObject("GameHolder").AddComponent<GameHolder>();
@@ -61,6 +62,8 @@ public class StartTests : EngineTest
         }
         finally
         {
+            EngineLoop.ApplicationPause(false); // the sound controller is one for all sessions: it plays again
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded -= TownTests.TownSceneLoaded;
             UIEventManager.Dispose();
             // the town's world loader waits for the world scene, which no one builds here
             typeof(Town.WorldView).GetField("event_OnLoad", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);

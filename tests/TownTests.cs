@@ -58,6 +58,12 @@ public class TownTests : SessionTest, System.IDisposable
     private static T Child<T>(GameObject parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
 
     // The town scene's windows container with the HUD as its prefab holds it (widgets, play button, panels' animator).
+    // the town's scene as the engine loads it: it holds its windows, the HUD among them
+    internal static void TownSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        if (scene.name == "TownScene") TownScene();
+    }
+
     internal static void TownScene()
     {
         var hud = new GameObject("TownMainUI");
