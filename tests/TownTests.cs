@@ -11,9 +11,12 @@ using Town.Buildings.View;
 using Town.Buildings.View.Sphere;
 using Town.Management;
 using UI;
+using UI.Common.Buttons.LevelButton;
 using UI.Components.Module;
 using UI.Components.TweenIn;
+using UI.ExitLevelUI.SelectLevelUI;
 using UI.SafeArea;
+using UI.SelectLevelUI;
 using UI.TownMainUI;
 using UI.Widgets.Lives;
 using UI.Widgets.Premium;
@@ -21,6 +24,7 @@ using UI.Widgets.Ruby;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Weldavo.Core.ComponentProxy.Common.Buttons;
 using Weldavo.Core.ComponentProxy.Common.Text;
 using Welrafen.MCMU.Managers.Messages;
 using Xunit;
@@ -108,7 +112,7 @@ public class TownTests : SessionTest, System.IDisposable
     // A player at the given level entering the town (whose chain asks the wheel's first level) after the given entries.
     private static GameSession EnterTown(int level, params SelfOrderableEventChain.Entries.ChainEntryBase[] after)
     {
-        var session = NewSession("{ FortuneWheelSettings: [ { Id: 'MinLvl', Value: '3' } ] }");
+        var session = NewSession("{ FortuneWheelSettings: [ { Id: 'MinLvl', Value: '3' } ], HouseChestRewardTemplates: [ { WorldNum: 1, BuildingNum: 1, Rewards: '' } ] }");
         session.InitManifestManager();
         session.Config = Resources.Load<ClientConfig>("ClientConfig");
         session.InitializeMessagesManager();
@@ -266,6 +270,62 @@ public class TownTests : SessionTest, System.IDisposable
             ((TownSupreme)session.FSM.State).TownViewSystem.GetCurrent().BuildingViews.List[0].Sphere.SphereAnimator.OnAnimationComplete();
             EngineLoop.RunFor(1f);
             Assert.Equal(0, panel.anchoredPosition.y);
+        }
+        finally
+        {
+            shipped.BuildingsCount = buildingsCount;
+        }
+    }
+
+    [Fact]
+    public void TheSelectLevelWindowShowsTheLevelsOfTheBuildingThatHoldsThePlayersLevelWithItsButtonActive()
+    {
+        // the player on level 20, the last of the second of three buildings
+        var shipped = WorldsMapping.I.Worlds[0];
+        var buildingsCount = shipped.BuildingsCount;
+        shipped.BuildingsCount = 3;
+        try
+        {
+            var session = EnterTown(19);
+            session.SetMatch3Levels(new Match3LevelsProvider(Enumerable.Range(0, 30).Select(i => new Match3LevelData(new Match3Level { index = i })).ToList()));
+            // the window as its prefab holds it: ten buttons of one level button prefab, the progress between them
+            var window = new GameObject("SelectLevelUI").AddComponent<SelectLevelUI>();
+            window.gameObject.AddComponent<GuiGraphicRaycaster>();
+            window.HeaderLocalizer = UITests.Localized(window);
+            var button = new GameObject("level");
+            button.AddComponent<Button>();
+            var level = button.AddComponent<LevelButtonComponent>();
+            level._animator = button.AddComponent<Animator>();
+            foreach (var state in new[] { "_active", "_passed", "_text" }) UITests.Set(level, state, Child(button, state));
+            UITests.Set(level, "_numerics", new List<TextMeshProUGUI> { Child<TextMeshProUGUI>(button, "number") });
+            for (var i = 0; i < 10; i++)
+            {
+                window.LevelButtons.Add(Child<LevelButtonComponentProxy>(window.gameObject, "button"));
+                UITests.Set(window.LevelButtons[i], "_prefab", button);
+                window.ProgressImages.Add(Child<Image>(window.gameObject, "progress"));
+            }
+            ButtonComponentProxy Proxy(string name)
+            {
+                var prefab = new GameObject(name);
+                prefab.AddComponent<Button>();
+                prefab.AddComponent<Animator>();
+                prefab.AddComponent<ButtonComponent>().OnValidate();
+                var proxy = Child<ButtonComponentProxy>(window.gameObject, name);
+                UITests.Set(proxy, "_prefab", prefab);
+                return proxy;
+            }
+            window.PlayButton = Proxy("play");
+            window.btnCloseProxy = Proxy("close");
+            window.chestAnim = Child<Animation>(window.gameObject, "chest");
+            window.chestRewardTint = Child<CanvasRendererTint>(window.gameObject, "tint");
+            UITests.Set(window, "chestTooltip", Child<SelectLevelUIChestTooltip>(window.gameObject, "tooltip"));
+            WindowsContainer.instance.Prefabs.Add(window);
+
+            UiManager.GetUI<TownMainUI>().OnPlayClick();
+            EngineLoop.RunFor(1f);
+            var buttons = UiManager.GetUI<SelectLevelUI>().LevelButtons.Select(b => b.Component.transform).ToList();
+            Assert.Equal(Enumerable.Range(11, 10).Select(n => n.ToString()), buttons.Select(b => b.GetComponentInChildren<TextMeshProUGUI>(true).text));
+            Assert.Equal(new[] { 9 }, Enumerable.Range(0, 10).Where(i => buttons[i].Find("_active").gameObject.activeSelf));
         }
         finally
         {

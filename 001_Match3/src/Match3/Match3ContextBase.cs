@@ -120,8 +120,8 @@ namespace Match3
             int current = Math.Max(0, LevelIndInProgress - (previousLevel ? 1 : 0));
             if (Type != Match3ContextType.Saga)
                 return (current, current);
-            // ряд из десяти кнопок здания, в котором текущий уровень
-            int from = Weldavo.Core.Singleton.SOSingleton<Town.Management.WorldsMapping>.Instance.GetLastLevelIndexInBuilding(current) - 9;
+            // ряд из десяти кнопок здания, в котором текущий уровень; на кнопках номера уровней (с единицы)
+            int from = Weldavo.Core.Singleton.SOSingleton<Town.Management.WorldsMapping>.Instance.GetLastLevelIndexInBuilding(current) - 8;
             return (from, current);
         }
 
