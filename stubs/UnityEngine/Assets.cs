@@ -1,9 +1,9 @@
 // Stand-in for Unity's asset types (ScriptableObject, TextAsset) and Resources: Resources.Load finds what the
 // project ships in the Resources folder copied beside the program (001_Match3/Resources): a TextAsset from any
 // file, a ScriptableObject from a JSON file of its fields (of the class its "m_Script" names, as an engine asset names
-// its script, when it names one: so a load asked as a base class gives the asset's own class), a GameObject from a blank placeholder `.prefab` file (an
-// empty object of that name: the engine's prefabs are not rebuilt); anything else, as the engine does for a missing
-// asset, null.
+// its script, when it names one: so a load asked as a base class gives the asset's own class), a GameObject from a
+// blank placeholder `.prefab` file (an empty object of that name: the engine's prefabs are not rebuilt); anything
+// else, as the engine does for a missing asset, null.
 using System;
 using System.IO;
 using System.Linq;
