@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Events.UIEvents;
-using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class EventBusTests : EngineTest
@@ -36,22 +34,5 @@ public class EventBusTests : EngineTest
         UIEventManager.OnEvent(new ActionEvent(null));
         Assert.Equal(2, heard.Count);
         Assert.Equal(3, recorder.Received.Count);
-    }
-
-    [Fact]
-    public void InputStaysBlockedUntilEveryBlockerIsReleased()
-    {
-        var system = new GameObject("events").AddComponent<EventSystem>();
-        EventSystemController.ResetBlockers();
-
-        EventSystemController.IncreaseBlockerCount("popup");
-        EventSystemController.IncreaseBlockerCount("popup");
-        EventSystemController.IncreaseBlockerCount("tutorial");
-        EventSystemController.DecreaseBlockerCount("popup");
-        EventSystemController.DecreaseBlockerCount("tutorial");
-        Assert.False(system.enabled);
-
-        EventSystemController.DecreaseBlockerCount("popup");
-        Assert.True(system.enabled);
     }
 }

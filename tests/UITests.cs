@@ -245,6 +245,41 @@ public class UITests : SessionTest
 
     internal static string Text(LocalizedTextModule module) => module.GetComponent<TextMeshProUGUI>().text;
 
+    [Fact]
+    public void AnAnimatedWindowBlocksInputWhileItTweensAndGivesItBackOnceShownAndOnceClosed()
+    {
+        var session = NewSession();
+        session.InitSoundController();
+        var input = new GameObject("events").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        var windows = new GameObject("windows").AddComponent<WindowsContainer>();
+        var prefab = new GameObject("ExitLevelUI").AddComponent<UI.ExitLevelUI.ExitLevelUI>();
+        prefab.gameObject.AddComponent<GuiGraphicRaycaster>();
+        Set(prefab, "_panelRoot", Child<RectTransform>(prefab, "Panel"));
+        Set(prefab, "_animators", new WindowUIBaseAnimators {
+            ShowAnimatorBehavior = ScriptableObject.CreateInstance<UI.UIAnimatorBehavior.UIAnimatorBehaviorBottomToCenter>(),
+            HideAnimatorBehavior = ScriptableObject.CreateInstance<UI.UIAnimatorBehavior.UIAnimatorBehaviorCenterToBottom>() });
+        windows.Prefabs.Add(prefab);
+        EventSystemController.ResetBlockers();
+
+        // as Match3ContextBase.OpenExitLevelPopup opens it, then its "no" button
+        var window = UiManager.GetOrCreateUi<UI.ExitLevelUI.ExitLevelUI>(session);
+        window.Initialize().ShowWindow();
+        Assert.False(EventSystemController.IsActiveAndEnabled);
+        EngineLoop.RunFor(1f);
+        Assert.True(EventSystemController.IsActiveAndEnabled);
+        window.OnNoClick();
+        Assert.False(EventSystemController.IsActiveAndEnabled);
+        EngineLoop.RunFor(1f);
+        Assert.True(EventSystemController.IsActiveAndEnabled);
+
+        // a state change drops the blockers mid-tween; the tween's end takes none below zero, so the next one blocks
+        window.ShowWindow();
+        session.FSM.SetState(new ScreenlessState(session));
+        EngineLoop.RunFor(1f);
+        window.Close();
+        Assert.False(input.enabled);
+    }
+
     /// Sets a private serialized field, as the engine's serializer does from the prefab.
     internal static void Set(object target, string field, object value)
     {

@@ -1,10 +1,9 @@
-using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
-/// Input is blocked while any blocker is counted; blockers are counted by name.
+/// Input is blocked while any blocker is counted; one count for all callers, the argument is only the reason of the call.
 public static class EventSystemController
 {
-    private static readonly Dictionary<string, int> Blockers = new Dictionary<string, int>();
+    private static int _blockerCount;
 
     private static EventSystem _eventSystem;
 
@@ -13,42 +12,29 @@ public static class EventSystemController
 
     public static bool IsActiveAndEnabled => EventSystem != null && EventSystem.isActiveAndEnabled;
 
-    public static void IncreaseBlockerCount(object blocker = null)
+    public static void IncreaseBlockerCount(object reason = null)
     {
-        var name = GetName(blocker);
-        Blockers.TryGetValue(name, out var count);
-        Blockers[name] = count + 1;
+        _blockerCount++;
         UpdateEventSystem();
     }
 
-    public static void DecreaseBlockerCount(object blocker = null)
+    public static void DecreaseBlockerCount(object reason = null)
     {
-        var name = GetName(blocker);
-        if (!Blockers.TryGetValue(name, out var count))
-            return;
-
-        if (count > 1)
-            Blockers[name] = count - 1;
-        else
-            Blockers.Remove(name);
+        if (_blockerCount > 0)
+            _blockerCount--;
 
         UpdateEventSystem();
     }
 
     public static void ResetBlockers()
     {
-        Blockers.Clear();
+        _blockerCount = 0;
         UpdateEventSystem();
-    }
-
-    private static string GetName(object blocker)
-    {
-        return blocker?.ToString() ?? string.Empty;
     }
 
     private static void UpdateEventSystem()
     {
         if (EventSystem != null)
-            EventSystem.enabled = Blockers.Count == 0;
+            EventSystem.enabled = _blockerCount == 0;
     }
 }
