@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -164,7 +165,7 @@ namespace Analytics {
     public void UpdateUserBalance(float value) {
       Dictionary<string, string> parameters = new Dictionary<string, string>();
       parameters.Add("action", UPDATE_USER_BALANCE);
-      parameters.Add("balance", value.ToString("F2"));
+      parameters.Add("balance", value.ToString("F2", CultureInfo.InvariantCulture));
 
       SendRequest(parameters);
     }
@@ -358,9 +359,9 @@ namespace Analytics {
       Dictionary<string, string> parameters = new Dictionary<string, string>();
       parameters.Add("action", "payment");
       parameters.Add("title", title);
-      parameters.Add("usd_amount", usdAmount.ToString("F2"));
+      parameters.Add("usd_amount", usdAmount.ToString("F2", CultureInfo.InvariantCulture));
       parameters.Add("currency", currency);
-      parameters.Add("currency_amount", currencyAmount.ToString("F2"));
+      parameters.Add("currency_amount", currencyAmount.ToString("F2", CultureInfo.InvariantCulture));
       parameters.Add("level", level.ToString());
       parameters.Add("version", appVersion);
       
@@ -371,9 +372,9 @@ namespace Analytics {
       Dictionary<string, string> parameters = new Dictionary<string, string>();
       parameters.Add("action", "payment");
       parameters.Add("title", title);
-      parameters.Add("usd_amount", usdAmount.ToString("F2"));
+      parameters.Add("usd_amount", usdAmount.ToString("F2", CultureInfo.InvariantCulture));
       parameters.Add("currency", currency);
-      parameters.Add("currency_amount", currencyAmount.ToString("F2"));
+      parameters.Add("currency_amount", currencyAmount.ToString("F2", CultureInfo.InvariantCulture));
       parameters.Add("level", level.ToString());
       parameters.Add("version", appVersion);
       foreach (string key in extended.Keys) {

@@ -71,7 +71,7 @@ namespace LoadableContent.Core.Manifest
 
                 { "payment_sum", _session.PlayerProgress.PaymentsState.RealSpentSum.ToString() },
                 { "payment_cnt", _session.PlayerProgress.PaymentsState.RealSpentCount.ToString() },
-                { "payment_avg", _session.PlayerProgress.PaymentsState.GetAverageRealSpent().ToString() },
+                { "payment_avg", _session.PlayerProgress.PaymentsState.GetAverageRealSpent().ToString(CultureInfo.InvariantCulture) },
                 { "payment_lst", _session.PlayerProgress.PaymentsState.RealSpentLast.ToString() },
                 { "payment_max", _session.PlayerProgress.PaymentsState.RealSpentMax.ToString() },
 

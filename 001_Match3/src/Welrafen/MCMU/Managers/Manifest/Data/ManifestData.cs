@@ -175,7 +175,7 @@ namespace Welrafen.MCMU.Managers.Manifest.Data
                 {"session_game_time", (_session.PlayerProgress.TimeInGame - time_ingame).ToString()},
                 {"payment_sum", _session.PlayerProgress.PaymentsState.RealSpentSum.ToString()},
                 {"payment_cnt", _session.PlayerProgress.PaymentsState.RealSpentCount.ToString()},
-                {"payment_avg", _session.PlayerProgress.PaymentsState.GetAverageRealSpent().ToString()},
+                {"payment_avg", _session.PlayerProgress.PaymentsState.GetAverageRealSpent().ToString(CultureInfo.InvariantCulture)},
                 {"payment_lst", _session.PlayerProgress.PaymentsState.RealSpentLast.ToString()},
                 {"payment_max", _session.PlayerProgress.PaymentsState.RealSpentMax.ToString()},
                 {"payment_period_sum", _session.PlayerProgress.PaymentsState.GetSumPaymentPeriod(time_h).ToString("F0")},
