@@ -32,14 +32,18 @@ namespace Analytics
           string appVersion)
         {
             if (Active)
+            {
+              _userId = userId;
               _bgs.RegisterEx(userId, vendorId, socialNetwork, age, sex, abTest, city, country, email, callback, "registerEx", appVersion);
+            }
             else
               callback?.Invoke(null);
         }
 
         public void UpdateEnvironment(EnvironmentData environment)
         {
-            _bgs.SetUserEnvironment(_userId, environment.os, environment.model, environment.size, environment.totalMem);
+            if (Active)
+                _bgs.SetUserEnvironment(_userId, environment.os, environment.model, environment.size, environment.totalMem);
         }
 
         public void UpdateGameLoaded(List<string> playingFriends)

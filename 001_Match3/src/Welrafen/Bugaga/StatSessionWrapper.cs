@@ -28,13 +28,17 @@ namespace Welrafen.Bugaga
         public void RegisterEx(string userId, string vendorId, string socialNetwork, int age, int sex, int abTest,
             string city, string country, string email, Action<Dictionary<string, object>> callback, string appVersion)
         {
-            if (_active) _bgs.RegisterEx(userId, vendorId, socialNetwork, age, sex, abTest,  city, country, email, callback, appVersion: appVersion);
+            if (_active)
+            {
+                _userId = userId;
+                _bgs.RegisterEx(userId, vendorId, socialNetwork, age, sex, abTest,  city, country, email, callback, appVersion: appVersion);
+            }
             else callback?.Invoke(null);
         }
 
         public void UpdateEnvironment(EnvironmentData environment)
         {
-            _bgs.SetUserEnvironment(_userId, environment.os, environment.model, environment.size, environment.totalMem);
+            if (_active) _bgs.SetUserEnvironment(_userId, environment.os, environment.model, environment.size, environment.totalMem);
         }
 
         public void UpdateGameLoaded(List<string> playingFriends)
