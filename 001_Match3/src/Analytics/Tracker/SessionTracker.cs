@@ -116,7 +116,7 @@ namespace Analytics.Tracker {
 
     public int GetSessionsInPeriodWithMinDuration(long periodSeconds, long minDurationSeconds) {
       return _sessions.Count(session => TimeMachine.NowUnixSeconds(true) - session.From < periodSeconds &&
-                                        Mathf.Abs(session.Till - session.From) >= minDurationSeconds);
+                                        Mathf.Abs((session.Status == Session.OPEN ? TimeMachine.NowUnixSeconds(true) : session.Till) - session.From) >= minDurationSeconds);
     }
   }
 }
