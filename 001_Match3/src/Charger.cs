@@ -207,7 +207,7 @@ public class Charger
 
         public int GetLevel()
         {
-            if (consumables == null)
+            if (consumables == null || consumables.Count == 0)
             {
                 return -1;
             }
@@ -218,7 +218,7 @@ public class Charger
 
         public int GetStoryLevel()
         {
-            if (consumables == null)
+            if (consumables == null || consumables.Count == 0)
             {
                 return -1;
             }
