@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using Weldavo.Core.Extensions;
@@ -69,28 +70,28 @@ public static class CommonUtils
 
     public static float GetFloat(this string text)
     {
-        if (float.TryParse(text, out var res))
+        if (float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var res))
             return res;
         throw (new Exception("Can't parse: " + text + " to float!"));
     }
 
     public static float GetFloatSafe(this string text, float defaultVal)
     {
-        if (float.TryParse(text, out var res))
+        if (float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var res))
             return res;
         return defaultVal;
     }
 
     public static double GetDouble(this string text)
     {
-        if (double.TryParse(text, out var res))
+        if (double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var res))
             return res;
         throw (new Exception("Can't parse: " + text + " to double!"));
     }
 
     public static double GetDoubleSafe(this string text, double defaultVal = 0.0)
     {
-        if (double.TryParse(text, out var res))
+        if (double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var res))
             return res;
         return defaultVal;
     }
