@@ -56,9 +56,9 @@ public class ConvertingOfferState {
                 from = curOffer_new.finishedAtSeconds;
             }
             else {
-                timeSec = (curOffer_new.offerFinished
-                        ? nextOffer.secondsFromPrevOffer_IfTimedOut
-                        : nextOffer.secondsFromPrevOffer_IfBought)
+                timeSec = (curOffer_new.playerBoughtSomething
+                        ? nextOffer.secondsFromPrevOffer_IfBought
+                        : nextOffer.secondsFromPrevOffer_IfTimedOut)
                     ;
             }
 
@@ -278,6 +278,7 @@ public class ConvertingOfferState {
 
         curOffer_new.finishedAtSeconds = TimeMachine.NowUnixSeconds();
         curOffer_new.playerBoughtSomething = true;
+        curOffer_new.offerFinished = true;
         gameSession.PlayerProgress.SavePlayerProgress();
         Events.UIEvents.UIEventManager.OnEvent(
             new ConvertingOfferEvent(ConvertingOfferEvent.FINISHED, curOffer_new));
