@@ -27,6 +27,7 @@ namespace EventHandlers
                         ui.Initialize(e.Model, "popup.messages.no_messages", () => {});
                         ui.ShowWindow();
                     });
+                    return;
                 }
 
                 e.Model.UIHelper.GetMessengerUI(ui =>
