@@ -126,7 +126,7 @@ namespace Expeditions.Managers
         private void FindResource(FindResource findResource)
         {
             var objects = FindResource(findResource.Resource, findResource.Position);
-            if (objects == null)
+            if (objects == null || !objects.Any())
             {
                 return;
             }
@@ -137,7 +137,7 @@ namespace Expeditions.Managers
         private void FindObject(FindObject findObject)
         {
             var objects = FindObject(findObject.ObjectId, findObject.BrushHash, findObject.Multiple);
-            if (objects == null)
+            if (objects == null || !objects.Any())
             {
                 return;
             }
@@ -156,13 +156,21 @@ namespace Expeditions.Managers
             var buildings = FindBuildings(resource);
             if (buildings.Any())
             {
-                return Find(buildings, position, false);
+                var foundBuildings = Find(buildings, position, false);
+                if (foundBuildings != null)
+                {
+                    return foundBuildings;
+                }
             }
 
             var destructibles = FindDestructible(resource);
             if (destructibles.Any())
             {
-                return Find(destructibles, position, false);
+                var foundDestructibles = Find(destructibles, position, false);
+                if (foundDestructibles != null)
+                {
+                    return foundDestructibles;
+                }
             }
 
             var chests = FindChest(resource);
@@ -210,6 +218,11 @@ namespace Expeditions.Managers
         private List<EEMapObject> GetRandom(List<EEMapObject> unspawned)
         {
             var random = Random(unspawned);
+            if (random == null)
+            {
+                return null;
+            }
+
             return new List<EEMapObject>()
             {
                 random
