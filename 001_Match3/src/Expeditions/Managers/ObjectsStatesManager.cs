@@ -28,7 +28,7 @@ namespace Expeditions.Managers
         public ObjectsStatesManager(ExpeditionSession expeditionSession)
         {
             _expeditionSession = expeditionSession;
-            _grid = new MapObjectStateType[_expeditionSession.MapData.GridData.X, _expeditionSession.MapData.GridData.X];
+            _grid = new MapObjectStateType[_expeditionSession.MapData.GridData.X, _expeditionSession.MapData.GridData.Y];
         }
 
         public override bool OnEvent(ExpeditionEvent expeditionEvent)
