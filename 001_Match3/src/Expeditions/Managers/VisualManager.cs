@@ -514,10 +514,10 @@ namespace Expeditions.Managers
 
         public Rect BoundsToViewportRect(UnityEngine.Camera camera, Bounds bounds)
         {
-            var bl = camera.WorldToViewportPoint(new Vector3(bounds.min.x, bounds.max.y, 0));
-            var tr = camera.WorldToViewportPoint(new Vector3(bounds.max.x, bounds.min.y, 0));
+            var bl = camera.WorldToViewportPoint(new Vector3(bounds.min.x, bounds.min.y, 0));
+            var tr = camera.WorldToViewportPoint(new Vector3(bounds.max.x, bounds.max.y, 0));
 
-            return new Rect(bl.x, bl.y, tr.x - bl.x, bl.y - tr.y);
+            return new Rect(bl.x, bl.y, tr.x - bl.x, tr.y - bl.y);
         }
 
         public void Clear()
