@@ -170,7 +170,7 @@ namespace Expeditions.Map.Dynamite
 
         public void Dispose()
         {
-            CurrentSelectedObjects.Clear();
+            CurrentSelectedObjects?.Clear();
             CurrentSelectedObjects = null;
                 
             _expeditionSession = null;
