@@ -27,6 +27,7 @@ namespace Expeditions.Map
             base.Clear();
 
             Destroy(_meshGO);
+            IsInitialized = false;
         }
 
         public void GenerateMatrix()
