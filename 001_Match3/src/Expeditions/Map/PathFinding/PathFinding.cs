@@ -55,7 +55,7 @@ namespace Expeditions.Map.PathFinding
 
                     if (openList.FirstOrDefault(l => l.X == adjacentSquare.X && l.Y == adjacentSquare.Y) == null)
                     {
-                        adjacentSquare.G = current.Weight + adjacentSquare.Weight;
+                        adjacentSquare.G = current.G + adjacentSquare.Weight;
                         adjacentSquare.H = ComputeHScore(adjacentSquare.X, adjacentSquare.Y, target.X, target.Y);
                         adjacentSquare.F = adjacentSquare.G + adjacentSquare.H;
                         adjacentSquare.Parent = current;
@@ -65,18 +65,19 @@ namespace Expeditions.Map.PathFinding
                     }
                     else
                     {
-                        if (current.Weight + adjacentSquare.Weight + adjacentSquare.H < adjacentSquare.F)
+                        var existing = openList.First(l => l.X == adjacentSquare.X && l.Y == adjacentSquare.Y);
+                        if (current.G + existing.Weight + existing.H < existing.F)
                         {
-                            adjacentSquare.G = current.Weight + adjacentSquare.Weight;
-                            adjacentSquare.F = adjacentSquare.G + adjacentSquare.H;
-                            adjacentSquare.Parent = current;
-                            adjacentSquare.Length = current.Length + 1;
+                            existing.G = current.G + existing.Weight;
+                            existing.F = existing.G + existing.H;
+                            existing.Parent = current;
+                            existing.Length = current.Length + 1;
                         }
                     }
                 }
             }
 
-            if (current == null)
+            if (current == null || current.X != target.X || current.Y != target.Y)
             {
                 return null;
             }
