@@ -41,7 +41,7 @@ namespace Expeditions.Map
                 _initialColor = _renderers[0].color;
             }
 
-            _initialScale = root.lossyScale;
+            _initialScale = root.localScale;
         }
 
         void Update()
