@@ -36,9 +36,14 @@ namespace Expeditions.Map.Sorting
                     return 0;
                 }
 
-                return _comparator.IsFirstInFrontOfSecond(mapObject1, mapObject2)
-                    ? -1
-                    : 1;
+                if (_comparator.IsFirstInFrontOfSecond(mapObject1, mapObject2))
+                {
+                    return -1;
+                }
+
+                return _comparator.IsFirstInFrontOfSecond(mapObject2, mapObject1)
+                    ? 1
+                    : 0;
             });
             return result;
         }
