@@ -75,7 +75,8 @@ namespace Expeditions.Narrative
             System.Action newCallback = () =>
             {
                 var hud = UiManager.GetUI<ExpeditionsHUD>(false);
-                hud.SetVisibility(true);
+                if (hud != null)
+                    hud.SetVisibility(true);
                 callback.CallSafe();
             };
 
