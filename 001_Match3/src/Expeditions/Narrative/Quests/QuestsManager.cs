@@ -61,7 +61,7 @@ namespace Expeditions.Narrative.Quests
 				}
 			});
 
-			model.ExpeditionData.QuestData.Quests.RemoveAll(a => a.config == null);
+			model.ExpeditionData.QuestData.Quests.RemoveAll(a => a == null || a.config == null);
 
 			event_QuestsChanged += OnQuestsChanged;
 		}
