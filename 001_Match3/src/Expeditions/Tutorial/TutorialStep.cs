@@ -406,6 +406,10 @@ namespace Expeditions.Tutorial
             {
                 hud.EnergyPanel.TUTORIAL_TEMP_Hand.SetActive(false);
                 hud.EnergyPanel.CloseByMissClickBlocked = false;
+                if (hud.EnergyWidget.GetComponent<UnityEngine.UI.GraphicRaycaster>() != null)
+                {
+                    hud.EnergyWidget.GetComponent<UnityEngine.UI.GraphicRaycaster>().enabled = true;
+                }
             }
 
             if (Config.UniqScenario == TutorialUniqScenario.Building
