@@ -77,8 +77,11 @@ namespace GameEvents.Puzzle.Scene
         {
             foreach (var cnyPuzzlePart in Parts)
             {
-                cnyPuzzlePart.InsertCoin(coinPrefab);
-                cnyPuzzlePart.transform.SetParent(transform);
+                var coinInstanceTransform = cnyPuzzlePart.InsertCoin(coinPrefab);
+                if (coinInstanceTransform != null)
+                {
+                    coinInstanceTransform.transform.SetParent(transform);
+                }
             }
         }
 
