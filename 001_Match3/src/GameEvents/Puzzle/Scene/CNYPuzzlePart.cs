@@ -25,6 +25,11 @@ namespace GameEvents.Puzzle.Scene
             {
                 Collider = GetComponent<Collider2D>();
             }
+
+            if (MeshRenderer == null)
+            {
+                MeshRenderer = GetComponent<MeshRenderer>();
+            }
         }
 
         public bool IsVisible()
