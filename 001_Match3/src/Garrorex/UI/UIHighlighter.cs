@@ -58,6 +58,15 @@ namespace Garrorex.UI
                 info.GameObject.SetActive(true);
             }
             
+            info.ExistingCanvas = info.GameObject.GetComponent<Canvas>();
+            if ( info.ExistingCanvas != null ) {
+                info.CanvasWasEnabled = info.ExistingCanvas.enabled;
+                info.OverrideSorting = info.ExistingCanvas.overrideSorting;
+                info.SortingOrder = info.ExistingCanvas.sortingOrder;
+            }
+            info.ExistingRaycaster = info.GameObject.GetComponent<GraphicRaycaster>();
+            if ( info.ExistingRaycaster != null ) info.RaycasterWasEnabled = info.ExistingRaycaster.enabled;
+            
             var canvasUI = GetOrAddComponent<Canvas>( info.GameObject );
             canvasUI.enabled = true;
             canvasUI.overrideSorting = true;
@@ -92,19 +101,26 @@ namespace Garrorex.UI
 			
             if (!destroyCanvas)
             {
-                info.GameObject.GetComponent<GraphicRaycaster>().enabled = false;
-                info.GameObject.GetComponent<Canvas>().enabled = false;
+                if ( info.ExistingRaycaster == null ) info.GameObject.GetComponent<GraphicRaycaster>().enabled = false;
+                if ( info.ExistingCanvas == null ) info.GameObject.GetComponent<Canvas>().enabled = false;
             }
             else
             {
-                DestroyImmediate(info.GameObject.GetComponent<GraphicRaycaster>());
-                DestroyImmediate(info.GameObject.GetComponent<Canvas>());
+                if ( info.ExistingRaycaster == null ) DestroyImmediate(info.GameObject.GetComponent<GraphicRaycaster>());
+                if ( info.ExistingCanvas == null ) DestroyImmediate(info.GameObject.GetComponent<Canvas>());
             }
 				
             var behavior = info.GameObject.GetComponent<HighlightedCanvasBehavior>(); 
             if(behavior != null)
             {
 	            DestroyImmediate(behavior);
+            }
+            
+            if ( info.ExistingRaycaster != null ) info.ExistingRaycaster.enabled = info.RaycasterWasEnabled;
+            if ( info.ExistingCanvas != null ) {
+                info.ExistingCanvas.enabled = info.CanvasWasEnabled;
+                info.ExistingCanvas.overrideSorting = info.OverrideSorting;
+                info.ExistingCanvas.sortingOrder = info.SortingOrder;
             }
 				
             if ( info.ChangeParentTo != null ) {
@@ -142,6 +158,12 @@ namespace Garrorex.UI
             public Transform Parent;
             public int SiblingIndex;
             public int CanvasOrder;
+            public Canvas ExistingCanvas;
+            public bool CanvasWasEnabled;
+            public bool OverrideSorting;
+            public int SortingOrder;
+            public GraphicRaycaster ExistingRaycaster;
+            public bool RaycasterWasEnabled;
         }
         
         private class HighlightedCanvasBehavior : MonoBehaviour
