@@ -175,7 +175,7 @@ public class LDFilesBrowserWindow : LDBaseWindow
 
         id--;
 
-        if (id == -1)
+        if (id == -1 || string.IsNullOrEmpty(fileName))
             return;
 
         LoadLevel(CurrentPath + fileName, id);
@@ -309,6 +309,7 @@ public class LDFilesBrowserWindow : LDBaseWindow
     public void DirectoryClicked(TextMeshProUGUI text)
     {
         CurrentPath = CurrentPath + text.text + "/";
+        fileName = null;
         if (selectedFileText != null)
         {
             selectedFileText.color = fileTextBaseColor;
@@ -334,6 +335,7 @@ public class LDFilesBrowserWindow : LDBaseWindow
         parts.RemoveAt(parts.Count - 1);
         parts.RemoveAt(parts.Count - 1);
         CurrentPath = string.Join("/", parts.ToArray());
+        fileName = null;
         UpdateBrowser();
     }
 
@@ -406,6 +408,8 @@ public class LDFilesBrowserWindow : LDBaseWindow
         int randomizationGroupSize = 60;
         int toAddInGroup = 10;
         int total = notMechanicLevels.Count / randomizationGroupSize;
+        if (total == 0 || parsedContainer.configs.Count >= levelCount)
+            return;
         while (true)
         {
             List<List<Match3Level>> lists = new List<List<Match3Level>>();
