@@ -138,7 +138,7 @@ public abstract class LevelsLoader : DataLoader
                     for (int j = 0; j < 15; j++)
                     {
                         int index2 = ind + j;
-                        if (text[index2] == ',')
+                        if (text[index2] == ',' || text[index2] == '}')
                         {
                             string levelIndex = text.Substring(ind, index2 - ind);
                             levelData.Index = int.Parse(levelIndex);

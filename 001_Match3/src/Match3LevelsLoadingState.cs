@@ -107,7 +107,7 @@ public class Match3LevelsLoadingState : ConfigFilesLoadingState {
                         int numberStartInd = i + 1;
                         for (int j = 0; j < 15; j++) {
                             int currNumberSymbolInd = numberStartInd + j;
-                            if (levelsStr[currNumberSymbolInd] == ',') {
+                            if (levelsStr[currNumberSymbolInd] == ',' || levelsStr[currNumberSymbolInd] == '}') {
                                 string indStr = levelsStr.Substring(numberStartInd, currNumberSymbolInd - numberStartInd);
                                 currLevelData.Index = int.Parse(indStr);
                                 break;
