@@ -20,7 +20,7 @@ namespace LoadableContent.Core
         {
             ID = id;
             _locations = locations.Where(location => location.EndsWith(ATLAS_EXTENSION)).Select(str => str.Replace(ATLAS_EXTENSION, ""));
-            _preloaded = preloaded.Where(location => location.EndsWith(ATLAS_EXTENSION)).Select(str => str.Replace(ATLAS_EXTENSION, ""));
+            _preloaded = preloaded?.Where(location => location.EndsWith(ATLAS_EXTENSION)).Select(str => str.Replace(ATLAS_EXTENSION, ""));
         }
 
         string GetLocation(string atlas)
