@@ -21,7 +21,7 @@ namespace LoadableContent.Cryptex.UI
             }
             else
             {
-                Slider.value = progress;
+                Slider.value = progress * Slider.maxValue;
             }
         }
 

@@ -11,7 +11,7 @@ namespace UI.Cryptex.Progress
 
         public void Set(float progress)
         {
-            Slider.value = progress;
+            Slider.value = progress * Slider.maxValue;
         }
 
         public void Set(float progress, float duration)
