@@ -67,7 +67,7 @@ namespace LoadableContent.CryptexGD
 
         public int EnoughPointsFor(List<CryptexTemplate> list, int pointsCount)
         {
-            return list.Count(template => template.Points >= pointsCount);
+            return list.Count(template => template.Points <= pointsCount);
         }
 
         public CryptexTemplate FirstNotTaken()
