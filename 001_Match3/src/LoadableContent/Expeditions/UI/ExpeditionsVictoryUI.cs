@@ -45,7 +45,7 @@ namespace LoadableContent.Expeditions.UI
                 });
                 rewardUI.AddTakeCallback(() =>
                 {
-                    var starModule = rewardUI.ModuleInjector.Roots.First(root => root.ID.Equals("icon"))?.Injections?.First(m => m is StarModule)
+                    var starModule = rewardUI.ModuleInjector.Roots.FirstOrDefault(root => root.ID.Equals("icon"))?.Injections?.FirstOrDefault(m => m is StarModule)
                         as StarModule;
                     if (starModule != null)
                         starModule.Play();
