@@ -79,8 +79,9 @@ namespace LoadableContent.Expeditions.UI
         /// Puts the lifted elements back where they stood in their own screens.
         private void RestoreLifted()
         {
-            foreach (var (obj, parent, sibling) in _lifted)
+            for (int i = _lifted.Count - 1; i >= 0; i--)
             {
+                var (obj, parent, sibling) = _lifted[i];
                 if (obj != null)
                 {
                     obj.SetParent(parent, true);
