@@ -381,7 +381,7 @@ namespace LoadableContent.Tournament
             if (!IsLeaderboardDownloaded()) return -1;
 
             var myData = GetMyLeaderBoardItemData(LeaderBoardData);
-            return myData.Place;
+            return myData?.Place ?? -1;
         }
 
         public void UpdateMyScoreOnServer()

@@ -370,7 +370,7 @@ namespace LoadableContent.TournamentsGD
                 return -1;
             }
 
-            return GetMyLeaderBoardItemData(LeaderBoardData).Place;
+            return GetMyLeaderBoardItemData(LeaderBoardData)?.Place ?? -1;
         }
 
         public TournamentReward GetRewardByPlace(int place)

@@ -384,7 +384,7 @@ namespace Welrafen.MCMU.Managers.OfferManager
 				return -1;
 
 			var myData = GetMyLeaderBoardItemData(LeaderBoardData);
-			return myData.Place;
+			return myData?.Place ?? -1;
 		}
 
 		public TournamentReward GetRewardByPlace(int place)
