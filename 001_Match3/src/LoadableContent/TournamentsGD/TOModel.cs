@@ -306,7 +306,7 @@ namespace LoadableContent.TournamentsGD
             }
             
             UIEventManager.OnEvent(new TOLeaderboardUIEvent(this, _oldLeaderBoardForUi));
-            _oldLeaderBoardForUi = LeaderBoardData.DeepCopy();
+            _oldLeaderBoardForUi = LeaderBoardData?.DeepCopy();
         }
 
         private void BuildVisualLeaderboard()
