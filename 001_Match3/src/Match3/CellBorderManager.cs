@@ -166,11 +166,11 @@ namespace Match3
             {
                 return false;
             }
-            if (i >= 12)
+            if (i >= cells.GetLength(0))
             {
                 return false;
             }
-            if (j >= 9)
+            if (j >= cells.GetLength(1))
             {
                 return false;
             }
