@@ -78,7 +78,7 @@ namespace Match3
             var donutObject = linker.GetDonut(count);
             if (donutObject == null)
             {
-                return rootModel.GameObject.transform.position;
+                return IsRootBox ? rootChip.GameObject.transform.position : rootModel.GameObject.transform.position;
             }
             
             return donutObject.transform.position;
