@@ -27,6 +27,10 @@ namespace Match3
 					{
 						if (IsBlockingPiece(i, j, grid) || !FieldIsAvailable(grid, i, j) && i == 0)
 						{
+							if (gameParams.blockingHoles && !generatorHappened)
+							{
+								continue;
+							}
 							break;
 						}
 
