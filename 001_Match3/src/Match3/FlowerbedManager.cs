@@ -75,6 +75,7 @@ namespace Match3
                 {
                     Chip target = suitableChips[0];
                     suitableChips.RemoveAt(0);
+                    usedChips.Add(target);
                     
                     Cell targetCell = M3Core.Instance.Grid.GetCell(target.Pos.X, target.Pos.Y);
                     
