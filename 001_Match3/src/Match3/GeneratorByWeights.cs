@@ -34,11 +34,14 @@ namespace Match3
 		{
 		    if(_flowerbedsColors != null)
 		    {
-		        if(excludedTypes == null)
+		        excludedTypes = excludedTypes == null ? new List<int>() : new List<int>(excludedTypes);
+		        foreach (int flowerbedColor in _flowerbedsColors)
 		        {
-		            excludedTypes = new List<int>();
+		            if (!excludedTypes.Contains(flowerbedColor))
+		            {
+		                excludedTypes.Add(flowerbedColor);
+		            }
 		        }
-		        excludedTypes.AddRange(_flowerbedsColors);
 		    }
 
 			float currentSum = 0;
