@@ -298,15 +298,21 @@ namespace Match3
         }
 
         public Cell GetRandomCell(Func<Cell, bool> filter = null) {
-			var rndX = Utils.RandomUtils.RandomFromRange(M3Core.Instance.Random,0, Width);
-			var rndY = Utils.RandomUtils.RandomFromRange(M3Core.Instance.Random, 0, Height);
-
-			var cell = GetCellSafe(rndX, rndY);
-			if (cell == null || (filter != null && filter(cell) == false)) {
-				return GetRandomCell(filter);
+			if (GetCellsByFunc(c => filter == null || filter(c)).Count == 0) {
+				return null;
 			}
 
-			return cell;
+			while (true) {
+				var rndX = Utils.RandomUtils.RandomFromRange(M3Core.Instance.Random,0, Width);
+				var rndY = Utils.RandomUtils.RandomFromRange(M3Core.Instance.Random, 0, Height);
+
+				var cell = GetCellSafe(rndX, rndY);
+				if (cell == null || (filter != null && filter(cell) == false)) {
+					continue;
+				}
+
+				return cell;
+			}
 		}
     }
 }
