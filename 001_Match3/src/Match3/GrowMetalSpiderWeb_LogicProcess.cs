@@ -27,7 +27,7 @@ namespace Match3
                 var neigbours_ = M3Core.Instance.Grid.GetAvailableNeigboursWithChip(chip.Pos);
                 foreach (var neigbour_ in neigbours_)
                 {
-                    if (neigbour_.IsValidForBeingReplacedBySpiderWeb())
+                    if (neigbour_.IsValidForBeingReplacedBySpiderWeb() && !neigbours.Contains(neigbour_))
                         neigbours.Add(neigbour_);
                 }
             }

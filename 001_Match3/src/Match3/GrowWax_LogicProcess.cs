@@ -24,7 +24,7 @@ namespace Match3
                 var neigbours_ = M3Core.Instance.Grid.GetAvailableNeigboursWithChip(pos);
                 foreach (var neigbour_ in neigbours_)
                 {
-                    if (neigbour_.IsValidForGrowWaxUnderMe() && !M3Core.Instance.OnGridStableManagers.WaxManager.TunerExists(neigbour_.Pos))
+                    if (neigbour_.IsValidForGrowWaxUnderMe() && !M3Core.Instance.OnGridStableManagers.WaxManager.TunerExists(neigbour_.Pos) && !freeCells.Contains(neigbour_.Pos))
                         freeCells.Add(neigbour_.Pos);
                 }
             }
