@@ -7,6 +7,7 @@ namespace Match3
     {
         private readonly Cell cell;
         private SpriteRenderer highlight;
+        private GameObject highlightGO;
         private Color curColor;
 
         public HighlightCell_VisualProcess(Cell cell, int duration) : base(duration)
@@ -17,7 +18,7 @@ namespace Match3
         protected override void DoOnEnter()
         {
             var pref = "Prefabs/Match3Elements/PREF_Cell_Highlight";
-            var highlightGO = M3Core.Instance.ResourceManager.InstantiatePrefab(pref);
+            highlightGO = M3Core.Instance.ResourceManager.InstantiatePrefab(pref);
             highlightGO.transform.position = Match3Utils.GridToWorld(cell.Pos.X, cell.Pos.Y, 10);
             highlightGO.transform.localScale = Vector3.one;
             highlight = highlightGO.GetComponentInChildren<SpriteRenderer>();
@@ -33,7 +34,7 @@ namespace Match3
 
         public override void OnExit()
         {
-            Object.Destroy(highlight);
+            Object.Destroy(highlightGO);
         }
     }
 }
