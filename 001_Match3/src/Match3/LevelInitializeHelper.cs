@@ -48,7 +48,7 @@ namespace Match3
                 {
                     for (int j = 0; j < grid.Height; ++j)
                     {
-                        if (levelStructure.GetFieldValue(i, j) == -1 && result[i, j + 1] == null && grid.CellExists(i, j + 1))
+                        if (levelStructure.GetFieldValue(i, j) == -1 && j + 1 < grid.Height && result[i, j + 1] == null && grid.CellExists(i, j + 1))
                         {
                             result[i, j + 1] = new TunerBornCommon(new IPoint(i, j + 1));
                         }
