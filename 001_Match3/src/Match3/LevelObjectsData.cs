@@ -82,6 +82,7 @@ namespace Match3 {
 			X = x;
 			Y = y;
 			var conf = text.Split(new[] {"|"}, StringSplitOptions.RemoveEmptyEntries);
+			Type = CommonUtils.GetInt(conf[0]);
 			Width = CommonUtils.GetInt(conf[1]);
 			Height = CommonUtils.GetInt(conf[2]);
 		}
