@@ -112,7 +112,7 @@ namespace Match3
 			if (found.Count > target)
 			{
 				found.Sort((a, b) => a - b);
-				found = found.GetRange(target, found.Count - target);
+				found = found.GetRange(0, target);
 			}
 
 			res = found.Sum();
