@@ -43,7 +43,7 @@ namespace Match3
 				if (uncompletedTasks.Contains(tasks[i]))
 				{
 					var petardTargetSelector = petardTargetSelectors[i];
-					if (petardTargetSelector.CanUseSpecialTargetsSelector(pos, canSelectPetard))
+					if (petardTargetSelector != null && petardTargetSelector.CanUseSpecialTargetsSelector(pos, canSelectPetard))
 						specialTargetSelectors.Add(petardTargetSelector);
 				}
 			}
