@@ -232,7 +232,7 @@ namespace Match3 {
 
 			var worldPosEnd = Match3Utils.GridToWorld(mechanism.Pos.X, mechanism.Pos.Y, 0);
 			var screenPosEnd = Camera.main.WorldToScreenPoint(worldPosEnd);
-			_endPos = screenPosEnd;
+			_endPos = _mainUi.camera.ScreenToWorldPoint(screenPosEnd);
 			_flyPrefab = mechanism.GetFlyPrefabName();
 			_mechanism = mechanism;
 		}
