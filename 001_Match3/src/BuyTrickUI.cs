@@ -22,8 +22,11 @@ public class BuyTrickUI : UiBase
 
     [SerializeField] private float _tweenDuration = 0.15f;
 
-    public void Initialize(TrickTemplate trickTemplate)
+    private Action _closedCallback;
+
+    public void Initialize(TrickTemplate trickTemplate, Action closedCallback = null)
     {
+        _closedCallback = closedCallback;
         ItemTemplate itemTemplate = GameSession.GameData.GetItemTemplate(trickTemplate.ItemId);
         _title.text = itemTemplate.Name;
         _icon.sprite = Utils.ResourcesHelper.LoadIcon(itemTemplate.Icon);
@@ -78,7 +81,11 @@ public class BuyTrickUI : UiBase
             Holoville.HOTween.EaseType.EaseOutQuad,
             _tweenDuration,
             0f,
-            Hide
+            () =>
+            {
+                Hide();
+                _closedCallback.CallSafe();
+            }
         );
 
         UIHelper.TweenUIElementColor(

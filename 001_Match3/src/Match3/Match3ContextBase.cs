@@ -235,9 +235,8 @@ namespace Match3
         public virtual void OpenBuyBoosterPopup(TrickTemplate template, Action closed)
         {
             var ui = UiManager.GetOrCreateUi<BuyTrickUI>(GameSession);
-            ui.Initialize(template);
+            ui.Initialize(template, closed);
             ui.Show();
-            closed.CallSafe();
         }
 
         public virtual void OpenBuyBoosterPopup(StartBoosterTemplate template, Action closed)
