@@ -67,6 +67,11 @@ namespace Match3
                 M3Core.Instance.ProcessManager.StartLogicProcessWithDelay(beam, delay);
                 delay += 0.05f;
             }
+
+            if (_targetChips.Count == 0 && _proc_OnEnd != null)
+            {
+                M3Core.Instance.ProcessManager.StartLogicProcess(_proc_OnEnd);
+            }
         }
 
         private List<Chip> GetChipsOfColorThatCanBeHittedNow(ChipColor color)
