@@ -23,6 +23,7 @@ namespace Match3.Processes
         private readonly Vector3 _finalPosition;
         private readonly string _sound;
         private ConfectumBooster _target;
+        private bool _exited;
 
         public SpawnConfectumBoosterVisualProcess(ConfectumModel confectum, Cell cell, BonusType bonus, ChipColor color,
             string sound, int duration) : base(duration)
@@ -52,6 +53,12 @@ namespace Match3.Processes
                 , _startPosition, Quaternion.identity, _mainUI.effectsCamera.transform, true);
             loadOp.Completed += operation =>
             {
+                if (_exited)
+                {
+                    if (operation.Result != null)
+                        Object.Destroy(operation.Result);
+                    return;
+                }
                 _target = operation.Result.GetComponent<ConfectumBooster>();
                 _target.transform.localScale = Vector3.one * _mainUI.CanvasScale;
                 
@@ -90,7 +97,9 @@ namespace Match3.Processes
 
         public override void OnExit()
         {
-            Object.Destroy(_target.gameObject);
+            _exited = true;
+            if (_target != null)
+                Object.Destroy(_target.gameObject);
             _mainUI.UpdateAllTasksProgress();
         }
     }
