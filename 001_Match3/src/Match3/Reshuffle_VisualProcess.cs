@@ -17,7 +17,7 @@ namespace Match3
         // constructors
         public Reshuffle_VisualProcess(Dictionary<IPoint, Chip> originalPositions, Dictionary<SpriteRenderer, int> originalSortingOrders, int duration) : base(duration)
         {
-            _originalPositions= originalPositions.ToDictionary(k => Match3Utils.GridToWorld(k.Key.X, k.Key.Y, k.Value.GameObject.transform.position.z), v => v.Value);
+            _originalPositions= originalPositions.ToDictionary(k => k.Value.GameObject != null ? Match3Utils.GridToWorld(k.Key.X, k.Key.Y, k.Value.GameObject.transform.position.z) : Match3Utils.GridToWorld(k.Key.X, k.Key.Y), v => v.Value);
             _newPositions= originalPositions.Values.ToDictionary(chip => Match3Utils.GridToWorld(chip.Pos.X, chip.Pos.Y), chip => chip);
             _originalSortingOrders = originalSortingOrders;
 
