@@ -64,6 +64,7 @@ namespace Match3
                 {
                     activeEvent.UIHelper.GetTutorialUI( ui =>
                     {
+                        TutorialUI = ui;
                         ui.Init();
                         ui.Show();
                     });
