@@ -98,7 +98,7 @@ namespace Match3
 
             foreach (var row in usedRows)
             {
-                affectedCells.AddRange(M3Core.Instance.Grid.GetCellsOfY(row));
+                affectedCells.AddRange(M3Core.Instance.Grid.GetCellsOfY(row).Where(c => !affectedCells.Contains(c)).ToList());
             }
 
             return affectedCells;
