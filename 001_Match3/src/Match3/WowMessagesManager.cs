@@ -47,7 +47,7 @@ namespace Match3
 
         public static float GetDuration(WowMessageType type)
         {
-            if (type == WowMessageType.NONE)
+            if (type == WowMessageType.WOW_MESSAGE_GREEN)
             {
                 return 2.5f;
             }
@@ -72,7 +72,7 @@ namespace Match3
 
         public static string GetPrefabName(WowMessageType type)
         {
-            if (type == WowMessageType.NONE)
+            if (type == WowMessageType.WOW_MESSAGE_GREEN)
             {
                 return "Prefabs/Match3Fx/PREF_FX_Text_Sweetilicious";
             }
@@ -99,7 +99,7 @@ namespace Match3
         {
             string res = null;
 
-            if (type == WowMessageType.NONE)
+            if (type == WowMessageType.WOW_MESSAGE_GREEN)
             {
                 res = AudioClipName.cheers4_sweetilicious.ToString();
             }
