@@ -58,7 +58,9 @@ namespace Offers {
                         item.id = row.ItemID;
                         item.nameKey = row.ItemNameKey;
                         item.price = int.Parse(row.ItemPrice);
-                        item.priceForNewbies = int.Parse(row.ItemPriceForNewbies);
+                        if (!string.IsNullOrEmpty(row.ItemPriceForNewbies)) {
+                            item.priceForNewbies = int.Parse(row.ItemPriceForNewbies);
+                        }
                         curQuest.items.Add(item);
                     }
                     else {
