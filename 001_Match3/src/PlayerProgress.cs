@@ -221,7 +221,8 @@ public class PlayerProgress
 
     public void InitABTestsState()
     {
-        storiesState = new StoriesState();
+        runningABTests = new List<PlayersAbTest>();
+        endedABTests = new List<PlayersAbTest>();
     }
 
     public void SavePlayerProgress(bool restore = false)
