@@ -83,12 +83,12 @@ namespace Requirements
             return result;
         }
 
-        private bool CheckPaymentPeriodSUM(Requirement requirement) => requirement.Check(_session.PlayerProgress.PaymentsState.GetSumPaymentPeriod(_context.GetInt("evaluation_period") ?? 0));
+        private bool CheckPaymentPeriodSUM(Requirement requirement) => requirement.Check(_session.PlayerProgress.PaymentsState.GetSumPaymentPeriod(_context?.GetInt("evaluation_period") ?? 0));
 
-        private bool CheckPaymentPeriodCNT(Requirement requirement) => requirement.Check(_session.PlayerProgress.PaymentsState.GetPaymentCount(_context.GetInt("evaluation_period") ?? 0));
+        private bool CheckPaymentPeriodCNT(Requirement requirement) => requirement.Check(_session.PlayerProgress.PaymentsState.GetPaymentCount(_context?.GetInt("evaluation_period") ?? 0));
 
-        private bool CheckPaymentPeriodAVG(Requirement requirement) => requirement.Check(_session.PlayerProgress.PaymentsState.GetAveragePaymentPeriod(_context.GetInt("evaluation_period") ?? 0));
+        private bool CheckPaymentPeriodAVG(Requirement requirement) => requirement.Check(_session.PlayerProgress.PaymentsState.GetAveragePaymentPeriod(_context?.GetInt("evaluation_period") ?? 0));
 
-        private bool CheckPaymentPeriodMAX(Requirement requirement) => requirement.Check(_session.PlayerProgress.PaymentsState.GetPaymentMax(_context.GetInt("evaluation_period") ?? 0));
+        private bool CheckPaymentPeriodMAX(Requirement requirement) => requirement.Check(_session.PlayerProgress.PaymentsState.GetPaymentMax(_context?.GetInt("evaluation_period") ?? 0));
     }
 }
