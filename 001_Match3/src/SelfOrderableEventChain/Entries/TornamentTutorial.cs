@@ -15,7 +15,12 @@ namespace SelfOrderableEventChain.Entries
 			TOModel tournament = GameSession.TOManager.GetActive();
 			string id = tournament.Config.InitialDialogueId;
 			var dialogueContainer = GameSession.GameData.GetDialogue(id);
-			if(dialogueContainer == null) return;
+			if(dialogueContainer == null)
+			{
+				GameSession.CommandProcessor.Execute(new SetTOInitialDialogueStateCommand(tournament.Config.TournamentType, true));
+				UIEventManager.OnEvent(new ShowTOClickedEvent(tournament.State.Id));
+				return;
+			}
 			var openDialogueEvent = new OpenDialogueEvent(dialogueContainer, () => 
 			{
 				GameSession.CommandProcessor.Execute(new SetTOInitialDialogueStateCommand(tournament.Config.TournamentType, true));

@@ -26,6 +26,11 @@ namespace SelfOrderableEventChain.Entries
                     _model.Show();
                 }));
             }
+            else
+            {
+                this.GameSession.CommandProcessor.Execute(new SetTOInitialDialogueStateCommand(_model.TournamentMode, true));
+                _model.Show();
+            }
         }
 
         public override bool IsInstant() => false;
