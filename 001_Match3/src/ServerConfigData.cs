@@ -7,30 +7,30 @@ public class ServerConfigData
     [Serializable]
     public class UrlsConfigData
     {
-        public readonly string remoteConfig;
-        public readonly string stateSync;
-        public readonly string signatureLoader;
-        public readonly string messagesBalancer;
-        public readonly string stateGameCenterSync;
-        public readonly string versionLoader;
-        public readonly string paymentVerifier;
-        public readonly string subscription_service;
-        public readonly string appleVerifyReceipt;
-        public readonly string androidPaymentVerifier;
-        public readonly string offersHome;
-        public readonly string manifestURL;
-        public readonly string mephistoAdminServlet;
-        public readonly string dynamicAbTests;
-        public readonly string leaderboards;
-        public readonly string supportAttachment;
-        public readonly string neighborhoodServer;
-        public readonly string replays;
-        public readonly string bgs;
-        public readonly string supportAttachmentServer;
-        public readonly string saviourURL;
-        public readonly string chargerURL;
-        public readonly string termsOfUseURL;
-        public readonly string staticURL;
+        public string remoteConfig;
+        public string stateSync;
+        public string signatureLoader;
+        public string messagesBalancer;
+        public string stateGameCenterSync;
+        public string versionLoader;
+        public string paymentVerifier;
+        public string subscription_service;
+        public string appleVerifyReceipt;
+        public string androidPaymentVerifier;
+        public string offersHome;
+        public string manifestURL;
+        public string mephistoAdminServlet;
+        public string dynamicAbTests;
+        public string leaderboards;
+        public string supportAttachment;
+        public string neighborhoodServer;
+        public string replays;
+        public string bgs;
+        public string supportAttachmentServer;
+        public string saviourURL;
+        public string chargerURL;
+        public string termsOfUseURL;
+        public string staticURL;
     }
 
     [SerializeField] private string levelsSpecial;
