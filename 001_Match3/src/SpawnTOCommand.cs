@@ -19,6 +19,7 @@ public class SpawnTOCommand : CommandBase
         _entry = entry;
         _config = offerDataConfig;
         _trigger = trigger;
+        _toManager = TOManager;
     }
 
     public override IEnumerable<RequirementCheckFunc> GetPreconditionFuncs(GameData gameData, PlayerProgress playerProgress)
