@@ -140,7 +140,7 @@ namespace Stories.Map
 
         private LevelButtonComponentProxy GetButton(int level)
         {
-            return this.LevelButtons[StoryConfig.GetFirstMapLevel(level - level)];
+            return this.LevelButtons[level - StoryConfig.GetFirstMapLevel(level - 1)];
         }
 
         public void AnimateButton(int level, Action callback)
