@@ -58,7 +58,7 @@ public abstract class ToStateDataBase
 	public bool IsActive()
 	{
 		var completeState = GetCompleteState();
-		return completeState == TOCompleteState.Active || completeState == TOCompleteState.Started;
+		return completeState == TOCompleteState.Available || completeState == TOCompleteState.Started;
 	}
 
 	public bool IsReadyToStart()
