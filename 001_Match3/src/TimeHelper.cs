@@ -166,7 +166,7 @@ public static class TimeHelper
 		if (hours == 0)
 		{
 			var minValue = new ConstTextData(spanFromSec.Minutes + " ");
-			var minKey = new LocalizedTextData("timer.item.seconds");
+			var minKey = new LocalizedTextData("timer.item.minutes");
 			return new UILocalizedTextData(new List<TextDataBase> { minValue, minKey }, null);
 		}
 		
@@ -183,7 +183,7 @@ public static class TimeHelper
 		{
 			var days = (int) spanFromSec.TotalDays;
 			var daysValue = new ConstTextData(days + string.Empty);
-			var daysKey = new ResizedConstTextData( "timer.item.days", size);
+			var daysKey = new ResizedLocalizedTextData("timer.item.days", size);
 			return new UILocalizedTextData(new List<TextDataBase> { daysValue, daysKey }, null);
 		}
 
