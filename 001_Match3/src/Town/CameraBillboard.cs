@@ -27,7 +27,7 @@ namespace Town
         private void Update()
         {
             if ( _cameraTransform == null ) return;
-            _transform.localRotation = Quaternion.identity;
+            _transform.rotation = _cameraTransform.rotation;
         }
     }
 }
