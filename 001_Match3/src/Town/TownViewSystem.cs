@@ -16,12 +16,18 @@ namespace Town
         private static int _loadedWorldIndex = -1;
         private static string _loadedSceneName;
         private static WorldView _current;
+        private static System.Action<WorldView> _pendingOnLoad;
 
         private WorldModel _model;
 
-        /// <summary>Unloads the loaded world scene, before another world is loaded.</summary>
+        /// <summary>Unloads the loaded or loading world scene, before another world is loaded.</summary>
         public static void Clear()
         {
+            if (_pendingOnLoad != null)
+            {
+                WorldView.event_OnLoad -= _pendingOnLoad;
+                _pendingOnLoad = null;
+            }
             if (_loadedSceneName != null)
             {
                 ScenesProxy.UnloadScene(_loadedSceneName);
@@ -71,10 +77,17 @@ namespace Town
             System.Action<WorldView> onLoad = null;
             onLoad = worldView =>
             {
+                if (worldView.gameObject.scene.name != world.SceneName)
+                {
+                    return;
+                }
                 WorldView.event_OnLoad -= onLoad;
+                _pendingOnLoad = null;
                 OnWorldLoaded(world, worldView);
             };
+            _pendingOnLoad = onLoad;
             WorldView.event_OnLoad += onLoad;
+            _loadedSceneName = world.SceneName;
             ScenesProxy.LoadScene(world.SceneName, LoadSceneMode.Additive);
         }
 
