@@ -141,6 +141,7 @@ namespace UI.Common.DebugMenu
                     if (langColumnIndex.ContainsKey(language))
                     {
                         Debug.LogError($"Duplicate lang col: {columnName} -> {language}");
+                        continue;
                     }
                     langColumnIndex.Add(language, columnNameIndex);
                     if (!localizations.ContainsKey(language))
@@ -156,7 +157,7 @@ namespace UI.Common.DebugMenu
                 return;
             }
 
-            for (int i = 1; i < lines.Count - 1; i++)
+            for (int i = 1; i < lines.Count; i++)
             {
                 var values = GetSplittedValuesFromLine(lines[i]);
                 if (values.Length <= keyIndex || string.IsNullOrEmpty(values[keyIndex]))
