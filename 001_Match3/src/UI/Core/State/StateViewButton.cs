@@ -72,7 +72,7 @@ namespace UI.Core.State
 
                     continue;
                 }
-                element.States = states;
+                element.States = new List<string>(states);
             }
         }
     }
