@@ -65,7 +65,7 @@ namespace UI.Core.State
             
             foreach (var element in Elements)
             {
-                if(element.States != null)
+                if(element.States != null && !ReferenceEquals(element.States, states))
                 {
                     element.States.Clear();
                     element.States.AddRange(states);
