@@ -47,12 +47,12 @@ namespace UI.DialoguesUI
             SetPhysicalClosable(false);
             _callback = callback;
             Clear();
+            firstDialog = GameSession != null && GameSession.firstSession && dialogueContainer.AfterLevelComplete == 0;
             Set(dialogueContainer.Clone() as DialogueContainer);
             _cotainerIndex = dialogueContainer.Index;
             _currentStep = 0;
             if (GameSession != null)
             {
-                firstDialog = GameSession.firstSession && dialogueContainer.AfterLevelComplete == 0;
                 GameSession.SoundController.StopMusic(AudioClipName.town, true);
 
                 GameSession.SoundController.PlayMusic(AudioClipName.music_dialogues, false, true, true);
