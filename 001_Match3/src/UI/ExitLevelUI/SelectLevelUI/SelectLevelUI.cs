@@ -306,6 +306,7 @@ namespace UI.ExitLevelUI.SelectLevelUI
 
                 goListNotActive.AddRange(gos_Normal);
                 goListNotActive.AddRange(gos_ChestReward);
+                goListNotActive.AddRange(gos_BonusLevel);
             }
             else
             {
