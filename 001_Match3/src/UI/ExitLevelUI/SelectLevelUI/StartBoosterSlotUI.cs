@@ -225,7 +225,6 @@ namespace UI.ExitLevelUI.SelectLevelUI
                 case State.Tutorial:
                 case State.Normal:
                     SetSelected(true);
-                    UIEventManager.OnEvent(new SelectLevelBoosterSelected(_boosterTemplate.BoosterId));
                     break;
                 case State.Empty:
                     BuyBooster();
