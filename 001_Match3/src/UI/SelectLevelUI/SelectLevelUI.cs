@@ -282,6 +282,7 @@ namespace UI.SelectLevelUI
                 activeObjects.AddRange(gos_StoryLevel);
                 nonActiveObjects.AddRange(gos_Normal);
                 nonActiveObjects.AddRange(gos_ChestReward);
+                nonActiveObjects.AddRange(gos_BonusLevel);
             }
             else
             {
