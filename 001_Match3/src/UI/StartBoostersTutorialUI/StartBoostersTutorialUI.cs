@@ -25,6 +25,7 @@ namespace UI.StartBoostersTutorialUI
         private static Dictionary<StartBoosterType, bool> IsTutorialShowedThisSession = new Dictionary<StartBoosterType, bool>();
         
         private bool selectLevelUIWasPhysicalClosable;
+        private bool selectLevelUIClosableSaved;
 
         protected override ScreenUIBase ScreenBasedOn()
         {
@@ -37,7 +38,11 @@ namespace UI.StartBoostersTutorialUI
             if (booster == StartBoosterType.BombAndCross) SetBooster1();
             if (booster == StartBoosterType.Rainbow) SetBooster2();
             if (booster == StartBoosterType.RainbowAndBlast) SetBooster3();
-            selectLevelUIWasPhysicalClosable = UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false).IsPhysicalClosableFlag;
+            if (!selectLevelUIClosableSaved)
+            {
+                selectLevelUIWasPhysicalClosable = UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false).IsPhysicalClosableFlag;
+                selectLevelUIClosableSaved = true;
+            }
             UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false).SetPhysicalClosable(false);
             return this;
         }
@@ -134,6 +139,7 @@ namespace UI.StartBoostersTutorialUI
             {
                 case SelectLevelBoosterSelected play:
                     UiManager.GetUI<SelectLevelUI.SelectLevelUI>(false).SetPhysicalClosable(selectLevelUIWasPhysicalClosable);
+                    selectLevelUIClosableSaved = false;
                     UiHighlighter.Release (true);
                     DisablePages();
                     Destroy();
