@@ -23,6 +23,8 @@ namespace UI.Widgets.AirBalloon
         public GameObject Rewards;
         public GameObject Lives;
 
+        private int _rewardsCount;
+
         void OnEnable()
         {
             if (RubyRewardView != null)
@@ -72,6 +74,8 @@ namespace UI.Widgets.AirBalloon
                 view.gameObject.SetActive(false);
             }
 
+            this._rewardsCount = rewards.Count;
+
             for (int i = 0; i < rewards.Count; i++)
             {
                 AirBalloonRewardModel rewardModel = rewards[i];
@@ -85,9 +89,9 @@ namespace UI.Widgets.AirBalloon
         {
             this.Rewards.SetActive(state);
 
-            foreach (AirBalloonRewardView view in this.RewardViews)
+            for (int i = 0; i < this._rewardsCount && i < this.RewardViews.Count; i++)
             {
-                view.gameObject.SetActive(true);
+                this.RewardViews[i].gameObject.SetActive(true);
             }
         }
 
