@@ -14,7 +14,7 @@ namespace UI.Widgets.FortuneWheel
         
         public override void Initialize(GameSession session, ModuleInjection injection)
         {
-            Initialize(session, null);
+            base.Initialize(session, null);
 
             _state = ((FortuneWheelWidgetInjection)injection).State;
             gameObject.SetActive(IsActive);
