@@ -41,7 +41,7 @@ namespace UI.Widgets.Lives
         #region Initializaer
         public void Initialize()
         {
-            _timer = new LivesTimer(GameSession, TimerLocalizer);
+            _timer = new LivesTimer(GameSession.PlayerProgress.LivesState, TimerLocalizer);
 
             if (_livesRestoreTimer == null)
             {
