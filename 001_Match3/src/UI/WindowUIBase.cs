@@ -119,6 +119,13 @@ namespace UI
                 _animators.ShowAnimatorBehavior.Animate(
                     _panelRoot, OnTweened, GetComponent<Canvas>(), .15f);
             }
+            else
+            {
+                SetInteractable(true);
+                State = UIBaseState.Visible;
+                onTweenedIn?.Invoke();
+                onTweenedIn = null;
+            }
 
             for (int i = 0; i < _additionalPanels.Count; i++)
             {
@@ -165,6 +172,12 @@ namespace UI
                 }
 
                 _animators.HideAnimatorBehavior.Animate(_panelRoot, OnTweenedOut, GetComponent<Canvas>(), .15f);
+            }
+            else
+            {
+                onTweenedOut?.Invoke();
+                OnClosed();
+                postCompleteAction?.Invoke();
             }
             
             for (int i = 0; i < _additionalPanels.Count; i++)

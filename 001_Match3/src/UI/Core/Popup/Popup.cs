@@ -141,6 +141,7 @@ namespace UI.Core.Popup
             else
             {
                 InstantClose();
+                postCompleteAction?.Invoke();
             }
         }
 
