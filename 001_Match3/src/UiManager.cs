@@ -176,6 +176,7 @@ public static class UiManager
     private static UiBase CreateUi<T>(GameSession gs, UIPath path)
         where T : UiBase
     {
+        OnCreate<T>();
         UIInstance instance = null;
         if (WindowsContainer.instance != null)
         {
@@ -210,7 +211,7 @@ public static class UiManager
                 UIPrefabs.Add(sp.gameObject);
         }
 
-        OnCreate<T>();
+        _existTypes.Remove(typeof(T));
         
         return screen;
     }
