@@ -55,7 +55,7 @@ public class UIPrewarmContainer
         }
 
         // indicate data was already prewarmed
-        _prewarmQueue = null;
+        _prewarmQueue.Clear();
     }
 
     public void Update()
