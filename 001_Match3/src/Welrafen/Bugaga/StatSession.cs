@@ -174,7 +174,7 @@ namespace Welrafen.Bugaga
         {
             Dictionary<string, string> needRequest = new Dictionary<string, string>();
             needRequest.Add("action", UPDATE_USER_BALANCE);
-            needRequest.Add("balance", value.ToString("F2"));
+            needRequest.Add("balance", value.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
             this.SendRequest(needRequest);
         }
 
@@ -378,9 +378,9 @@ namespace Welrafen.Bugaga
             Dictionary<string, string> needRequest = new Dictionary<string, string>();
             needRequest.Add("action", "payment");
             needRequest.Add("title", title);
-            needRequest.Add("usd_amount", usdAmount.ToString("F2"));
+            needRequest.Add("usd_amount", usdAmount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
             needRequest.Add("currency", currency);
-            needRequest.Add("currency_amount", currencyAmount.ToString("F2"));
+            needRequest.Add("currency_amount", currencyAmount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
             needRequest.Add("level", level.ToString());
             needRequest.Add("version", appVersion);
             this.SendRequest(needRequest);
@@ -391,9 +391,9 @@ namespace Welrafen.Bugaga
             Dictionary<string, string> needRequest = new Dictionary<string, string>();
             needRequest.Add("action", "payment");
             needRequest.Add("title", title);
-            needRequest.Add("usd_amount", usdAmount.ToString("F2"));
+            needRequest.Add("usd_amount", usdAmount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
             needRequest.Add("currency", currency);
-            needRequest.Add("currency_amount", currencyAmount.ToString("F2"));
+            needRequest.Add("currency_amount", currencyAmount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
             needRequest.Add("level", level.ToString());
             needRequest.Add("version", appVersion);
             foreach (var key in extended.Keys)
