@@ -86,6 +86,8 @@ namespace Welrafen.Helpers.JSON
                 writer.WriteNull();
                 return;
             }
+
+            writer.WriteValue(string.Join("\n", (string[])value));
         }
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue,
