@@ -178,7 +178,7 @@ namespace Welrafen.MCMU.GD
         
         private static Dictionary<string, string> DeserializeToDictParamsWithEqSeparator(string text)
         {
-            Dictionary<string, string> result =new Dictionary<string, string>();
+            Dictionary<string, string> result =new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             
             string[] parameters = CommonUtils.Split(text, ";");
             
