@@ -158,7 +158,7 @@ namespace Welrafen.MCMU.GD
         
         private static bool ErrorAndLogNull<T>(T[] array)
         {
-            if (array == null || array.Length == 0)
+            if (array == null)
             {
                 Log($"{typeof(T)} error {array == null}");
                 return true;
