@@ -128,7 +128,15 @@ namespace Welrafen.MCMU.Managers.FortuneWheel
 
         public static FortuneWheelScenarioTemplate GetScenario(GameData gameData, string id)
         {
-            var result = gameData.FortuneWheelScenariosTemplates.First(template => template.Id.Equals(id));
+            FortuneWheelScenarioTemplate result = null;
+            foreach (var template in gameData.FortuneWheelScenariosTemplates)
+            {
+                if (template.Id.Equals(id))
+                {
+                    result = template;
+                    break;
+                }
+            }
 
             if (result == null)
             {
