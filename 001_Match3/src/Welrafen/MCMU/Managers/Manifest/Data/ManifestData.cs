@@ -135,11 +135,16 @@ namespace Welrafen.MCMU.Managers.Manifest.Data
         private AudienceData _defaultEvalution;
 
         private GameSession _session;
+
+        private double _sessionStartReal;
+        private double _sessionStartGame;
         #endregion
 
         public ManifestHelper(GameSession session)
         {
             _session = session;
+            _sessionStartReal = TimeHelper.NowTotalSecondsUnix();
+            _sessionStartGame = _session.PlayerProgress.TimeInGame;
             _defaultConversion = new AudienceData()
             {
                 HighPayer = 24*60*60*14, //2 weeks
@@ -171,8 +176,8 @@ namespace Welrafen.MCMU.Managers.Manifest.Data
                     (time_real - _session.PlayerProgress.RegDate).ToString(CultureInfo.InvariantCulture)
                 },
                 {"install_game_time", _session.PlayerProgress.TimeInGame.ToString()},
-                {"session_real_time", (TimeHelper.NowTotalSeconds() - time_real).ToString()},
-                {"session_game_time", (_session.PlayerProgress.TimeInGame - time_ingame).ToString()},
+                {"session_real_time", (time_real - _sessionStartReal).ToString(CultureInfo.InvariantCulture)},
+                {"session_game_time", (time_ingame - _sessionStartGame).ToString(CultureInfo.InvariantCulture)},
                 {"payment_sum", _session.PlayerProgress.PaymentsState.RealSpentSum.ToString()},
                 {"payment_cnt", _session.PlayerProgress.PaymentsState.RealSpentCount.ToString()},
                 {"payment_avg", _session.PlayerProgress.PaymentsState.GetAverageRealSpent().ToString(CultureInfo.InvariantCulture)},
