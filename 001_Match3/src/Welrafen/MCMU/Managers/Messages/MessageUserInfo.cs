@@ -5,6 +5,7 @@ namespace Welrafen.MCMU.Managers.Messages
 {
     public class MessageUserInfo
     {
+        [JsonProperty("id")]
         private string _id;
 
         [JsonProperty("inbox")]
