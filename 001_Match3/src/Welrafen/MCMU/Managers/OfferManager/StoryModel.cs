@@ -65,7 +65,7 @@ namespace Welrafen.MCMU.Managers.OfferManager
         public string GetCurrentItemId()
         {
             if (State.boughtItemsIds.Any())
-                return GetNextItemToBuy().id;
+                return GetNextItemToBuy()?.id ?? string.Empty;
 
             return string.Empty;
         }
