@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.ExceptionServices;
 using UniRx;
 using UnityEngine;
@@ -158,11 +159,12 @@ namespace Welrafen.Managers.Bundles
                 throw new Exception($"Bundle {_bundleID}Not Loaded!");
             
             _disposable = _disposable ?? new CompositeDisposable();
-            _assetBundle.LoadAllAssetsAsync<T>()
+            IDisposable subscription = null;
+            subscription = _assetBundle.LoadAllAssetsAsync<T>()
                 .AsAsyncOperationObservable()
                 .Subscribe((request) =>
                 {
-                    _disposable.Dispose();
+                    if (subscription != null) _disposable?.Remove(subscription);
                     
                     if (request.isDone && request.allAssets != null)
                     {
@@ -170,10 +172,10 @@ namespace Welrafen.Managers.Bundles
                         Debug.LogWarning("Assets loaded from" + _bundleID);
                     }
                     
-                    callback.Invoke((T[]) (object) request.allAssets);
+                    callback.Invoke(request.allAssets?.Cast<T>().ToArray());
                 }, (error) =>
                 {
-                    _disposable.Dispose();
+                    if (subscription != null) _disposable?.Remove(subscription);
                     Debug.LogWarning("Load assets from " + _bundleID + " error:" + error.Message);
                     callback.Invoke(null);
                 })
@@ -186,11 +188,12 @@ namespace Welrafen.Managers.Bundles
                 throw new Exception($"Bundle {_bundleID}Not Loaded!");
 
             _disposable = _disposable ?? new CompositeDisposable();
-            _assetBundle.LoadAssetAsync<T>(name)
+            IDisposable subscription = null;
+            subscription = _assetBundle.LoadAssetAsync<T>(name)
                 .AsAsyncOperationObservable()
                 .Subscribe((request) =>
                 {
-                    _disposable.Dispose();
+                    if (subscription != null) _disposable?.Remove(subscription);
                     
                     if (request.isDone && request.asset != null)
                     {
@@ -201,7 +204,7 @@ namespace Welrafen.Managers.Bundles
                     callback.Invoke((T) request.asset);
                 }, (error) =>
                 {
-                    _disposable.Dispose();
+                    if (subscription != null) _disposable?.Remove(subscription);
                     Debug.LogWarning("Load asset from " + _bundleID + " error:" + error.Message);
                     callback.Invoke(null);
                 })
@@ -276,9 +279,11 @@ namespace Welrafen.Managers.Bundles
             {
                 Debug.LogError("Bundle " + _bundleID.Name + " manifest not loaded, error:" + request.error);
             }
-            
-            BundlesManifestManager.UpdateInfo(_bundleID, request.downloadHandler.text);
-            BundlesManifestManager.Save();
+            else
+            {
+                BundlesManifestManager.UpdateInfo(_bundleID, request.downloadHandler.text);
+                BundlesManifestManager.Save();
+            }
             
             request.Dispose();
             OnManifestBundleLoadedHandler();
@@ -415,6 +420,9 @@ namespace Welrafen.Managers.Bundles
             {
                 _request?.Abort();
             }
+
+            _disposable?.Dispose();
+            _disposable = null;
 
             DisposeInternal();
             DisposeCallbacks();
