@@ -127,7 +127,7 @@ namespace Welrafen.Managers.Social
                     callback.Invoke(true);
                 return;
             }
-            FB.LogInWithReadPermissions(new List<string>() {"public_profile, user_friends"}, 
+            FB.LogInWithReadPermissions(new List<string>() {"public_profile", "user_friends"}, 
                 result => 
             {
                 //По факту это либо cancel, либо вернулся результат success
@@ -215,8 +215,8 @@ namespace Welrafen.Managers.Social
                     actionType: data.OgType.Value,
                     objectId: data.ObjectId,
                     to: data.RecipientIds,
-                    data: null,
-                    title: null,
+                    data: data.Data,
+                    title: data.Title,
                     callback: result =>
                     {
                         if (result.Cancelled)
