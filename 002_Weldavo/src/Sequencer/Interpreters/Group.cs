@@ -3,6 +3,7 @@ using Weldavo.Core.Helpers;
 using MEC;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GroupClass = Weldavo.Sequencer.Abstract.Group;
 
 namespace Weldavo.Sequencer.Interpreters
@@ -29,7 +30,8 @@ namespace Weldavo.Sequencer.Interpreters
 		private static List<InterpreterBase> SelectFromEvents(GroupClass group)
 		{
 			return group.Events
-				.Select(i => i.GetInterpreter().As(i.PlayLike))
+				.Select(i => i.GetInterpreter()?.As(i.PlayLike))
+				.Where(i => i != null)
 				.ToList();
 		}
 
@@ -64,7 +66,7 @@ namespace Weldavo.Sequencer.Interpreters
             	}
             }
 
-            if (PlayLike == GroupClass.PlayEventType.Sequence)
+            if (PlayLike == GroupClass.PlayEventType.Sequence || PlayLike == GroupClass.PlayEventType.Parallel)
             {
 	            yield return Timing.WaitUntilDone(Timing.RunCoroutine(yieldWaiter.WaitAsFloat()));
             }
