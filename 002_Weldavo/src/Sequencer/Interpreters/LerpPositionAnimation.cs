@@ -42,7 +42,7 @@ namespace Weldavo.Sequencer.Interpreters
 
 				var coeff = CustomTweensHelper.GetCoeff(state, easing);
 
-				var tweenAdditional = (toPos + randomDirection) * multiplier;
+				var tweenAdditional = randomDirection * multiplier;
 
 				var currentPos = Vector3.Lerp(fromPos, toPos + tweenAdditional, coeff);
 
