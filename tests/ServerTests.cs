@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -55,28 +56,32 @@ public class ServerTests : SessionTest
     [Fact]
     public void ServerFailuresLeaveTheProgressAsItWasAndKeepAnalyticsForTheNextSession()
     {
-        var persistent = Application.persistentDataPath;
+        var (persistent, culture) = (Application.persistentDataPath, CultureInfo.CurrentCulture);
         using var server = new LocalServer();
         try
         {
             Until(() => false, 120); // earlier sessions' analytics requests end and save their queue first
             Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
             // nothing listens at the first session's address: its batch is kept in the saved queue for the next one
-            new StatSession(LocalServer.FreeAddress(), "sytarex", false, "retried", "io").Register("retried", "vendor", "io", 0, 0, 0, "", "");
-            Assert.True(Until(() => File.Exists(Constants.BGSSharedObjectPath) && File.ReadAllText(Constants.BGSSharedObjectPath).Contains("retried")));
+            var first = new StatSession(LocalServer.FreeAddress(), "sytarex", false, "retried", "io");
+            first.Register("retried", "vendor", "io", 0, 0, 0, "", "");
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a device whose locale writes decimal commas
+            first.RegisterPaymentEx("pile", 1.99f, "EUR", 1.5f, 0, new System.Collections.Generic.Dictionary<string, string>());
+            Assert.True(Until(() => File.Exists(Constants.BGSSharedObjectPath) && File.ReadAllText(Constants.BGSSharedObjectPath).Contains("usd_amount")));
             new StatSession(server.Url, "sytarex", false, "retried", "io");
             Assert.True(Until(() => server.Requests.Any()));
         }
         finally
         {
             Directory.Delete(Application.persistentDataPath, true);
-            Application.persistentDataPath = persistent;
+            (Application.persistentDataPath, CultureInfo.CurrentCulture) = (persistent, culture);
         }
         var (path, body) = Assert.Single(server.Requests);
         var batch = HttpUtility.ParseQueryString(body)["batchParams"];
         Assert.Equal("/sytarex/user", path);
         Assert.Contains("action=register", batch);
         Assert.Contains("userId=retried", batch);
+        Assert.Contains("usd_amount=1.99#is#currency=EUR#is#currency_amount=1.50", batch);
 
         // the server fails the sync: the loading goes on with the progress as it was, and the next change is sent again
         var progress = NewSession().PlayerProgress;
