@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Configs;
 using Loading;
+using Newtonsoft.Json.Linq;
 using SelfOrderableEventChain;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -43,8 +44,12 @@ public class DataLoadingTests : EngineTest
             Assert.Equal("HAMMER", LocaleManager.Instance.GetText("item.trickHummer"));
             Assert.Equal(2, session.Match3LevelsProvider.GetLevelsCount());
             Assert.Equal(20, session.Match3LevelsProvider.GetLevel(0).GetMovesCount());
+            Assert.Equal(new[] { 0, 1 }, LevelsLoader.ParseLevels("{\"configs\":[{\"turns\":20,\"index\":0},{\"index\":1}]}").Select(l => l.Index));
             Assert.Equal(50, session.PlayerProgress.Items.GetItemCount("ruby"));
             Assert.Equal(Enum.GetValues<ChainEntryId>(), session.Config.Chain.Entries.Select(e => e.Entry));
+            var noConvertingOffers = JObject.Parse(Resources.Load<TextAsset>("EmbeddedGameData").text);
+            noConvertingOffers["ConvertingOffersContainer"] = new JArray();
+            Assert.NotNull(GameDataFileReader.DeserialiseGameData(noConvertingOffers.ToString()));
 
             // the next start finds the progress that the first one saved
             session.PlayerProgress.Items.SetDelta("ruby", 5);
