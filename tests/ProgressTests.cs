@@ -53,4 +53,16 @@ public class ProgressTests : SessionTest
         session.CommandProcessor.Execute(new FinishMatch3Command(won, new Match3ContextBase(session, null, Match3ContextType.Story), false, false));
         Assert.Equal(1, session.PlayerProgress.Match3ProgressState.currentLevelIndex);
     }
+
+    [Fact]
+    public void AnAppSessionCountsForTheOffersOnlyOnceItHasLastedTheMinimum()
+    {
+        var tracker = NewSession().SessionTracker;
+        var before = tracker.GetSessionsInPeriodWithMinDuration(14 * 24 * 60 * 60, 120);
+
+        UIEventManager.OnEvent(new ApplicationEvent("ApplicationEvent.Start"));
+        Assert.Equal(before, tracker.GetSessionsInPeriodWithMinDuration(14 * 24 * 60 * 60, 120));
+        TimeMachine.Timelapse = 200;
+        Assert.Equal(before + 1, tracker.GetSessionsInPeriodWithMinDuration(14 * 24 * 60 * 60, 120));
+    }
 }
