@@ -15,6 +15,7 @@ using LoadableContent.Core.Manifest;
 using LoadableContent.Core.Manifest.Entries;
 using LoadableContent.Expeditions;
 using LoadableContent.Expeditions.Resources;
+using LoadableContent.Expeditions.UI;
 using Match3;
 using UnityEngine;
 using Xunit;
@@ -38,12 +39,17 @@ public class ExpeditionsTests : SessionTest
         Assert.DoesNotContain(path, Wall.Contains);
         for (int i = 1; i < path.Count; i++)
             Assert.True(GridPosition.Distance(path[i - 1], path[i]) < 1.5f);
+
+        // the shortest way round a wall at x = 4 on rows 0 to 2 takes 7 steps
+        Assert.Equal(8, PathFinding.GetPath(new GridPosition(0, 0), new GridPosition(5, 0), 
+            p => p.X >= 0 && p.Y >= 0 && p.X < 6 && p.Y < 6 && (p.X != 4 || p.Y > 2), 20).Count);
     }
 
     [Fact]
     public void NoPathWhenTheTargetIsFartherThanTheAllowedLength()
     {
         Assert.Null(PathFinding.GetPath(new GridPosition(0, 0), new GridPosition(4, 0), Walkable, 3));
+        Assert.Null(PathFinding.GetPath(new GridPosition(0, 0), new GridPosition(9, 9), Walkable, 50));
     }
 
     /// An expedition as the content manager loads it: its data spawned, its model given its config and the configs
@@ -109,6 +115,28 @@ public class ExpeditionsTests : SessionTest
 
         Assert.Same(resources.SmallCloud, expedition.ObjectsManager.CurrentObjects.Get(MapLayer.Clouds, new GridPosition(4, 4)).BrushAsset);
         Assert.Null(expedition.ObjectsManager.CurrentObjects.Get(MapLayer.Clouds, new GridPosition(3, 3)));
+    }
+
+    [Fact]
+    public void TheObjectStatesOfAMapTallerThanItIsWideReachItsTopRows()
+    {
+        var expedition = new ExpeditionSession(Expedition(NewSession())) { MapData = new EEMapData(new GridData(4, 8), new List<EEMapObject>()) };
+        Assert.False(new ObjectsStatesManager(expedition).IsAvailable(new GridPosition(3, 7)));
+    }
+
+    [Fact]
+    public void TheTutorialHighlightPutsTheLiftedElementsBackInTheirOrder()
+    {
+        var panel = new GameObject("panel").transform;
+        var elements = new List<GameObject> { new GameObject("a"), new GameObject("b"), new GameObject("c") };
+        elements.ForEach(e => e.transform.SetParent(panel));
+        var ui = new GameObject("highlight").AddComponent<GenericHighlightUI>();
+        ui.Hole = new GameObject("hole").AddComponent<RectTransform>();
+        var model = Expedition(NewSession());
+        ui.Initialize(model, null, new List<GameObject> { elements[0], elements[1] }, true, null, true, false);
+        ui.Initialize(model, null, new List<GameObject>(), true, null, false, false);
+
+        Assert.Equal(new[] { 0, 1, 2 }, elements.ConvertAll(e => e.transform.GetSiblingIndex()));
     }
 
     [Fact]
