@@ -21,11 +21,13 @@ public class Match3Tests : SessionTest, IDisposable
 
     // M3Core's constructor opens the match-3 scene's windows and prefabs, which the stand-in engine has not: this
     // builds the managers a move goes through as the constructor does, in its order, and plays without visuals.
-    internal static M3Core Board(params string[] rows)
+    internal static M3Core Board(params string[] rows) => Board(Level(rows));
+
+    private static M3Core Board(Match3Level level)
     {
         Utils.Constants.Instance.Match3WithVisual = false;
         Utils.Constants.Instance.GameLoadType = Utils.GameLoadType.LEVEL_EDITOR;
-        var ls = new Match3LevelStructure(new Match3LevelParameters(Level(rows)));
+        var ls = new Match3LevelStructure(new Match3LevelParameters(level));
         var session = new GameSession(null, new Loading.LoadingParameters());
         var core = (M3Core)RuntimeHelpers.GetUninitializedObject(typeof(M3Core));
         void Set(string name, Func<object> value) => typeof(M3Core).GetField(name,
@@ -177,6 +179,15 @@ public class Match3Tests : SessionTest, IDisposable
                 Assert.False(At(x, y) == At(x, y + 1) && At(x, y) == At(x, y + 2));
                 Assert.False(At(y, x) == At(y + 1, x) && At(y, x) == At(y + 2, x));
             }
+
+        // with blocking holes, a generator spot in the bottom row
+        var level = Level(Enumerable.Repeat("-1,-1,-1,-1,-1", 9).ToArray());
+        level.blockingHoles = true;
+        var last = level.fieldPattern.LastIndexOf('\n') + 1;
+        level.fieldPattern = level.fieldPattern.Remove(last, 1).Insert(last, "-1");
+        core = Board(level);
+        Assert.Null(core.Grid.GetCellSafe(0, 8));
+        Assert.DoesNotContain(null, Chips(core));
     }
 
     [Fact]
