@@ -191,6 +191,16 @@ public class Match3Tests : SessionTest, IDisposable
     }
 
     [Fact]
+    public void TheGoalsLeftCountSumsTheCheapestPiecesOfItsColourStillNeeded()
+    {
+        var level = Level("0,1,0,2,0", "1,2,1,0,1", "2,0,2,1,0");
+        level.tasks[0] = new LevelTaskDataJson { color = "0", amount = 2 };
+        var core = Board(level);
+
+        Assert.Equal(2, core.LevelTasksProgress.GetDestroyLeft(0));
+    }
+
+    [Fact]
     public void BlockersLoadAtEveryLevelTheBoardCodesName()
     {
         var core = Board("118,47,35,1", "0,0,1,0", "2,3,2,3");
