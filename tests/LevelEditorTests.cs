@@ -68,14 +68,26 @@ public class LevelEditorTests : EngineTest
         LDFilesBrowserWindow.levelLoaded = loaded.Add;
         var fileText = new GameObject().AddComponent<TMPro.TextMeshProUGUI>();
         fileText.text = "level_backup_test.json";
+        var window = Prefab<LDFilesBrowserWindow>();
         try
         {
-            Prefab<LDFilesBrowserWindow>().FileClicked(fileText);
+            window.FileClicked(fileText);
             LDFilesBrowserWindow.LoadLevel(-1);
+
+            // then the user goes into a folder without that file and presses OK: nothing is read
+            foreach (var list in new[] { "directoryElements", "fileElemenets" })
+                typeof(LDFilesBrowserWindow).GetField(list, Fields).SetValue(window,
+                    new List<LDFilesBrowserWindowElement> { Prefab<LDFilesBrowserWindowElement>() });
+            Directory.CreateDirectory(Application.dataPath + "/other");
+            fileText.text = "other";
+            window.DirectoryClicked(fileText);
+            window.OkClicked();
         }
         finally
         {
             LDFilesBrowserWindow.levelLoaded = l => { };
+            LDFilesBrowserWindow.CurrentPath = Application.dataPath + "/";
+            Directory.Delete(Application.dataPath + "/other");
             File.Delete(Application.dataPath + "/level_backup_test.json");
         }
 
