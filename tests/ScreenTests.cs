@@ -23,7 +23,7 @@ public class ScreenTests : SessionTest
         Assert.Contains(window, UiManager.GetRealVisible());
 
         veil.onClick.Invoke();
-        Assert.Equal(UiBase.UIBaseState.TweenOut, window.State);
+        Assert.Equal(UiBase.UIBaseState.Hidden, window.State);
         Assert.DoesNotContain(window, UiManager.GetRealVisible());
     }
 
@@ -43,7 +43,7 @@ public class ScreenTests : SessionTest
             Assert.True(window.IsVisible());
 
             EngineLoop.Frame();
-            Assert.Equal(UiBase.UIBaseState.TweenOut, window.State);
+            Assert.Equal(UiBase.UIBaseState.Hidden, window.State);
             Assert.False(succeeded || FacebookManager.Instance.IsAuthenticated);
             Assert.Null(FacebookManager.Instance.User);
             Assert.Equal("", session.PlayerProgress.facebookID);

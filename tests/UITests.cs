@@ -72,7 +72,7 @@ public class UITests : SessionTest
         buy.onClick.Invoke();
         Assert.Equal(5, lives.GetCurrentLives());
         Assert.Equal(4, session.PlayerProgress.Items.GetItemCount("ruby"));
-        Assert.Equal(UiBase.UIBaseState.TweenOut, ui.State);
+        Assert.Equal(UiBase.UIBaseState.Hidden, ui.State);
         Assert.Empty(bank);
 
         EngineLoop.RunFor(1.1f);
