@@ -112,7 +112,9 @@ public class TownTests : SessionTest, System.IDisposable
     // A player at the given level entering the town (whose chain asks the wheel's first level) after the given entries.
     private static GameSession EnterTown(int level, params SelfOrderableEventChain.Entries.ChainEntryBase[] after)
     {
-        var session = NewSession("{ FortuneWheelSettings: [ { Id: 'MinLvl', Value: '3' } ], HouseChestRewardTemplates: [ { WorldNum: 1, BuildingNum: 1, Rewards: '' } ] }");
+        var session = NewSession("{ FortuneWheelSettings: [ { Id: 'MinLvl', Value: '3' } ], HouseChestRewardTemplates: [ { WorldNum: 1, BuildingNum: 1, Rewards: '' } ],"
+            + " StartBoostersTemplates: [" + string.Join(",", new[] { ("BombAndCross", 5), ("Rainbow", 8), ("RainbowAndBlast", 12) }.Select(b =>
+            $"{{ Id: '{b.Item1}', BoosterId: '{b.Item1}', ItemId: 'trickHummer', RequiresLevel: {b.Item2}, ShopOffer: 'hammers', Description: 'd' }}")) + "] }");
         session.InitManifestManager();
         session.Config = Resources.Load<ClientConfig>("ClientConfig");
         session.InitializeMessagesManager();
