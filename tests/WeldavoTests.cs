@@ -35,6 +35,21 @@ public class WeldavoTests : EngineTest
         EngineLoop.RunFor(1f);
         Assert.True(done);
         Assert.Equal(Vector3.one * 3f, target.transform.localScale);
+
+        // an empty step is passed over; a parallel group nested in the sequence holds it until its own steps end
+        done = false;
+        var parallel = new Group { PlayLike = AbstractEventBase.PlayEventType.Parallel }.Add(new Delay(0.5f) { PlayLike = AbstractEventBase.PlayEventType.Parallel });
+        Timing.RunCoroutine(new Group().Add(new Empty()).Add(new Group(parallel))
+            .Add(new LerpScaleAnimation<Target>(() => target, () => Vector3.one, () => Vector3.one * 3f, 1f, null, t => done = true)).GetInterpreter().Interpretate());
+        EngineLoop.RunFor(0.4f);
+        Assert.Equal(Vector3.one * 3f, target.transform.localScale);
+        EngineLoop.RunFor(1.6f);
+        Assert.True(done);
+
+        // a flight to a far point passes about halfway at half time, off the straight line by at most a quarter of the way
+        Timing.RunCoroutine(new TransformFlyAnimation<Target>(() => target, () => Vector3.zero, () => new Vector3(100, 0, 0), 1f, null, null).GetInterpreter().Interpretate());
+        EngineLoop.RunFor(0.5f);
+        Assert.InRange(target.transform.position.x, 30f, 70f);
     }
 
     [Fact]
