@@ -271,6 +271,7 @@ public class UITests : SessionTest
         Assert.False(EventSystemController.IsActiveAndEnabled);
         EngineLoop.RunFor(1f);
         Assert.True(EventSystemController.IsActiveAndEnabled);
+        Assert.False(UiManager.IsTypeVisible<UI.ExitLevelUI.ExitLevelUI>(false));
 
         // a state change drops the blockers mid-tween; the tween's end takes none below zero, so the next one blocks
         window.ShowWindow();
