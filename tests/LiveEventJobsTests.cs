@@ -13,6 +13,7 @@ using LoadableContent.Tournament;
 using Match3;
 using SelfOrderableEventChain;
 using SelfOrderableEventChain.Chain;
+using SelfOrderableEventChain.Entries;
 using UI.Stories;
 using UnityEngine;
 using Utils;
@@ -243,6 +244,11 @@ public class LiveEventJobsTests : SessionTest
             session.CommandProcessor.Execute(new FinishMatch3Command(won, Level(session, 0), false, false));
         }
         var join = new JoinTOCommand("to_1", model.InitialScore, new List<Reward>());
+        // a tournament with no dialogue in the game data: its tutorial marks the dialogue shown and shows the tournament
+        session.Config = Resources.Load<Configs.ClientConfig>("ClientConfig");
+        session.EventChainManager.EventsChain.Add(new TournamentTutorial(model));
+        session.EventChainManager.ExecuteChain();
+        Assert.True(model.TutorialComplete);
 
         Win(ChipColor.BLUE, ChipColor.RED, ChipColor.BLUE, ChipColor.GREEN);
         Assert.Equal(2, model.Score);
