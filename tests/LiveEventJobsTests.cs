@@ -259,5 +259,10 @@ public class LiveEventJobsTests : SessionTest
         session.CommandProcessor.TryExecute(join);
         Assert.Equal(3, model.Score);
         Assert.True(model.InitRewardTaken);
+
+        // a leaderboard whose player's index matches no entry: no place, so no result reward
+        config.Rewards = new List<LoadableContent.Tournament.RewardConfig>();
+        UIEventManager.OnEvent(new TOLeaderboardDownloaded("to_1", new TournamentData(1, 1) { JsonData = "{ leaderboard: [ { name: 'a', place: 1, score: 9 } ], index: 3 }" }));
+        Assert.Equal(UI.Common.RewardModule.ChestType.None, model.GetRewardType());
     }
 }
