@@ -27,6 +27,7 @@ public class MetaTests : SessionTest
 
         progress.Match3ProgressState.currentLevelIndex = 3;
         Assert.Equal(FortuneWheelStateEnum.Active, FortuneWheelManager.GetState(session));
+        progress.FortuneWheelState.CurrentScenario = "spring"; // a saved scenario the game data no longer has: the tutorial's is used
         session.CommandProcessor.Execute(new SetFortuneWheelUsedCommand());
         Assert.Equal(15, progress.Items.GetItemCount("ruby"));
         Assert.Equal(FortuneWheelStateEnum.Inactive, FortuneWheelManager.GetState(session));
