@@ -72,7 +72,7 @@ public class UITests : SessionTest
         buy.onClick.Invoke();
         Assert.Equal(5, lives.GetCurrentLives());
         Assert.Equal(4, session.PlayerProgress.Items.GetItemCount("ruby"));
-        Assert.Equal(UiBase.UIBaseState.TweenOut, ui.State);
+        Assert.Equal(UiBase.UIBaseState.Hidden, ui.State);
         Assert.Empty(bank);
 
         EngineLoop.RunFor(1.1f);
@@ -271,6 +271,7 @@ public class UITests : SessionTest
         Assert.False(EventSystemController.IsActiveAndEnabled);
         EngineLoop.RunFor(1f);
         Assert.True(EventSystemController.IsActiveAndEnabled);
+        Assert.False(UiManager.IsTypeVisible<UI.ExitLevelUI.ExitLevelUI>(false));
 
         // a state change drops the blockers mid-tween; the tween's end takes none below zero, so the next one blocks
         window.ShowWindow();

@@ -306,7 +306,7 @@ namespace LoadableContent.TournamentsGD
             }
             
             UIEventManager.OnEvent(new TOLeaderboardUIEvent(this, _oldLeaderBoardForUi));
-            _oldLeaderBoardForUi = LeaderBoardData.DeepCopy();
+            _oldLeaderBoardForUi = LeaderBoardData?.DeepCopy();
         }
 
         private void BuildVisualLeaderboard()
@@ -370,7 +370,7 @@ namespace LoadableContent.TournamentsGD
                 return -1;
             }
 
-            return GetMyLeaderBoardItemData(LeaderBoardData).Place;
+            return GetMyLeaderBoardItemData(LeaderBoardData)?.Place ?? -1;
         }
 
         public TournamentReward GetRewardByPlace(int place)
