@@ -35,27 +35,27 @@ namespace LoadableContent.Confectum
         public RewardConfig RewardConfig => ConfectumConfig.Rewards[Tier];
         public Settings Settings => ConfectumConfig.Settings[Tier];
         public ConfectumTracker Tracker { get; }
-        public override bool TutorialComplete => asr.PlayerProgress.Confectum.TutorialComplete;
+        public override bool TutorialComplete => GameSession.PlayerProgress.Confectum.TutorialComplete;
         public bool Autoshow => ConfectumData.Autoshow;
 
         public void Show()
         {
             var model = this;
-            UiManager.CreateUI<UI.ConfectumInfoPopup>(asr,
+            UiManager.CreateUI<UI.ConfectumInfoPopup>(GameSession,
                 Utils.UIPath.FromReplacedPath<UI.ConfectumInfoPopup>(
                     "Assets/Events/Confectum/" + TemplateID + "/Prefabs/UI/", ".prefab"), ui =>
                 {
                     ConfectumData.Autoshow = false;
                     ui.Initialize(model);
                     ui.ShowWindow();
-                    asr.PlayerProgress.SavePlayerProgress(false);
+                    GameSession.PlayerProgress.SavePlayerProgress(false);
                 });
         }
 
         public void CompleteTutorial()
         {
-            asr.PlayerProgress.Confectum.TutorialComplete = true;
-            asr.PlayerProgress.SavePlayerProgress(false);
+            GameSession.PlayerProgress.Confectum.TutorialComplete = true;
+            GameSession.PlayerProgress.SavePlayerProgress(false);
         }
 
         public override void OnLevelStart(global::Match3.Match3ContextBase context)
@@ -65,7 +65,7 @@ namespace LoadableContent.Confectum
             
             Tracker.TrackStart(this, context);
             
-            asr.PlayerProgress.SavePlayerProgress(false);
+            GameSession.PlayerProgress.SavePlayerProgress(false);
         }
 
         public override void OnLevelWin(global::Match3.Match3ContextBase context)
@@ -76,7 +76,7 @@ namespace LoadableContent.Confectum
             
             Tracker.TrackWin(this, context);
             
-            asr.PlayerProgress.SavePlayerProgress(false);
+            GameSession.PlayerProgress.SavePlayerProgress(false);
         }
 
         public override void OnLevelLoss(global::Match3.Match3ContextBase context)

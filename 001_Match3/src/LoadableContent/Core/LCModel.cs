@@ -15,7 +15,7 @@ namespace LoadableContent.Core
 {
     public abstract class LCModel : UIEventSubscriber, IDisposable
     {
-        protected readonly GameSession asr;
+        protected readonly GameSession GameSession;
         protected readonly IManifestEntry Entry;
         protected LCConfig Config;
         protected OfferEventSender Sender;
@@ -32,7 +32,7 @@ namespace LoadableContent.Core
 
         protected LCModel(GameSession session, LCData data, IManifestEntry entry)
         {
-            asr = session;
+            GameSession = session;
             Entry = entry;
             Data = data;
             
@@ -64,9 +64,9 @@ namespace LoadableContent.Core
                 TrackAction("OFFER_INITED");
             }
 
-            if (asr.EventChainManager != null && !IsExpired())
+            if (GameSession.EventChainManager != null && !IsExpired())
             {
-                asr.EventChainManager.AddChainEntriesFromLCModel(this);
+                GameSession.EventChainManager.AddChainEntriesFromLCModel(this);
             }
             
             return true;
@@ -88,7 +88,7 @@ namespace LoadableContent.Core
             }
             
             Data.Finish(reason);
-            asr.CommandProcessor.Execute(new LCFinish(Data, reason));
+            GameSession.CommandProcessor.Execute(new LCFinish(Data, reason));
             return true;
         }
 

@@ -48,7 +48,7 @@ namespace LoadableContent.Cryptex
 
         public bool Completed => CryptexData.completed;
 
-        public override bool TutorialComplete => asr.PlayerProgress.CryptexState.TutorialCompleteState;
+        public override bool TutorialComplete => GameSession.PlayerProgress.CryptexState.TutorialCompleteState;
 
         public bool Autoshow => CryptexData.Autoshow;
 
@@ -69,12 +69,12 @@ namespace LoadableContent.Cryptex
         public void Show()
         {
             CryptexModel model = this;
-            UiManager.CreateUI<CryptexIntroPopup>(asr, Utils.UIPath.FromReplacedPath<CryptexIntroPopup>($"Assets/Events/Cryptex/{TemplateID}/Prefabs/UI/", ".prefab"), popup =>
+            UiManager.CreateUI<CryptexIntroPopup>(GameSession, Utils.UIPath.FromReplacedPath<CryptexIntroPopup>($"Assets/Events/Cryptex/{TemplateID}/Prefabs/UI/", ".prefab"), popup =>
             {
                 CryptexData.Autoshow = false;
                 popup.Initialize(model);
                 popup.ShowWindow();
-                asr.PlayerProgress.SavePlayerProgress();
+                GameSession.PlayerProgress.SavePlayerProgress();
             });
         }
         #endregion
@@ -109,8 +109,8 @@ namespace LoadableContent.Cryptex
             CryptexData.takenCount = Mathf.Clamp(CryptexData.takenCount + 1, 0, CryptexConfig.Rewards.Count);
             Tracker.TrackRewardAction(this, $"reward_{CryptexData.takenCount}");
             if (CryptexData.takenCount >= CryptexConfig.Rewards.Count)
-                asr.ContentManager.Finish(this, Welrafen.MCMU.GD.OfferFinishReason.Applied);
-            asr.PlayerProgress.SavePlayerProgress();
+                GameSession.ContentManager.Finish(this, Welrafen.MCMU.GD.OfferFinishReason.Applied);
+            GameSession.PlayerProgress.SavePlayerProgress();
         }
 
         public global::UI.Components.Module.ModuleInjection GetInjection(UiBase target)

@@ -61,7 +61,7 @@ namespace LoadableContent.Expeditions
         public Match3LevelsProvider Match3LevelsProvider { get; private set; }
         public override bool TutorialComplete => ExpeditionData.SagaTutorialCompleted;
 
-        public GameSession GameSession => asr;
+        public new GameSession GameSession => base.GameSession;
 
         public override Dictionary<object, Action<AsyncOperationHandle<object>>> Initialize(LCConfig config)
         {

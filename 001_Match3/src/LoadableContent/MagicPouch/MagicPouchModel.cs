@@ -23,13 +23,13 @@ namespace LoadableContent.MagicPouch
         private MagicPouchConfig MagicPouchConfig => Config as MagicPouchConfig;
         private MagicPouchData MagicPouchData => Data as MagicPouchData;
 
-        public int Level => asr.PlayerProgress.Match3ProgressState.currentLevelIndex + 1;
+        public int Level => GameSession.PlayerProgress.Match3ProgressState.currentLevelIndex + 1;
         public int Kind => MagicPouchConfig.GetRewardConfig(Level).Level;
         public int Tier => MagicPouchData.Tier;
         public int Pack => MagicPouchData.Pack;
         public List<Reward> CurrentRewards => MagicPouchData.IsAvailable ? MagicPouchConfig.GetReward(Level, Tier, Pack) : null;
         public List<Reward> UntakenRewards => MagicPouchData.Rewards;
-        public override bool TutorialComplete => asr.PlayerProgress.MagicPouch.TutorialComplete;
+        public override bool TutorialComplete => GameSession.PlayerProgress.MagicPouch.TutorialComplete;
         public bool Autoshow => MagicPouchData.Autoshow;
         public bool Warning => Tier <= 3;
 
@@ -37,21 +37,21 @@ namespace LoadableContent.MagicPouch
         {
             var model = this;
             
-            UiManager.CreateUI<MagicPouchInfoPopup>(asr, 
+            UiManager.CreateUI<MagicPouchInfoPopup>(GameSession, 
                 UIPath.FromReplacedPath<MagicPouchInfoPopup>($"Assets/Events/MagicPouch/{TemplateID}/Prefabs/UI/", ".prefab"), popup =>
             {
                 MagicPouchData.Autoshow = false;
                 
                 popup.Initialize(model);
                 popup.ShowWindow();
-                asr.PlayerProgress.SavePlayerProgress();
+                GameSession.PlayerProgress.SavePlayerProgress();
             });
         }
         
         public override void OnLevelStart(Match3ContextBase context)
         {
             MagicPouchData.Dec();
-            asr.PlayerProgress.SavePlayerProgress();
+            GameSession.PlayerProgress.SavePlayerProgress();
         }
         
         public override void OnLevelWin(Match3ContextBase context)
@@ -68,19 +68,19 @@ namespace LoadableContent.MagicPouch
                 MagicPouchData.Reset(MagicPouchConfig.GetRewardAmount(Level));
             }
 
-            asr.PlayerProgress.SavePlayerProgress();
+            GameSession.PlayerProgress.SavePlayerProgress();
         }
 
         public void Reset()
         {
             MagicPouchData.Reset(MagicPouchConfig.GetRewardAmount(Level));
-            asr.PlayerProgress.SavePlayerProgress();
+            GameSession.PlayerProgress.SavePlayerProgress();
         }
 
         public void CompleteTutorial()
         {
-            asr.PlayerProgress.MagicPouch.TutorialComplete = true;
-            asr.PlayerProgress.SavePlayerProgress();
+            GameSession.PlayerProgress.MagicPouch.TutorialComplete = true;
+            GameSession.PlayerProgress.SavePlayerProgress();
         }
 
         public override ModuleInjection GetWidget()

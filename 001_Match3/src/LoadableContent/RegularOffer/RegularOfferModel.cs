@@ -41,19 +41,19 @@ namespace LoadableContent.RegularOffer
 
             if (string.IsNullOrEmpty(RegularOfferData.GroupID))
             {
-                InitializeGroup(asr);
+                InitializeGroup(GameSession);
                 neededSave = true;
             }
 
             if (string.IsNullOrEmpty(RegularOfferData.OfferID))
             {
-                InitializeOffer(asr);
+                InitializeOffer(GameSession);
                 neededSave = true;
             }
 
             if (neededSave)
             {
-                asr.PlayerProgress.SavePlayerProgress();
+                GameSession.PlayerProgress.SavePlayerProgress();
             }
 
             return null;
@@ -147,19 +147,19 @@ namespace LoadableContent.RegularOffer
         {
             base.Start();
 
-            return TemplateID == "ExpeditionRegularOffer" || !asr.PlayerProgress.ConvertingOfferState.HaveActiveOffer();
+            return TemplateID == "ExpeditionRegularOffer" || !GameSession.PlayerProgress.ConvertingOfferState.HaveActiveOffer();
         }
 
         public void Reward(IOffer offer)
         {
-            RewardHelper.ApplyRewards(asr.PlayerProgress, asr, offer.GetItems(), 0, ID);
-            asr.ContentManager.Finish(this, Welrafen.MCMU.GD.OfferFinishReason.Applied);
-            asr.PlayerProgress.SavePlayerProgress();
+            RewardHelper.ApplyRewards(GameSession.PlayerProgress, GameSession, offer.GetItems(), 0, ID);
+            GameSession.ContentManager.Finish(this, Welrafen.MCMU.GD.OfferFinishReason.Applied);
+            GameSession.PlayerProgress.SavePlayerProgress();
         }
 
         public bool IsAvailable()
         {
-            return Offer.GetProducts().All(productID => asr.InAppGameManager.GetProductById(productID) != null);
+            return Offer.GetProducts().All(productID => GameSession.InAppGameManager.GetProductById(productID) != null);
         }
 
         public override global::UI.Components.Module.ModuleInjection GetWidget()

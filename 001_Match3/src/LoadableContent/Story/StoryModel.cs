@@ -29,7 +29,7 @@ namespace LoadableContent.Story
         public StoryModel(GameSession session, LCData data, IManifestEntry entry) : base(session, data, entry)
         {
             _uiPath = UIPath.FromPath<ScreenUIBase>($"Stories/{TemplateID}/Prefabs/UI/PREF_UI_LoadingUI");
-            Sender = new StoryEventSender(asr, data);
+            Sender = new StoryEventSender(GameSession, data);
         }
 
         public StoryStateData StoryData => Data as StoryStateData;
@@ -37,13 +37,13 @@ namespace LoadableContent.Story
         public void CompleteTutorialAndSave()
         {
             StoryData.tutorialCompleted = true;
-            asr.PlayerProgress.SavePlayerProgress();
+            GameSession.PlayerProgress.SavePlayerProgress();
         }
 
         public void CompleteSceneTutorialAndSave()
         {
             StoryData.sceneTutorialCompeted = true;
-            asr.PlayerProgress.SavePlayerProgress();
+            GameSession.PlayerProgress.SavePlayerProgress();
         }
 
         public override void OnLevelWin(Match3ContextBase context)
@@ -93,7 +93,7 @@ namespace LoadableContent.Story
 
         private void LoadLevels()
         {
-            _levelsLoader = new StoryLevelsLoader(asr, this, Entry as EntrySE);
+            _levelsLoader = new StoryLevelsLoader(GameSession, this, Entry as EntrySE);
             _levelsLoader.Load();
         }
 
@@ -127,14 +127,14 @@ namespace LoadableContent.Story
         private void ClearSagaWinds()
         {
             StoryData.SagaWinsCount = 0;
-            asr.PlayerProgress.SavePlayerProgress();
+            GameSession.PlayerProgress.SavePlayerProgress();
         }
 
         public void ShowInfo()
         {
             string uiCharacterPath = $"Stories/{TemplateID}/Prefabs/UI/";
             UIPath uIDetectiveStoriesInfoPath = UIPath.FromReplacedPath<StoriesInfoUI>(uiCharacterPath);
-            StoriesInfoUI uiDetectiveStoriesInfo = UiManager.GetOrCreateUi<StoriesInfoUI>(asr, uIDetectiveStoriesInfoPath);
+            StoriesInfoUI uiDetectiveStoriesInfo = UiManager.GetOrCreateUi<StoriesInfoUI>(GameSession, uIDetectiveStoriesInfoPath);
             uiDetectiveStoriesInfo.Initialize(this).ShowWindow();
         }
 
@@ -145,9 +145,9 @@ namespace LoadableContent.Story
             {
                 case EventChainAggregator.EventChainAggregateState.Town:
 
-                    if (!StoryData.tutorialCompleted && !asr.PlayerProgress.NeedInitialTutorial())
+                    if (!StoryData.tutorialCompleted && !GameSession.PlayerProgress.NeedInitialTutorial())
                     {
-                        chain.Add(new SelfOrderableEventChain.Entries.StoriesTownTutorial(asr, this));
+                        chain.Add(new SelfOrderableEventChain.Entries.StoriesTownTutorial(GameSession, this));
                     }
 
                     if (ForceShowInfoUI())

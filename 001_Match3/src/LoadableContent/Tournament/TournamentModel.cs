@@ -48,7 +48,7 @@ namespace LoadableContent.Tournament
         public bool InitRewardTaken => TournamentData.InitRewardTaken;
         public long InitRewardTakenAtSeconds => TournamentData.InitRewardTakenAtSeconds;
 
-        public override bool TutorialComplete => asr.PlayerProgress.TournamentsState.IsInitialDialogShowed(TournamentMode);
+        public override bool TutorialComplete => GameSession.PlayerProgress.TournamentsState.IsInitialDialogShowed(TournamentMode);
 
         public TournamentType TournamentMode
         {
@@ -112,17 +112,17 @@ namespace LoadableContent.Tournament
                     {
                         if (!IsLeaderboardDownloaded()) {
                             DownloadLeaderBoard();
-                            asr.FSM.State.ShowNoInternet(NoInternetEvent.NO_INTERNET_REASON);
+                            GameSession.FSM.State.ShowNoInternet(NoInternetEvent.NO_INTERNET_REASON);
                         }
                         else ShowLeaderboard();
                     }
-                    else asr.FSM.State.ShowNoInternet(NoInternetEvent.NO_INTERNET_REASON);
+                    else GameSession.FSM.State.ShowNoInternet(NoInternetEvent.NO_INTERNET_REASON);
 
                     break;
                 case TournamentStatus.Result:
                     if (!IsLeaderboardDownloaded()) {
                         DownloadLeaderBoard(BuildVisualLeaderboard);
-                        asr.FSM.State.ShowNoInternet(NoInternetEvent.NO_INTERNET_REASON);
+                        GameSession.FSM.State.ShowNoInternet(NoInternetEvent.NO_INTERNET_REASON);
                         break;
                     }
                     if (_leaderboardUpdatedInResultPeriod) {
@@ -140,7 +140,7 @@ namespace LoadableContent.Tournament
         // Вікно з інформацією, про участь в турнірів
         public void ShowInfoPopup(Action onClose = null)
         {
-            UiManager.CreateUI<TournamentInfoPopup>(asr, UIPath.FromReplacedPath<TournamentInfoPopup>($"Assets/Events/Tournament/{TemplateID}/Prefabs/UI/"), ui =>
+            UiManager.CreateUI<TournamentInfoPopup>(GameSession, UIPath.FromReplacedPath<TournamentInfoPopup>($"Assets/Events/Tournament/{TemplateID}/Prefabs/UI/"), ui =>
             {
                 ui.Initialize(this, onClose);
                 ui.ShowWindow();
@@ -149,7 +149,7 @@ namespace LoadableContent.Tournament
 
         public void ShowScorePopup(int score, Events.UIEvents.UIEventsContainer onClose = null)
         {
-            ExpeditionModel expeditionModel = asr.Match3ContextKeeper.Current.GetActiveContentModel<ExpeditionModel>();
+            ExpeditionModel expeditionModel = GameSession.Match3ContextKeeper.Current.GetActiveContentModel<ExpeditionModel>();
             if (expeditionModel != null)
             {
                 expeditionModel.UIHelper.GetTournamentScoreUI(ui =>
@@ -158,7 +158,7 @@ namespace LoadableContent.Tournament
             }
             else
             {
-                UiManager.CreateUI<TournamentScorePopup>(asr, UIPath.FromReplacedPath<TournamentScorePopup>($"Assets/Events/Tournament/{TemplateID}/Prefabs/UI/"), ui =>
+                UiManager.CreateUI<TournamentScorePopup>(GameSession, UIPath.FromReplacedPath<TournamentScorePopup>($"Assets/Events/Tournament/{TemplateID}/Prefabs/UI/"), ui =>
                 {
                     ui.Initialize(this, score, onClose);
                     ui.ShowWindow();
@@ -213,7 +213,7 @@ namespace LoadableContent.Tournament
 
         public void ShowInitRewardUI()
         {
-            var ui = UiManager.GetOrCreateUi<RewardUI>(asr);
+            var ui = UiManager.GetOrCreateUi<RewardUI>(GameSession);
             ui.PrewarmCamera(() => ui
                 .Initialize(new ChestRewardInjection(ChestType.Initial), GetReward(ChestType.Initial), Join)
                 .ShowWindow());
@@ -222,10 +222,10 @@ namespace LoadableContent.Tournament
         // Джоїн, приєднатись до турніру
         private void Join()
         {
-            asr.CommandProcessor.TryExecute(new JoinTOCommand(ID, InitialScore, GetReward(ChestType.Initial)));
-            TOHelper.InsertProgress(asr, Data as TOStateData);
+            GameSession.CommandProcessor.TryExecute(new JoinTOCommand(ID, InitialScore, GetReward(ChestType.Initial)));
+            TOHelper.InsertProgress(GameSession, Data as TOStateData);
             ShowInfoFromLeaderboard();
-            asr.EventChainManager.ResumeChain(new TournamentResultRewardResumer());
+            GameSession.EventChainManager.ResumeChain(new TournamentResultRewardResumer());
         }
 
         public void ShowResultRewardUI()
@@ -235,7 +235,7 @@ namespace LoadableContent.Tournament
             {
                 var place = GetMyPlaceInLeaderBoard();
                 var chest = GetRewardConfig(place)?.Type ?? default(ChestType);
-                var ui = UiManager.GetOrCreateUi<RewardUI>(asr);
+                var ui = UiManager.GetOrCreateUi<RewardUI>(GameSession);
                 ui.PrewarmCamera(() => ui.Initialize(new ChestRewardInjection(chest), GetReward(chest), FinishReward)
                     .ShowWindow());
             }
@@ -248,9 +248,9 @@ namespace LoadableContent.Tournament
             var leagueAction = GetResultActionForLeague();
 
             var completeTOCommand = new CompleteTOCommand(ID, rewards, leagueAction);
-            asr.CommandProcessor.TryExecute(completeTOCommand);
-            asr.ContentManager.Finish(this, Welrafen.MCMU.GD.OfferFinishReason.Applied);
-            asr.EventChainManager.ResumeChain(new TournamentResultRewardResumer());
+            GameSession.CommandProcessor.TryExecute(completeTOCommand);
+            GameSession.ContentManager.Finish(this, Welrafen.MCMU.GD.OfferFinishReason.Applied);
+            GameSession.EventChainManager.ResumeChain(new TournamentResultRewardResumer());
         }
 
         public ChestType GetRewardType()
@@ -264,14 +264,14 @@ namespace LoadableContent.Tournament
 
         public void ShowSingleReward(Action onRewardShowComplete)
         {
-            var ui = UiManager.GetOrCreateUi<RewardUI>(asr);
+            var ui = UiManager.GetOrCreateUi<RewardUI>(GameSession);
             ui.PrewarmCamera(() => ui.Initialize(new ItemRewardInjection(GetReward(ChestType.Gift)[0]), new List<Reward>(), onRewardShowComplete).ShowWindow());
         }
 
         private void DownloadLeaderBoard(Action onComplete = null)
         {
             if (IsTOJoinedOnServer()) TOHelper.GetLeaderboard(TournamentData.Id, TournamentData.InternalUserID, TournamentData.LeaderboardID, onComplete);
-            else TOHelper.InsertProgress(asr, TournamentData, onComplete);
+            else TOHelper.InsertProgress(GameSession, TournamentData, onComplete);
         }
 
         private void ShowLeaderboard()
@@ -318,10 +318,10 @@ namespace LoadableContent.Tournament
 
         private void OpenLeaderboard(LeaderBoardData data)
         {
-            if (asr.PlayerProgress.Profile.IsEmpty)
+            if (GameSession.PlayerProgress.Profile.IsEmpty)
             {
                 LeaderBoardItemData item = GetMyLeaderBoardItemData(data);
-                string name = asr.PlayerProgress.UserID.Substring(0, 6);
+                string name = GameSession.PlayerProgress.UserID.Substring(0, 6);
                 Action callback = null;
                 if (item != null)
                 {
@@ -329,7 +329,7 @@ namespace LoadableContent.Tournament
                     callback = () => OpenLeaderboardInternal(data);
                 }
 
-                UiManager.GetOrCreateUi<ProfileUI>(asr)
+                UiManager.GetOrCreateUi<ProfileUI>(GameSession)
                     .Initialize(name, null, callback)
                     .ShowWindow();
             }
@@ -343,11 +343,11 @@ namespace LoadableContent.Tournament
         {
             if (data == null)
             {
-                asr.FSM.State.ShowNoInternet(NoInternetEvent.NO_INTERNET_REASON);
+                GameSession.FSM.State.ShowNoInternet(NoInternetEvent.NO_INTERNET_REASON);
                 return;
             }
 
-            UiManager.CreateUI<TournamentLeaderboardPopup>(asr, UIPath.FromReplacedPath<TournamentLeaderboardPopup>($"Assets/Events/Tournament/{TemplateID}/Prefabs/UI/"), ShowPopup);
+            UiManager.CreateUI<TournamentLeaderboardPopup>(GameSession, UIPath.FromReplacedPath<TournamentLeaderboardPopup>($"Assets/Events/Tournament/{TemplateID}/Prefabs/UI/"), ShowPopup);
             return;
 
             void ShowPopup(TournamentLeaderboardPopup popup)
@@ -355,7 +355,7 @@ namespace LoadableContent.Tournament
                 UpdateProfile(data);
                 popup.Initialize(this, data);
                 popup.ShowWindow();
-                asr.FSM.State.PlayOpenSound();
+                GameSession.FSM.State.PlayOpenSound();
             }
         }
 
@@ -387,9 +387,9 @@ namespace LoadableContent.Tournament
         public void UpdateMyScoreOnServer()
         {
             if (IsTOJoinedOnServer()) {
-                TOHelper.UpdateMyScoreOnServer(asr, TournamentData.InternalUserID, TournamentData.LeaderboardID, TournamentData.Score);
+                TOHelper.UpdateMyScoreOnServer(GameSession, TournamentData.InternalUserID, TournamentData.LeaderboardID, TournamentData.Score);
             } else {
-                TOHelper.InsertProgress(asr, TournamentData);
+                TOHelper.InsertProgress(GameSession, TournamentData);
             }
         }
 
@@ -473,7 +473,7 @@ namespace LoadableContent.Tournament
             }
             if (!IsTOJoinedOnServer())
             {
-                asr.CommandProcessor.TryExecute(new SetTOLeaderboardCommand(Data.Id, data.internalUserID, data.leaderboardID));
+                GameSession.CommandProcessor.TryExecute(new SetTOLeaderboardCommand(Data.Id, data.internalUserID, data.leaderboardID));
             }
 
             LeaderBoardData = data.GetData();
@@ -483,7 +483,7 @@ namespace LoadableContent.Tournament
 
                 if (TournamentData.Score > myData.Score)
                 {
-                    TOHelper.UpdateMyScoreOnServer(asr, data.internalUserID, data.leaderboardID, TournamentData.Score);
+                    TOHelper.UpdateMyScoreOnServer(GameSession, data.internalUserID, data.leaderboardID, TournamentData.Score);
                     myData.Score = TournamentData.Score;
                 }
 
@@ -513,7 +513,7 @@ namespace LoadableContent.Tournament
                 string oldName = item.Name;
                 string oldPhotoUrl = item.PhotoURL;
 
-                ProfileState profile = asr.PlayerProgress.Profile;
+                ProfileState profile = GameSession.PlayerProgress.Profile;
                 ss.Add("profile: " + IsOK(profile));
 
                 ss.Add("facebook: " + IsOK(FacebookManager.Instance));
@@ -532,7 +532,7 @@ namespace LoadableContent.Tournament
                     }
                 }
                 if (oldName != item.Name || oldPhotoUrl != item.PhotoURL)
-                    TOHelper.UpdateNameAndPhoto(asr, InternalID, item.Name, item.PhotoURL);
+                    TOHelper.UpdateNameAndPhoto(GameSession, InternalID, item.Name, item.PhotoURL);
 
                 ss.Add("fin");
             }

@@ -64,7 +64,7 @@ namespace LoadableContent.Puzzle.Logic
         public PuzzleModel(GameSession session, LCData data, IManifestEntry entry) 
             : base(session, data, entry)
         {
-            Sender = new PuzzleEventSender(asr, data);
+            Sender = new PuzzleEventSender(GameSession, data);
         }
         
         public GameEvents.Puzzle.Logic.PuzzleConfig PuzzleConfig => Config as GameEvents.Puzzle.Logic.PuzzleConfig;
@@ -159,14 +159,14 @@ namespace LoadableContent.Puzzle.Logic
         
         public void ShowReward(RewardsPack rewardsPack, Action callback)
         {
-            var rewardUI = UiManager.GetOrCreateUi<RewardUI>(asr);
+            var rewardUI = UiManager.GetOrCreateUi<RewardUI>(GameSession);
 
             rewardUI.PrewarmCamera(() =>
             {
                 rewardUI.Initialize(new ChestRewardInjection(ChestType.Initial), rewardsPack.AsList(), () =>
                 {
                     callback?.Invoke();
-                    asr.EventChainManager.ResumeChain(new SelfOrderableEventChain.Resumers.StandardChainResumer());
+                    GameSession.EventChainManager.ResumeChain(new SelfOrderableEventChain.Resumers.StandardChainResumer());
                 }).ShowWindow();
             });
         }
@@ -187,7 +187,7 @@ namespace LoadableContent.Puzzle.Logic
             for (int i = 0; i < coins; i++)
                 rewards.Add(new Reward(Welrafen.MCMU.GD.RewardType.Item, "coin", 1));
 
-            var ui = UiManager.GetOrCreateUi<GameEvents.Puzzle.UI.ConvertRewardUI>(asr);
+            var ui = UiManager.GetOrCreateUi<GameEvents.Puzzle.UI.ConvertRewardUI>(GameSession);
             ui.Initialize(rewards, callback, premium);
             ui.ShowWindow();
         }
@@ -215,7 +215,7 @@ namespace LoadableContent.Puzzle.Logic
             switch (state)
             {
                 case EventChainAggregator.EventChainAggregateState.Match3Win:
-                    var rewardTrigger = GetRewardTrigger(asr.PlayerProgress.Match3ProgressState.currentLevelIndex - 1);
+                    var rewardTrigger = GetRewardTrigger(GameSession.PlayerProgress.Match3ProgressState.currentLevelIndex - 1);
                     
                     if (rewardTrigger != null)
                     {
@@ -229,7 +229,7 @@ namespace LoadableContent.Puzzle.Logic
                     
                     break;
                 case EventChainAggregator.EventChainAggregateState.Town:
-                    if (!TutorialComplete && !asr.PlayerProgress.NeedInitialTutorial())
+                    if (!TutorialComplete && !GameSession.PlayerProgress.NeedInitialTutorial())
                         chain.Add(new SelfOrderableEventChain.Entries.Puzzles.CNY.PuzzleCNYTownTutorial(this));
                     break;
                 
