@@ -1,5 +1,5 @@
-// The game imports this namespace Weldavo.Core.Extensions.UnityExtentions
-// file); the marker makes the namespace Weldavo.Core.Extensions.UnityExtentions
+// The game imports this namespace of the framework but uses nothing from it (checked against every importing
+// file); the marker makes the namespace exist.
 namespace Weldavo.Core.Extensions.UnityExtentions
 {
     internal static class NamespaceMarker
