@@ -24,8 +24,8 @@ public static class UiManager
 
     static UiManager()
     {
-        var armt = ResourcesHelper.InstantiatePrefabFromResources<GameObject>(UIPath.FromPrefabName<GameObject>("EventSystem"), true);
-        UnityEngine.Object.DontDestroyOnLoad(armt.Instance);
+        var eventSystem = ResourcesHelper.InstantiatePrefabFromResources<GameObject>(UIPath.FromPrefabName<GameObject>("EventSystem"), true);
+        UnityEngine.Object.DontDestroyOnLoad(eventSystem.Instance);
     }
 
     public static bool IsAnyVisibleUi()
