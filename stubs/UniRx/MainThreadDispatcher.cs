@@ -52,7 +52,7 @@ namespace UniRx
 
         internal static void Stop(Coroutine coroutine)
         {
-            if (coroutine != null && _instance != null) ((MonoBehaviour)_instance).StopCoroutine(coroutine);
+            if (coroutine != null && _instance != null) _instance.StopCoroutine(coroutine);
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Weldavo.Core
             int index = 0;
             foreach (var model in models)
             {
-                var view = CreateView(sourceGetter != null ? sourceGetter(model) : (UnityEngine.Component)ElementSource);
+                var view = CreateView(sourceGetter != null ? sourceGetter(model) : ElementSource);
 
                 if (view != null)
                 {

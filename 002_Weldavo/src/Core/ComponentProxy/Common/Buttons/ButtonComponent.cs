@@ -32,7 +32,7 @@ namespace Weldavo.Core.ComponentProxy.Common.Buttons
         public void SetInteractable(bool state)
         {
             StateApplyCommand command = state
-                ? (StateApplyCommand)new Interactable(States)
+                ? new Interactable(States)
                 : new NonInteractable(States);
 
             command.Apply(GetButton(), Image.Get<UnityEngine.UI.Image>(), Textable.Get<ITextable>());
