@@ -780,7 +780,7 @@ public class LDLevelManipulator
 
     public bool CanPlaceDonutBox(int x, int y)
     {
-        if (x < 0 || y < 0 || x >= 12 || y >= 9)
+        if (x < 0 || y < 0 || x >= LDField.WIDTH || y >= LDField.HEIGHT)
         {
             return false;
         }
