@@ -69,6 +69,7 @@ public class LevelEditorTests : EngineTest
         var fileText = new GameObject().AddComponent<TMPro.TextMeshProUGUI>();
         fileText.text = "level_backup_test.json";
         var window = Prefab<LDFilesBrowserWindow>();
+        LDFilesBrowserWindow.CurrentPath = Application.dataPath + "/"; // the browser opens on the folder it was last in
         try
         {
             window.FileClicked(fileText);
