@@ -41,7 +41,7 @@ public class ExpeditionsTests : SessionTest
             Assert.True(GridPosition.Distance(path[i - 1], path[i]) < 1.5f);
 
         // the shortest way round a wall at x = 4 on rows 0 to 2 takes 7 steps
-        Assert.Equal(8, PathFinding.GetPath(new GridPosition(0, 0), new GridPosition(5, 0), 
+        Assert.Equal(8, PathFinding.GetPath(new GridPosition(0, 0), new GridPosition(5, 0),
             p => p.X >= 0 && p.Y >= 0 && p.X < 6 && p.Y < 6 && (p.X != 4 || p.Y > 2), 20).Count);
     }
 

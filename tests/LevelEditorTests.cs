@@ -70,6 +70,7 @@ public class LevelEditorTests : EngineTest
         fileText.text = "level_backup_test.json";
         var window = Prefab<LDFilesBrowserWindow>();
         LDFilesBrowserWindow.CurrentPath = Application.dataPath + "/"; // the browser opens on the folder it was last in
+        Directory.CreateDirectory(Application.dataPath + "/other");
         try
         {
             window.FileClicked(fileText);
@@ -79,7 +80,6 @@ public class LevelEditorTests : EngineTest
             foreach (var list in new[] { "directoryElements", "fileElemenets" })
                 typeof(LDFilesBrowserWindow).GetField(list, Fields).SetValue(window,
                     new List<LDFilesBrowserWindowElement> { Prefab<LDFilesBrowserWindowElement>() });
-            Directory.CreateDirectory(Application.dataPath + "/other");
             fileText.text = "other";
             window.DirectoryClicked(fileText);
             window.OkClicked();
