@@ -102,6 +102,16 @@ public class EconomyTests : SessionTest
     }
 
     [Fact]
+    public void ThePlayersRubyABTestSetsTheInitialRubiesAndNoOtherSetting()
+    {
+        var session = NewSession("{ ABTests: [ { TestID: 'Crystals_dec_2018', EntryID: 'more', Active: 1, Weight: 1, Config: '{ initialRubyCount: \\'70\\' }' } ] }");
+        session.PlayerProgress.ProcessABTests();
+
+        Assert.Equal("70", session.GameData.GetGameSetting(GameSettingId.InitialRubyCount));
+        Assert.Equal("1", session.GameData.GetGameSetting(GameSettingId.InitialTrickHummerCount));
+    }
+
+    [Fact]
     public void TheStarterPackIsOfferedOnceFromItsLevelToPlayersWhoHaveNotPaidLately()
     {
         var session = NewSession();
@@ -113,7 +123,10 @@ public class EconomyTests : SessionTest
         Assert.Null(offers.curOffer_new);
 
         progress.Match3ProgressState.currentLevelIndex = 5;
+        progress.TimeInGame = 1000;
         session.CommandProcessor.Execute(new InAppPurchaseCommand("pile", null));
+        progress.TimeInGame = 1600; // the content server is told the game time since the payment
+        Assert.Equal("600", session.LCHelper.GenerateRequestParameters()["payment_game_time"]);
         offers.ShouldOpenWindowOnTownEnter();
         Assert.Null(offers.curOffer_new);
 

@@ -125,6 +125,15 @@ public class ExpeditionsTests : SessionTest
     }
 
     [Fact]
+    public void ADespawnedObjectsStateIsDespawned()
+    {
+        var expedition = new ExpeditionSession(Expedition(NewSession())) { MapData = new EEMapData(new GridData(4, 4), new List<EEMapObject>()) };
+        var chest = new EEMapObject { Specific = ObjectSpecificType.Chest, Position = new GridPosition(1, 1), Despawned = true };
+
+        Assert.Equal(MapObjectStateType.Despawned, new ObjectsStatesManager(expedition).ToState(chest));
+    }
+
+    [Fact]
     public void TheTutorialHighlightPutsTheLiftedElementsBackInTheirOrder()
     {
         var panel = new GameObject("panel").transform;

@@ -87,6 +87,16 @@ public class LiveEventJobsTests : SessionTest
     }
 
     [Fact]
+    public void TheMagicPouchInjectsItsEventsModuleIntoTheVictoryWindow()
+    {
+        var (session, model, rewards) = Pouch(1);
+
+        var injection = model.GetInjection(new GameObject("victory").AddComponent<UI.VictoryUI.VictoryUI>());
+        Assert.Equal("Assets/Events/MagicPouch/" + model.TemplateID + "/Prefabs/Inject/MagicPouchModule.prefab", injection.Path);
+        Assert.Same(model, ((LoadableContent.MagicPouch.UI.MagicPouchModuleInjection)injection).Model); // as MagicPouchModule reads it
+    }
+
+    [Fact]
     public void AWinAfterThreeLossesEmptiesTheMagicPouchAndThePlayersLevelPicksItsRewards()
     {
         var (session, model, rewards) = Pouch(1, 10);

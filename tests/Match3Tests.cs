@@ -201,6 +201,33 @@ public class Match3Tests : SessionTest, IDisposable
     }
 
     [Fact]
+    public void APetardOnALevelToRemoveGumFliesAtTheGum()
+    {
+        var level = Level("0,1,0,2,0", "1,2,1,0,1", "2,0,2,1,0");
+        level.tasks[0] = new LevelTaskDataJson { type = "gumRemoved", amount = 1 };
+        level.specialsPattern = string.Join("\n", Enumerable.Range(0, 9).Select(y => string.Join(",", Enumerable.Range(0, 12).Select(x => x == 4 && y == 2 ? "20" : "0"))));
+        var core = Board(level);
+
+        var target = core.GetPetardTargetSelector(new IPoint(0, 0), false).GetPetardTarget(new IPoint(0, 0), false);
+        Assert.Equal((4, 2), (target.Pos.X, target.Pos.Y));
+    }
+
+    [Fact]
+    public void AMagicBallMakesChipsOfMoreThanOneKind()
+    {
+        var core = Board("0,1,0,2,0", "1,2,1,0,1", "2,0,2,1,0");
+        var kinds = new HashSet<Type>();
+        for (int i = 0; i < 10; i++)
+        {
+            var cell = core.Grid.GetCell(i % 5, i / 5);
+            cell.Chip = null;
+            core.ProcessManager.StartLogicProcess(new GenerateRandomChipByMagicBall_LogicProcess(cell.Pos, ChipColor.BLUE));
+            kinds.Add(cell.Chip.TopModel.GetType());
+        }
+        Assert.True(kinds.Count > 1);
+    }
+
+    [Fact]
     public void BlockersLoadAtEveryLevelTheBoardCodesName()
     {
         var core = Board("118,47,35,1", "0,0,1,0", "2,3,2,3");

@@ -145,6 +145,41 @@ public class ServerTests : SessionTest
     }
 
     [Fact]
+    public void OnAnIPhoneADeeplinkIsTrackedWithTheAdvertisingIdOnceBothHaveCome()
+    {
+        var stats = new Analytics.Managers.StatsManager(NewSession());
+        var (console, sent, platform) = (Console.Out, new StringWriter(), Application.platform);
+        Console.SetOut(sent);
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        try
+        {
+            stats.TrackDeeplink("match3://gift");
+            stats.OnAdvertisingIdGot("ifa-1", true, null);
+        }
+        finally
+        {
+            Application.platform = platform;
+            Console.SetOut(console);
+        }
+
+        Assert.Contains("\"action\":\"track_deeplink_io\",\"deeplink\":\"match3://gift\",\"ifa\":\"ifa-1\"", sent.ToString());
+    }
+
+    [Fact]
+    public void AnAnalyticsSaveAskedForWhileTheLastOneRunsIsMadeASecondLater()
+    {
+        CallLaterBatcher batcher = null;
+        var saves = 0;
+        batcher = new CallLaterBatcher(() => { if (++saves == 1) batcher.CallLater(); });
+
+        batcher.CallLater();
+        EngineLoop.RunFor(1.1f);
+        EngineLoop.RunFor(1.1f);
+
+        Assert.Equal(2, saves);
+    }
+
+    [Fact]
     public void TheTermsAreAskedUntilThePlayerAcceptsThemAndTheAcceptanceIsSavedWithTheProgress()
     {
         var session = NewSession();

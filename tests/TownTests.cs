@@ -196,6 +196,15 @@ public class TownTests : SessionTest, System.IDisposable
     }
 
     [Fact]
+    public void TheCameraMovesAcrossByTheHorizontalStateAndUpByTheVerticalOne()
+    {
+        var state = new CameraStateLerper(new CameraStateData(Vector2.zero, new CameraRotation(0, 0)),
+            new CameraStateData(new Vector2(10, 10), new CameraRotation(10, 10)), 0, 1).Lerp();
+
+        Assert.Equal((0f, 10f, 0f, 10f), (state.Position.x, state.Position.y, state.Rotation.Horizontal, state.Rotation.Vertical));
+    }
+
+    [Fact]
     public void ALevelIsInTheWorldOfItsRangeAndPastTheLastWorldTheWorldsRepeatFromTheLoopStart()
     {
         var mapping = WorldsMapping.I;

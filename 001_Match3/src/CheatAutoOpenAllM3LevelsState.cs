@@ -30,7 +30,7 @@ public class CheatAutoOpenAllM3LevelsState : GameStateBase
       _timeEnter = Time.time;
       Match3LevelData allLevel = _allLevels[0];
       _allLevels.RemoveAt(0);
-      Match3LevelStructure level = GameSession.Match3LevelsProvider.GetLevel(0) as Match3LevelStructure;
+      Match3LevelStructure level = GameSession.Match3LevelsProvider.GetLevel(allLevel.Id) as Match3LevelStructure;
       _match3Context = GameSession.Match3ContextKeeper.CreateContext(level, Match3ContextType.LevelEditor);
       core = new M3Core(GameSession, _match3Context, (uint)DateTime.Now.Ticks.GetHashCode(), null, M3Core.PrewarmWindows(_match3Context), new StartBoostersInfo(), false, false);
       cheatUi = UiManager.GetOrCreateUi<Match3CheatUi>(GameSession);

@@ -37,6 +37,7 @@ public class InAppPurchaseCommand : CommandBase
 
       gameSession.PlayerProgress.PaymentsState.RealSpentSum += (int)price;
       gameSession.PlayerProgress.PaymentsState.RealSpentDate = TimeMachine.NowUnixSeconds(true);
+      gameSession.PlayerProgress.PaymentsState.RealSpentGameTime = gameSession.PlayerProgress.TimeInGame;
       gameSession.PlayerProgress.PaymentsState.RealSpentLast = (int)price;
       if(price>gameSession.PlayerProgress.PaymentsState.RealSpentMax)
          gameSession.PlayerProgress.PaymentsState.RealSpentMax = (int)price;

@@ -31,8 +31,8 @@ namespace Analytics
 		private void CallFunction()
 		{
 			waitingToCall = false;
-			targetAction.CallSafe();
 			timer.Dispose();
+			targetAction.CallSafe();
 		}
 	}
 }

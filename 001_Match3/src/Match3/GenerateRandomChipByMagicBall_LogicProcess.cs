@@ -17,16 +17,16 @@ namespace Match3
         protected override void DoOnEnter()
         {
             Dictionary<MagicBallGenerateType, float> weights = new Dictionary<MagicBallGenerateType, float>();
-            weights.Add(MagicBallGenerateType.SpiderWebSimple, 0);
-            weights.Add(MagicBallGenerateType.Stone1, 0);
-            weights.Add(MagicBallGenerateType.Stone2, 0);
-            weights.Add(MagicBallGenerateType.Cookie, 0);
-            weights.Add(MagicBallGenerateType.TimeBomb, 0);
-            weights.Add(MagicBallGenerateType.BonusBlast, 0);
-            weights.Add(MagicBallGenerateType.BonusCross, 0);
-            weights.Add(MagicBallGenerateType.BonusLightning, 0);
-            weights.Add(MagicBallGenerateType.Wax, 0);
-            weights.Add(MagicBallGenerateType.Petard, 0);
+            weights.Add(MagicBallGenerateType.SpiderWebSimple, 1);
+            weights.Add(MagicBallGenerateType.Stone1, 1);
+            weights.Add(MagicBallGenerateType.Stone2, 1);
+            weights.Add(MagicBallGenerateType.Cookie, 1);
+            weights.Add(MagicBallGenerateType.TimeBomb, 1);
+            weights.Add(MagicBallGenerateType.BonusBlast, 1);
+            weights.Add(MagicBallGenerateType.BonusCross, 1);
+            weights.Add(MagicBallGenerateType.BonusLightning, 1);
+            weights.Add(MagicBallGenerateType.Wax, 1);
+            weights.Add(MagicBallGenerateType.Petard, 1);
 						
             var type = RandomUtils.GetRandomWithWeight(M3Core.Instance.Random, weights);
             ChipGenerateData data = new ChipGenerateData();

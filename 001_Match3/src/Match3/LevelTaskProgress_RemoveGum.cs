@@ -42,7 +42,7 @@ namespace Match3
         /// </summary>
         public override PetardTargetSelectorBase GetPetardTargetSelector()
         {
-            return null;
+            return new PetardTargetSelector_RemoveGum();
         }
         
 

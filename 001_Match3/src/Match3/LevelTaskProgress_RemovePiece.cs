@@ -54,7 +54,7 @@ namespace Match3
 
         public override PetardTargetSelectorBase GetPetardTargetSelector()
         {
-            return null;
+            return new PetardTargetSelector_RemovePiece();
         }
 
         public override SpoonHighlightCheckerBase GetSpoonHighlightChecker()

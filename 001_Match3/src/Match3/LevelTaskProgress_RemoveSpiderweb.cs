@@ -58,7 +58,7 @@ namespace Match3
 
         public override PetardTargetSelectorBase GetPetardTargetSelector()
         {
-            return null;
+            return new PetardTargetSelector_RemoveSpiderweb();
         }
 
         public override SpoonHighlightCheckerBase GetSpoonHighlightChecker()

@@ -39,7 +39,7 @@ namespace Match3
         // =======================
         public override PetardTargetSelectorBase GetPetardTargetSelector()
         {
-            return null;
+            return new PetardTargetSelector_RemoveTile();
         }
 
         public override SpoonHighlightCheckerBase GetSpoonHighlightChecker()

@@ -48,7 +48,7 @@ namespace Match3
         // =======================
         public override PetardTargetSelectorBase GetPetardTargetSelector()
         {
-            return null;
+            return new PetardTargetSelector_RemoveWax();
         }
 
         public override SpoonHighlightCheckerBase GetSpoonHighlightChecker()

@@ -18,8 +18,7 @@ public sealed class PetardTargetSelector_RemoveGum : PetardTargetSelectorBase
 	{
 		var targetSelectors = new List<TargetSelector>()
 		{
-			
-			
+			new TargetSelector("isGum", isGum, AggregateSorters(Shuffle, OrderByDescendingGumLevel)),
 			new TargetSelector("isAny", isAny, Shuffle),
 		};
 

@@ -22,7 +22,7 @@ namespace Town
 		{
 			var position = new Vector2(
 				Mathf.Lerp(_from.Position.x, _to.Position.x, _stateHorizontal),
-				Mathf.Lerp(_from.Position.y, _to.Position.y, _stateHorizontal)
+				Mathf.Lerp(_from.Position.y, _to.Position.y, _stateVertical)
 			);
 
 			var rotation = new CameraRotation(

@@ -97,7 +97,10 @@ namespace Analytics.Managers
 			if (_gameSession.PlayerProgress.gaid == advertisingId)
 				return;
 			_gameSession.PlayerProgress.gaid = advertisingId;
-			OnGaid(advertisingId, trackingEnabled);
+			if (DeviceManager.IsIOS)
+				OnIFA(advertisingId, trackingEnabled);
+			else
+				OnGaid(advertisingId, trackingEnabled);
 		}
 
 		public void OnFacebookConnected(FacebookManager facebookManager)

@@ -119,6 +119,11 @@ namespace Expeditions.Managers
 
         public MapObjectStateType ToState(EEMapObject mapObject)
         {
+            if (mapObject.Despawned)
+            {
+                return MapObjectStateType.Despawned;
+            }
+
             if (IsCompletedState(mapObject))
             {
                 return MapObjectStateType.Completed;

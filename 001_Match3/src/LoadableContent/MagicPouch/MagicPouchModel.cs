@@ -95,10 +95,10 @@ namespace LoadableContent.MagicPouch
                 switch (target)
                 {
                     case global::UI.SelectLevelUI.SelectLevelUI _:
-                        return new MagicPouchModuleInjection(this, CurrentRewards, "MagicPouchModule", "magic_pouch");
+                        return new UI.MagicPouchModuleInjection(this, CurrentRewards, "MagicPouchModule", "magic_pouch");
                     
                     case global::UI.VictoryUI.VictoryUI _:
-                        return new MagicPouchModuleInjection(this, UntakenRewards, "MagicPouchModule", "magic_pouch");
+                        return new UI.MagicPouchModuleInjection(this, UntakenRewards, "MagicPouchModule", "magic_pouch");
                 }
             }
 

@@ -27,8 +27,8 @@ namespace Welrafen.Bugaga
 		private void CallFunction()
 		{
 			waitingToCall = false;
-			targetAction.CallSafe();
 			timer.Dispose();
+			targetAction.CallSafe();
 		}
 	}
 }

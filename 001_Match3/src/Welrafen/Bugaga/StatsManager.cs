@@ -96,7 +96,10 @@ namespace Welrafen.Bugaga
 
             _gameSession.PlayerProgress.gaid = advertisingId;
 
-            OnGaid(advertisingId, trackingEnabled);
+            if (DeviceManager.IsIOS)
+                OnIFA(advertisingId, trackingEnabled);
+            else
+                OnGaid(advertisingId, trackingEnabled);
         }
 
         public void OnFacebookConnected(FacebookManager facebookManager)

@@ -135,7 +135,7 @@ namespace GameEvents.Puzzle.Logic
 
         public override void OnLevelWin(Match3.Match3ContextBase context)
         {
-            if (context.Type != GameMode.normal)
+            if (context.Type != Match3ContextType.Saga)
             {
                 return;
             }

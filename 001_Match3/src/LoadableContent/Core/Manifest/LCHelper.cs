@@ -85,7 +85,7 @@ namespace LoadableContent.Core.Manifest
                     "payment_game_time",
                     _session.PlayerProgress.PaymentsState.RealSpentDate == 0
                         ? _session.PlayerProgress.TimeInGame.ToString()
-                        : (_session.PlayerProgress.TimeInGame - _session.PlayerProgress.PaymentsState.RealSpentDate)
+                        : (_session.PlayerProgress.TimeInGame - _session.PlayerProgress.PaymentsState.RealSpentGameTime)
                         .ToString()
                 },
 

@@ -116,6 +116,7 @@ namespace UI.Common.DebugMenu
             PaymentsState state = GameSession.PlayerProgress.PaymentsState;
             state.RealSpentSum += (int)sum;
             state.RealSpentDate = TimeMachine.NowUnixSeconds();
+            state.RealSpentGameTime = GameSession.PlayerProgress.TimeInGame;
             state.RealSpentLast = (int) sum;
             if (sum > state.RealSpentMax)
                 state.RealSpentMax = (int) sum;

@@ -225,7 +225,7 @@ namespace Welrafen.MCMU.GD
                 return template.Value;
 
             RubyDecABTestConfig conf1 = (RubyDecABTestConfig)GetABTestConfig("Crystals_dec_2018");
-            if (conf1 != null)
+            if (conf1 != null && type == GameSettingId.InitialRubyCount)
                 return conf1.initialRubyCount;
 
             return template.Value;

@@ -13,6 +13,7 @@ namespace Welrafen.MCMU.PP
         public int RealSpentLast;
         public int RealSpentMax;
         public long RealSpentDate;
+        public long RealSpentGameTime;
         public List<PayLog> paylogs = new List<PayLog>();
 
         public float GetAverageRealSpent()

@@ -197,7 +197,7 @@ namespace Welrafen.MCMU.Managers.Manifest.Data
                 {"payment_real_time", (time_real - _session.PlayerProgress.PaymentsState.RealSpentDate).ToString()},
                 {
                     "payment_game_time",
-                    _session.PlayerProgress.PaymentsState.RealSpentDate == 0 ? time_real.ToString() : (_session.PlayerProgress.TimeInGame - _session.PlayerProgress.PaymentsState.RealSpentDate).ToString()
+                    _session.PlayerProgress.PaymentsState.RealSpentDate == 0 ? time_ingame.ToString() : (_session.PlayerProgress.TimeInGame - _session.PlayerProgress.PaymentsState.RealSpentGameTime).ToString()
                 },
                 {"version", Application.version},
                 {"sn", global::Utils.Constants.GetSNAndroidOrIOSType()},
