@@ -182,6 +182,29 @@ public class LiveEventJobsTests : SessionTest
     }
 
     [Fact]
+    public void AStoryLevelChargeFromTheServerSetsTheLevelsTheStoryHasCompleted()
+    {
+        var session = NewSession();
+        session.InitManifestManager();
+        var data = new StoryStateData("story_1") { levelsComplete = 1 };
+        var model = Spawn<StoryModel>(session, LCConst.SE, data, ScriptableObject.CreateInstance<StoryConfig>());
+        model.SetLevels(new Match3LevelsProvider(new List<Match3LevelData>()), false); // as its levels' loader does
+        typeof(ContentManager).GetMethod("OnContentLoadSuccess", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(session.ContentManager, new object[] { model });
+        var charge = new Charger.Charge { id = "c1", consumables = new List<Charger.Consumable> { new Charger.Consumable { id = "level_story", value = 3 } } };
+        typeof(Charger).GetField("charges", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(session.PlayerProgress.Charger, new Charger.ChargesContainer { charge });
+        var loading = new GameObject("LevelLoadingUI"); // the town reloads behind the loading screen
+        loading.AddComponent<GuiGraphicRaycaster>();
+        new GameObject("windows").AddComponent<UI.WindowsContainer>().Prefabs.Add(loading.AddComponent<UI.LevelLoadingUI.LevelLoadingUI>());
+
+        session.PlayerProgress.Charger.ClaimCharges(session);
+
+        Assert.Equal(3, data.levelsComplete);
+        Assert.IsType<LevelLoaderState>(session.FSM.State);
+    }
+
+    [Fact]
     public void AStoryInTheManifestGetsItsPlayersDataFromTheContentManagerAsTheOtherContentsDo()
     {
         var session = NewSession();

@@ -469,7 +469,7 @@ public class Charger
             var activeStory = gameSession.ContentManager.GetModel<StoryModel>();
             if (activeStory != null)
             {
-                activeStory.StoryData.levelsComplete += storyLevel;
+                activeStory.StoryData.levelsComplete = storyLevel;
                 activeStory.CompleteTutorialAndSave();
                 activeStory.CompleteSceneTutorialAndSave();
 
