@@ -89,7 +89,7 @@ public class LiveEventJobsTests : SessionTest
     [Fact]
     public void TheMagicPouchInjectsItsEventsModuleIntoTheVictoryWindow()
     {
-        var (session, model, rewards) = Pouch(1);
+        var (_, model, _) = Pouch(1);
 
         var injection = model.GetInjection(new GameObject("victory").AddComponent<UI.VictoryUI.VictoryUI>());
         Assert.Equal("Assets/Events/MagicPouch/" + model.TemplateID + "/Prefabs/Inject/MagicPouchModule.prefab", injection.Path);
